@@ -1,0 +1,1180 @@
+using System;
+using System.Collections;
+using System.Text;
+using System.DirectoryServices;
+using FenleRo.Utils;
+
+namespace PWSyncEntity
+{
+    public class PWSyncRDBMS
+    {
+
+        public enum EncryptionType
+        {
+            PLAIN,
+            MD5,
+            SHA1
+        }
+
+        #region "Properties"
+        /// <summary>
+        /// Backing table for all settings, keyed by fixed names. Every getter calls ToString on its
+        /// entry, so a missing key throws NullReferenceException.
+        /// </summary>
+        Hashtable _property;
+        #endregion
+
+        internal virtual string[] AttributeList {
+            get
+            {
+                // Always a single element, "display". Derived classes may override this.
+                return "display".Split(new char[]{';'});
+            }
+        }
+
+        internal Hashtable b64Property {
+            get {
+                return _property;
+            }
+            set {
+                _property = value;
+            }
+        }
+
+        #region "Collections of Properties"
+        public string Name
+        {
+            get {
+                return b64Property["name"].ToString();
+            }
+            set {
+                b64Property["name"] = value;
+            }
+        }
+
+        public string DisplayName
+        {
+            get {
+                return b64Property["displayName"].ToString();
+            }
+            set {
+                b64Property["displayName"] = value;
+            }
+        }
+
+        public string Notes
+        {
+            get
+            {
+                return b64Property["notes"].ToString();
+            }
+            set
+            {
+                b64Property["notes"] = value;
+            }
+        }
+
+        public string TargetKeyAttribute
+        {
+            get {
+                return b64Property["targetKeyAttribute"].ToString();
+            }
+            set {
+                b64Property["targetKeyAttribute"] = value;
+            }
+        }
+
+        public bool SubTree
+        {
+            get {
+                // Only "1" reads as true. Any other stored text, including "true", reads as false.
+                return b64Property["subtree"].ToString() == "1" ? true : false;
+            }
+            set {
+                b64Property["subtree"] = value ? "1" : "0";
+            }
+        }
+
+        public string SMTPServer
+        {
+            get {
+                return b64Property["smtpHost"].ToString();
+            }
+            set {
+                b64Property["smtpHost"] = value;
+            }
+        }
+
+        public int SMTPPort
+        {
+            get {
+                // An empty port reads as 0. Any other non-numeric text throws FormatException. A
+                // missing key throws NullReferenceException at ToString.
+                return int.Parse(string.IsNullOrEmpty(b64Property["smtpPort"].ToString()) ? "0" : b64Property["smtpPort"].ToString());
+            }
+            set {
+                // The port is stored as a boxed int, which ToString reads back as its digits.
+                b64Property["smtpPort"] = value;
+            }
+        }
+
+        public string MailFrom
+        {
+            get {
+                return b64Property["mailFrom"].ToString();
+            }
+            set {
+                b64Property["mailFrom"] = value;
+            }
+        }
+
+        public string Recipient
+        {
+            get {
+                return b64Property["recipient"].ToString();
+            }
+            set {
+                b64Property["recipient"] = value;
+            }
+        }
+
+        /// <summary>
+        /// "sendMail" is nine "0"/"1" flags joined by ":" in this order: SSL, Anonymous, Success,
+        /// Error, CustomBody, Initiator, UserCreate, UserDelete, UserUpdate. Each getter reads its
+        /// own index, so a stored value with fewer parts throws IndexOutOfRangeException. Each
+        /// setter reads the other eight flags first, so the string must already be complete before
+        /// any single flag is set. Example: "1:0:1:1:0:0:0:0:0" means SSL, Success and Error are
+        /// on.
+        /// </summary>
+        public bool SSL
+        {
+            get {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[0] == "1" ? true : false;
+            }
+            set {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (value ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+            }
+        }
+
+        public bool Anonymous
+        {
+            get {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[1] == "1" ? true : false;
+            }
+            set {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (value ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+            }
+        }
+
+        public bool Success
+        {
+            get {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[2] == "1" ? true : false;
+            }
+            set {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (value ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+            }
+        }
+
+        public bool Error
+        {
+            get
+            {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[3] == "1" ? true : false;
+            }
+            set
+            {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (value ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+            }
+        }
+
+        public bool CustomBody
+        {
+            get
+            {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[4] == "1" ? true : false;
+            }
+            set
+            {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (value ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+            }
+        }
+
+        public string SMTPID
+        {
+            get
+            {
+                return b64Property["smtpId"].ToString();
+            }
+            set
+            {
+                b64Property["smtpId"] = value;
+            }
+        }
+
+        public string SMTPPW
+        {
+            get
+            {
+                // The value is stored encrypted and decrypted on read. The format is whatever
+                // StringUtil.Crypt produces.
+                return StringUtil.Decrypt(b64Property["smtpPw"].ToString()); 
+            }
+            set
+            {
+                b64Property["smtpPw"] = StringUtil.Crypt(value);
+            }
+        }
+
+        public string Subject
+        {
+            get
+            {
+                return b64Property["subject"].ToString(); 
+            }
+            set
+            {
+                b64Property["subject"] = value;
+            }
+        }
+
+        public string InitiatorAttribute
+        {
+            get
+            {
+                return b64Property["initiatorAttribute"].ToString();
+            }
+            set
+            {
+                b64Property["initiatorAttribute"] = value;
+            }
+        }
+
+        /// <summary>
+        /// 發送電子郵件時的 Body
+        /// </summary>
+        public string MailBody
+        {
+            get
+            {
+                return b64Property["customBody"].ToString();
+            }
+            set
+            {
+                b64Property["customBody"] = value;
+            }
+        }
+
+        public bool Initiator
+        {
+            get
+            {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[5] == "1" ? true : false;
+            }
+            set
+            {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (value ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+            }
+        }
+
+        public bool UserCreate
+        {
+            get
+            {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[6] == "1" ? true : false;
+            }
+            set
+            {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (value ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+            }
+        }
+
+        public bool UserDelete
+        {
+            get
+            {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[7] == "1" ? true : false;
+            }
+            set
+            {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (value ? "1" : "0"), (UserUpdate ? "1" : "0"));
+            }
+        }
+
+        public bool UserUpdate
+        {
+            get
+            {
+                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[8] == "1" ? true : false;
+            }
+            set
+            {
+                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (value ? "1" : "0"));
+            }
+        }
+
+        /// <summary>
+        /// The list is lowercased both when written and when read, so comparisons against it must
+        /// lowercase the user name too. An empty stored value reads as a one-element array holding
+        /// "".
+        /// </summary>
+        public string[] ExcludedUsers
+        {
+            get 
+            {
+                return b64Property["excludedUsers"].ToString().ToLower().Split(new char[] { ';' }); 
+            }
+            set {
+                b64Property["excludedUsers"] = string.Join(";", value).ToLower();
+            }
+        }
+        #endregion
+
+        #region "Collections of RDBMS Properties"
+        public string DBServer
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }),"d");
+            }
+            set
+            {
+                // All fourteen fields are rewritten together, each read back through its own
+                // getter, so the field order here must match every other setter in this region.
+                // The string ends with a single ";", and fields are joined by ":" only. As written
+                // it holds no "d:" or "a:" style keys, so getRDBMSProperty finds a field only when
+                // some value happens to contain "x:" for its letter. Treat the getters and setters
+                // here as separate formats and keep any change to one in step with the other.
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       value,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string AdminPW
+        {
+            get
+            {
+                return StringUtil.Decrypt(getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "a"));
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(value),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string Database
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "b");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       value,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+            }
+        }
+
+        public string Filter
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "f");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       value,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+            }
+        }
+
+        public string AdminID
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "i");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       value,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string DatabaseType
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "y");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       value,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public EncryptionType PWEncryptionType
+        {
+            get
+            {
+                // The stored value may carry extra ":"-separated text, and only the part before
+                // the first ":" is parsed. Empty maps to PLAIN, and the stored "SHA" maps to SHA1.
+                // Any other text makes Enum.Parse throw.
+                string EnryptionType = getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "e");
+                EnryptionType = string.IsNullOrEmpty(EnryptionType) ? "PLAIN" : EnryptionType;
+                EnryptionType = (EnryptionType == "SHA" ? "SHA1" : EnryptionType);
+                return (EncryptionType)Enum.Parse(typeof(EncryptionType), EnryptionType.Split(new char[] { ':' })[0]);
+            }
+            set
+            {
+                // SHA1 is written as "SHA" so that the getter's mapping reads it back as SHA1. The
+                // other members are stored under their enum names.
+                string PWType = value == EncryptionType.SHA1 ? "SHA" : value.ToString();
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string Select
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "s");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       value,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string Update
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "u");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       value,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string From
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "l");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       value,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string Where
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "w");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       value,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+            }
+        }
+
+        public string Insert
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "n");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       value,
+                                                                                       SecurityType,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string SecurityType
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "t");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       value,
+                                                                                       PasswordColumn);
+
+            }
+        }
+
+        public string PasswordColumn
+        {
+            get
+            {
+                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "z");
+            }
+            set
+            {
+                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                                                                                       DBServer,
+                                                                                       StringUtil.Crypt(AdminPW),
+                                                                                       Database,
+                                                                                       Filter,
+                                                                                       AdminID,
+                                                                                       DatabaseType,
+                                                                                       Select,
+                                                                                       PWEncryptionType,
+                                                                                       Update,
+                                                                                       From,
+                                                                                       Where,
+                                                                                       Insert,
+                                                                                       SecurityType,
+                                                                                       value);
+            } 
+        }
+
+        /// <summary>
+        /// The getter encrypts the stored value and returns empty on any failure. The setter stores
+        /// the decrypted form, or keeps the raw input when decryption throws. The table therefore
+        /// holds the decrypted text whenever decryption succeeds.
+        /// </summary>
+        public string Key
+        {
+            get {
+                string sRet = string.Empty;
+
+                try
+                {
+                    sRet = new EncryptHandle("1.2.840.113549.3.2").Encrypt(b64Property["rdbmsPassword"].ToString(), @"ENCRYPTION_KEY_PLACEHOLDER");
+                }
+                catch
+                {
+                    sRet = string.Empty;
+                }
+
+                return sRet;
+            }
+            set {
+                // This first assignment is overwritten by one of the two branches below.
+                b64Property["rdbmsPassword"] = value;
+
+                try
+                {
+                    b64Property["rdbmsPassword"] = new EncryptHandle("1.2.840.113549.3.2").Decrypt(value, @"ENCRYPTION_KEY_PLACEHOLDER");
+                }
+                catch
+                {
+                    b64Property["rdbmsPassword"] = value;
+                }
+            }
+        }
+
+        public string[] UserMappedAtts
+        {
+            get
+            {
+                return b64Property["userMappedAtts"].ToString().Split(new char[] { ';' });
+            }
+            set
+            {
+                b64Property["userMappedAtts"] = string.Join(";", value);
+            }
+        }
+
+        /// <summary>
+        /// Parses UserMappedAtts into a table. A plain "name:value" entry maps name to value. An
+        /// entry starting with "&amp;" is split on "&amp;op(" and then on ")))", giving numbered
+        /// groups "0", "1" and so on. Each group is split on ")):" into "key:value" pairs. Entries
+        /// with no ":" throw IndexOutOfRangeException, and a repeated name throws ArgumentException
+        /// from Add. Empty entries are skipped.
+        /// </summary>
+        public Hashtable UserMappedDetailAtts
+        {
+            get {
+                Hashtable htRet = new Hashtable();
+                string[] sAtts = UserMappedAtts;
+
+                foreach (string _att in sAtts)
+                {
+                    if (!string.IsNullOrEmpty(_att))
+                    {
+                        // For this entry, the text before "&op(" becomes the outer key, and that
+                        // key keeps its leading "&".
+                        if (_att.Substring(0, 1) == "&")
+                        {
+                            Hashtable htRef = new Hashtable();
+                            string[] _def = _att.Split(new string[1] { "&op(" }, StringSplitOptions.None);
+                            string[] _list = _def[1].Split(new string[1] { ")))" }, StringSplitOptions.None);
+                            int _i = 0;
+
+                            foreach (string _tis in _list)
+                            {
+                                Hashtable _htx = new Hashtable();
+                                string[] _value = _tis.Split(new string[1] { ")):" }, StringSplitOptions.None);
+                                foreach (string _item in _value)
+                                {
+                                    // Only the first two ":" pieces are used, so the text after a
+                                    // second ":" in a value is dropped.
+                                    string[] _its = _item.Split(':');
+                                    _htx.Add(_its[0], _its[1]);
+                                }
+                                htRef.Add(_i.ToString(), _htx);
+                                _i++;
+                            }
+
+                            htRet.Add(_def[0], htRef);
+                        }
+                        else
+                        {
+                            string[] _ret= _att.Split(':');
+                            htRet.Add(_ret[0], _ret[1]);
+                        }
+                    }
+                }
+
+                return htRet;
+            }
+            // Writes the table back as ";"-joined entries. A nested table is written as "name:{{"
+            // followed by groups separated by "}{" and pairs separated by ";". This is not the
+            // "&op(" form that the getter reads, so a value set here does not read back the same
+            // way. Splitting the result on ";" also splits the pairs inside nested groups into
+            // separate entries.
+            set {
+                string _key = string.Empty;
+                string _attstr = string.Empty;
+
+                foreach (string _key2 in value.Keys)
+                {
+                    _key = _key2;
+
+                    _attstr = (!string.IsNullOrEmpty(_attstr)) ? string.Format("{0};", _attstr) : string.Empty;
+
+                    // Any value whose runtime type is not exactly Hashtable is written with
+                    // ToString, and this includes subclasses of Hashtable.
+                    if (value[_key].GetType().Name != "Hashtable")
+                    {
+                        _attstr = string.Format(@"{0}{1}:{2}", _attstr, _key, value[_key].ToString());
+                        continue;
+                    }
+
+                    Hashtable _hstRef = (Hashtable)value[_key];
+                    // The doubled braces in the format produce the literal "{{".
+                    _attstr = string.Format(@"{0}{1}:{{{{", _attstr, _key);
+
+                    string _refValue = string.Empty;
+                    foreach (string _name in _hstRef.Keys)
+                    {
+                        // The format "}}{{" produces the literal "}{" between groups.
+                        _refValue = (!string.IsNullOrEmpty(_refValue)) ? string.Format("{0}}}{{", _refValue) : string.Empty;
+                        Hashtable _htt = (Hashtable)_hstRef[_name];
+                        string _htValue = string.Empty;
+
+                        foreach (string _key3 in _htt.Keys)
+                        {
+                            _htValue = (!string.IsNullOrEmpty(_htValue)) ? string.Format("{0};", _htValue) : string.Empty;
+                            // Pairs inside a group are joined by ";" with no closing marker.
+                            _htValue = string.Format(@"{0}{1}:{2}", _htValue, _key3, _htt[_key3].ToString());
+                        }
+
+                        _refValue = string.Format("{0}{1}", _refValue, _htValue);
+                    }
+
+                    _attstr = string.Format("{0}{1}", _attstr, _refValue);
+                }
+
+                UserMappedAtts = _attstr.Split(';');
+            }
+        }
+
+        public string[] GroupMappedAtts
+        {
+            get
+            {
+                return b64Property["groupMappedAtts"].ToString().Split(new char[] { ';' });
+            }
+            set
+            {
+                b64Property["groupMappedAtts"] = string.Join(";", value);
+            }
+        }
+
+        public string[] UserIncludeAtts
+        {
+            get
+            {
+                return b64Property["userIncludeAtts"].ToString().Split(new char[] { ';' });
+            }
+            set
+            {
+                b64Property["userIncludeAtts"] = string.Join(";", value);
+            }
+        }
+
+        public string[] GroupIncludeAtts
+        {
+            get
+            {
+                return b64Property["groupIncludeAtts"].ToString().Split(new char[] { ';' });
+            }
+            set
+            {
+                b64Property["groupIncludeAtts"] = string.Join(";", value);
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Returns the text after the first "Key:" match among the parameters, or empty when none
+        /// matches. The match is a substring test, not a prefix test. A one-letter key such as "d"
+        /// therefore also hits any entry whose value contains "d:", and the first entry in array
+        /// order wins. Every occurrence of "Key:" is removed from the found entry, not just the
+        /// leading one.
+        /// </summary>
+        private string getRDBMSProperty(string[] Parameters, string Key)
+        {
+            string ret = string.Empty;
+
+            try
+            {
+                foreach (string _key in Parameters)
+                {
+                    if (_key.IndexOf(string.Format("{0}:", Key)) > -1)
+                    {
+                        ret = _key.Replace(string.Format("{0}:", Key), string.Empty);
+                        break;
+                    }
+                }
+            }
+            catch { }
+
+            return ret;
+        }
+
+        /// <summary>
+        /// Builds a connection string from DatabaseType. When the type contains "oledb", it is used
+        /// as the provider name. When it starts with ".", it selects one of the fixed cases below.
+        /// Any other value returns an empty string. A null DatabaseType or SecurityType throws
+        /// NullReferenceException here. The catch rethrows with "throw ex", which resets the stack
+        /// trace.
+        /// </summary>
+        public string getConnectionString(bool NoPassword)
+        {
+            StringBuilder _ret = new StringBuilder();
+            try
+            {
+                if (this.DatabaseType.ToLower().IndexOf("oledb") > -1)
+                {
+                    _ret.AppendFormat("Provider={0};", this.DatabaseType);
+                    _ret.AppendFormat("Data Source = {0};", this.DBServer);
+                    _ret.AppendFormat("Initial Catalog = {0}", this.Database);
+                    // An empty SecurityType or "User" means SQL login. Any other value switches to
+                    // SSPI, and no credentials are added.
+                    if (string.IsNullOrEmpty(this.SecurityType) || this.SecurityType == "User")
+                    {
+                        // NoPassword leaves the password out, so the string can be shown without
+                        // it.
+                        if (NoPassword)
+                            _ret.AppendFormat(";User ID={0}", this.AdminID);
+                        else
+                            _ret.AppendFormat(";User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                    }
+                    else
+                        _ret.Append(";Integrated Security=SSPI");
+                }
+                else if (this.DatabaseType.IndexOf(".") == 0)
+                {
+                    string _type = this.DatabaseType;
+                    switch (_type)
+                    {
+                        case ".MySql":
+                            _ret.Append("Provider=MySQLProv;");
+                            _ret.AppendFormat("Data Source={0};", this.DBServer);
+                            // For MySql an empty SecurityType means login with credentials, and
+                            // any value means SSPI. This branch and the ones after it ignore
+                            // NoPassword.
+                            if (string.IsNullOrEmpty(this.SecurityType))
+                            {
+                                _ret.AppendFormat("Database={0};", this.Database);
+                                _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                            }
+                            else
+                            {
+                                _ret.AppendFormat("Database={0};Integrated Security=SSPI", this.Database);
+                            }
+                            break;
+
+                        case ".Sql":
+                            _ret.Append(@"Provider=sqloledb;Network Library=DBMSSOCN;");
+                            _ret.AppendFormat("Data Source={0};", this.DBServer);
+                            _ret.AppendFormat("Initial Catalog={0};", this.Database);
+                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                            break;
+                        case ".Access":
+                            _ret.Append(@"Provider=Microsoft.Jet.OLEDB.4.0;");
+                            _ret.AppendFormat(@"Data Source={0};", this.DBServer);
+                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                            break;
+
+                        case ".SqlClient":
+                            _ret.AppendFormat(@"Data Source={0}", this.DBServer);
+                            // A SecurityType containing "Windows" uses integrated security.
+                            // Otherwise credentials are sent. Contains is case-sensitive.
+                            if (this.SecurityType.Contains("Windows"))
+                            {
+                                _ret.AppendFormat(";Integrated Security=Windows;Initial Catalog={0}", this.Database);
+                            }
+                            else
+                            {
+                                // The format indexes put Database ({2}) ahead of the credentials
+                                // in the output.
+                                _ret.AppendFormat(";Initial Catalog={2};Integrated Security=SQLServer2005;User ID={0};Password={1}", this.AdminID, this.AdminPW, this.Database);
+                            }
+                            break;
+
+                        case ".ODBC":
+                            _ret.Append(@"Provider=MSDASQL;");
+                            _ret.AppendFormat("Driver={{Microsoft ODBC for Oracle}};");
+                            // Server takes the Database field here, not DBServer.
+                            _ret.AppendFormat("Server={0};", this.Database);
+                            _ret.Append(@"Uid=" + this.AdminID + @";");
+                            _ret.Append(@"Pwd=" + this.AdminPW + @";");
+                            break;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+
+            return _ret.ToString();
+        }
+
+        /// <summary>
+        /// Builds "select S from F &lt;filter&gt; and K=?". The filter text goes straight after the
+        /// table name, so Filter must hold its own "where" clause. An empty filter leaves "from F
+        /// K=?" with no "where". Example: Select "a,b", From "t", Filter "where x=1", key "cn"
+        /// gives "select a,b from t where x=1 and cn=?".
+        /// </summary>
+        public string getSelectFullString()
+        {
+            StringBuilder ret = new StringBuilder();
+            try
+            {
+                ret.AppendFormat("select {0} ", this.Select);
+                ret.AppendFormat("from {0} ", this.From);
+                ret.AppendFormat("{0}", this.Filter.Trim());
+                if (!string.IsNullOrEmpty(this.Filter.Trim()))
+                    ret.Append(" and ");
+                ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+
+            return ret.ToString();
+        }
+
+        /// <summary>
+        /// Update is used as stored, and the filter and key condition are appended with no
+        /// separating space, so Update must end with a space or a clause boundary.
+        /// </summary>
+        public string getUpdateFullString()
+        {
+            StringBuilder ret = new StringBuilder();
+            try
+            {
+                ret.Append(this.Update);
+                ret.AppendFormat("{0}", this.Filter.Trim());
+                if (!string.IsNullOrEmpty(this.Filter.Trim()))
+                    ret.Append(" and ");
+                ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+
+            return ret.ToString();
+        }
+
+        /// <summary>
+        /// Gives "UPDATE F set P=? &lt;filter&gt; and K=?". The password is the first positional
+        /// parameter and the key is the second, so values must be bound in that order.
+        /// </summary>
+        public string getUpdatePasswordFullString()
+        {
+            StringBuilder ret = new StringBuilder();
+            try
+            {
+                ret.AppendFormat("UPDATE {0} ", this.From);
+                ret.AppendFormat("set {0}={1} ", this.PasswordColumn, "?");
+                ret.AppendFormat("{0}", this.Filter.Trim());
+                if (!string.IsNullOrEmpty(this.Filter.Trim()))
+                    ret.Append(" and ");
+                ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+
+            return ret.ToString();
+        }
+
+        /// <summary>
+        /// The same filter rules as the select apply. With an empty Filter the statement lacks
+        /// "where" and becomes "delete from F K=?".
+        /// </summary>
+        public string getDeleteFullString()
+        {
+            StringBuilder ret = new StringBuilder();
+            try
+            {
+                ret.AppendFormat("delete from {0} ", this.From);
+                ret.AppendFormat("{0}", this.Filter.Trim());
+                if (!string.IsNullOrEmpty(this.Filter.Trim()))
+                    ret.Append(" and ");
+                ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+
+            return ret.ToString();
+        }
+
+        /// <summary>
+        /// Returned as stored, with no filter or key added.
+        /// </summary>
+        public string getInsertFullString()
+        {
+            return Insert;
+        }
+
+        /// <summary>
+        /// Collects each "name=?" placeholder in the statement as a key and value of the table. The
+        /// statement is cut on " and ", so only conditions joined by lowercase " and " are found,
+        /// and a condition joined by OR stays inside its neighbour's piece. A repeated name is
+        /// added once, since the duplicate Add throws and that error is swallowed. Any other
+        /// failure also yields whatever was collected so far. Example: "select a from t where x=1
+        /// and cn=?" gives one entry, "cn".
+        /// </summary>
+        public Hashtable getSQLParams(string strSQL)
+        {
+            string _tmp;
+            Hashtable ht = new Hashtable();
+
+            try
+            {
+                string[] _ans = strSQL.Split(new string[1] { " and " }, StringSplitOptions.None);
+                foreach (string _pam in _ans)
+                {
+                    if (_pam.IndexOf("=?") > -1)
+                    {
+                        // Everything before "=?" in the piece becomes the key, so a piece such as
+                        // "where cn=?" yields "where cn", including the keyword.
+                        _tmp = _pam.Split(new string[1] { "=?" }, StringSplitOptions.None)[0];
+                        try
+                        {
+                            ht.Add(_tmp, _tmp);
+                        }
+                        catch { }
+                    }
+                }
+            }
+            catch (Exception) { }
+
+            return ht;
+        }
+    }
+}

@@ -1,0 +1,544 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Activation;
+using System.ServiceProcess;
+using System.Text;
+using System.Xml;
+using FenleRo.Utils;
+using System.DirectoryServices;
+using System.DirectoryServices.AccountManagement;
+using System.Configuration.Install;
+using System.ComponentModel.Design;
+using System.Net.Mail;
+using System.Security.Permissions;
+using PWSyncEntity;
+using System.Security.Principal;
+
+namespace PWSyncFacadeWindowsService
+{
+    public partial class PWSyncFacade : IPWSyncContactCallback, IPWSyncMonitoringContactCallback, IPWSyncFacade
+    {
+        public string GetTargetGroups(string UserName, string strSourceKeyAttribute, string strDomain, string AuthID)
+        {
+            string userDomain = "", userName = "";
+            string[] authData = null;
+            bool userFlag = false;
+            string targetGroups = string.Empty;
+            try
+            {
+                m.bg(a.ae(-1523047859), string.Empty);
+                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
+                strDomain = !string.IsNullOrEmpty(strDomain) ? bm.Decrypt(strDomain, a.ae(-1523052822)) : strDomain;
+                userDomain = string.Empty;
+                userName = string.Empty;
+                authData = AuthID.Split('\\');
+                userFlag = false;
+                if (AuthID.IndexOf('\\') > -1)
+                {
+                    userName = authData[1];
+                    userDomain = a.ae(-1523054911);
+                    userFlag = true;
+                }
+                if (AuthID.IndexOf('@') > -1)
+                {
+                    userName = AuthID;
+                    userDomain = a.ae(-1523046725);
+                    userFlag = true;
+                }
+                if (userFlag)
+                {
+                    bool doUserExists = this.ds(userDomain, userName);
+                    if (!doUserExists)
+                    {
+                        new Exception(a.ae(-1523046829));
+                        return string.Empty;
+                    }
+                    if (string.IsNullOrEmpty(this.cv) && PWSyncFacade.cm)
+                    {
+                        return string.Empty;
+                    }
+                }
+                else
+                {
+                    new Exception(a.ae(-1523046785));
+                    return string.Empty;
+                }
+                PWSyncFacade.u deObjInput = new PWSyncFacade.u();
+                string strFilter = a.ae(-1523047817);
+                m.bg(string.Format(a.ae(-1523046404), (object)UserName, (object)strFilter), string.Empty);
+                StringBuilder sbSyncDisplay = new StringBuilder();
+                userDomain = a.ae(-1523054911);
+                deObjInput.ef = ADSIHandle.GetObjectProperties(strFilter, a.ae(-1523047900).Split(new char[1]
+				{
+					';'
+				}), userDomain, string.Empty, string.Empty, this.cv, this.dd);
+
+                IEnumerator enumerator1 = deObjInput.ef.Keys.GetEnumerator();
+                try
+                {
+                    Func<string, bool> check1 = null;
+                    PWSyncFacade.t dbObjInput = new PWSyncFacade.t();
+                    dbObjInput.ec = deObjInput;
+                    while (enumerator1.MoveNext())
+                    {
+                        dbObjInput.ed = (string)enumerator1.Current;
+                        if (check1 == null)
+                            check1 = new Func<string, bool>(dbObjInput.ee);
+
+                        if (this.da.Where(check1).ToArray().Length == 0)
+                        {
+                            if (sbSyncDisplay.Length > 0)
+                                sbSyncDisplay.Append(a.ae(-1523050195));
+                            sbSyncDisplay.AppendFormat(a.ae(-1523047807), (object)((Hashtable)deObjInput.ef[(object)dbObjInput.ed])[(object)a.ae(-1523053439)].ToString(), (object)((Hashtable)deObjInput.ef[(object)dbObjInput.ed])[(object)a.ae(-1523053383)].ToString(), PWSyncFacade.cm ? 1 : 0);
+                        }
+                    }
+                }
+                finally
+                {
+                    IDisposable idisposable = (object)enumerator1 as IDisposable;
+                    if (idisposable != null)
+                        idisposable.Dispose();
+                }
+
+                targetGroups = sbSyncDisplay.ToString();
+                sbSyncDisplay.Remove(0, sbSyncDisplay.Length);
+                m.bg(string.Format(a.ae(-1523047470), (object)deObjInput.ef.Count.ToString(), (object)strFilter), string.Empty);
+            }
+            catch (Exception ex)
+            {
+                m.bg(string.Format(a.ae(-1523047548), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+            }
+            return targetGroups;
+        }
+        public string getSyncPermission(string ID, string strSourceKeyAttribute, string strDomain, string AuthID)
+        {
+            string userDomain = "", userName = "";
+            string[] authData = null;
+            bool userFlag = false;
+
+            string detailsToSync = string.Empty;
+            try
+            {
+                m.bg(a.ae(-1523047598), string.Empty);
+                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
+                m.bg(string.Format(a.ae(-1523047554), (object)AuthID), string.Empty);
+
+                userDomain = string.Empty;
+                userName = string.Empty;
+
+                authData = AuthID.Split('\\');
+
+                userFlag = false;
+                if (AuthID.IndexOf('\\') > -1)
+                {
+                    userName = authData[1];
+                    userDomain = a.ae(-1523054911);
+                    userFlag = true;
+                }
+                if (AuthID.IndexOf('@') > -1)
+                {
+                    userName = AuthID;
+                    userDomain = a.ae(-1523046725);
+                    userFlag = true;
+                }
+                if (userFlag)
+                {
+                    bool doUserExists = this.ds(userDomain, userName);
+                    if (!doUserExists)
+                    {
+                        new Exception(a.ae(-1523046829));
+                        return string.Empty;
+                    }
+                    string wssyncDomainXml = string.Empty;
+
+                    try
+                    {
+                        XmlDocument doCheckSyncPermission = new XmlDocument();
+                        doCheckSyncPermission.XmlResolver = null;
+                        doCheckSyncPermission.LoadXml(strDomain);
+                        wssyncDomainXml = doCheckSyncPermission.SelectSingleNode(a.ae(-1523054562)).InnerText;
+                    }
+                    catch
+                    { }
+
+                    if (wssyncDomainXml == a.ae(-1523047646))
+                    {
+                        try
+                        {
+                            PWSyncGoogle deObjInput = new PWSyncGoogle();
+                            PWSyncGoogleStore i1 = new PWSyncGoogleStore();
+                            new List<GoogleUser>();
+                            deObjInput = i1.getPWSyncGoogle(this.dj);
+                            if (deObjInput.UserCreate)
+                                detailsToSync = a.ae(-1523047620);
+                            if (deObjInput.UserDelete)
+                                detailsToSync = string.Format(a.ae(-1523048253), (object)detailsToSync);
+                            if (deObjInput.UserUpdate)
+                                detailsToSync = string.Format(a.ae(-1523048238), (object)detailsToSync);
+                        }
+                        catch
+                        { }
+
+                    }
+                    else if (wssyncDomainXml == a.ae(-1523048211))
+                    {
+                        try
+                        {
+                            PWSyncGoogle deObjInput = new PWSyncGoogle();
+                            PWSyncGoogleStore i1 = new PWSyncGoogleStore();
+                            new List<GoogleUser>();
+                            deObjInput = i1.getPWSyncGoogle(this.dj);
+                            if (deObjInput.UserCreate)
+                                detailsToSync = a.ae(-1523047620);
+                            if (deObjInput.UserDelete)
+                                detailsToSync = string.Format(a.ae(-1523048253), (object)detailsToSync);
+                            if (deObjInput.UserUpdate)
+                                detailsToSync = string.Format(a.ae(-1523048238), (object)detailsToSync);
+                        }
+                        catch
+                        { }
+                    }
+                    else
+                    {
+                        if (cw[6] == a.ae(-1523055586))
+                            detailsToSync = a.ae(-1523047620);
+                        if (cw[7] == a.ae(-1523055586))
+                            detailsToSync = string.Format(a.ae(-1523048253), (object)detailsToSync);
+                        if (cw[8] == a.ae(-1523055586))
+                            detailsToSync = string.Format(a.ae(-1523048238), (object)detailsToSync);
+                    }
+
+                }
+                else
+                {
+                    new Exception(a.ae(-1523046785));
+                    return string.Empty;
+                }
+            }
+            catch (Exception ex)
+            {
+                m.bg(string.Format(a.ae(-1523048196), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+            }
+            return detailsToSync;
+        }
+        public string getDataTypeAttributes(string strDomain, string AuthID)
+        {
+            string[] authData = null;
+            
+            string dataTypeList = string.Empty;
+            try
+            {
+                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
+                
+                authData = AuthID.Split('\\');
+
+                bool detailsParsed = false;
+                if (AuthID.IndexOf('\\') > -1)
+                {
+                    detailsParsed = true;
+                }
+                if (AuthID.IndexOf('@') > -1)
+                {
+                    detailsParsed = true;
+                }
+                if (detailsParsed)
+                {
+                    string[] userAttribute = bn.ReadMultiSz(a.ae(-1523048355));
+                    string[] attributeToSynch = bn.ReadMultiSz(a.ae(-1523048331));
+                    string[] SynchUserByAttribute = bn.ReadMultiSz(a.ae(-1523048434));
+                    string[] userList = bn.ReadMultiSz(a.ae(-1523048422));
+                    dataTypeList = string.Format(a.ae(-1523048386), (object)string.Join(a.ae(-1523050195), userAttribute), (object)string.Join(a.ae(-1523050195), attributeToSynch), (object)string.Join(a.ae(-1523050195), SynchUserByAttribute), (object)string.Join(a.ae(-1523050195), userList));
+                }
+                else
+                {
+                    new Exception(a.ae(-1523046785));
+                    return string.Empty;
+                }
+            }
+            catch (Exception ex)
+            {
+                m.bg(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+            }
+            return dataTypeList;
+        }
+        private static string EscapeLdapFilterValue(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+            StringBuilder escaped = new StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                switch (c)
+                {
+                    case '\\': escaped.Append("\\5c"); break;
+                    case '*': escaped.Append("\\2a"); break;
+                    case '(': escaped.Append("\\28"); break;
+                    case ')': escaped.Append("\\29"); break;
+                    case '\0': escaped.Append("\\00"); break;
+                    default: escaped.Append(c); break;
+                }
+            }
+            return escaped.ToString();
+        }
+        public string getClientPermittedAttributes(string ID, string strSourceKeyAttribute, string strDomain, string AuthID)
+        {
+           string PermittedAttributes = string.Empty;
+            return PermittedAttributes;
+        }
+        public string getClientConfig(string ID, string strSourceKeyAttribute, string strDomain, string AuthID)
+        {
+            string userDomain = "", userName = "";
+            string[] authData = null;
+            
+            string UserConfig = string.Empty;
+            try
+            {
+                m.bg(a.ae(-1523048142), string.Empty);
+                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
+                m.bg(string.Format(a.ae(-1523044644), (object)AuthID, (object)ID), string.Empty);
+                userName = string.Empty;
+                userDomain = string.Empty;
+                authData = AuthID.Split('\\');
+                string authBase = a.ae(-1523044713);
+                if (AuthID.IndexOf('\\') > -1)
+                {
+                    userName = authData[1];
+                    userDomain = a.ae(-1523054911);
+                    m.bg(string.Format(a.ae(-1523044676), (object)AuthID), string.Empty);
+                    string fetchUserPropertiesFilter = this.cs;
+                    
+                    ADSIHandle.GetObjectProperties(fetchUserPropertiesFilter, a.ae(-1523044758).Split(new char[1]
+					{
+						';'
+					}), userDomain, string.Empty, string.Empty, string.Empty, string.Empty);
+                }
+
+                string authFilter = string.Format(a.ae(-1523044839), (object)EscapeLdapFilterValue(ID), (object)EscapeLdapFilterValue(AuthID));
+                string authAttributes = a.ae(-1523044824);
+                m.bg(string.Format(a.ae(-1523044525), (object)AuthID, (object)ID), string.Empty);
+                Hashtable configInput = ADSISystem.GetServiceEntries(authBase, authFilter, authAttributes.Split(new char[1]
+				{
+					';'
+				}));
+                m.bg(string.Format(a.ae(-1523044585), (object)AuthID, (object)ID), string.Empty);
+                if ((configInput != null && configInput.Count > 0))
+                {
+                    m.bg(string.Format(a.ae(-1523045174), (object)configInput.Count.ToString(), (object)AuthID, (object)ID), string.Empty);
+                    Hashtable configOutput = new Hashtable();
+                    configOutput = (Hashtable)configInput[(object)string.Format(a.ae(-1523045239), (object)ID, (object)AuthID)];
+                    m.bg(string.Format(a.ae(-1523045217), (object)string.Format(a.ae(-1523045239), (object)ID, (object)AuthID)), string.Empty);
+                    string authValue = configOutput[(object)a.ae(-1523053383)].ToString();
+                    string wssIndividualAuthValue = authValue.Split(new char[1]
+					{
+						'-'
+					})[0];
+                    string wssIndividualFirstName = configOutput[(object)a.ae(-1523045200)].ToString();
+                    string wssIndividualLastName = configOutput[(object)a.ae(-1523045310)].ToString();
+                    string wssIndividualEmailID = configOutput[(object)a.ae(-1523045284)].ToString();
+                    string wssIndividualMsisdnNumber = configOutput[(object)a.ae(-1523045272)].ToString();
+                    string wssIndividualHomeDirectory = configOutput[(object)a.ae(-1523053415)].ToString();
+                    string wssIndividualDepartment = configOutput[(object)a.ae(-1523045365)].ToString();
+                    string wssIndividualDivision = configOutput[(object)a.ae(-1523045357)].ToString();
+                    string wssIndividualOrganisation = configOutput[(object)a.ae(-1523045331)].ToString();
+                    string wssIndividualLocation = configOutput[(object)a.ae(-1523053457)].ToString();
+                    string wssIndividualOU = configOutput[(object)a.ae(-1523053213)].ToString();
+                    string wssIndividualAttribute12 = configOutput[(object)a.ae(-1523053161)].ToString();
+                    string wssIndividualAttribute13 = configOutput[(object)a.ae(-1523045328)].ToString();
+                    string wssIndividualAttribute14 = configOutput[(object)a.ae(-1523044922)].ToString();
+                    StringBuilder sbData = new StringBuilder();
+                    sbData.Append(Guid.NewGuid().ToString());
+                    sbData.Append(Guid.NewGuid().ToString());
+                    sbData.Append(Guid.NewGuid().ToString());
+                    sbData.Append(Guid.NewGuid().ToString());
+
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualAuthValue);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualFirstName);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualLastName);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualEmailID);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualMsisdnNumber);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualHomeDirectory);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualDepartment);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualDivision);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualOrganisation);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualLocation);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualOU);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualAttribute12);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualAttribute13);
+                    sbData.Append(a.ae(-1523044911));
+                    sbData.Append(wssIndividualAttribute14);
+                    UserConfig = bm.Encrypt(sbData.ToString(), a.ae(-1523044891));
+                }
+            }
+            catch (Exception ex)
+            {
+                UserConfig = string.Format(a.ae(-1523044983), (object)ex.Message);
+            }
+            return UserConfig;
+        }
+       
+        public string getPermittedAttributes(string ID, string strSourceKeyAttribute, string strDomain, string AuthID)
+        {
+            string userDomain = "", userName = "";
+            string[] authData = null;
+            string PermittedAttributes = string.Empty;
+            try
+            {
+                m.bg(a.ae(-1523044968), string.Empty);
+                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
+                m.bg(string.Format(a.ae(-1523045046), (object)AuthID), string.Empty);
+                userName = string.Empty;
+                userDomain = string.Empty;
+                authData = AuthID.Split('\\');
+                bool userFlag = false;
+                if (AuthID.IndexOf('\\') > -1)
+                {
+                    userName = authData[1];
+                    userDomain = a.ae(-1523054911);
+                    userFlag = true;
+                }
+                if (AuthID.IndexOf('@') > -1)
+                {
+                    userName = AuthID;
+                    userDomain = a.ae(-1523046725);
+                    userFlag = true;
+                }
+                if (userFlag)
+                {
+                    bool doUserExists = this.ds(userDomain, userName);
+                    if (!doUserExists)
+                    {
+                        new Exception(a.ae(-1523046829));
+                        return string.Empty;
+                    }
+                    PermittedAttributes = string.Join(a.ae(-1523050195), cx);
+                    
+                }
+                else
+                {
+                    new Exception(a.ae(-1523046785));
+                    return string.Empty;
+                }
+            }
+            catch (Exception ex)
+            {
+                m.bg(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+            }
+            return PermittedAttributes;
+        }
+        public string getGroupPermittedAttributes(string ID, string strSourceKeyAttribute, string strDomain, string AuthID)
+        {
+            string userDomain = "", userName = "";
+            string[] authData = null;
+            string groupPermittedAttributes = string.Empty;
+            try
+            {
+                m.bg(a.ae(-1523045119), string.Empty);
+                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
+                m.bg(string.Format(a.ae(-1523045063), (object)AuthID), string.Empty);
+                userName = string.Empty;
+                userDomain = string.Empty;
+                authData = AuthID.Split('\\');
+                bool userFlag = false;
+                if (AuthID.IndexOf('\\') > -1)
+                {
+                    userName = authData[1];
+                    userDomain = a.ae(-1523054911);
+                    userFlag = true;
+                }
+                if (AuthID.IndexOf('@') > -1)
+                {
+                    userName = AuthID;
+                    userDomain = a.ae(-1523046725);
+                    userFlag = true;
+                }
+                if (userFlag)
+                {
+                    bool doUserExists = this.ds(userDomain, userName);
+                    if (!doUserExists)
+                    {
+                        new Exception(a.ae(-1523046829));
+                        return string.Empty;
+                    }
+                    groupPermittedAttributes = string.Join(a.ae(-1523050195), cy);
+                    
+                }
+                else
+                {
+                    new Exception(a.ae(-1523046785));
+                    return string.Empty;
+                }
+            }
+            catch (Exception ex)
+            {
+                m.bg(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+            }
+            return groupPermittedAttributes;
+        }
+        public string getSyncTime(string ID, string strSourceKeyAttribute, string strDomain, string AuthID)
+        {
+            string userDomain = "", userName = "";
+            string[] authData = null;
+            string syncTime = string.Empty;
+            try
+            {
+                m.bg(a.ae(-1523045646), string.Empty);
+                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
+                m.bg(string.Format(a.ae(-1523045734), (object)AuthID), string.Empty);
+                userName = string.Empty;
+                userDomain = string.Empty;
+                authData = AuthID.Split('\\');
+                bool userFlag = false;
+                if (AuthID.IndexOf('\\') > -1)
+                {
+                    userName = authData[1];
+                    userDomain = a.ae(-1523054911);
+                    userFlag = true;
+                }
+                if (AuthID.IndexOf('@') > -1)
+                {
+                    userName = AuthID;
+                    userDomain = a.ae(-1523046725);
+                    userFlag = true;
+                }
+                if (userFlag)
+                {
+                    bool doUserExists = this.ds(userDomain, userName);
+                    if (!doUserExists)
+                    {
+                        new Exception(a.ae(-1523046829));
+                        return string.Empty;
+                    }
+                    syncTime = string.Join(a.ae(-1523050195), db);
+                    
+                }
+                else
+                {
+                    new Exception(a.ae(-1523046785));
+                    return string.Empty;
+                }
+            }
+            catch (Exception ex)
+            {
+                m.bg(string.Format(a.ae(-1523045808), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+            }
+            return syncTime;
+        }
+    }
+}

@@ -1,0 +1,183 @@
+using System;
+using System.ServiceModel;
+using PWSyncMonitoringWindowsService;
+using FenleRo.Utils;
+
+[ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession)]
+sealed class MonitoringContactService : IPWSyncMonitoringContact
+{
+    #region Event Handling
+    public delegate void MonitoringEventHandler<T, K, L, M, N, O, P>(T sender, K arg, L arg1, M arg2, N arg3, O arg4, P arg5);
+
+    static Object lockObj = new Object();
+    private static bool debug = false;
+    public static MonitoringEventHandler<string, string, string, string,string, string, string> Callbacks;
+
+    public static string cachedSetting = string.Empty;
+
+    public MonitoringContactService()
+    {
+        if (string.IsNullOrEmpty(cachedSetting))
+        {
+            RegHandle regHandle = new RegHandle();
+            regHandle.SubKey = Resource.SubkeyValue;
+            regHandle.ShowError = true;
+
+            try
+            {
+                string value = regHandle.Read(Resource.ERROR_LOG_NAME);
+
+                cachedSetting = value;
+            }
+            catch { }
+        }
+    }
+
+
+    ~MonitoringContactService()
+    {
+
+    }
+
+    public void Subscribe(string id)
+    {
+        try
+        {
+
+            AppLogger.LogMessage(
+                    string.Format(
+                                  Resource.CLIENT_CONNECTION, OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>().ToString()
+                    )
+                    , string.Empty
+                );
+
+            IMonitoringEventSystemCallback connection = OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>();
+
+            Callbacks += new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(connection.OnEventReceived);
+
+            AppLogger.LogMessage(
+                    string.Format(
+                                  Resource.GENERIC_CLIENT_ID_GENERATED, OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>().ToString()
+                    )
+                    , string.Empty
+                );
+
+            ICommunicationObject connectionObj = (ICommunicationObject)connection;
+
+
+            connectionObj.Closed += delegate(object sender, System.EventArgs arg)
+            {
+                MonitoringContactService.Callbacks -= new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(((IMonitoringEventSystemCallback)sender).OnEventReceived);
+            };
+
+            connectionObj.Closing += delegate(object sender, System.EventArgs arg)
+            {
+            };
+        }
+        catch (Exception err)
+        {
+            AppLogger.LogMessage(err.Message, Resource.ERROR);
+            throw err;
+        }
+    }
+
+    public void Unsubscribe()
+    {
+        AppLogger.LogMessage(
+                        string.Format(
+                                      Resource.CLIENT_DISCONNECTION, OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>().ToString()
+                        )
+                        , string.Empty
+                    );
+
+        IMonitoringEventSystemCallback connection = OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>();
+
+        Callbacks -= new MonitoringEventHandler<string, string, string, string,string, string, string>(connection.OnEventReceived);
+        AppLogger.LogMessage(
+                        string.Format(
+                                      Resource.CLIENT_DISCONNECTION, OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>().ToString()
+                        )
+                        , string.Empty
+                    );
+    }
+
+    public int NotifyToMonitoring(string who, string what, string where, string when, string message, string instructions, string original)
+    {
+       
+
+        try
+        {
+            if (who.ToUpper().IndexOf("DEBUG") > -1)
+            {
+                try
+                {
+                    who = who.Split(new Char[] { ':' })[1]; 
+                    if (!string.IsNullOrEmpty(cachedSetting))
+                    {
+
+                        string data = string.Format("tb_umam|{0}|{1}|{2}|{3}|{4}|{5}|{6}"
+                                             , who
+                                             , what
+                                             , where
+                                             , when
+                                             , message
+                                             , instructions
+                                             , original);
+
+                        AppLogger.LogEvent(Resource.THERIS_DEBUG_SRC, Resource.THERIS_LOG_NAME, Resource.NOTIFICATION, cachedSetting, data);
+                    }
+                }
+                catch { }
+            }
+
+
+            try
+            {
+                AppLogger.LogMessage(
+                            string.Format(
+                                  Resource.DATA_RECEIVED
+                                , when
+                                , message
+                                , instructions
+                                , who
+                                , what
+                                , where
+                            )
+                            , string.Empty
+                );
+
+                Callbacks(who, what, where, when, message, instructions, original);
+
+                AppLogger.LogMessage(
+                            string.Format(
+                                  Resource.DATA_SENT_TO_SUBSCRIBERS
+                                , when
+                                , message
+                                , instructions
+                                , who
+                                , what
+                                , where
+                            )
+                            , string.Empty
+                );
+            }
+            catch (Exception error)
+            {
+                AppLogger.LogMessage(error.Message, Resource.NOTIFICATION);
+            }
+        }
+        catch (Exception err)
+        {
+            AppLogger.LogMessage(err.Message, Resource.ERROR);
+        }
+
+        return 0;
+
+    }
+
+    public void setDebug(bool _debug)
+    {
+        debug = _debug;
+    }
+    #endregion
+}
