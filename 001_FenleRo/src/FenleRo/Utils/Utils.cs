@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.DirectoryServices;
-using System.Management.Automation;
-using System.Management.Automation.Runspaces;
 
 using FenleRo.Utils;
 
