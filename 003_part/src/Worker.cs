@@ -6,6 +6,7 @@ using System.Collections;
 using System.Xml;
 using System.Web;
 using System.Text;
+using PWSyncServerWindowsService.PWSyncContactProxies;
 
 [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession)]
 public sealed class Worker : IPWSyncContactCallback, IPWSyncMonitoringContactCallback
@@ -149,9 +150,9 @@ public sealed class Worker : IPWSyncContactCallback, IPWSyncMonitoringContactCal
             nb.ReaderQuotas.MaxDepth = Int32.MaxValue;
             nb.ReaderQuotas.MaxNameTableCharCount = Int32.MaxValue;
             nb.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
-            nb.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+            nb.ReliableSession?.InactivityTimeout = TimeSpan.MaxValue;
             nb.ReceiveTimeout = TimeSpan.MaxValue;
-            nb.ReliableSession.Ordered = true;
+            nb.ReliableSession?.Ordered = true;
 
             cbClient = new PWSyncContactClient(
                 new InstanceContext(this),
@@ -475,9 +476,9 @@ public sealed class Worker : IPWSyncContactCallback, IPWSyncMonitoringContactCal
             nb.ReaderQuotas.MaxDepth = Int32.MaxValue;
             nb.ReaderQuotas.MaxNameTableCharCount = Int32.MaxValue;
             nb.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
-            nb.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+            nb.ReliableSession?.InactivityTimeout = TimeSpan.MaxValue;
             nb.ReceiveTimeout = new TimeSpan(0, 0, 60);
-            nb.ReliableSession.Ordered = true;
+            nb.ReliableSession?.Ordered = true;
 
             cbClient = new PWSyncMonitoringContactClient(
                 new InstanceContext(this),

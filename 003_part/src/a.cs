@@ -59,9 +59,9 @@ public sealed class MonitorService : System.ServiceProcess.ServiceBase
 		try
 		{
 			worker = new Worker();
-			// bw runs on the service control thread before the loop starts; if it throws, the
+			// StartSubscription runs on the service control thread before the loop starts; if it throws, the
 			// service fails to start and no thread is created.
-			worker.bw();
+			worker.StartSubscription();
 			// The flag is set before the thread starts so that Run's first check sees true.
 			running = true;
 			System.Threading.ThreadStart start = new System.Threading.ThreadStart(Run);
@@ -81,11 +81,11 @@ public sealed class MonitorService : System.ServiceProcess.ServiceBase
 			if (worker != null)
 			{
 				// The flag must be cleared before the Join, or the loop would go on and the thread
-				// would never finish. Join waits at most five seconds, then bx runs whether or not
+				// would never finish. Join waits at most five seconds, then StopSubscription runs whether or not
 				// the thread has stopped.
 				running = false;
 				workerThread.Join(new System.TimeSpan(0, 0, 5));
-				worker.bx();
+				worker.StopSubscription();
 				worker = null;
 			}
 		}
@@ -102,7 +102,7 @@ public sealed class MonitorService : System.ServiceProcess.ServiceBase
 			{
 				// Any exception from a pass is swallowed so that one failed run does not end the
 				// thread; the next attempt comes 1800000 ms (30 minutes) later.
-				worker.bv();
+				worker.RefreshGroupMembers();
 			}
 			catch
 			{
