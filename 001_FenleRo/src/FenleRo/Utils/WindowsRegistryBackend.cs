@@ -44,8 +44,9 @@ namespace FenleRo.Utils
 
         public void FlushKey(RegistryKey registryKey)
         {
-            // Close flushes again after the key is closed (Dispose, finalizer); nothing is left then.
-            if (registryKey.Handle != null)
+            // Root keys (a RegistryHive handle) are flushed by Microsoft.Win32 itself, also from
+            // their finalizers at exit; a closed key (null handle) has nothing left to flush.
+            if (registryKey.Handle is Microsoft.Win32.RegistryKey)
             {
                 Native(registryKey).Flush();
             }
@@ -53,7 +54,7 @@ namespace FenleRo.Utils
 
         public void CloseKey(RegistryKey registryKey)
         {
-            if (registryKey.Handle != null)
+            if (registryKey.Handle is Microsoft.Win32.RegistryKey)
             {
                 Native(registryKey).Close();
             }
