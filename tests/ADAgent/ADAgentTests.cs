@@ -1,0 +1,23 @@
+extern alias ADAgent;
+using System;
+using System.Reflection;
+using Xunit;
+
+namespace Security.Tests
+{
+    public class ADAgentTests
+    {
+        // OnStart (a.cs) creates Worker, whose names all come from StringResolver.GetString; the
+        // encrypted resource is not in the project, so the service must not start.
+        [Fact]
+        public void OnStartFailsAtTheFirstHiddenString()
+        {
+            var service = new ADAgent::MonitorService();
+            MethodInfo onStart = typeof(System.ServiceProcess.ServiceBase).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic);
+            Exception ex = Assert.ThrowsAny<Exception>(() => onStart.Invoke(service, new object[] { new string[0] }));
+            while (ex.InnerException != null)
+                ex = ex.InnerException;
+            Assert.Contains("StringResolver.GetString", ex.StackTrace);
+        }
+    }
+}
