@@ -7,6 +7,8 @@ using System.ComponentModel;
 [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
 public partial class PWSyncMonitoringContactClient : System.ServiceModel.DuplexClientBase<IPWSyncMonitoringContact>, IPWSyncMonitoringContact
 {
+    public PWSyncMonitoringContactClient(InstanceContext callbackInstance, System.ServiceModel.Channels.Binding binding, EndpointAddress remoteAddress) : base(callbackInstance, binding, remoteAddress) { }
+
     public void Subscribe(string Key)
     {
         base.Channel.Subscribe(Key);

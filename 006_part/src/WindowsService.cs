@@ -61,9 +61,9 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 			Binding.ReaderQuotas.MaxNameTableCharCount = Int32.MaxValue;
 			Binding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
 
-			Binding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+			Binding.ReliableSession?.InactivityTimeout = TimeSpan.MaxValue;
 			Binding.ReceiveTimeout = TimeSpan.MaxValue;
-			Binding.ReliableSession.Ordered = true;
+			Binding.ReliableSession?.Ordered = true;
 
 			FServiceObject = new PWSyncMonitoringContactClient(new System.ServiceModel.InstanceContext(this), Binding, EPA);
 
@@ -71,7 +71,7 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 		}
 		catch (Exception ex)
 		{
-			n.bd(string.Format("Service Initialize Error :: {0}", ex.Message), "SMTP Error...");
+			FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("Service Initialize Error :: {0}", ex.Message), "SMTP Error...");
 			throw ex;
 		}
 	}
@@ -115,7 +115,7 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 					Atts = "pwc";
 				}
 
-				string stMailProp = "TEXT(To);TEXT(Body);EMAIL(Mail);EMAIL(From);TEXT(Address);INTEGER(Port);NSTRING(ID);NSTRING(PW);INTEGER(AuthType);TEXT(msExchMailboxGuid);LPARAM(iRecordId);TEXT(msDS-UsageList)";
+				string stMailProp = "TEXT(To);TEXT(Body);EMAIL(Mail);EMAIL(From);TEXT(Address);INTEGER(Port);NSTRING(ID);NSTRING(PW);INTEGER(AuthType);TEXT(msExchMailboxGuid);LPARAM(iRecordId);TEXT(msDS-UsageList);TEXT(Subject)";
 				Hashtable hsUserProps;
 				hsUserProps = FenleRo.Utils.ADSIHandle.GetObjectProperties(ApplyDir, stMailProp.Split(';'), Atts, string.Empty, string.Empty, "MOBILE");
 				//hsUserProps나 SMTP설정값이 없는 경우에는 처리 하지 않음.
@@ -130,24 +130,24 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 					mailServer.SMTPServer = ((Hashtable)(hsUserProps[Values[1]]))["TEXT(Address)"].ToString();
 					string RecipientAdmin = ((Hashtable)(hsUserProps[Values[1]]))["EMAIL(Mail)"].ToString();
 
-					n.bd(string.Format("SMTPServer == {0}", mailServer.SMTPServer), string.Empty);
-					n.bd(string.Format("RecipientAdmin == {0}", RecipientAdmin), string.Empty);
+					FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("SMTPServer == {0}", mailServer.SMTPServer), string.Empty);
+					FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("RecipientAdmin == {0}", RecipientAdmin), string.Empty);
 
 					if (!string.IsNullOrEmpty(mailServer.SMTPServer))
 					{
 						string SMTPPort = ((Hashtable)(hsUserProps[Values[1]]))["INTEGER(Port)"].ToString();
 						mailServer.Port = int.Parse(SMTPPort);
-						n.bd(string.Format("SMTPPort == {0}", SMTPPort), string.Empty);
+						FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("SMTPPort == {0}", SMTPPort), string.Empty);
 
 						mailServer.From = ((Hashtable)(hsUserProps[Values[1]]))["EMAIL(From)"].ToString();
-						n.bd(string.Format("SMTPFrom == {0}", mailServer.From), string.Empty);
+						FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("SMTPFrom == {0}", mailServer.From), string.Empty);
 
 						string Recipient = ((Hashtable)(hsUserProps[Values[1]]))["TEXT(To)"].ToString().Replace("ADPV(UM=CN,XS,CN=", string.Empty);
-						n.bd(string.Format("SMTPRecipient == {0}", Recipient), string.Empty);
+						FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("SMTPRecipient == {0}", Recipient), string.Empty);
 
 						string AuthType = ((Hashtable)(hsUserProps[Values[1]]))["INTEGER(AuthType)"].ToString();
 						mailServer.ID = ((Hashtable)(hsUserProps[Values[1]]))["NSTRING(ID)"].ToString();
-						mailServer.PW = q.bs(((Hashtable)(hsUserProps[Values[1]]))["NSTRING(PW)"].ToString());
+						mailServer.PW = FenleRo.Utils.PasswordCipher.Decrypt(((Hashtable)(hsUserProps[Values[1]]))["NSTRING(PW)"].ToString());
 						mailServer.isHTMLBody = false;
 
 						string MailSubject = ((Hashtable)(hsUserProps[Values[1]]))["TEXT(Subject)"].ToString();
@@ -170,7 +170,7 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 							mailServer.Anonymous = PTypes[1] == "1" ? true : false;
 							isAuthentication = PTypes[5] == "1" ? true : false;
 
-							n.bd(string.Format("SWITTH SSL:{0}/Anonymous:{1}/Authentication:{2}", mailServer.SSL.ToString(), mailServer.Anonymous.ToString(), isAuthentication.ToString()), string.Empty);
+							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("SWITTH SSL:{0}/Anonymous:{1}/Authentication:{2}", mailServer.SSL.ToString(), mailServer.Anonymous.ToString(), isAuthentication.ToString()), string.Empty);
 						}
 
 						MailSubject = MailSubject.Replace("{STATUS}", "{Status}").Replace("{Status}", PropertyNames);
@@ -211,15 +211,15 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 
 						if ((PTypes[2] == "1") && PropertyNames == "SATISFIED")
 						{
-							n.bd(string.Format("PW SendMailBody ==> {0}", Recipient), string.Empty);
+							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0}", Recipient), string.Empty);
 							mailServer.SendMessage(MailBody, MailSubject, Recipient, string.Empty);
-							n.bd(string.Format("PW SendMailBody ==> {0} == {1}", Recipient, PropertyNames), string.Empty);
+							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0} == {1}", Recipient, PropertyNames), string.Empty);
 						}
 						else if ((PTypes[3] == "1") && PropertyNames == "UNSATISFIED")
 						{
-							n.bd(string.Format("PW SendMailBody ==> {0}", Recipient), string.Empty);
+							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0}", Recipient), string.Empty);
 							mailServer.SendMessage(MailBody, MailSubject, Recipient, string.Empty);
-							n.bd(string.Format("PW SendMailBody ==> {0} == {1}", Recipient, PropertyNames), string.Empty);
+							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0} == {1}", Recipient, PropertyNames), string.Empty);
 						}
 					}
 				}
@@ -227,7 +227,7 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 		}
 		catch (Exception ex)
 		{
-			n.bd(string.Format("Service Event Error :: {0}", ex.Message), "SMTP Error...");
+			FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("Service Event Error :: {0}", ex.Message), "SMTP Error...");
 		}
 	}
 

@@ -46,18 +46,18 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
 
             AppLogger.LogMessage(
                     string.Format(
-                                  Resource.CLIENT_CONNECTION, OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>().ToString()
+                                  Resource.CLIENT_CONNECTION, OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>().ToString()
                     )
                     , string.Empty
                 );
 
-            IMonitoringEventSystemCallback connection = OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>();
+            IPWSyncMonitoringContactCallback connection = OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>();
 
             Callbacks += new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(connection.OnEventReceived);
 
             AppLogger.LogMessage(
                     string.Format(
-                                  Resource.GENERIC_CLIENT_ID_GENERATED, OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>().ToString()
+                                  Resource.GENERIC_CLIENT_ID_GENERATED, OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>().ToString()
                     )
                     , string.Empty
                 );
@@ -67,7 +67,7 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
 
             connectionObj.Closed += delegate(object sender, System.EventArgs arg)
             {
-                MonitoringContactService.Callbacks -= new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(((IMonitoringEventSystemCallback)sender).OnEventReceived);
+                MonitoringContactService.Callbacks -= new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(((IPWSyncMonitoringContactCallback)sender).OnEventReceived);
             };
 
             connectionObj.Closing += delegate(object sender, System.EventArgs arg)
@@ -85,17 +85,17 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
     {
         AppLogger.LogMessage(
                         string.Format(
-                                      Resource.CLIENT_DISCONNECTION, OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>().ToString()
+                                      Resource.CLIENT_DISCONNECTION, OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>().ToString()
                         )
                         , string.Empty
                     );
 
-        IMonitoringEventSystemCallback connection = OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>();
+        IPWSyncMonitoringContactCallback connection = OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>();
 
         Callbacks -= new MonitoringEventHandler<string, string, string, string,string, string, string>(connection.OnEventReceived);
         AppLogger.LogMessage(
                         string.Format(
-                                      Resource.CLIENT_DISCONNECTION, OperationContext.Current.GetCallbackChannel<IMonitoringEventSystemCallback>().ToString()
+                                      Resource.CLIENT_DISCONNECTION, OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>().ToString()
                         )
                         , string.Empty
                     );

@@ -15,7 +15,7 @@ using PWSyncMonitoringWindowsService;
 
 sealed class Program
 {
-    public static void Run()
+    public static void Main()
     {
         ServiceBase.Run(new MonitorService());
     }
@@ -141,7 +141,7 @@ public sealed class AppLogger
         try
         {
             theString = string.Format(Resource.SIMPLE_DATETIME_LOG, DateTime.Now.ToString(Resource.TIMESTAMP_FORMAT), theString);
-            FileHandler.SaveToFile(theLogFile, string.Format(Resource.LARGE_DATETIME_GROUP, source, DateTime.Now.ToString("dd/MM/yyyy* h:mm:ss tt")), theString, false);
+            FileHandler.SaveToFile(theLogFile, string.Format(Resource.LARGE_DATETIME_GROUP, source, DateTime.Now.ToString("dd-MM-yyyy")), theString, false);
 
             if (!EventLog.SourceExists(source))
                 EventLog.CreateEventSource(source,logType);
@@ -184,7 +184,7 @@ public sealed class AppLogger
             {
                 theEvent = String.Format(Resource.EVENT_DATETIME_LOG, DateTime.Now.ToString(Resource.TIMESTAMP_FORMAT), theEvent);
 
-                FileHandler.SaveToFile(theLogFile, string.Format(Resource.LARGE_DATETIME_GROUP, ServiceDescription, DateTime.Now.ToString("dd/MM/yyyy* h:mm:ss tt")), theEvent, false);
+                FileHandler.SaveToFile(theLogFile, string.Format(Resource.LARGE_DATETIME_GROUP, ServiceDescription, DateTime.Now.ToString("dd-MM-yyyy")), theEvent, false);
 
                 if (!EventLog.SourceExists(ServiceDescription))
                     EventLog.CreateEventSource(ServiceDescription, logName);

@@ -56,9 +56,9 @@ public sealed class MonitorService : ServiceBase
             netBinding.ReaderQuotas.MaxArrayLength = int.MaxValue;
             netBinding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
             netBinding.ReaderQuotas.MaxNameTableCharCount = int.MaxValue;
-            netBinding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
-            netBinding.ReliableSession.Ordered = true;
-            netBinding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+            netBinding.ReliableSession?.InactivityTimeout = TimeSpan.MaxValue;
+            netBinding.ReliableSession?.Ordered = true;
+            netBinding.ReliableSession?.InactivityTimeout = TimeSpan.MaxValue;
 
             Host.Open();
 

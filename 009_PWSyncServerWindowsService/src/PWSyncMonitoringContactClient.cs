@@ -7,6 +7,8 @@ using System.ServiceModel.Security;
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 public class PWSyncMonitoringContactClient : System.ServiceModel.DuplexClientBase<IPWSyncMonitoringContact>, IPWSyncMonitoringContact
 {
+    public PWSyncMonitoringContactClient(InstanceContext callbackInstance, System.ServiceModel.Channels.Binding binding, EndpointAddress remoteAddress) : base(callbackInstance, binding, remoteAddress) { }
+
     public void Subscribe(string Key)
     {
         base.Channel.Subscribe(Key);
