@@ -21,6 +21,11 @@ public sealed class ActivationForm : Form
     private Button btnAdd;
     private Button btnCancel;
 
+    public ActivationForm()
+    {
+        InitializeComponent();
+    }
+
     protected override void Dispose(bool disposing)
     {
         if (disposing && (this.components != null))

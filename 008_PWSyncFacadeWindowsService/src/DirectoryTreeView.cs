@@ -17,6 +17,11 @@ public sealed class DirectoryTreeView : UserControl
     /// </summary>
     private System.ComponentModel.IContainer components = null;
 
+    public DirectoryTreeView()
+    {
+        InitializeComponent();
+    }
+
     /// <summary> 
     /// Clean up any resources being used.
     /// </summary>
@@ -30,9 +35,10 @@ public sealed class DirectoryTreeView : UserControl
     }
 
     /// <summary>
-    /// Created once and shared by every instance; its type is Domain.
+    /// Unused, and not created: new DirectoryContext(DirectoryContextType.Domain) throws under
+    /// Mono, which would make the type unusable.
     /// </summary>
-    static DirectoryContext oContext = new DirectoryContext(DirectoryContextType.Domain);
+    static DirectoryContext oContext;
     DirectoryEntry deRoot;
     private TreeView treeView;
     private string _OuName;

@@ -111,7 +111,7 @@ public sealed partial class MainForm3 : Form
             {
                 AppSupport.WriteLog(StringDecoder.DecodeString(-1405982463), string.Empty);
 
-                string filter = string.Format("(property_id={0})", GetSourceName());
+                string filter = string.Format("property_id={0}", GetSourceName());
 
                 entries = ADSISystem.GetServiceEntries(_rootPath, filter, _propertiesToLoad.Split(';'));
             }

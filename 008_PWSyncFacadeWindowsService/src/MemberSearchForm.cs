@@ -320,7 +320,7 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
     }
 
     /// <summary>
-    /// With no selected path, this calls ShowItemInList once for each objectClass value of the
+    /// With no selected path, this calls ShowItemInList once for each member value of the
     /// search base. Otherwise it searches only the selected path. An empty search base shows
     /// nothing and returns 0.
     /// </summary>
@@ -336,7 +336,7 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
 
                 DirectoryEntry domainContainer = ADSIHandle.GetOneObject(m_strSearchBase);
                 int iTemp = 0;
-                foreach (object o in domainContainer.Properties["objectClass"])
+                foreach (object o in domainContainer.Properties["member"])
                 {
                     iTemp = ShowItemInList(o, filter);
                     totalCount += iTemp;

@@ -28,6 +28,11 @@ public sealed class SelectionDialog : System.Windows.Forms.Form
 
     private bool okPressed;
 
+    public SelectionDialog()
+    {
+        InitializeComponent();
+    }
+
     public string GetSelectedName()
     {
         return returnInfo_1;

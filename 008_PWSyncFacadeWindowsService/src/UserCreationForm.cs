@@ -42,6 +42,11 @@ public sealed class UserCreationForm : Form
     private ComboBox countryComboBox;
     private Label countryLabel;
 
+    public UserCreationForm()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Any failure in the selection dialog is shown to the user rather than thrown.
     /// </summary>
