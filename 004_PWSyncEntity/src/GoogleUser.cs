@@ -1002,12 +1002,12 @@ namespace PWSyncEntity
 
                 if (!string.IsNullOrEmpty(suspended.ToString()))
                 {
-                    stringBuilder.Append(string.Format("\t\"suspended\": {0},\r\n", suspended));
+                    stringBuilder.Append(string.Format("\t\"suspended\": {0},\r\n", suspended ? "true" : "false"));
                 }
 
                 if (!string.IsNullOrEmpty(changePasswordAtNextLogin.ToString()))
                 {
-                    stringBuilder.Append(string.Format("\t\"changePasswordAtNextLogin\": {0},\r\n", changePasswordAtNextLogin));
+                    stringBuilder.Append(string.Format("\t\"changePasswordAtNextLogin\": {0},\r\n", changePasswordAtNextLogin ? "true" : "false"));
                 }
 
                 if (!string.IsNullOrEmpty(ipWhitelisted.ToString()))

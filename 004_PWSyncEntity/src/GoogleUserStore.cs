@@ -65,7 +65,7 @@ namespace PWSyncEntity {
         public static string getGoogleUsersRaw(PWSyncGoogle oPWSyncGoogle) {
             RestClient oRestClient = new RestClient();
             // 500 is the page size asked for per request.
-            string sURI = "https://www.googleapis.com/admin/directory/v1/users?domain={0}&maxResults=500";
+            string sURI = GoogleJsonWebToken.ApiBase + "/admin/directory/v1/users?domain={0}&maxResults=500";
             string sResponse = string.Empty;
             try {
                 sURI = string.Format(sURI, oPWSyncGoogle.DomainName);
@@ -123,7 +123,7 @@ namespace PWSyncEntity {
         public static GoogleUser updateGoogleUser(PWSyncGoogle oPWSyncGoogle, GoogleUser oGoogleUser) {
             PWSyncGoogleStore oPWSyncGoogleStore = new PWSyncGoogleStore();
             RestClient oRestClient = new RestClient();
-            string sURI = "https://www.googleapis.com/admin/directory/v1/users/{0}";
+            string sURI = GoogleJsonWebToken.ApiBase + "/admin/directory/v1/users/{0}";
             string sMessage = string.Empty;
             string sResponse = string.Empty;
             Stream s = null;
@@ -193,7 +193,7 @@ namespace PWSyncEntity {
         public static GoogleUser createGoogleUser(PWSyncGoogle oPWSyncGoogle, GoogleUser oGoogleUser) {
             PWSyncGoogleStore oPWSyncGoogleStore = new PWSyncGoogleStore();
             RestClient oRestClient = new RestClient();
-            string sURI = "https://www.googleapis.com/admin/directory/v1/users";
+            string sURI = GoogleJsonWebToken.ApiBase + "/admin/directory/v1/users";
             string sMessage = string.Empty;
             string sResponse = string.Empty;
             Stream s = null;
@@ -261,7 +261,7 @@ namespace PWSyncEntity {
 
             try {
                 RestClient oRestClient = new RestClient();
-                string sURI = "https://www.googleapis.com/admin/directory/v1/users/{0}";
+                string sURI = GoogleJsonWebToken.ApiBase + "/admin/directory/v1/users/{0}";
                 sURI = string.Format(sURI, oGoogleUser.targetKeyValue);
                 oRestClient.EndPoint = sURI;
                 oRestClient.Method = HttpVerb.DELETE;

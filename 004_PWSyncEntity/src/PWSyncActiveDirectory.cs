@@ -9,6 +9,22 @@ namespace PWSyncEntity
     /// </summary>
     public class PWSyncActiveDirectory : PWSyncServerUser
     {
+        // SMTPConfig: nine Y/N flags; ADConfigure: four "key=value" parts.
+        private const string hash_basic_format = "{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}";
+        private const string hash_config_basic_format = "DefaultOU={0};PrincipalDomain={1};GroupTargetKeyAttribute={2};TwoWay={3}";
+        private const string hash_config_default_ou = "DefaultOU";
+        private const string hash_config_domain_name = "PrincipalDomain";
+        private const string hash_config_target_key_name = "GroupTargetKeyAttribute";
+        private const string hash_config_twoway = "TwoWay";
+
+        /// <summary>
+        /// SMTPConfig starts with its nine flags off.
+        /// </summary>
+        public PWSyncActiveDirectory()
+        {
+            this["SMTPConfig"] = "N:N:N:N:N:N:N:N:N";
+        }
+
         #region Properties
 
         #region SMTP Properties
@@ -305,10 +321,11 @@ namespace PWSyncEntity
         /// Builds the full field-name list: the base class's names first, then this class's names
         /// in order. Every key read through this[...] in this class appears here.
         /// </summary>
-        internal override string[] __ne89d49c61d411cc5232c0671()
+        internal override string[] AttributesStr
         {
+            get {
             StringBuilder builder = new StringBuilder();
-            builder.Append(string.Join(";", base.__ne89d49c61d411cc5232c0671()));
+            builder.Append(string.Join(";", base.AttributesStr));
             // Separator between the base names and this class's names. Without it, the last base
             // name and "SMTPServer" would merge into one entry.
             builder.Append(";");
@@ -323,6 +340,7 @@ namespace PWSyncEntity
     
             // The final list is the base names followed by the 16 names added above.
             return builder.ToString().Split(';');
+        }
         }
 
         /// <summary>

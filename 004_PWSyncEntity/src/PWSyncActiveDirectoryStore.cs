@@ -60,15 +60,15 @@ namespace PWSyncEntity
                 oPWSyncActiveDirectory.UserPrincipalName = String.Format("{0}@{1}", oPWSyncActiveDirectory.Name, upnSuffix);
                 // The value "0" is passed to CreateUser through the command table and removed
                 // again right after creation, so it never stays on the returned object.
-                oPWSyncActiveDirectory.getCommandHt().Add( "PWSyncMaximumPasswordAge", "0");
+                oPWSyncActiveDirectory.Properties.Add( "PWSyncMaximumPasswordAge", "0");
 
                 #endregion
 
                 #region ユーザ作成
-                userEntry = ADSIHandle.CreateUser(oPWSyncActiveDirectory.Name, oPWSyncActiveDirectory.getCommandHt(), UserOUPath, Password, LdapUserName, LdapPassword);
+                userEntry = ADSIHandle.CreateUser(oPWSyncActiveDirectory.Name, oPWSyncActiveDirectory.Properties, UserOUPath, Password, LdapUserName, LdapPassword);
                 oPWSyncActiveDirectory.Key = userEntry.Properties["objectSid"].Value.ToString();
                 oPWSyncActiveDirectory.SAMAccountName = userEntry.Properties["SAMAccountName"].Value.ToString();
-                oPWSyncActiveDirectory.getCommandHt().Remove("PWSyncMaximumPasswordAge");
+                oPWSyncActiveDirectory.Properties.Remove("PWSyncMaximumPasswordAge");
 
                 //パスワード無期限(LDAPで登録できない属性をADSI使って無理やり登録)
                 try
@@ -131,7 +131,7 @@ namespace PWSyncEntity
                         PWSyncActiveDirectory activeDirectory = new PWSyncActiveDirectory();
                         List<PWSyncClientConfig> clientConfigs = new List<PWSyncClientConfig>();
                         DirectoryEntry memberEntry = ADSIHandle.GetOneObject(member.ToString(), LdapUserName, LdapPassword);
-                        foreach (String propName in activeDirectory.getPropertyNames())
+                        foreach (String propName in activeDirectory.AttributesStr)
                         {
                             if (memberEntry.Properties[propName] != null)
                             {
@@ -149,11 +149,11 @@ namespace PWSyncEntity
                                 }
                                 // Every property name gets an entry, so callers always find a key,
                                 // empty when the attribute has no value.
-                                activeDirectory.getCommandHt()[propName] = PropValue;
+                                activeDirectory.Properties[propName] = PropValue;
                             }
                             else
                             {
-                                activeDirectory.getCommandHt()[propName] = String.Empty;
+                                activeDirectory.Properties[propName] = String.Empty;
                             }
                         }
                         memberEntry.Close();
@@ -194,12 +194,12 @@ namespace PWSyncEntity
             activeDirectory.Key = Key;
             try
             {
-                userEntry = ADSIHandle.GetOneObject(activeDirectory.getCommandHt()["objectSid"].ToString(), LdapUserName, LdapPassword);
+                userEntry = ADSIHandle.GetOneObject(activeDirectory.Properties["objectSid"].ToString(), LdapUserName, LdapPassword);
 
                 List<PWSyncClientConfig> clientConfigs = new List<PWSyncClientConfig>();
 
-                foreach (String propName in activeDirectory.getPropertyNames())
-                    activeDirectory.getCommandHt()[propName] = userEntry.Properties[propName].Value == null ? String.Empty : userEntry.Properties[propName].Value.ToString();
+                foreach (String propName in activeDirectory.AttributesStr)
+                    activeDirectory.Properties[propName] = userEntry.Properties[propName].Value == null ? String.Empty : userEntry.Properties[propName].Value.ToString();
 
                 userEntry.Close();
 
@@ -230,8 +230,8 @@ namespace PWSyncEntity
             Boolean result = false;
             try
             {
-                String path  = oPWSyncActiveDirectory.getCommandHt()["objectSid"].ToString();
-                Hashtable properties = oPWSyncActiveDirectory.getCommandHt();
+                String path  = oPWSyncActiveDirectory.Properties["objectSid"].ToString();
+                Hashtable properties = oPWSyncActiveDirectory.Properties;
                 // objectSid is excluded from the write; further names could be added separated by
                 // ';'.
                 String ignoreProperties = "objectSid";
@@ -276,7 +276,7 @@ namespace PWSyncEntity
             {
                 PWSyncActiveDirectory activeDirectory = new PWSyncActiveDirectory();
                 activeDirectory.Key = Key;
-                String path = activeDirectory.getCommandHt()["objectSid"].ToString();
+                String path = activeDirectory.Properties["objectSid"].ToString();
                 // The account is deleted before its client settings; the object is built from Key
                 // alone, so ClientConfigurations holds only what the PWSyncActiveDirectory
                 // constructor supplies.

@@ -563,6 +563,16 @@ namespace PWSyncEntity
 			}
 		}
 		/// <summary>
+		/// Names of the settings read from and written to the directory entry.
+		/// </summary>
+		internal string[] getKeys()
+		{
+			return "Name;ServerEndPoint;ServerID;ServerPW;SyncScope;SourceKeyAttribute;HostedDomain;UsersOU;MappingAttribute;CreateUser;Activate;Permission;SubTree;Key;Timer;idle".Split(new char[]
+			{
+				';'
+			});
+		}
+		/// <summary>
 		/// Returns the live table, not a copy, so changes made through it take effect on this
 		/// instance.
 		/// </summary>

@@ -34,11 +34,11 @@ namespace PWSyncEntity
         {
             try
             {
-                ADSISystem.CreateServiceEntry(basePath, string.Format("CN={0},CN={1}", oPWSyncClientConfig.Name, oPWSyncClientConfig.ServerID), oPWSyncClientConfig.oProperties, LdapUserName, LdapPassword);
+                ADSISystem.CreateServiceEntry(basePath, string.Format("CN={0},CN={1}", oPWSyncClientConfig.Name, oPWSyncClientConfig.ServerID), oPWSyncClientConfig.GetSettings(), LdapUserName, LdapPassword);
             }
             catch (Exception ex)
             {
-                try { deletePWSyncClientConfig(oPWSyncClientConfig.oProperties["key"].ToString()); }
+                try { deletePWSyncClientConfig(oPWSyncClientConfig.GetSettings()["Key"].ToString()); }
                 catch { }
                 throw ex;
             
@@ -68,17 +68,17 @@ namespace PWSyncEntity
                     {
                         Hashtable dic2 = (Hashtable)dic[key];
                         oPWSyncClientConfig = new PWSyncClientConfig();
-                        oPWSyncClientConfig.oProperties["key"] = key.Split('-')[0];
+                        oPWSyncClientConfig.GetSettings()["Key"] = key.Split('-')[0];
                         
                         foreach (String Name in oPWSyncClientConfig.getKeys())
                         {
-                            if (Name == "key")
+                            if (Name == "Key")
                             {
-                                oPWSyncClientConfig.oProperties[Name] = dic2[Name]==null ? string.Empty : dic2[Name].ToString().Split('-')[0];
+                                oPWSyncClientConfig.GetSettings()[Name] = dic2[Name]==null ? string.Empty : dic2[Name].ToString().Split('-')[0];
                             }
                             else
                             {
-                                oPWSyncClientConfig.oProperties[Name] = dic2[Name] == null ? string.Empty : dic2[Name].ToString();
+                                oPWSyncClientConfig.GetSettings()[Name] = dic2[Name] == null ? string.Empty : dic2[Name].ToString();
                             }
 
                         }
@@ -108,17 +108,17 @@ namespace PWSyncEntity
             {
                 Hashtable dic = FenleRo.Utils.ADSISystem.GetServiceEntry(basePath, string.Format("CN={0},CN={1}", Name, ServerID), oPWSyncClientConfig.getKeys(),LdapUserName,LdapPassword); 
                     
-                oPWSyncClientConfig.oProperties["key"] = Name;
+                oPWSyncClientConfig.GetSettings()["Key"] = Name;
 
                 foreach (String key in oPWSyncClientConfig.getKeys())
                 {
-                    if (key == "key")
+                    if (key == "Key")
                     {
-                        oPWSyncClientConfig.oProperties[key] = dic[key] == null ? string.Empty : dic[key].ToString().Split('-')[0];
+                        oPWSyncClientConfig.GetSettings()[key] = dic[key] == null ? string.Empty : dic[key].ToString().Split('-')[0];
                     }
                     else
                     {
-                        oPWSyncClientConfig.oProperties[key] = dic[key] == null ? string.Empty : dic[key].ToString();
+                        oPWSyncClientConfig.GetSettings()[key] = dic[key] == null ? string.Empty : dic[key].ToString();
                     }
 
                 }
@@ -141,8 +141,8 @@ namespace PWSyncEntity
             bool bRet = false;
             try
             {
-                String path = oPWSyncClientConfig.oProperties["key"].ToString();
-                obj = FenleRo.Utils.ADSIHandle.SetObject(path, oPWSyncClientConfig.oProperties, "telephoneNumber".Split(new char[]{';'}), LdapUserName, LdapPassword);
+                String path = oPWSyncClientConfig.GetSettings()["Key"].ToString();
+                obj = FenleRo.Utils.ADSIHandle.SetObject(path, oPWSyncClientConfig.GetSettings(), "telephoneNumber".Split(new char[]{';'}), LdapUserName, LdapPassword);
                 obj.Close();
             }
             catch (Exception ex)
@@ -166,7 +166,7 @@ namespace PWSyncEntity
             {
                 oPWSyncClientConfig = new PWSyncClientConfig();
                 oPWSyncClientConfig.Key = Key;
-                path = oPWSyncClientConfig.oProperties["key"].ToString();
+                path = oPWSyncClientConfig.GetSettings()["Key"].ToString();
                 bRet = FenleRo.Utils.ADSIHandle.DeleteObject(path, LdapUserName, LdapPassword);
 
             }
@@ -199,7 +199,7 @@ namespace PWSyncEntity
                 sb.Append("{9D6DCB47-F89B-424e-A48B-1162ADE33BA0}");
                 sb.Append(oPWSyncClientConfig.ServerID);
                 sb.Append("{9D6DCB47-F89B-424e-A48B-1162ADE33BA0}");
-                sb.Append(oPWSyncClientConfig.oProperties["Timer"].ToString());
+                sb.Append(oPWSyncClientConfig.GetSettings()["Timer"].ToString());
                 sb.Append("{9D6DCB47-F89B-424e-A48B-1162ADE33BA0}");
                 sb.Append(oPWSyncClientConfig.SyncScope);
                 sb.Append("{9D6DCB47-F89B-424e-A48B-1162ADE33BA0}");
@@ -220,7 +220,7 @@ namespace PWSyncEntity
                 sb.Append("{9D6DCB47-F89B-424e-A48B-1162ADE33BA0}");
                 sb.Append(oPWSyncClientConfig.Activate ? "Y" : "N");
                 sb.Append("{9D6DCB47-F89B-424e-A48B-1162ADE33BA0}");
-                sb.Append(oPWSyncClientConfig.oProperties["idle"].ToString());
+                sb.Append(oPWSyncClientConfig.GetSettings()["idle"].ToString());
                 sb.Append("{9D6DCB47-F89B-424e-A48B-1162ADE33BA0}");
                 sb.Append(oPWSyncClientConfig.SiteLicenseKey);
 

@@ -349,7 +349,7 @@ namespace PWSyncEntity{
 					// The table holds the password as entered; this getter hands out an encrypted
 					// form. If encryption throws, the caller gets an empty string, not an
 					// exception.
-					key = new EncryptHandle("abcd1234").Encrypt(this.hashSet["passwd"].ToString(), "ENCRYPTION_SALT_PLACEHOLDER");
+					key = new EncryptHandle("abcd1234").Encrypt(this.hashSet["Key"].ToString(), "ENCRYPTION_SALT_PLACEHOLDER");
 				}
 				catch
 				{
@@ -360,17 +360,17 @@ namespace PWSyncEntity{
 			}
 			set
 			{
-				this.hashSet["passwd"] = value;
+				this.hashSet["Key"] = value;
 				try
 				{
 					// Tries to decrypt the incoming value, so both an encrypted value (as returned
 					// by the getter) and plain text can be assigned. If decryption throws, the raw
 					// value is stored as is.
-					this.hashSet["passwd"] = new EncryptHandle("abcd1234").Decrypt(value, "ENCRYPTION_SALT_PLACEHOLDER");
+					this.hashSet["Key"] = new EncryptHandle("abcd1234").Decrypt(value, "ENCRYPTION_SALT_PLACEHOLDER");
 				}
 				catch
 				{
-					this.hashSet["passwd"] = value;
+					this.hashSet["Key"] = value;
 				}   
 			}
 		}
@@ -507,6 +507,14 @@ namespace PWSyncEntity{
         {
             get { return this.hashSet["included_atts_gr"].ToString().Split(';'); }
             set { this.hashSet["included_atts_gr"] = string.Join(";", value); }
+        }
+
+        /// <summary>
+        /// Names of the entries kept in hashSet, read from and written to the directory entry.
+        /// </summary>
+        internal string[] getParamNames()
+        {
+            return "type;displayname;notes;targetkeyattr;subtree;smtp_server;smtp_port;mailfrom;recipient;mailchk;smtp_id;smtp_pw;subject;inittiatorattribute;mailbody;excluded_users;request4;Key;attr_mapping_us;attr_mapping_gr;included_atts_us;included_atts_gr".Split(';');
         }
 
         internal Hashtable GetHashSet()

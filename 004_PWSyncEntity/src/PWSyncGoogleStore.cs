@@ -36,7 +36,7 @@ namespace PWSyncEntity
         {
             try
             {
-                ADSISystem.CreateServiceEntry(ServiceEntryPath, oPWSyncGoogle.Name, oPWSyncGoogle.getParamKeys(), LdapUserName, LdapPassword);
+                ADSISystem.CreateServiceEntry(ServiceEntryPath, oPWSyncGoogle.Name, oPWSyncGoogle.GetHashSet(), LdapUserName, LdapPassword);
             }
             catch (Exception ex)
             {
@@ -44,7 +44,7 @@ namespace PWSyncEntity
                 {
                     // Rollback of a partly created entry uses the "Key" parameter; any failure
                     // here is swallowed so the original creation error is the one reported.
-                    this.disablePWSyncGoogle(oPWSyncGoogle.getParamKeys()["Key"].ToString());
+                    this.disablePWSyncGoogle(oPWSyncGoogle.GetHashSet()["Key"].ToString());
                 }
                 catch
                 {
@@ -84,7 +84,7 @@ namespace PWSyncEntity
                         {
                             // Attributes missing from the directory entry become empty strings, so
                             // every parameter name always has a non-null value.
-                            oaSvc.getParamKeys()[v] = htEntry[v] == null ? String.Empty : htEntry[v].ToString();
+                            oaSvc.GetHashSet()[v] = htEntry[v] == null ? String.Empty : htEntry[v].ToString();
                         }
                         PWSyncGoogles.Add(oaSvc);
                     }
@@ -119,7 +119,7 @@ namespace PWSyncEntity
                 foreach (string name in mynames)
                 {
                     // Missing attributes are stored as empty strings rather than null.
-                    oaSvc.getParamKeys()[name] = (tmp[name] == null ? String.Empty : tmp[name].ToString());
+                    oaSvc.GetHashSet()[name] = (tmp[name] == null ? String.Empty : tmp[name].ToString());
                 }
             }
             catch (Exception ex)
@@ -137,8 +137,8 @@ namespace PWSyncEntity
 
             try
             {
-                string sKey = oPWSyncGoogle.getParamKeys()["Key"].ToString();
-                Hashtable htFileParams = oPWSyncGoogle.getParamKeys();
+                string sKey = oPWSyncGoogle.GetHashSet()["Key"].ToString();
+                Hashtable htFileParams = oPWSyncGoogle.GetHashSet();
                 // Split on ';' gives a one-element array here; more names can be added to the same
                 // string separated by ';'.
                 string ngparams = "SubjectType";
@@ -173,7 +173,7 @@ namespace PWSyncEntity
 
                 // The delete target is read back from the parameter table after setting Key, so it
                 // reflects whatever the Key property stores there.
-                string asd = gObject.getParamKeys()["Key"].ToString();
+                string asd = gObject.GetHashSet()["Key"].ToString();
                 response = ADSIHandle.DeleteObject(
                     asd,
                     this.LdapUserName,

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Utility.Util;
 using FenleRo.Utils;
 
 namespace PWSyncEntity

@@ -27,9 +27,20 @@ namespace PWSyncEntity
         internal virtual string[] AttributeList {
             get
             {
-                // Always a single element, "display". Derived classes may override this.
-                return "display".Split(new char[]{';'});
+                // The names of the settings kept in b64Property. Derived classes may override this.
+                return "name;displayName;notes;targetKeyAttribute;subtree;smtpHost;smtpPort;mailFrom;recipient;sendMail;smtpId;smtpPw;subject;initiatorAttribute;customBody;excludedUsers;rdbmsProperty;Key;userMappedAtts;groupMappedAtts;userIncludeAtts;groupIncludeAtts".Split(new char[]{';'});
             }
+        }
+
+        /// <summary>
+        /// Seeds every setting the getters read; "sendMail" gets its nine flags.
+        /// </summary>
+        public PWSyncRDBMS()
+        {
+            _property = new Hashtable();
+            foreach (string _name in AttributeList)
+                _property[_name] = string.Empty;
+            _property["sendMail"] = "0:0:0:0:0:0:0:0:0";
         }
 
         internal Hashtable b64Property {
@@ -341,11 +352,9 @@ namespace PWSyncEntity
             {
                 // All fourteen fields are rewritten together, each read back through its own
                 // getter, so the field order here must match every other setter in this region.
-                // The string ends with a single ";", and fields are joined by ":" only. As written
-                // it holds no "d:" or "a:" style keys, so getRDBMSProperty finds a field only when
-                // some value happens to contain "x:" for its letter. Treat the getters and setters
-                // here as separate formats and keep any change to one in step with the other.
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                // Each field is written as "letter:value;", the letter its getter looks for in
+                // getRDBMSProperty. Keep any change to one in step with the other.
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        value,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -372,7 +381,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(value),
                                                                                        Database,
@@ -399,7 +408,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        value,
@@ -425,7 +434,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -451,7 +460,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -478,7 +487,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -514,7 +523,7 @@ namespace PWSyncEntity
                 // SHA1 is written as "SHA" so that the getter's mapping reads it back as SHA1. The
                 // other members are stored under their enum names.
                 string PWType = value == EncryptionType.SHA1 ? "SHA" : value.ToString();
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -541,7 +550,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -568,7 +577,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -595,7 +604,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -622,7 +631,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -648,7 +657,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -675,7 +684,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -702,7 +711,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}:{9}:{10}:{11}:{12}:{13};",
+                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -732,7 +741,7 @@ namespace PWSyncEntity
 
                 try
                 {
-                    sRet = new EncryptHandle("1.2.840.113549.3.2").Encrypt(b64Property["rdbmsPassword"].ToString(), @"ENCRYPTION_KEY_PLACEHOLDER");
+                    sRet = new EncryptHandle("1.2.840.113549.3.2").Encrypt(b64Property["Key"].ToString(), @"ENCRYPTION_KEY_PLACEHOLDER");
                 }
                 catch
                 {
@@ -743,15 +752,15 @@ namespace PWSyncEntity
             }
             set {
                 // This first assignment is overwritten by one of the two branches below.
-                b64Property["rdbmsPassword"] = value;
+                b64Property["Key"] = value;
 
                 try
                 {
-                    b64Property["rdbmsPassword"] = new EncryptHandle("1.2.840.113549.3.2").Decrypt(value, @"ENCRYPTION_KEY_PLACEHOLDER");
+                    b64Property["Key"] = new EncryptHandle("1.2.840.113549.3.2").Decrypt(value, @"ENCRYPTION_KEY_PLACEHOLDER");
                 }
                 catch
                 {
-                    b64Property["rdbmsPassword"] = value;
+                    b64Property["Key"] = value;
                 }
             }
         }
@@ -821,11 +830,9 @@ namespace PWSyncEntity
 
                 return htRet;
             }
-            // Writes the table back as ";"-joined entries. A nested table is written as "name:{{"
-            // followed by groups separated by "}{" and pairs separated by ";". This is not the
-            // "&op(" form that the getter reads, so a value set here does not read back the same
-            // way. Splitting the result on ";" also splits the pairs inside nested groups into
-            // separate entries.
+            // Writes the table back as ";"-joined entries. A nested table is written in the
+            // getter's form: its name (with the leading "&" the getter keeps) and "&op(", then
+            // groups separated by ")))" and pairs separated by ")):".
             set {
                 string _key = string.Empty;
                 string _attstr = string.Empty;
@@ -845,21 +852,18 @@ namespace PWSyncEntity
                     }
 
                     Hashtable _hstRef = (Hashtable)value[_key];
-                    // The doubled braces in the format produce the literal "{{".
-                    _attstr = string.Format(@"{0}{1}:{{{{", _attstr, _key);
+                    _attstr = string.Format(@"{0}{1}&op(", _attstr, _key);
 
                     string _refValue = string.Empty;
                     foreach (string _name in _hstRef.Keys)
                     {
-                        // The format "}}{{" produces the literal "}{" between groups.
-                        _refValue = (!string.IsNullOrEmpty(_refValue)) ? string.Format("{0}}}{{", _refValue) : string.Empty;
+                        _refValue = (!string.IsNullOrEmpty(_refValue)) ? string.Format("{0})))", _refValue) : string.Empty;
                         Hashtable _htt = (Hashtable)_hstRef[_name];
                         string _htValue = string.Empty;
 
                         foreach (string _key3 in _htt.Keys)
                         {
-                            _htValue = (!string.IsNullOrEmpty(_htValue)) ? string.Format("{0};", _htValue) : string.Empty;
-                            // Pairs inside a group are joined by ";" with no closing marker.
+                            _htValue = (!string.IsNullOrEmpty(_htValue)) ? string.Format("{0})):", _htValue) : string.Empty;
                             _htValue = string.Format(@"{0}{1}:{2}", _htValue, _key3, _htt[_key3].ToString());
                         }
 

@@ -32,13 +32,13 @@ namespace PWSyncEntity
         {
             try
             {
-                ADSISystem.CreateServiceEntry(this._containerPath, oPWSyncRDBMS.Name, oPWSyncRDBMS.Properties, LdapUserName, LdapPassword);
+                ADSISystem.CreateServiceEntry(this._containerPath, oPWSyncRDBMS.Name, oPWSyncRDBMS.b64Property, LdapUserName, LdapPassword);
             }
             catch (Exception ex)
             {
                 try
                 {
-                    disablePWSyncRDBMS(oPWSyncRDBMS.Properties["Key"].ToString());
+                    disablePWSyncRDBMS(oPWSyncRDBMS.b64Property["Key"].ToString());
                 }
                 catch
                 { }
@@ -55,7 +55,7 @@ namespace PWSyncEntity
             try
             {
                 oPWSyncRDBMS = new PWSyncRDBMS();
-                hashPWSyncRDBMSs = ADSISystem.GetServiceEntries(this._containerPath, oPWSyncRDBMS.AttributesStr, true, LdapUserName, LdapPassword);
+                hashPWSyncRDBMSs = ADSISystem.GetServiceEntries(this._containerPath, oPWSyncRDBMS.AttributeList, true, LdapUserName, LdapPassword);
                 if (hashPWSyncRDBMSs != null && hashPWSyncRDBMSs.Count > 0)
                 {
                     Hashtable hashPWSyncRDBMS;
@@ -64,8 +64,8 @@ namespace PWSyncEntity
                         hashPWSyncRDBMS = (Hashtable)hashPWSyncRDBMSs[Key];
                         oPWSyncRDBMS = new PWSyncRDBMS();
 
-                        foreach (string attr in oPWSyncRDBMS.AttributesStr)
-                            oPWSyncRDBMS.Properties[attr] = hashPWSyncRDBMS[attr] == null ? string.Empty : hashPWSyncRDBMS[attr].ToString();
+                        foreach (string attr in oPWSyncRDBMS.AttributeList)
+                            oPWSyncRDBMS.b64Property[attr] = hashPWSyncRDBMS[attr] == null ? string.Empty : hashPWSyncRDBMS[attr].ToString();
 
                         PWSyncRDBMSs.Add(oPWSyncRDBMS);
                     }
@@ -86,10 +86,10 @@ namespace PWSyncEntity
 
             try
             {
-                hashPWSyncRDBMS = ADSISystem.GetServiceEntry(this._containerPath, Name, oPWSyncRDBMS.AttributesStr, LdapUserName, LdapPassword);
+                hashPWSyncRDBMS = ADSISystem.GetServiceEntry(this._containerPath, Name, oPWSyncRDBMS.AttributeList, LdapUserName, LdapPassword);
 
-                foreach (string attr in oPWSyncRDBMS.AttributesStr)
-                    oPWSyncRDBMS.Properties[attr] = hashPWSyncRDBMS[attr] == null ? string.Empty : hashPWSyncRDBMS[attr].ToString();
+                foreach (string attr in oPWSyncRDBMS.AttributeList)
+                    oPWSyncRDBMS.b64Property[attr] = hashPWSyncRDBMS[attr] == null ? string.Empty : hashPWSyncRDBMS[attr].ToString();
             }
             catch (Exception ex)
             {
@@ -104,8 +104,8 @@ namespace PWSyncEntity
             bool result = false;
             try
             {
-                string path = oPWSyncRDBMS.Properties["Key"].ToString();
-                de = ADSIHandle.SetObject(path, oPWSyncRDBMS.Properties, "Key;ObjectSid;cn;AllMembers;Members".Split(';'), LdapUserName, LdapPassword);
+                string path = oPWSyncRDBMS.b64Property["Key"].ToString();
+                de = ADSIHandle.SetObject(path, oPWSyncRDBMS.b64Property, "Key;ObjectSid;cn;AllMembers;Members".Split(';'), LdapUserName, LdapPassword);
                 de.Close();
             }
             catch (Exception ex)
@@ -122,7 +122,7 @@ namespace PWSyncEntity
             bool result = false;
             try
             {
-                string path = oPWSyncRDBMS.Properties["Key"].ToString();
+                string path = oPWSyncRDBMS.b64Property["Key"].ToString();
                 result = ADSIHandle.DeleteObject(path, this.LdapUserName, this.LdapPassword);
             }
             catch (Exception ex)

@@ -12,6 +12,18 @@ namespace PWSyncEntity
         private List<PWSyncClientConfig> _oPWSyncClientConfigs;
         private Hashtable _Properties;
 
+        /// <summary>
+        /// Seeds every name in AttributesStr with an empty value and starts with no client
+        /// configurations.
+        /// </summary>
+        public PWSyncServerUser()
+        {
+            _Properties = new Hashtable();
+            foreach (string name in AttributesStr)
+                _Properties[name] = string.Empty;
+            _oPWSyncClientConfigs = new List<PWSyncClientConfig>();
+        }
+
         internal virtual string[] AttributesStr
         {
             get
@@ -144,6 +156,12 @@ namespace PWSyncEntity
         {
             get { return _Properties; }
             set { _Properties = value; }
+        }
+
+        internal object this[string name]
+        {
+            get { return Properties[name]; }
+            set { Properties[name] = value; }
         }
     }
 }

@@ -68,7 +68,7 @@ namespace FenleRo.Utils
                 // never sends one.
                 if (!string.IsNullOrEmpty(_postData) && (Method == HttpVerb.POST || Method == HttpVerb.PUT || Method == HttpVerb.DELETE))
                 {
-                    var bytes = System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(_postData);
+                    var bytes = System.Text.Encoding.UTF8.GetBytes(_postData);
                     // ContentLength has to be set before GetRequestStream is called;
                     // HttpWebRequest rejects changes after that.
                     request.ContentLength = bytes.Length;
@@ -119,7 +119,7 @@ namespace FenleRo.Utils
                 request.Headers.Add("Authorization", header);
                 if (!string.IsNullOrEmpty(_postData) && (Method == HttpVerb.POST || Method == HttpVerb.PUT || Method == HttpVerb.DELETE))
                 {
-                    var bytes = System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(_postData);
+                    var bytes = System.Text.Encoding.UTF8.GetBytes(_postData);
                     request.ContentLength = bytes.Length;
                     using (var writeStream = new StreamWriter(request.GetRequestStream()))
                     {
@@ -128,7 +128,7 @@ namespace FenleRo.Utils
                 }
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    if (response.StatusCode != HttpStatusCode.OK && response.StatusCode.ToString().ToLower() != "fault")
+                    if (response.StatusCode != HttpStatusCode.OK && response.StatusCode != HttpStatusCode.NoContent && response.StatusCode.ToString().ToLower() != "fault")
                     {
                         var message = String.Format("Request failed. Received HTTP {0}", response.StatusCode);
                         throw new ApplicationException(message);
