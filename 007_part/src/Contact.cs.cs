@@ -15,6 +15,9 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
 
     public static string cachedSetting = string.Empty;
 
+    // Mono gives a new callback channel object at each GetCallbackChannel call, so the session keeps the one it subscribed
+    private IPWSyncMonitoringContactCallback subscribed = null;
+
     public MonitoringContactService()
     {
         if (string.IsNullOrEmpty(cachedSetting))
@@ -51,7 +54,7 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
                     , string.Empty
                 );
 
-            IPWSyncMonitoringContactCallback connection = OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>();
+            IPWSyncMonitoringContactCallback connection = subscribed = OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>();
 
             Callbacks += new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(connection.OnEventReceived);
 
@@ -90,7 +93,7 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
                         , string.Empty
                     );
 
-        IPWSyncMonitoringContactCallback connection = OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>();
+        IPWSyncMonitoringContactCallback connection = subscribed ?? OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>();
 
         Callbacks -= new MonitoringEventHandler<string, string, string, string,string, string, string>(connection.OnEventReceived);
         AppLogger.LogMessage(
@@ -146,7 +149,18 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
                             , string.Empty
                 );
 
-                Callbacks(who, what, where, when, message, instructions, original);
+                foreach (MonitoringEventHandler<string, string, string, string, string, string, string> callback in Callbacks.GetInvocationList())
+                {
+                    try
+                    {
+                        callback(who, what, where, when, message, instructions, original);
+                    }
+                    catch
+                    {
+                        // a subscriber that has gone away is dropped, the others still receive the event
+                        Callbacks -= callback;
+                    }
+                }
 
                 AppLogger.LogMessage(
                             string.Format(

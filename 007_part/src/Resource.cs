@@ -24,8 +24,8 @@ namespace PWSyncMonitoringWindowsService
         // log files and event log
         internal const string LOG_FILE_FORMAT = "{0}";
         internal const string LARGE_DATETIME_GROUP = "{0}_{1}.log";
-        internal const string SIMPLE_DATETIME_LOG = "{0} {1}";
-        internal const string EVENT_DATETIME_LOG = "{0} {1}";
+        internal const string SIMPLE_DATETIME_LOG = "{0} {1}\r\n";
+        internal const string EVENT_DATETIME_LOG = "{0} {1}\r\n";
         internal const string TIMESTAMP_FORMAT = "yyyy-MM-dd HH:mm:ss";
         internal const string THERIS_DEFAULT_SRC = "PWSyncMonitoringWindowsService";
         internal const string THERIS_LOG_NAME = "PWSyncMonitoring";

@@ -16,6 +16,9 @@ namespace PWSyncServerWindowsService
         private static List<IPWSyncContactCallback> agents = new List<IPWSyncContactCallback>();
         private static List<CustomUser> customUsers = new List<CustomUser>();
 
+        // Mono gives a new callback channel object at each GetCallbackChannel call, so the session keeps the one it subscribed
+        private IPWSyncContactCallback connection = null;
+
         #region Subscription
         public void Subscribe(string Key)
         {
@@ -24,7 +27,7 @@ namespace PWSyncServerWindowsService
 
         public void Unsubscribe()
         {
-            Drop(subscribers, OperationContext.Current.GetCallbackChannel<IPWSyncContactCallback>());
+            Drop(subscribers, connection);
         }
 
         public void SubscribeAgent(string Key)
@@ -34,12 +37,13 @@ namespace PWSyncServerWindowsService
 
         public void UnsubscribeAgent()
         {
-            Drop(agents, OperationContext.Current.GetCallbackChannel<IPWSyncContactCallback>());
+            Drop(agents, connection);
         }
 
-        private static void Keep(List<IPWSyncContactCallback> list)
+        private void Keep(List<IPWSyncContactCallback> list)
         {
-            IPWSyncContactCallback connection = OperationContext.Current.GetCallbackChannel<IPWSyncContactCallback>();
+            if (connection == null)
+                connection = OperationContext.Current.GetCallbackChannel<IPWSyncContactCallback>();
 
             lock (lockObj)
             {
@@ -64,24 +68,7 @@ namespace PWSyncServerWindowsService
         #region Passwords
         public int SendPasswordToServer(string UserName, string Password, string Key, string Domain, string AuthID)
         {
-            IPWSyncContactCallback[] connections;
-            lock (lockObj)
-            {
-                connections = subscribers.ToArray();
-            }
-
-            foreach (IPWSyncContactCallback connection in connections)
-            {
-                try
-                {
-                    connection.OnPasswordReceived(UserName, Password, Key, Domain, AuthID);
-                }
-                catch
-                {
-                    // the subscriber has gone away
-                    Drop(subscribers, connection);
-                }
-            }
+            HandOn(subscribers, delegate(IPWSyncContactCallback connection) { connection.OnPasswordReceived(UserName, Password, Key, Domain, AuthID); });
 
             return 0;
         }
@@ -91,26 +78,31 @@ namespace PWSyncServerWindowsService
             if (FindCustomUser(UserName) == null)
                 return string.Empty;
 
+            HandOn(agents, delegate(IPWSyncContactCallback connection) { connection.OnCustomPasswordReceived(UserName, Password, Key, Domain, AuthID); });
+
+            return Password;
+        }
+
+        private static void HandOn(List<IPWSyncContactCallback> list, Action<IPWSyncContactCallback> call)
+        {
             IPWSyncContactCallback[] connections;
             lock (lockObj)
             {
-                connections = agents.ToArray();
+                connections = list.ToArray();
             }
 
             foreach (IPWSyncContactCallback connection in connections)
             {
                 try
                 {
-                    connection.OnCustomPasswordReceived(UserName, Password, Key, Domain, AuthID);
+                    call(connection);
                 }
                 catch
                 {
-                    // the agent has gone away
-                    Drop(agents, connection);
+                    // the subscriber has gone away
+                    Drop(list, connection);
                 }
             }
-
-            return Password;
         }
         #endregion
 
