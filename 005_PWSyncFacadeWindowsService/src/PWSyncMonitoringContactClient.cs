@@ -4,6 +4,11 @@ using System.ServiceModel;
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
 public partial class PWSyncMonitoringContactClient : System.ServiceModel.DuplexClientBase<IPWSyncMonitoringContact>, IPWSyncMonitoringContact {
+    
+    public PWSyncMonitoringContactClient(System.ServiceModel.InstanceContext callbackInstance, System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+            base(callbackInstance, binding, remoteAddress) {
+    }
+    
     public void Subscribe(string Key) {
         base.Channel.Subscribe(Key);
     }

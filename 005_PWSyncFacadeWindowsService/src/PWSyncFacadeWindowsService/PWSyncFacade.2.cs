@@ -18,15 +18,15 @@ namespace PWSyncFacadeWindowsService
             bool b = false;
             try
             {
-                this.cs = String.Format("<LDAP://{0}/>", strtargetKeyAttribute, strtargetKeyValue);
-                Logger.LogInfo(String.Format("Search path: {0}", this.cs), string.Empty);
+                this.cs = String.Format("({0}={1})", strtargetKeyAttribute, EscapeLdapFilterValue(strtargetKeyValue));
+                LogHandler.WriteToEventLog(String.Format("Search path: {0}", this.cs), string.Empty);
                 Hashtable authUserProperty = ADSIHandle.GetObjectProperties(this.cs, "(objectClass=*)".Split(';'), strtargetKeyAttribute, string.Empty, string.Empty, string.Empty, string.Empty);
                 // Only a search that returns exactly one entry goes on. Zero or several hits leave
                 // the result false without reading any settings.
                 if (authUserProperty.Count == 1)
                 {
                     string strvalue = ((Hashtable)authUserProperty[strtargetKeyValue])["objectGUID"].ToString();
-                    DirectoryEntry deEntry = ADSIHandle.GetOneObject(PWSyncFacade.cj);
+                    DirectoryEntry deEntry = ADSIHandle.GetOneObject(PWSyncFacade.groupPath);
                     IEnumerator ie = deEntry.Properties["objectGUID"].GetEnumerator();
                     while (ie.MoveNext())
                     {
@@ -45,8 +45,8 @@ namespace PWSyncFacadeWindowsService
                                 break;
                             }
 
-                            this.dj = ((Hashtable)authUserProperty[strtargetKeyValue])["cn"].ToString();
-                            this.cv = ((Hashtable)authUserProperty[strtargetKeyValue])["targetkey"].ToString();
+                            this.mappedAttrKeys = ((Hashtable)authUserProperty[strtargetKeyValue])["cn"].ToString();
+                            this.targetOU = ((Hashtable)authUserProperty[strtargetKeyValue])["targetkey"].ToString();
                             this.ct = ((Hashtable)authUserProperty[strtargetKeyValue])["targetname"].ToString();
 
                             this.dd = ((Hashtable)authUserProperty[strtargetKeyValue])["pwdLastSet"].ToString();
@@ -64,42 +64,50 @@ namespace PWSyncFacadeWindowsService
                                 // by ';'. The "||" join is not one of the split separators, so it
                                 // stays inside one element. For example, "a@x;b@y" joined with
                                 // "c@z" splits into ["a@x", "b@y||c@z"].
-                                Newadmin = String.Format("{0}||{1}", Newadmin, PWSyncFacade.co);
-                                Logger.LogInfo(String.Format("Notification Email address for Administator : {0}", PWSyncFacade.co), string.Empty);
+                                Newadmin = String.Format("{0}||{1}", Newadmin, PWSyncFacade.groupMembers);
+                                LogHandler.WriteToEventLog(String.Format("Notification Email address for Administator : {0}", PWSyncFacade.groupMembers), string.Empty);
                             }
                             else
                             {
-                                Newadmin = PWSyncFacade.co;
-                                Logger.LogInfo(String.Format("Notification Email address for Administator : {0}", PWSyncFacade.co), string.Empty);
+                                Newadmin = PWSyncFacade.groupMembers;
+                                LogHandler.WriteToEventLog(String.Format("Notification Email address for Administator : {0}", PWSyncFacade.groupMembers), string.Empty);
                             }
 
-                            this.da = Newadmin.Split(';');
-                            Logger.LogInfo(String.Format("Notification Email addresses: {0}", (object[])this.da), string.Empty);
+                            this.protectedAccounts = Newadmin.Split(';');
+                            LogHandler.WriteToEventLog(String.Format("Notification Email addresses: {0}", (object[])this.protectedAccounts), string.Empty);
 
                             // Excluded users are separated by ':'. The other list attributes use
                             // ';'.
-                            this.cw = ((Hashtable)authUserProperty[strtargetKeyValue])["excludedusers"].ToString().Split(':');
-                            this.cx = ((Hashtable)authUserProperty[strtargetKeyValue])["userincludeatts"].ToString().Split(';');
+                            this.operationModes = ((Hashtable)authUserProperty[strtargetKeyValue])["excludedusers"].ToString().Split(':');
+                            this.singleAuthKeyValue = ((Hashtable)authUserProperty[strtargetKeyValue])["userincludeatts"].ToString().Split(';');
                             this.cy = ((Hashtable)authUserProperty[strtargetKeyValue])["usermappeddetailatts"].ToString().Split(';');
                             this.cz = ((Hashtable)authUserProperty[strtargetKeyValue])["passwordmonitor"].ToString().Split(';');
                             this.db = ((Hashtable)authUserProperty[strtargetKeyValue])["usermlateraldetailatts"].ToString().Split(';');
 
-                            this.cq = dr(this.cz, "type");
-                            this.cr = dr(this.cz, "action");
-                            this.dc = dr(this.cz, "updateaction");
-                            this.cu = dr(this.cz, "keyattribute");
-                            this.de = dr(this.cz, "services");
-                            this.df = dr(this.cz, "emailaddress");
+                            this.cq = get_rado(this.cz, "type");
+                            this.forcastID = get_rado(this.cz, "action");
+                            this.dc = get_rado(this.cz, "updateaction");
+                            this.destDomainAccountAttr = get_rado(this.cz, "keyattribute");
+                            this.extraIdFilter = get_rado(this.cz, "services");
+                            this.df = get_rado(this.cz, "emailaddress");
                             // Commas are turned into ';' so that both separators work as the same
                             // address list.
                             this.df = this.df.Replace(",", ";");
-                            this.dg = dr(this.cz, "emailsender");
+                            this.dg = get_rado(this.cz, "emailsender");
                             this.dg = this.dg.Replace(",", ";");
+                            this.sourceSystems = get_rado(this.cz, "sources").Split(',');
+                            this.defaultOU = get_rado(this.cz, "defaultou");
+                            this.forceTargetOU = get_rado(this.cz, "forcetargetou") == "1";
+                            this.adServerName = get_rado(this.cz, "server");
+                            this.upnSuffix = get_rado(this.cz, "upnsuffix");
+                            this.s_ldapPath = get_rado(this.cz, "ldappath");
+                            this.strBaseFilter = get_rado(this.cz, "basefilter");
+                            this.strADPropties = get_rado(this.cz, "properties");
 
                             string[] strColumns = ((Hashtable)authUserProperty[strtargetKeyValue])["attributedefines"].ToString().Split(';');
                             string[] strTableMapping = ((Hashtable)authUserProperty[strtargetKeyValue])["mapindex"].ToString().Split(';');
 
-                            this.dh = new Hashtable();
+                            this.hsAdAttr = new Hashtable();
                             this.di = new Hashtable();
                             foreach (string strColumn in strColumns)
                             {
@@ -110,7 +118,7 @@ namespace PWSyncFacadeWindowsService
                                 string[] strOneColumn = strColumn.Split(':');
                                 if (strOneColumn.Length > 1)
                                 {
-                                    this.dh.Add(strOneColumn[0], strOneColumn[1]);
+                                    this.hsAdAttr.Add(strOneColumn[0], strOneColumn[1]);
                                 }
                             }
                             foreach (string strMapping in strTableMapping)
@@ -125,7 +133,7 @@ namespace PWSyncFacadeWindowsService
                             // The result becomes true only after every setting above has been read
                             // without an exception.
                             b = true;
-                            Logger.LogInfo(String.Format("Finished sending email to {0}", this.cs), string.Empty);
+                            LogHandler.WriteToEventLog(String.Format("Finished sending email to {0}", this.cs), string.Empty);
 
                             break;
                         }
@@ -281,7 +289,7 @@ namespace PWSyncFacadeWindowsService
                             strMessage.AppendLine(String.Format("User ID: {0},Primary E-mail: {1}, Target Key: {2}, Target Key Value: {3}, \n Filter Value : {4}", user.id, user.primaryEmail, user.targetKey, user.targetKeyValue, pwGoogleConfig.Filter));
                         }
                     }
-                    Logger.LogInfo(strMessage.ToString(), String.Empty);
+                    LogHandler.WriteToEventLog(strMessage.ToString(), String.Empty);
                     strMessage.Remove(0, strMessage.Length);
                     // Exactly one match is required. Several matches mean the filter is not
                     // unique.
@@ -309,7 +317,7 @@ namespace PWSyncFacadeWindowsService
                         // needs lower-case entries to catch a match.
                         if ((!string.IsNullOrEmpty(match.targetKeyValue)) && (Array.IndexOf(pwGoogleConfig.ExcludedUsers, match.targetKeyValue.ToLower()) > -1))
                         {
-                            Logger.LogInfo(String.Format("Excluded Host:{0} Username: {1} Request: {2} AuthID: {3}", match.targetKeyValue.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
+                            LogHandler.WriteToEventLog(String.Format("Excluded Host:{0} Username: {1} Request: {2} AuthID: {3}", match.targetKeyValue.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
                             throw new System.Exception(String.Format("Excluded user Google user deletion cannot be performed:  {0}", match.targetKeyValue.ToLower()));
                         }
 
@@ -322,7 +330,7 @@ namespace PWSyncFacadeWindowsService
                         }
                         else
                         {
-                            Logger.LogInfo(String.Format("Google user not deleted Username: {0} Host: {1} Filter: {2} Target Key Value:  {3}", UserName, cv, pwGoogleConfig.Filter, oXmlDoc.SelectSingleNode("//TargetKeyValue").InnerText), string.Empty);
+                            LogHandler.WriteToEventLog(String.Format("Google user not deleted Username: {0} Host: {1} Filter: {2} Target Key Value:  {3}", UserName, targetOU, pwGoogleConfig.Filter, oXmlDoc.SelectSingleNode("//TargetKeyValue").InnerText), string.Empty);
 
 
                         }
@@ -382,7 +390,7 @@ namespace PWSyncFacadeWindowsService
                             strMessage.AppendLine(String.Format("User ID: {0},Primary E-mail: {1}, Target Key: {2}, Target Key Value: {3}, Filter : {4}", user.id, user.primaryEmail, user.targetKey, user.targetKeyValue, pwGoogleConfig.Filter));
                         }
                     }
-                    Logger.LogInfo(strMessage.ToString(), String.Empty);
+                    LogHandler.WriteToEventLog(strMessage.ToString(), String.Empty);
                     strMessage.Remove(0, strMessage.Length);
                     // A single existing match is also treated as a duplicate, because creation
                     // must not reuse a key.
@@ -399,7 +407,7 @@ namespace PWSyncFacadeWindowsService
 
                     if ((!string.IsNullOrEmpty(match.targetKeyValue)) && (Array.IndexOf(pwGoogleConfig.ExcludedUsers, match.targetKeyValue.ToLower()) > -1))
                     {
-                        Logger.LogInfo(String.Format("Excluded Host:{0} Username: {1} Request: {2} AuthID: {3}", match.targetKeyValue.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
+                        LogHandler.WriteToEventLog(String.Format("Excluded Host:{0} Username: {1} Request: {2} AuthID: {3}", match.targetKeyValue.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
                         throw new System.Exception(String.Format("Excluded user Google creation cannot be performed:  {0}", match.targetKeyValue.ToLower()));
                     }
 
@@ -418,11 +426,11 @@ namespace PWSyncFacadeWindowsService
                         if (Array.IndexOf(pwGoogleConfig.UserIncludeAtts, xmlNodeName.Trim()) > -1)
                         {
                             hdUserXMLRequest.Add(xmlNodeName.ToLower(), xmlValue);
-                            Logger.LogInfo(String.Format("Host: {0} Username:{1} Key = {2}, Value = {3},Attribute = {4}", oXmlDoc.SelectSingleNode("//TargetKeyValue").InnerText, UserName, xmlnode.Name, xmlValue, xmlNodeName), string.Empty);
+                            LogHandler.WriteToEventLog(String.Format("Host: {0} Username:{1} Key = {2}, Value = {3},Attribute = {4}", oXmlDoc.SelectSingleNode("//TargetKeyValue").InnerText, UserName, xmlnode.Name, xmlValue, xmlNodeName), string.Empty);
                         }
                         else
                         {
-                            Logger.LogInfo(String.Format("Include attribute defined for host {0} user {1} Key = {2}, Value = {3} is not defined in connector file", oXmlDoc.SelectSingleNode("//TargetKeyValue").InnerText, UserName, xmlnode.Name, xmlValue), String.Empty);
+                            LogHandler.WriteToEventLog(String.Format("Include attribute defined for host {0} user {1} Key = {2}, Value = {3} is not defined in connector file", oXmlDoc.SelectSingleNode("//TargetKeyValue").InnerText, UserName, xmlnode.Name, xmlValue), String.Empty);
                         }
                     }
 
@@ -442,11 +450,11 @@ namespace PWSyncFacadeWindowsService
                         {
                             case "MD5":
                                 match.hashFunction = "MD5";
-                                oldpwd = bm.MD5EncryptBased16(encPWD);
+                                oldpwd = encryptHandle.MD5EncryptBased16(encPWD);
                                 break;
                             case "SHA-1":
                                 match.hashFunction = "SHA-1";
-                                oldpwd = bm.SHAHashBased16(encPWD);
+                                oldpwd = encryptHandle.SHAHashBased16(encPWD);
                                 break;
 
                             default:
@@ -465,7 +473,7 @@ namespace PWSyncFacadeWindowsService
                     }
                     else
                     {
-                        Logger.LogInfo(String.Format("Skipping Google user creation for Username: {0} Targetkey: {1} Filter:{2} Request: {3} ", UserName, cv, pwGoogleConfig.Filter, oXmlDoc.SelectSingleNode("//TargetKeyValue").InnerText), string.Empty);
+                        LogHandler.WriteToEventLog(String.Format("Skipping Google user creation for Username: {0} Targetkey: {1} Filter:{2} Request: {3} ", UserName, targetOU, pwGoogleConfig.Filter, oXmlDoc.SelectSingleNode("//TargetKeyValue").InnerText), string.Empty);
 
 
                     }

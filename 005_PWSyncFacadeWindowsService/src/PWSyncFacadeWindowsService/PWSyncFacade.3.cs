@@ -13,7 +13,6 @@ using PWSyncEntity;
 
 namespace PWSyncFacadeWindowsService
 {
-  [ServiceBehaviorAttribute(InstanceContextMode = System.ServiceModel.InstanceContextMode.PerSession)]
   public partial class PWSyncFacade : IPWSyncContactCallback, IPWSyncMonitoringContactCallback, IPWSyncFacade
   {
     /// <summary>
@@ -64,7 +63,7 @@ namespace PWSyncFacadeWindowsService
                 sbLog.AppendLine(string.Format("Found User with id[{0}], email[{1}], and {2}[{3}]. The filter is [{4}]", oTempGoogleUser.id, oTempGoogleUser.primaryEmail, oPWSyncGoogle.TargetKeyAttribute, oTempGoogleUser.targetKeyValue, oPWSyncGoogle.Filter));
               }
             }
-            GTlib.PWSyncLog(sbLog.ToString(), string.Empty); sbLog.Remove(0, sbLog.Length);
+            LogHandler.WriteToEventLog(sbLog.ToString(), string.Empty); sbLog.Remove(0, sbLog.Length);
             if (intUserCount == 1)
               boolReturnData = true;
             else if (intUserCount > 1)
@@ -86,7 +85,7 @@ namespace PWSyncFacadeWindowsService
               // read.
               if (!string.IsNullOrEmpty(oGoogleUser.targetKeyValue) && Array.IndexOf(oPWSyncGoogle.ExcludedUsers, oGoogleUser.targetKeyValue.ToLower()) > -1)
               {
-                GTlib.PWSyncLog(string.Format("Excluded user {0} from updatePWEncryptedUser request for User id: {1} Request: {2} AuthID: {3}", oGoogleUser.targetKeyValue.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format("Excluded user {0} from updatePWEncryptedUser request for User id: {1} Request: {2} AuthID: {3}", oGoogleUser.targetKeyValue.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
                 throw new Exception(string.Format("Excluded user[{0}] from this update request.", (oGoogleUser.targetKeyValue.ToLower())));
               }
 
@@ -101,22 +100,22 @@ namespace PWSyncFacadeWindowsService
                 if (Array.IndexOf<string>(oPWSyncGoogle.UserIncludeAtts, strNodeName.Trim()) > -1)
                 {
                   oHTUserDetails.Add(strNodeName.ToLower(), strValue);
-                  GTlib.PWSyncLog(string.Format("[Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}. Attribute is [{4}].", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue, strNodeName), string.Empty);
+                  LogHandler.WriteToEventLog(string.Format("[Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}. Attribute is [{4}].", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue, strNodeName), string.Empty);
                 }
                 else
                 {
-                  GTlib.PWSyncLog(string.Format("[Not Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}.", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue), string.Empty);
+                  LogHandler.WriteToEventLog(string.Format("[Not Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}.", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue), string.Empty);
                 }
               }
               string strObjectID = oXmlDoc.SelectSingleNode("//ObjectId").InnerText;
               if (oPWSyncGoogle.UserUpdate)
               {
-                oGoogleUser = updateGooglUserDetailsDictionary(oHTUserDetails, oPWSyncGoogle.UserMappedDetailAtts, oGoogleUser);
+                oGoogleUser = updateGoogleUser(oHTUserDetails, oPWSyncGoogle.UserMappedDetailAtts, oGoogleUser);
                 oGoogleUser = GoogleUserStore.updateGoogleUser(oPWSyncGoogle, oGoogleUser);
               }
               else
               {
-                GTlib.PWSyncLog(string.Format("User[{0}] exists based on Target[{1}], however the config param UserUpdate in PWSyncGoogle Filter[{2}] prevents this function from updating the user. User id: {3}.", UserName, cv, oPWSyncGoogle.Filter, oXmlDoc.SelectSingleNode("//ObjectId").InnerText), string.Empty);
+                LogHandler.WriteToEventLog(string.Format("User[{0}] exists based on Target[{1}], however the config param UserUpdate in PWSyncGoogle Filter[{2}] prevents this function from updating the user. User id: {3}.", UserName, targetOU, oPWSyncGoogle.Filter, oXmlDoc.SelectSingleNode("//ObjectId").InnerText), string.Empty);
               }
             }
           }
@@ -181,11 +180,11 @@ namespace PWSyncFacadeWindowsService
         string strSelectString = oPWsRDBMS.getSelectFullString();
         string strConn = oPWsRDBMS.getConnectionString(false);
         string strConnBlinded = oPWsRDBMS.getConnectionString(true);
-        GTlib.PWSyncLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
+        LogHandler.WriteToEventLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
         rdbmsConnection = new OleDbConnection(strConn);
         OleDbCommand rdbmsCommand = new OleDbCommand();
         strSelectString = bindSqlValues(rdbmsCommand, strSelectString, new Hashtable() { { "username", UserName } });
-        GTlib.PWSyncLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
+        LogHandler.WriteToEventLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
 
         rdbmsCommand.CommandText = strSelectString;
         rdbmsCommand.Connection = rdbmsConnection;
@@ -195,9 +194,9 @@ namespace PWSyncFacadeWindowsService
         try
         {
           rdbmsConnection.Open();
-          GTlib.PWSyncLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
+          LogHandler.WriteToEventLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
           myReader = rdbmsCommand.ExecuteReader();
-          GTlib.PWSyncLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
+          LogHandler.WriteToEventLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
 
           // An excluded key in any returned row aborts the whole operation, not just that row.
           while (myReader.Read())
@@ -209,7 +208,7 @@ namespace PWSyncFacadeWindowsService
               rowCount++;
             else
             {
-              GTlib.PWSyncLog(string.Format("Excluded user [{0}] from deletePWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
+              LogHandler.WriteToEventLog(string.Format("Excluded user [{0}] from deletePWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
               throw new Exception(string.Format("Excluded user from info returned from PWSyncRDBMS request.[{0}]", (oPWsRDBMS.Name)));
             }
           }
@@ -243,7 +242,7 @@ namespace PWSyncFacadeWindowsService
               // The delete is logged with the username inlined and escaped, but it runs with the
               // bound parameter.
               strDeleteStringBlinded = strDeleteStringBlinded.Replace("{{username}}", UserName.Replace("'", "\\'"));
-              GTlib.PWSyncLog(string.Format("Delete string: [{0}] for [{1}] ", strDeleteStringBlinded, strTargetName), string.Empty);
+              LogHandler.WriteToEventLog(string.Format("Delete string: [{0}] for [{1}] ", strDeleteStringBlinded, strTargetName), string.Empty);
               rdbmsCommand.CommandText = strDeleteString;
               // The command still holds the open connection from the select. The finally block
               // closes it once the delete has run.
@@ -251,7 +250,7 @@ namespace PWSyncFacadeWindowsService
             }
             else
             {
-              throw new Exception(string.Format("Settings do not allow the deletion of the User[{0}].  Check the value under the PWSyncRDBMS[{1}] Filter[{2}]. User id: {3}.", UserName, cv, oPWsRDBMS.Filter, oXmlDoc.SelectSingleNode("//ObjectId").InnerText));
+              throw new Exception(string.Format("Settings do not allow the deletion of the User[{0}].  Check the value under the PWSyncRDBMS[{1}] Filter[{2}]. User id: {3}.", UserName, targetOU, oPWsRDBMS.Filter, oXmlDoc.SelectSingleNode("//ObjectId").InnerText));
             }
           }
         }
@@ -295,11 +294,11 @@ namespace PWSyncFacadeWindowsService
         string strSelectString = oPWsRDBMS.getSelectFullString();
         string strConn = oPWsRDBMS.getConnectionString(false);
         string strConnBlinded = oPWsRDBMS.getConnectionString(true);
-        GTlib.PWSyncLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
+        LogHandler.WriteToEventLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
         rdbmsConnection = new OleDbConnection(strConn);
         OleDbCommand rdbmsCommand = new OleDbCommand();
         strSelectString = bindSqlValues(rdbmsCommand, strSelectString, new Hashtable() { { "username", UserName } });
-        GTlib.PWSyncLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
+        LogHandler.WriteToEventLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
 
         rdbmsCommand.CommandText = strSelectString;
         rdbmsCommand.Connection = rdbmsConnection;
@@ -309,9 +308,9 @@ namespace PWSyncFacadeWindowsService
         try
         {
           rdbmsConnection.Open();
-          GTlib.PWSyncLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
+          LogHandler.WriteToEventLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
           myReader = rdbmsCommand.ExecuteReader();
-          GTlib.PWSyncLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
+          LogHandler.WriteToEventLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
           while (myReader.Read())
           {
             strReturnUniqueKey = myReader[oPWsRDBMS.TargetKeyAttribute].ToString().ToLower();
@@ -319,7 +318,7 @@ namespace PWSyncFacadeWindowsService
               rowCount++;
             else
             {
-              GTlib.PWSyncLog(string.Format("Excluded user [{0}] from deletePWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
+              LogHandler.WriteToEventLog(string.Format("Excluded user [{0}] from deletePWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
               throw new Exception(string.Format("Excluded user from info returned from PWSyncRDBMS request.[{0}]", (oPWsRDBMS.Name)));
             }
           }
@@ -345,7 +344,7 @@ namespace PWSyncFacadeWindowsService
           // check sees an empty string and is skipped.
           if (!string.IsNullOrEmpty(strReturnUniqueKey) && Array.IndexOf(oPWsRDBMS.ExcludedUsers, strReturnUniqueKey.ToLower()) > -1)
           {
-            GTlib.PWSyncLog(string.Format("Excluded user {0} from deletePWSyncProvision request for User id: {1} Request: {2} AuthID: {3}", strReturnUniqueKey.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
+            LogHandler.WriteToEventLog(string.Format("Excluded user {0} from deletePWSyncProvision request for User id: {1} Request: {2} AuthID: {3}", strReturnUniqueKey.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
             throw new Exception(string.Format("Excluded user[{0}] from this delete request.", (strReturnUniqueKey)));
           }
 
@@ -359,7 +358,7 @@ namespace PWSyncFacadeWindowsService
             // in the Google update. Two child elements whose names differ only in case make
             // Hashtable.Add throw.
             oHTUserDetails.Add(strNodeName.ToLower(), strValue);
-            GTlib.PWSyncLog(string.Format("[Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}. Attribute is [{4}].", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue, strNodeName), string.Empty);
+            LogHandler.WriteToEventLog(string.Format("[Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}. Attribute is [{4}].", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue, strNodeName), string.Empty);
           }
           string strObjectID = oXmlDoc.SelectSingleNode("//ObjectId").InnerText;
           if (oPWsRDBMS.UserCreate)
@@ -371,10 +370,10 @@ namespace PWSyncFacadeWindowsService
             switch (oPWsRDBMS.PWEncryptionType.ToString())
             {
               case "md5":
-                strCreateString = bm.MD5EncryptBased16(strUserPassword);
+                strCreateString = encryptHandle.MD5EncryptBased16(strUserPassword);
                 break;
               case "sha":
-                strCreateString = bm.SHAHashBased16(strUserPassword);
+                strCreateString = encryptHandle.SHAHashBased16(strUserPassword);
                 break;
               default:
                 strCreateString = strUserPassword;
@@ -410,13 +409,13 @@ namespace PWSyncFacadeWindowsService
             oHTSqlValues["username"] = UserName;
             oHTSqlValues["password"] = strCreateString;
             strCreateFullString = bindSqlValues(rdbmsCommand, strCreateFullString, oHTSqlValues);
-            GTlib.PWSyncLog(string.Format("Create string: [{0}] for User [{1}]", strCreateFullTokenString, strTargetName), string.Empty);
+            LogHandler.WriteToEventLog(string.Format("Create string: [{0}] for User [{1}]", strCreateFullTokenString, strTargetName), string.Empty);
             rdbmsCommand.CommandText = strCreateFullString;
             rdbmsCommand.ExecuteNonQuery();
           }
           else
           {
-            throw new Exception(string.Format("Provisioned user[{0}] based on PWSyncRDBMS[{1}] Filter[{2}].  Request with User id: {3}.  However, User Attributes dictionary UserCreate param is false so this action failed.", UserName, cv, oPWsRDBMS.Filter, oXmlDoc.SelectSingleNode("//ObjectId").InnerText));
+            throw new Exception(string.Format("Provisioned user[{0}] based on PWSyncRDBMS[{1}] Filter[{2}].  Request with User id: {3}.  However, User Attributes dictionary UserCreate param is false so this action failed.", UserName, targetOU, oPWsRDBMS.Filter, oXmlDoc.SelectSingleNode("//ObjectId").InnerText));
           }
         }
         // strReturnUniqueKey is empty after a successful create because no row matched, so the
@@ -458,11 +457,11 @@ namespace PWSyncFacadeWindowsService
         string strSelectString = oPWsRDBMS.getSelectFullString();
         string strConn = oPWsRDBMS.getConnectionString(false);
         string strConnBlinded = oPWsRDBMS.getConnectionString(true);
-        GTlib.PWSyncLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
+        LogHandler.WriteToEventLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
         rdbmsConnection = new OleDbConnection(strConn);
         OleDbCommand rdbmsCommand = new OleDbCommand();
         strSelectString = bindSqlValues(rdbmsCommand, strSelectString, new Hashtable() { { "username", UserName } });
-        GTlib.PWSyncLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
+        LogHandler.WriteToEventLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
         rdbmsCommand.CommandText = strSelectString;
         rdbmsCommand.Connection = rdbmsConnection;
         int rowCount = 0;
@@ -471,9 +470,9 @@ namespace PWSyncFacadeWindowsService
         try
         {
           rdbmsConnection.Open();
-          GTlib.PWSyncLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
+          LogHandler.WriteToEventLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
           myReader = rdbmsCommand.ExecuteReader();
-          GTlib.PWSyncLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
+          LogHandler.WriteToEventLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
           // This list opening is overwritten by the result message at the end of the method
           // whenever the method succeeds.
           strProcessMessage = string.Format("<{0}List>", oPWsRDBMS.TargetKeyAttribute);
@@ -484,7 +483,7 @@ namespace PWSyncFacadeWindowsService
               rowCount++;
             else
             {
-              GTlib.PWSyncLog(string.Format("Excluded user [{0}] from deletePWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
+              LogHandler.WriteToEventLog(string.Format("Excluded user [{0}] from deletePWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
               throw new Exception(string.Format("Excluded user from info returned from PWSyncRDBMS request.[{0}]", (oPWsRDBMS.Name)));
             }
           }
@@ -517,7 +516,7 @@ namespace PWSyncFacadeWindowsService
               string strNodeName = oChildNode.Name;
               string strValue = HttpUtility.HtmlDecode(oChildNode.InnerText.Trim());
               oHTUserDetails.Add(strNodeName.ToLower(), strValue);
-              GTlib.PWSyncLog(string.Format("[Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}. Attribute is [{4}].", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue, strNodeName), string.Empty);
+              LogHandler.WriteToEventLog(string.Format("[Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}. Attribute is [{4}].", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue, strNodeName), string.Empty);
             }
             string strObjectID = oXmlDoc.SelectSingleNode("//ObjectId").InnerText;
 
@@ -543,13 +542,13 @@ namespace PWSyncFacadeWindowsService
               }
               oHTSqlValues["username"] = UserName;
               strUpdateString = bindSqlValues(rdbmsCommand, strUpdateString, oHTSqlValues);
-              GTlib.PWSyncLog(string.Format("Update string: [{0}] for User [{1}]", strUpdateStringTokens, strTargetName), string.Empty);
+              LogHandler.WriteToEventLog(string.Format("Update string: [{0}] for User [{1}]", strUpdateStringTokens, strTargetName), string.Empty);
               rdbmsCommand.CommandText = strUpdateString;
               rdbmsCommand.ExecuteNonQuery();
             }
             else
             {
-              throw new Exception(string.Format("Provisioned user[{0}] based on PWSyncRDBMS[{1}] Filter[{2}].  Request with User id: {3}.  However, User Attributes dictionary UserUpdate param is false so this action failed.", UserName, cv, oPWsRDBMS.Filter, oXmlDoc.SelectSingleNode("//ObjectId").InnerText));
+              throw new Exception(string.Format("Provisioned user[{0}] based on PWSyncRDBMS[{1}] Filter[{2}].  Request with User id: {3}.  However, User Attributes dictionary UserUpdate param is false so this action failed.", UserName, targetOU, oPWsRDBMS.Filter, oXmlDoc.SelectSingleNode("//ObjectId").InnerText));
             }
           }
         }
@@ -590,20 +589,20 @@ namespace PWSyncFacadeWindowsService
         string strSelectString = oPWsRDBMS.getSelectFullString();
         string strConn = oPWsRDBMS.getConnectionString(false);
         string strConnBlinded = oPWsRDBMS.getConnectionString(true);
-        GTlib.PWSyncLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
+        LogHandler.WriteToEventLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
         OleDbConnection rdbmsConnection = new OleDbConnection(strConn);
         OleDbCommand rdbmsCommand = new OleDbCommand();
         strSelectString = bindSqlValues(rdbmsCommand, strSelectString, new Hashtable() { { "username", UserName } });
-        GTlib.PWSyncLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
+        LogHandler.WriteToEventLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
         rdbmsCommand.CommandText = strSelectString;
         rdbmsCommand.Connection = rdbmsConnection;
         int rowCount = 0;
         try
         {
           rdbmsConnection.Open();
-          GTlib.PWSyncLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
+          LogHandler.WriteToEventLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
           OleDbDataReader myReader = rdbmsCommand.ExecuteReader();
-          GTlib.PWSyncLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
+          LogHandler.WriteToEventLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
           strReturnUniqueKey = string.Empty;
           strProcessMessage = string.Format("<{0}List>", oPWsRDBMS.TargetKeyAttribute);
           while (myReader.Read())
@@ -625,7 +624,7 @@ namespace PWSyncFacadeWindowsService
             }
             else
             {
-              GTlib.PWSyncLog(string.Format("Excluded user [{0}] from getPWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
+              LogHandler.WriteToEventLog(string.Format("Excluded user [{0}] from getPWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
               // An excluded row replaces the message with an empty element, so when it is the last
               // row it hides the earlier ones.
               strProcessMessage = string.Format("<{0} />", oPWsRDBMS.TargetKeyAttribute);

@@ -10,7 +10,6 @@ using System.Text;
 using System.Xml;
 using FenleRo.Utils;
 using System.DirectoryServices;
-using System.DirectoryServices.AccountManagement;
 using System.Configuration.Install;
 using System.ComponentModel.Design;
 using System.Net.Mail;
@@ -30,9 +29,9 @@ namespace PWSyncFacadeWindowsService
             string targetGroups = string.Empty;
             try
             {
-                m.bg(a.ae(-1523047859), string.Empty);
-                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
-                strDomain = !string.IsNullOrEmpty(strDomain) ? bm.Decrypt(strDomain, a.ae(-1523052822)) : strDomain;
+                LogHandler.WriteToEventLog(a.ae(-1523047859), string.Empty);
+                AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
+                strDomain = !string.IsNullOrEmpty(strDomain) ? encryptHandle.Decrypt(strDomain, a.ae(-1523052822)) : strDomain;
                 userDomain = string.Empty;
                 userName = string.Empty;
                 authData = AuthID.Split('\\');
@@ -51,13 +50,13 @@ namespace PWSyncFacadeWindowsService
                 }
                 if (userFlag)
                 {
-                    bool doUserExists = this.ds(userDomain, userName);
+                    bool doUserExists = this.checkADUserProperty(userDomain, userName);
                     if (!doUserExists)
                     {
                         new Exception(a.ae(-1523046829));
                         return string.Empty;
                     }
-                    if (string.IsNullOrEmpty(this.cv) && PWSyncFacade.cm)
+                    if (string.IsNullOrEmpty(this.targetOU) && PWSyncFacade.usePortOption)
                     {
                         return string.Empty;
                     }
@@ -67,33 +66,32 @@ namespace PWSyncFacadeWindowsService
                     new Exception(a.ae(-1523046785));
                     return string.Empty;
                 }
-                PWSyncFacade.u deObjInput = new PWSyncFacade.u();
+                Hashtable deObjInput;
                 string strFilter = a.ae(-1523047817);
-                m.bg(string.Format(a.ae(-1523046404), (object)UserName, (object)strFilter), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523046404), (object)UserName, (object)strFilter), string.Empty);
                 StringBuilder sbSyncDisplay = new StringBuilder();
                 userDomain = a.ae(-1523054911);
-                deObjInput.ef = ADSIHandle.GetObjectProperties(strFilter, a.ae(-1523047900).Split(new char[1]
+                deObjInput = ADSIHandle.GetObjectProperties(strFilter, a.ae(-1523047900).Split(new char[1]
 				{
 					';'
-				}), userDomain, string.Empty, string.Empty, this.cv, this.dd);
+				}), userDomain, string.Empty, string.Empty, this.targetOU, this.dd);
 
-                IEnumerator enumerator1 = deObjInput.ef.Keys.GetEnumerator();
+                IEnumerator enumerator1 = deObjInput.Keys.GetEnumerator();
                 try
                 {
                     Func<string, bool> check1 = null;
-                    PWSyncFacade.t dbObjInput = new PWSyncFacade.t();
-                    dbObjInput.ec = deObjInput;
+                    string dbObjInput = null;
                     while (enumerator1.MoveNext())
                     {
-                        dbObjInput.ed = (string)enumerator1.Current;
+                        dbObjInput = (string)enumerator1.Current;
                         if (check1 == null)
-                            check1 = new Func<string, bool>(dbObjInput.ee);
+                            check1 = new Func<string, bool>(s => s == dbObjInput);
 
-                        if (this.da.Where(check1).ToArray().Length == 0)
+                        if (this.protectedAccounts.Where(check1).ToArray().Length == 0)
                         {
                             if (sbSyncDisplay.Length > 0)
                                 sbSyncDisplay.Append(a.ae(-1523050195));
-                            sbSyncDisplay.AppendFormat(a.ae(-1523047807), (object)((Hashtable)deObjInput.ef[(object)dbObjInput.ed])[(object)a.ae(-1523053439)].ToString(), (object)((Hashtable)deObjInput.ef[(object)dbObjInput.ed])[(object)a.ae(-1523053383)].ToString(), PWSyncFacade.cm ? 1 : 0);
+                            sbSyncDisplay.AppendFormat(a.ae(-1523047807), (object)((Hashtable)deObjInput[(object)dbObjInput])[(object)a.ae(-1523053439)].ToString(), (object)((Hashtable)deObjInput[(object)dbObjInput])[(object)a.ae(-1523053383)].ToString(), PWSyncFacade.usePortOption ? 1 : 0);
                         }
                     }
                 }
@@ -106,11 +104,11 @@ namespace PWSyncFacadeWindowsService
 
                 targetGroups = sbSyncDisplay.ToString();
                 sbSyncDisplay.Remove(0, sbSyncDisplay.Length);
-                m.bg(string.Format(a.ae(-1523047470), (object)deObjInput.ef.Count.ToString(), (object)strFilter), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047470), (object)deObjInput.Count.ToString(), (object)strFilter), string.Empty);
             }
             catch (Exception ex)
             {
-                m.bg(string.Format(a.ae(-1523047548), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047548), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
             }
             return targetGroups;
         }
@@ -123,9 +121,9 @@ namespace PWSyncFacadeWindowsService
             string detailsToSync = string.Empty;
             try
             {
-                m.bg(a.ae(-1523047598), string.Empty);
-                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
-                m.bg(string.Format(a.ae(-1523047554), (object)AuthID), string.Empty);
+                LogHandler.WriteToEventLog(a.ae(-1523047598), string.Empty);
+                AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047554), (object)AuthID), string.Empty);
 
                 userDomain = string.Empty;
                 userName = string.Empty;
@@ -147,7 +145,7 @@ namespace PWSyncFacadeWindowsService
                 }
                 if (userFlag)
                 {
-                    bool doUserExists = this.ds(userDomain, userName);
+                    bool doUserExists = this.checkADUserProperty(userDomain, userName);
                     if (!doUserExists)
                     {
                         new Exception(a.ae(-1523046829));
@@ -172,7 +170,7 @@ namespace PWSyncFacadeWindowsService
                             PWSyncGoogle deObjInput = new PWSyncGoogle();
                             PWSyncGoogleStore i1 = new PWSyncGoogleStore();
                             new List<GoogleUser>();
-                            deObjInput = i1.getPWSyncGoogle(this.dj);
+                            deObjInput = i1.getPWSyncGoogle(this.mappedAttrKeys);
                             if (deObjInput.UserCreate)
                                 detailsToSync = a.ae(-1523047620);
                             if (deObjInput.UserDelete)
@@ -191,7 +189,7 @@ namespace PWSyncFacadeWindowsService
                             PWSyncGoogle deObjInput = new PWSyncGoogle();
                             PWSyncGoogleStore i1 = new PWSyncGoogleStore();
                             new List<GoogleUser>();
-                            deObjInput = i1.getPWSyncGoogle(this.dj);
+                            deObjInput = i1.getPWSyncGoogle(this.mappedAttrKeys);
                             if (deObjInput.UserCreate)
                                 detailsToSync = a.ae(-1523047620);
                             if (deObjInput.UserDelete)
@@ -204,11 +202,11 @@ namespace PWSyncFacadeWindowsService
                     }
                     else
                     {
-                        if (cw[6] == a.ae(-1523055586))
+                        if (operationModes[6] == a.ae(-1523055586))
                             detailsToSync = a.ae(-1523047620);
-                        if (cw[7] == a.ae(-1523055586))
+                        if (operationModes[7] == a.ae(-1523055586))
                             detailsToSync = string.Format(a.ae(-1523048253), (object)detailsToSync);
-                        if (cw[8] == a.ae(-1523055586))
+                        if (operationModes[8] == a.ae(-1523055586))
                             detailsToSync = string.Format(a.ae(-1523048238), (object)detailsToSync);
                     }
 
@@ -221,7 +219,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                m.bg(string.Format(a.ae(-1523048196), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048196), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
             }
             return detailsToSync;
         }
@@ -232,7 +230,7 @@ namespace PWSyncFacadeWindowsService
             string dataTypeList = string.Empty;
             try
             {
-                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
+                AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
                 
                 authData = AuthID.Split('\\');
 
@@ -247,10 +245,10 @@ namespace PWSyncFacadeWindowsService
                 }
                 if (detailsParsed)
                 {
-                    string[] userAttribute = bn.ReadMultiSz(a.ae(-1523048355));
-                    string[] attributeToSynch = bn.ReadMultiSz(a.ae(-1523048331));
-                    string[] SynchUserByAttribute = bn.ReadMultiSz(a.ae(-1523048434));
-                    string[] userList = bn.ReadMultiSz(a.ae(-1523048422));
+                    string[] userAttribute = regHandle.ReadMultiSz(a.ae(-1523048355));
+                    string[] attributeToSynch = regHandle.ReadMultiSz(a.ae(-1523048331));
+                    string[] SynchUserByAttribute = regHandle.ReadMultiSz(a.ae(-1523048434));
+                    string[] userList = regHandle.ReadMultiSz(a.ae(-1523048422));
                     dataTypeList = string.Format(a.ae(-1523048386), (object)string.Join(a.ae(-1523050195), userAttribute), (object)string.Join(a.ae(-1523050195), attributeToSynch), (object)string.Join(a.ae(-1523050195), SynchUserByAttribute), (object)string.Join(a.ae(-1523050195), userList));
                 }
                 else
@@ -261,28 +259,9 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                m.bg(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
             }
             return dataTypeList;
-        }
-        private static string EscapeLdapFilterValue(string value)
-        {
-            if (string.IsNullOrEmpty(value))
-                return value;
-            StringBuilder escaped = new StringBuilder(value.Length);
-            foreach (char c in value)
-            {
-                switch (c)
-                {
-                    case '\\': escaped.Append("\\5c"); break;
-                    case '*': escaped.Append("\\2a"); break;
-                    case '(': escaped.Append("\\28"); break;
-                    case ')': escaped.Append("\\29"); break;
-                    case '\0': escaped.Append("\\00"); break;
-                    default: escaped.Append(c); break;
-                }
-            }
-            return escaped.ToString();
         }
         public string getClientPermittedAttributes(string ID, string strSourceKeyAttribute, string strDomain, string AuthID)
         {
@@ -297,9 +276,9 @@ namespace PWSyncFacadeWindowsService
             string UserConfig = string.Empty;
             try
             {
-                m.bg(a.ae(-1523048142), string.Empty);
-                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
-                m.bg(string.Format(a.ae(-1523044644), (object)AuthID, (object)ID), string.Empty);
+                LogHandler.WriteToEventLog(a.ae(-1523048142), string.Empty);
+                AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044644), (object)AuthID, (object)ID), string.Empty);
                 userName = string.Empty;
                 userDomain = string.Empty;
                 authData = AuthID.Split('\\');
@@ -308,7 +287,7 @@ namespace PWSyncFacadeWindowsService
                 {
                     userName = authData[1];
                     userDomain = a.ae(-1523054911);
-                    m.bg(string.Format(a.ae(-1523044676), (object)AuthID), string.Empty);
+                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523044676), (object)AuthID), string.Empty);
                     string fetchUserPropertiesFilter = this.cs;
                     
                     ADSIHandle.GetObjectProperties(fetchUserPropertiesFilter, a.ae(-1523044758).Split(new char[1]
@@ -319,18 +298,18 @@ namespace PWSyncFacadeWindowsService
 
                 string authFilter = string.Format(a.ae(-1523044839), (object)EscapeLdapFilterValue(ID), (object)EscapeLdapFilterValue(AuthID));
                 string authAttributes = a.ae(-1523044824);
-                m.bg(string.Format(a.ae(-1523044525), (object)AuthID, (object)ID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044525), (object)AuthID, (object)ID), string.Empty);
                 Hashtable configInput = ADSISystem.GetServiceEntries(authBase, authFilter, authAttributes.Split(new char[1]
 				{
 					';'
 				}));
-                m.bg(string.Format(a.ae(-1523044585), (object)AuthID, (object)ID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044585), (object)AuthID, (object)ID), string.Empty);
                 if ((configInput != null && configInput.Count > 0))
                 {
-                    m.bg(string.Format(a.ae(-1523045174), (object)configInput.Count.ToString(), (object)AuthID, (object)ID), string.Empty);
+                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523045174), (object)configInput.Count.ToString(), (object)AuthID, (object)ID), string.Empty);
                     Hashtable configOutput = new Hashtable();
                     configOutput = (Hashtable)configInput[(object)string.Format(a.ae(-1523045239), (object)ID, (object)AuthID)];
-                    m.bg(string.Format(a.ae(-1523045217), (object)string.Format(a.ae(-1523045239), (object)ID, (object)AuthID)), string.Empty);
+                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523045217), (object)string.Format(a.ae(-1523045239), (object)ID, (object)AuthID)), string.Empty);
                     string authValue = configOutput[(object)a.ae(-1523053383)].ToString();
                     string wssIndividualAuthValue = authValue.Split(new char[1]
 					{
@@ -383,7 +362,7 @@ namespace PWSyncFacadeWindowsService
                     sbData.Append(wssIndividualAttribute13);
                     sbData.Append(a.ae(-1523044911));
                     sbData.Append(wssIndividualAttribute14);
-                    UserConfig = bm.Encrypt(sbData.ToString(), a.ae(-1523044891));
+                    UserConfig = encryptHandle.Encrypt(sbData.ToString(), a.ae(-1523044891));
                 }
             }
             catch (Exception ex)
@@ -400,9 +379,9 @@ namespace PWSyncFacadeWindowsService
             string PermittedAttributes = string.Empty;
             try
             {
-                m.bg(a.ae(-1523044968), string.Empty);
-                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
-                m.bg(string.Format(a.ae(-1523045046), (object)AuthID), string.Empty);
+                LogHandler.WriteToEventLog(a.ae(-1523044968), string.Empty);
+                AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045046), (object)AuthID), string.Empty);
                 userName = string.Empty;
                 userDomain = string.Empty;
                 authData = AuthID.Split('\\');
@@ -421,13 +400,13 @@ namespace PWSyncFacadeWindowsService
                 }
                 if (userFlag)
                 {
-                    bool doUserExists = this.ds(userDomain, userName);
+                    bool doUserExists = this.checkADUserProperty(userDomain, userName);
                     if (!doUserExists)
                     {
                         new Exception(a.ae(-1523046829));
                         return string.Empty;
                     }
-                    PermittedAttributes = string.Join(a.ae(-1523050195), cx);
+                    PermittedAttributes = string.Join(a.ae(-1523050195), singleAuthKeyValue);
                     
                 }
                 else
@@ -438,7 +417,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                m.bg(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
             }
             return PermittedAttributes;
         }
@@ -449,9 +428,9 @@ namespace PWSyncFacadeWindowsService
             string groupPermittedAttributes = string.Empty;
             try
             {
-                m.bg(a.ae(-1523045119), string.Empty);
-                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
-                m.bg(string.Format(a.ae(-1523045063), (object)AuthID), string.Empty);
+                LogHandler.WriteToEventLog(a.ae(-1523045119), string.Empty);
+                AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045063), (object)AuthID), string.Empty);
                 userName = string.Empty;
                 userDomain = string.Empty;
                 authData = AuthID.Split('\\');
@@ -470,7 +449,7 @@ namespace PWSyncFacadeWindowsService
                 }
                 if (userFlag)
                 {
-                    bool doUserExists = this.ds(userDomain, userName);
+                    bool doUserExists = this.checkADUserProperty(userDomain, userName);
                     if (!doUserExists)
                     {
                         new Exception(a.ae(-1523046829));
@@ -487,7 +466,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                m.bg(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
             }
             return groupPermittedAttributes;
         }
@@ -498,9 +477,9 @@ namespace PWSyncFacadeWindowsService
             string syncTime = string.Empty;
             try
             {
-                m.bg(a.ae(-1523045646), string.Empty);
-                AuthID = bm.Decrypt(AuthID, a.ae(-1523046705));
-                m.bg(string.Format(a.ae(-1523045734), (object)AuthID), string.Empty);
+                LogHandler.WriteToEventLog(a.ae(-1523045646), string.Empty);
+                AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045734), (object)AuthID), string.Empty);
                 userName = string.Empty;
                 userDomain = string.Empty;
                 authData = AuthID.Split('\\');
@@ -519,7 +498,7 @@ namespace PWSyncFacadeWindowsService
                 }
                 if (userFlag)
                 {
-                    bool doUserExists = this.ds(userDomain, userName);
+                    bool doUserExists = this.checkADUserProperty(userDomain, userName);
                     if (!doUserExists)
                     {
                         new Exception(a.ae(-1523046829));
@@ -536,7 +515,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                m.bg(string.Format(a.ae(-1523045808), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045808), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
             }
             return syncTime;
         }

@@ -15,7 +15,6 @@ using System.ServiceModel.Channels;
 using System.Web;
 using FenleRo.Utils;
 using System.DirectoryServices;
-using System.DirectoryServices.AccountManagement;
 
 namespace PWSyncFacadeWindowsService
 {
@@ -32,7 +31,7 @@ namespace PWSyncFacadeWindowsService
             string strResult = string.Empty;
             string strExceptionStatusTmp = "fail";
 
-            m.log("DoWork: request received.", string.Empty);
+            LogHandler.WriteToEventLog("DoWork: request received.", string.Empty);
 
             Hashtable hsGoogleUserInfo = new Hashtable();
 
@@ -67,30 +66,30 @@ namespace PWSyncFacadeWindowsService
             try
             {
                 if (!string.IsNullOrEmpty(ID))
-                    ID = bm.Decrypt(ID, "<ID_DECRYPTION_KEY>");
-                if (IDcontrolByFile)
+                    ID = encryptHandle.Decrypt(ID, "<ID_DECRYPTION_KEY>");
+                if (isBackupClient)
                 {
                     if (ID.ToLower().IndexOf(".cc.") < 0)
                         throw new Exception("This ID is not lawful.");
                 }
-                else if (isCCU)
+                else if (isLicensed)
                 {
-                    if (isCCUcontrol)
+                    if (isTimedLicense)
                     {
-                        if (ExpirationCCU < DateTime.Now)
-                            throw new Exception(string.Format("The service for this sync engine has been expired on {0}.", ExpirationCCU.ToString(datetimeformat)));
-                        tsDate = ExpirationCCU - DateTime.Now;
+                        if (licenseExpiry < DateTime.Now)
+                            throw new Exception(string.Format("The service for this sync engine has been expired on {0}.", licenseExpiry.ToString(datetimeformat)));
+                        tsDate = licenseExpiry - DateTime.Now;
                         if (tsDate.TotalDays < 14)
-                            m.log(string.Format("The service for this sync engine is expired on {0}.", ExpirationCCU.ToString(datetimeformat)), "Warning");
+                            LogHandler.WriteToEventLog(string.Format("The service for this sync engine is expired on {0}.", licenseExpiry.ToString(datetimeformat)), "Warning");
                     }
                 }
                 else
                     throw new Exception("Fail to get the service licence status.");
-                AuthID = bm.Decrypt(AuthID, "<AUTH_ID_DECRYPTION_KEY>");
+                AuthID = encryptHandle.Decrypt(AuthID, "<AUTH_ID_DECRYPTION_KEY>");
                 if (!string.IsNullOrEmpty(strDomain))
-                    strDomain = bm.Decrypt(strDomain, "<DOMAIN_DECRYPTION_KEY>");
+                    strDomain = encryptHandle.Decrypt(strDomain, "<DOMAIN_DECRYPTION_KEY>");
                 strFilter = "(objectClass=user)";
-                m.log(string.Format("PWSyncFacade DoWork: {0}", AuthID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format("PWSyncFacade DoWork: {0}", AuthID), string.Empty);
                 UserName = string.Empty;
                 DomainName = string.Empty;
                 authParts = AuthID.Split('\\');
@@ -111,7 +110,7 @@ namespace PWSyncFacadeWindowsService
                     return strResult;
 
                 // validate user
-                checkUser = AuthorizationCheck(DomainName, UserName);
+                checkUser = checkADUserProperty(DomainName, UserName);
                 if (!checkUser)
                 {
                     return string.Empty;
@@ -120,7 +119,7 @@ namespace PWSyncFacadeWindowsService
                 docStrDomain = new XmlDocument();
                 docStrDomain.XmlResolver = null;
                 // Replace quot and apos specially.
-                stringCommand = HttpUtility.HtmlEncode(strDomain).Replace("&quot;", "&amp;quot;").Replace("&apos;", "&amp;apos;");
+                stringCommand = strDomain.Replace("&quot;", "&amp;quot;").Replace("&apos;", "&amp;apos;");
                 docStrDomain.LoadXml(stringCommand);
                 obType = docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText;
 
@@ -128,20 +127,20 @@ namespace PWSyncFacadeWindowsService
                 {
                     if (obType.IndexOf("GoogleApps.") > -1)
                     {
-                        if (googleIDcontrolByFile)
+                        if (isGoogleBackupClient)
                         {
                             if (ID.ToLower().IndexOf(".cc.") < 0)
                                 throw new Exception("This ID is not lawful.");
                         }
-                        else if (isGoogleUser)
+                        else if (isGoogleLicensed)
                         {
-                            if (isGoogleUserControl)
+                            if (isGoogleTimedLicense)
                             {
-                                if (ExpirationGoogleUser < DateTime.Now)
-                                    throw new Exception(string.Format("The service for sync with Google Apps has been expired on {0}.", ExpirationGoogleUser.ToString(datetimeformat)));
-                                tsDate = ExpirationGoogleUser - DateTime.Now;
+                                if (googleLicenseExpiry < DateTime.Now)
+                                    throw new Exception(string.Format("The service for sync with Google Apps has been expired on {0}.", googleLicenseExpiry.ToString(datetimeformat)));
+                                tsDate = googleLicenseExpiry - DateTime.Now;
                                 if (tsDate.TotalDays < 14)
-                                    m.log(string.Format("The service for sync with Google Apps is expired on {0}.", ExpirationGoogleUser.ToString(datetimeformat)), "Warning");
+                                    LogHandler.WriteToEventLog(string.Format("The service for sync with Google Apps is expired on {0}.", googleLicenseExpiry.ToString(datetimeformat)), "Warning");
                             }
                         }
                         else
@@ -208,20 +207,20 @@ namespace PWSyncFacadeWindowsService
                 {
                     if (obType.IndexOf("RDBMS.") > -1)
                     {
-                        if (rdbmsIDcontrolByFile)
+                        if (isRdbmsBackupClient)
                         {
                             if (ID.ToLower().IndexOf(".cc.") < 0)
                                 throw new Exception("This ID is not lawful.");
                         }
-                        else if (isRDBMSUser)
+                        else if (isRdbmsLicensed)
                         {
-                            if (isRDBMSUserControl)
+                            if (isRdbmsTimedLicense)
                             {
-                                if (ExpirationRDBMSUser < DateTime.Now)
-                                    throw new Exception(string.Format("The service for sync with RDBMS has been expired on {0}.", ExpirationRDBMSUser.ToString(datetimeformat)));
-                                tsDate = ExpirationRDBMSUser - DateTime.Now;
+                                if (rdbmsLicenseExpiry < DateTime.Now)
+                                    throw new Exception(string.Format("The service for sync with RDBMS has been expired on {0}.", rdbmsLicenseExpiry.ToString(datetimeformat)));
+                                tsDate = rdbmsLicenseExpiry - DateTime.Now;
                                 if (tsDate.TotalDays < 14)
-                                    m.log(string.Format("The service for sync with RDBMS is expired on {0}.", ExpirationRDBMSUser.ToString(datetimeformat)), "Warning");
+                                    LogHandler.WriteToEventLog(string.Format("The service for sync with RDBMS is expired on {0}.", rdbmsLicenseExpiry.ToString(datetimeformat)), "Warning");
                             }
                         }
                         else
@@ -320,7 +319,7 @@ namespace PWSyncFacadeWindowsService
                         {
                             attrName = hsAdAttr[attrName].ToString();
                             htCCUUserAttr.Add(attrName, name);
-                            m.log(string.Format("Type: {0}; ID: {1}; Cloud User Attribute {2}, value {3}, convert to {4}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, ocAttr.Name, name, attrName), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Cloud User Attribute {2}, value {3}, convert to {4}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, ocAttr.Name, name, attrName), string.Empty);
                         }
                         else
                         {
@@ -330,30 +329,30 @@ namespace PWSyncFacadeWindowsService
                             }
                             else if (docStrDomain.SelectSingleNode("ProvisioningSyncDescription/Attr[@name='Name']").InnerText == attrName)
                                 htCCUUserAttr.Add(attrName, name);
-                            m.log(string.Format("Type: {0}; ID: {1}; Cloud User Attribute {2}, value {3}, ignored to use other conversion", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, ocAttr.Name, name), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Cloud User Attribute {2}, value {3}, ignored to use other conversion", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, ocAttr.Name, name), string.Empty);
                         }
                     }
                     else
                     {
-                        m.log(string.Format("Type: {0}; ID: {1}; Cloud User Attribute {2}, value {3}, ignored to use", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, ocAttr.Name, name), string.Empty);
+                        LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Cloud User Attribute {2}, value {3}, ignored to use", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, ocAttr.Name, name), string.Empty);
                     }
                 }
                 try
                 {
                     htCCUUserAttr.Add("DomainName", upnSuffix);
-                    m.log(string.Format("Type: {0}; ID: {1}; Cloud User Attribute {2}, value {3}, convert to {4}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, "DomainName", upnSuffix, "DomainName"), string.Empty);
+                    LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Cloud User Attribute {2}, value {3}, convert to {4}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, "DomainName", upnSuffix, "DomainName"), string.Empty);
                 }
                 catch { ;}
 
                 if (htCCUUserAttr[destDomainAccountAttr] != null)
                 {
                     htCCUUserAttr[destDomainAccountAttr] = ID;
-                    m.log(string.Format("Type: {0}; ID: {1}; Set User's Attribute {2} with the ID", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, destDomainAccountAttr), string.Empty);
+                    LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Set User's Attribute {2} with the ID", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, destDomainAccountAttr), string.Empty);
                 }
                 else
                 {
                     htCCUUserAttr.Add(destDomainAccountAttr, ID);
-                    m.log(string.Format("Type: {0}; ID: {1}; Add User's Attribute {2} with the ID", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, destDomainAccountAttr), string.Empty);
+                    LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Add User's Attribute {2} with the ID", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, ID, destDomainAccountAttr), string.Empty);
                 }
 
                 strSearchFilter = string.Empty;
@@ -375,12 +374,12 @@ namespace PWSyncFacadeWindowsService
                         accountName = htCCUUserAttr["sAMAccountName"].ToString();
                         htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
                         newAccountName = htCCUUserAttr["sAMAccountName"].ToString();
-                        strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapValue(accountName));
-                        m.log(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
+                        strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(accountName));
+                        LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
                         domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "sAMAccountName;cn".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                         if (domainUser.Count > 0)
                         {
-                            m.log(string.Format("Type {0}; ID {1}; Found AD Object with value {2}", obType, htCCUUserAttr["cn"].ToString(), accountName), "Information");
+                            LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Found AD Object with value {2}", obType, htCCUUserAttr["cn"].ToString(), accountName), "Information");
                             if (domainUser.Count > 1)
                             {
                                 throw new Exception("Found more than 1 objects, something failed?");
@@ -390,21 +389,21 @@ namespace PWSyncFacadeWindowsService
                                 if (newAccountName.Length > 19)
                                     newAccountName = newAccountName.Substring(0, 15);
                                 newAccountName = string.Format("{0}{1}", newAccountName, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
-                                m.log(string.Format("Type {0}; ID {1}; Account name {2} is in use, changed to {3} ({4})", obType, htCCUUserAttr["cn"].ToString(), accountName, newAccountName, strSearchFilter), "Information");
+                                LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use, changed to {3} ({4})", obType, htCCUUserAttr["cn"].ToString(), accountName, newAccountName, strSearchFilter), "Information");
                                 htCCUUserAttr["sAMAccountName"] = newAccountName;
                             }
                             else
                             {
-                                strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapValue(newAccountName));
-                                m.log(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
+                                strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(newAccountName));
+                                LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
                                 domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail,mailNickname,UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                                 if (domainUser.Count > 0)
                                 {
-                                    m.log(string.Format("Type {0}; ID {1}; Account name {2} is in use", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
+                                    LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
                                     if (newAccountName.Length > 19)
                                         newAccountName = newAccountName.Substring(0, 15);
                                     newAccountName = string.Format("{0}{1}", newAccountName, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
-                                    m.log(string.Format("Type {0}; ID {1}; Account name changed to {2}", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
+                                    LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name changed to {2}", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
                                     htCCUUserAttr["sAMAccountName"] = newAccountName;
                                 }
                             }
@@ -418,29 +417,29 @@ namespace PWSyncFacadeWindowsService
                         if (htCCUUserAttr["UserPrincipalName"] == null || htCCUUserAttr["UserPrincipalName"].ToString() == string.Empty || htCCUUserAttr["UserPrincipalName"].ToString().IndexOf('@') < 0)
                         {
                             htCCUUserAttr["UserPrincipalName"] = string.Format("{0}@{1}", accountName, upnSuffix);
-                            m.log(string.Format("Type: {0}; ID: {1}; Set UserPrincipalName {2}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, htCCUUserAttr["cn"].ToString(), htCCUUserAttr["UserPrincipalName"].ToString()), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Set UserPrincipalName {2}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, htCCUUserAttr["cn"].ToString(), htCCUUserAttr["UserPrincipalName"].ToString()), string.Empty);
                         }
-                        strSearchFilter = string.Format("(userPrincipalName={0})", EscapeLdapValue(htCCUUserAttr["UserPrincipalName"].ToString()));
+                        strSearchFilter = string.Format("(userPrincipalName={0})", EscapeLdapFilterValue(htCCUUserAttr["UserPrincipalName"].ToString()));
                         domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail,mailNickname,UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                         if (domainUser.Count > 0)
                         {
                             htCCUUserAttr["UserPrincipalName"] = string.Format("{0}@{1}", newAccountName, upnSuffix);
-                            m.log(string.Format("Type: {0}; ID: {1}; UserPrincipalName is in use, changed to {2}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, htCCUUserAttr["cn"].ToString(), htCCUUserAttr["UserPrincipalName"].ToString()), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; UserPrincipalName is in use, changed to {2}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, htCCUUserAttr["cn"].ToString(), htCCUUserAttr["UserPrincipalName"].ToString()), string.Empty);
                         }
                         htCCUUserAttr.Remove("objectGUID");
                         foreach (string attrKey in htCCUUserAttr.Keys)
                         {
-                            m.log(string.Format("{0}: {1}", attrKey, htCCUUserAttr[attrKey].ToString()), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("{0}: {1}", attrKey, htCCUUserAttr[attrKey].ToString()), string.Empty);
                         }
                         if (string.IsNullOrEmpty(targetOU) && !forceTargetOU)
                         {
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Default OU {3}; Filter {4}; Type {5}; Create user", ID, strSourceKeyAttribute, targetOU, defaultOU, strSearchFilter, obType), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Default OU {3}; Filter {4}; Type {5}; Create user", ID, strSourceKeyAttribute, targetOU, defaultOU, strSearchFilter, obType), string.Empty);
                             deADUSER = ADSIHandle.CreateUser(htCCUUserAttr["cn"].ToString(), htCCUUserAttr, defaultOU, strFilter);
                             strResult = string.Format("API: Create user {0}.", deADUSER.Properties["distinguishedName"].Value.ToString());
                         }
                         else
                         {
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Type {4}; Create user", ID, strSourceKeyAttribute, targetOU, strSearchFilter, obType), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Type {4}; Create user", ID, strSourceKeyAttribute, targetOU, strSearchFilter, obType), string.Empty);
                             deADDATA = ADSIHandle.CreateUser(htCCUUserAttr["cn"].ToString(), htCCUUserAttr, targetOU, strFilter);
                             strResult = string.Format("API: Create user {0}.", deADDATA.Properties["distinguishedName"].Value.ToString());
                         }
@@ -456,7 +455,7 @@ namespace PWSyncFacadeWindowsService
                             throw new Exception("The ID is empty.");
                         strKeyAttr = docStrDomain.SelectSingleNode("ProvisioningSyncDescription/Attr[@name='Name']").InnerText;
                         strKeyValue = htCCUUserAttr[strKeyAttr].ToString();
-                        strSearchFilter = string.Format("({0}={1})", strKeyAttr, EscapeLdapValue(strKeyValue));
+                        strSearchFilter = string.Format("({0}={1})", strKeyAttr, EscapeLdapFilterValue(strKeyValue));
                         strAttrList = "sAMAccountName;distinguishedName";
                         if (strAttrList.IndexOf(strKeyAttr) < 0)
                         {
@@ -507,7 +506,7 @@ namespace PWSyncFacadeWindowsService
                         if (hsGoogleUserInfo.Count > 0)
                         {
                             accountToCheck = hsGoogleUserInfo["sAMAccountName"].ToString();
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Account {4}; Type {5}; Check object to delete", ID, strSourceKeyAttribute, targetOU, strSearchFilter, accountToCheck, obType), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Account {4}; Type {5}; Check object to delete", ID, strSourceKeyAttribute, targetOU, strSearchFilter, accountToCheck, obType), string.Empty);
                             if (protectedAccounts.Where(s => string.Compare(s, accountToCheck, true) == 0).ToArray().Length > 0)
                             {
                                 throw new Exception("This account is protected against deletion.");
@@ -520,7 +519,7 @@ namespace PWSyncFacadeWindowsService
                             {
                                 throw new Exception("The name attribute of the object does not match.");
                             }
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Object {4}; Type {5}; Delete object", ID, strSourceKeyAttribute, targetOU, strSearchFilter, strADDN, obType), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Object {4}; Type {5}; Delete object", ID, strSourceKeyAttribute, targetOU, strSearchFilter, strADDN, obType), string.Empty);
                             ADSIHandle.DeleteObject(strADDN);
                             strResult = "API: Delete user.";
                             NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "DELETE", ID, strSourceKeyAttribute, strDomain, AuthID);
@@ -569,7 +568,7 @@ namespace PWSyncFacadeWindowsService
                         sourceName = docStrDomain.SelectSingleNode("ProvisioningSyncDescription/Source").InnerText;
                         foreach (string sourceSystem in sourceSystems)
                         {
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Object {4}; Type {5}; Source {6}; Allowed source {7}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, strADDN, obType, sourceName, sourceSystem), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Object {4}; Type {5}; Source {6}; Allowed source {7}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, strADDN, obType, sourceName, sourceSystem), string.Empty);
                             if (sourceSystem.Split('-').Length > 1)
                             {
                                 if (sourceSystem.Split('-')[1].ToLower() == sourceName.ToLower())
@@ -581,7 +580,7 @@ namespace PWSyncFacadeWindowsService
                         }
                         if (!sourceAllowed)
                             throw new Exception(string.Format("Source {0} is not allowed to sync.", sourceName));
-                        strSearchFilter = string.Format("({0}={1})", destDomainAccountAttr, EscapeLdapValue(ID));
+                        strSearchFilter = string.Format("({0}={1})", destDomainAccountAttr, EscapeLdapFilterValue(ID));
                         if (!string.IsNullOrEmpty(extraIdFilter))
                         {
                             strSearchFilter = string.Format("(&{0}{1})", strSearchFilter, extraIdFilter);
@@ -591,11 +590,11 @@ namespace PWSyncFacadeWindowsService
                         {
                             strAttrList = string.Format("{0};{1}", strAttrList, destDomainAccountAttr);
                         }
-                        m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Search AD User", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType), string.Empty);
+                        LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Search AD User", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType), string.Empty);
                         domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, strAttrList.Split(';'), destDomainAccountAttr, null, null, targetOU, adServerName);
                         if (domainUser.Count > 0)
                         {
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Found AD User", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Found AD User", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType), string.Empty);
                             if (operationModes[8] == "OFF")
                                 throw new Exception("Updating users is disabled.");
                             if (domainUser.Count > 1)
@@ -608,9 +607,9 @@ namespace PWSyncFacadeWindowsService
                             {
                                 throw new Exception("This account is protected against changes.");
                             }
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Start to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, forcastID), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Start to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, forcastID), string.Empty);
                             htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; End to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, forcastID), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; End to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, forcastID), string.Empty);
                             htCCUUserAttr.Remove(docStrDomain.SelectSingleNode("ProvisioningSyncDescription/Attr[@name='Name']").InnerText);
                             htCCUUserAttr.Remove("sAMAccountName");
                             htCCUUserAttr.Remove("UserPrincipalName");
@@ -619,46 +618,46 @@ namespace PWSyncFacadeWindowsService
                                 htCCUUserAttr.Remove("DomainName");
                             }
                             catch { ;}
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Object {4}; Type {5}; Start to Update AD Object", ID, strSourceKeyAttribute, targetOU, strSearchFilter, strADDN, obType), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Object {4}; Type {5}; Start to Update AD Object", ID, strSourceKeyAttribute, targetOU, strSearchFilter, strADDN, obType), string.Empty);
                             ADSIHandle.SetObject(strADDN, htCCUUserAttr);
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Object {4}; Type {5}; End to Update AD Object", ID, strSourceKeyAttribute, targetOU, strSearchFilter, strADDN, obType), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Object {4}; Type {5}; End to Update AD Object", ID, strSourceKeyAttribute, targetOU, strSearchFilter, strADDN, obType), string.Empty);
                             strResult = "API: Update user.";
                             NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "UPDATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                         }
                         else
                         {
-                            m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Did not Found AD User", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Did not Found AD User", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType), string.Empty);
                             if (operationModes[6] == "AUTO" && docStrDomain.SelectSingleNode("ProvisioningSyncDescription/CCU-Mode").InnerText == "AUTO")  // New Create 
                             {
                                 accountName = htCCUUserAttr["sAMAccountName"].ToString();
                                 htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
                                 newAccountName = htCCUUserAttr["sAMAccountName"].ToString();
-                                strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapValue(accountName));
-                                m.log(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
+                                strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(accountName));
+                                LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
                                 domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "sAMAccountName;cn".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                                 if (domainUser.Count > 0)
                                 {
-                                    m.log(string.Format("Type {0}; ID {1}; Found AD Object with value {2}", obType, htCCUUserAttr["cn"].ToString(), accountName), "Information");
+                                    LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Found AD Object with value {2}", obType, htCCUUserAttr["cn"].ToString(), accountName), "Information");
                                     if (accountName == newAccountName)
                                     {
                                         if (newAccountName.Length > 19)
                                             newAccountName = newAccountName.Substring(0, 15);
                                         newAccountName = string.Format("{0}{1}", newAccountName, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
-                                        m.log(string.Format("Type {0}; ID {1}; Account name {2} is in use, changed to {3} ({4})", obType, htCCUUserAttr["cn"].ToString(), accountName, newAccountName, strSearchFilter), "Information");
+                                        LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use, changed to {3} ({4})", obType, htCCUUserAttr["cn"].ToString(), accountName, newAccountName, strSearchFilter), "Information");
                                         htCCUUserAttr["sAMAccountName"] = newAccountName;
                                     }
                                     else
                                     {
-                                        strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapValue(newAccountName));
-                                        m.log(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
+                                        strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(newAccountName));
+                                        LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
                                         domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail,mailNickname,UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                                         if (domainUser.Count > 0)
                                         {
-                                            m.log(string.Format("Type {0}; ID {1}; Account name {2} is in use", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
+                                            LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
                                             if (newAccountName.Length > 19)
                                                 newAccountName = newAccountName.Substring(0, 15);
                                             newAccountName = string.Format("{0}{1}", newAccountName, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
-                                            m.log(string.Format("Type {0}; ID {1}; Account name changed to {2}", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
+                                            LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name changed to {2}", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
                                             htCCUUserAttr["sAMAccountName"] = newAccountName;
                                         }
                                     }
@@ -669,7 +668,7 @@ namespace PWSyncFacadeWindowsService
                                     htCCUUserAttr.Remove("DomainName");
                                 }
                                 catch { ;}
-                                strSearchFilter = string.Format("(userPrincipalName={0}@{1})", EscapeLdapValue(accountName), EscapeLdapValue(upnSuffix));
+                                strSearchFilter = string.Format("(userPrincipalName={0}@{1})", EscapeLdapFilterValue(accountName), EscapeLdapFilterValue(upnSuffix));
                                 domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail,mailNickname,UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                                 if (domainUser.Count > 0)
                                 {
@@ -679,17 +678,17 @@ namespace PWSyncFacadeWindowsService
                                 {
                                     htCCUUserAttr["UserPrincipalName"] = string.Format("{0}@{1}", accountName, upnSuffix);
                                 }
-                                m.log(string.Format("Type: {0}; ID: {1}; Set UserPrincipalName {2}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, htCCUUserAttr["cn"].ToString(), htCCUUserAttr["UserPrincipalName"].ToString()), string.Empty);
+                                LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Set UserPrincipalName {2}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, htCCUUserAttr["cn"].ToString(), htCCUUserAttr["UserPrincipalName"].ToString()), string.Empty);
                                 htCCUUserAttr.Remove("objectGUID");
                                 if (string.IsNullOrEmpty(targetOU) && !forceTargetOU)
                                 {
-                                    m.log(string.Format("ID {0}; Source key {1}; OU {2}; Default OU {3}; Filter {4}; Type {5}; Create user", ID, strSourceKeyAttribute, strDomain, defaultOU, strSearchFilter, docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText), string.Empty);
+                                    LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Default OU {3}; Filter {4}; Type {5}; Create user", ID, strSourceKeyAttribute, strDomain, defaultOU, strSearchFilter, docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText), string.Empty);
                                     ADSIHandle.CreateUser(htCCUUserAttr["cn"].ToString(), htCCUUserAttr, defaultOU, strFilter);
                                     strResult = "API: Create user.";
                                 }
                                 else
                                 {
-                                    m.log(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Type {4}; Create user", ID, strSourceKeyAttribute, targetOU, strSearchFilter, docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText), string.Empty);
+                                    LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Type {4}; Create user", ID, strSourceKeyAttribute, targetOU, strSearchFilter, docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText), string.Empty);
                                     ADSIHandle.CreateUser(htCCUUserAttr["cn"].ToString(), htCCUUserAttr, targetOU, strFilter);
                                     strResult = "API: Create user.";
                                 }
@@ -697,7 +696,7 @@ namespace PWSyncFacadeWindowsService
                             }
                             else
                             {
-                                m.log(string.Format("ID {0}; Source key {1}; Domain {2}; Filter {3}; Type {4}; Cannot do anything", ID, strSourceKeyAttribute, strDomain, strSearchFilter, docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText), string.Empty);
+                                LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; Domain {2}; Filter {3}; Type {4}; Cannot do anything", ID, strSourceKeyAttribute, strDomain, strSearchFilter, docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText), string.Empty);
                                 NotifyInfoToMonitoring(strExceptionStatusTmp, "IGNORE", "Did not find the user in Active Directory.", ID, strSourceKeyAttribute, strDomain, AuthID);
                             }
                         }
@@ -713,37 +712,5 @@ namespace PWSyncFacadeWindowsService
             return strResult;
         }
         #endregion
-
-        private static string EscapeLdapValue(string value)
-        {
-            if (string.IsNullOrEmpty(value))
-                return value;
-            StringBuilder sbEscaped = new StringBuilder();
-            foreach (char c in value)
-            {
-                switch (c)
-                {
-                    case '\\':
-                        sbEscaped.Append("\\5c");
-                        break;
-                    case '*':
-                        sbEscaped.Append("\\2a");
-                        break;
-                    case '(':
-                        sbEscaped.Append("\\28");
-                        break;
-                    case ')':
-                        sbEscaped.Append("\\29");
-                        break;
-                    case '\0':
-                        sbEscaped.Append("\\00");
-                        break;
-                    default:
-                        sbEscaped.Append(c);
-                        break;
-                }
-            }
-            return sbEscaped.ToString();
-        }
     }
 }

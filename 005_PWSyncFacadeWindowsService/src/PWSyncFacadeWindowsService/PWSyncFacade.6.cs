@@ -23,42 +23,42 @@ namespace PWSyncFacadeWindowsService
             string strReturn = string.Empty;
 
             string eventCategory = "General";
-            _Log.W_ApplicationLog(string.Empty, string.Empty);
+            LogHandler.WriteToEventLog(string.Empty, string.Empty);
 
             Hashtable htUser = new Hashtable();
 
             try
             {
                 if (!string.IsNullOrEmpty(ID))
-                    ID = eh.Decrypt(ID, "<id-decryption-key>");
+                    ID = encryptHandle.Decrypt(ID, "<id-decryption-key>");
 
-                if (PWSyncFacade.isValidated)
+                if (PWSyncFacade.isBackupClient)
                 {
                     if (ID.ToLower().IndexOf("guid") >= 0) { }
                     else throw new Exception("WinXP mode is mandatory for Account Creation group management");
                 }
-                else if (PWSyncFacade.bHARecovery)
+                else if (PWSyncFacade.isLicensed)
                 {
-                    if (PWSyncFacade.bIsCM_Mode)
+                    if (PWSyncFacade.isTimedLicense)
                     {
-                        if (PWSyncFacade.dtEOL < DateTime.Now) { throw new Exception(string.Format("Service license has expired {0}", PWSyncFacade.dtEOL.ToString("yyyy/MM/dd HH:mm:ss"))); }
+                        if (PWSyncFacade.licenseExpiry < DateTime.Now) { throw new Exception(string.Format("Service license has expired {0}", PWSyncFacade.licenseExpiry.ToString("yyyy/MM/dd HH:mm:ss"))); }
 
-                        TimeSpan tsDiff = PWSyncFacade.dtEOL - DateTime.Now;
+                        TimeSpan tsDiff = PWSyncFacade.licenseExpiry - DateTime.Now;
                         if (tsDiff.TotalDays < 14)
                         {
-                            _Log.W_ApplicationLog(string.Format("PWSync license expiration date is near {0}", PWSyncFacade.dtEOL.ToString("yyyy/MM/dd HH:mm:ss")), _Util.Eventlog_Category_Error);
+                            LogHandler.WriteToEventLog(string.Format("PWSync license expiration date is near {0}", PWSyncFacade.licenseExpiry.ToString("yyyy/MM/dd HH:mm:ss")), _Util.Eventlog_Category_Error);
                         }
                     }
                     else { }
                 }
                 else throw new Exception("No License");
 
-                AuthID = eh.Decrypt(AuthID, "<authid-decryption-key>");
+                AuthID = encryptHandle.Decrypt(AuthID, "<authid-decryption-key>");
 
                 if (!string.IsNullOrEmpty(strDomain))
-                    strDomain = eh.Decrypt(strDomain, "<domain-decryption-key>");
+                    strDomain = encryptHandle.Decrypt(strDomain, "<domain-decryption-key>");
 
-                _Log.W_ApplicationLog(string.Format("[MAIN]DoGroupWork:{0}", AuthID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format("[MAIN]DoGroupWork:{0}", AuthID), string.Empty);
 
                 name = string.Empty;
                 domain = string.Empty;
@@ -80,7 +80,7 @@ namespace PWSyncFacadeWindowsService
 
                 if (isPass)
                 {
-                    bool loadflag = CheckADMembership(domain, name);
+                    bool loadflag = checkADUserProperty(domain, name);
                     if (!loadflag)
                     {
                         Exception ex = new Exception(string.Format("This user does not belong to Applicable Domain"));
@@ -98,34 +98,34 @@ namespace PWSyncFacadeWindowsService
                     XmlNode nl_att = _DB.SelectSingleNode("Settings/Attributes");
 
 
-                    if (Array.IndexOf(sa_UserAttributes_Remove, "AccountStatus") < 0)
+                    if (Array.IndexOf(singleAuthKeyValue, "AccountStatus") < 0)
                     {
-                        Array.Resize(ref sa_UserAttributes_Remove, sa_UserAttributes_Remove.Length + 1);
-                        sa_UserAttributes_Remove[sa_UserAttributes_Remove.Length - 1] = "AccountStatus";
+                        Array.Resize(ref singleAuthKeyValue, singleAuthKeyValue.Length + 1);
+                        singleAuthKeyValue[singleAuthKeyValue.Length - 1] = "AccountStatus";
                     }
-                    if (Array.IndexOf(sa_UserAttributes_Remove, "Description") < 0)
+                    if (Array.IndexOf(singleAuthKeyValue, "Description") < 0)
                     {
-                        Array.Resize(ref sa_UserAttributes_Remove, sa_UserAttributes_Remove.Length + 1);
-                        sa_UserAttributes_Remove[sa_UserAttributes_Remove.Length - 1] = "Description";
+                        Array.Resize(ref singleAuthKeyValue, singleAuthKeyValue.Length + 1);
+                        singleAuthKeyValue[singleAuthKeyValue.Length - 1] = "Description";
                     }
-                    if (Array.IndexOf(sa_UserAttributes_Remove, _DB.SelectSingleNode("Settings/GUID/Peer").InnerText) < 0)
+                    if (Array.IndexOf(singleAuthKeyValue, _DB.SelectSingleNode("Settings/GUID/Peer").InnerText) < 0)
                     {
-                        Array.Resize(ref sa_UserAttributes_Remove, sa_UserAttributes_Remove.Length + 1);
-                        sa_UserAttributes_Remove[sa_UserAttributes_Remove.Length - 1] = _DB.SelectSingleNode("Settings/GUID/Peer").InnerText;
+                        Array.Resize(ref singleAuthKeyValue, singleAuthKeyValue.Length + 1);
+                        singleAuthKeyValue[singleAuthKeyValue.Length - 1] = _DB.SelectSingleNode("Settings/GUID/Peer").InnerText;
                     }
 
                     foreach (XmlNode _nl in nl_att.ChildNodes)
                     {
                         string val = System.Web.HttpUtility.HtmlDecode(_nl.InnerText.Trim());
-                        if (Array.IndexOf(sa_UserAttributes_Remove, _nl.Name.Trim()) > -1)
+                        if (Array.IndexOf(singleAuthKeyValue, _nl.Name.Trim()) > -1)
                         {
                             string mapedname = _nl.Name;
-                            if (ht_AttMap[mapedname] != null)
+                            if (hsAdAttr[mapedname] != null)
                             {
-                                mapedname = ht_AttMap[mapedname].ToString();
+                                mapedname = hsAdAttr[mapedname].ToString();
 
                                 ht_Users.Add(mapedname, val);
-                                _Log.W_ApplicationLog(string.Format("[{0}]{1} will convert {2} to {3}({4})", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ID, _nl.Name, val, mapedname), string.Empty);
+                                LogHandler.WriteToEventLog(string.Format("[{0}]{1} will convert {2} to {3}({4})", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ID, _nl.Name, val, mapedname), string.Empty);
                             }
                             else
                             {
@@ -137,26 +137,26 @@ namespace PWSyncFacadeWindowsService
                                 {
                                     ht_Users.Add(mapedname, val);
                                 }
-                                _Log.W_ApplicationLog(string.Format("[{0}]{1} will ignore {2}:{3}", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ID, _nl.Name, val), string.Empty);
+                                LogHandler.WriteToEventLog(string.Format("[{0}]{1} will ignore {2}:{3}", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ID, _nl.Name, val), string.Empty);
                             }
                         }
                         else
                         {
-                            _Log.W_ApplicationLog(string.Format("[{0}]{1} will remove {2}:{3}", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ID, _nl.Name, val), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("[{0}]{1} will remove {2}:{3}", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ID, _nl.Name, val), string.Empty);
                         }
                     }
 
-                    if (ht_Users[s_key] != null)
+                    if (ht_Users[destDomainAccountAttr] != null)
                     {
-                        ht_Users[s_key] = ID;
+                        ht_Users[destDomainAccountAttr] = ID;
                     }
                     else
                     {
-                        ht_Users.Add(s_key, ID);
+                        ht_Users.Add(destDomainAccountAttr, ID);
                     }
 
-                    ht_Users = ADSIHandle.ConvertToOrgValue("objectGUID", ht_Users, s_ldapPath, s_domainName, false);
-                    ht_Users = ADSIHandle.ConvertToOrgValue("objectSid", ht_Users, s_key, s_domainName, true);
+                    ht_Users = ADSIHandle.ConvertToOrgValue("objectGUID", ht_Users, s_ldapPath, targetOU, false);
+                    ht_Users = ADSIHandle.ConvertToOrgValue("objectSid", ht_Users, destDomainAccountAttr, targetOU, true);
 
                     string ObjDN = string.Empty;
 
@@ -172,22 +172,22 @@ namespace PWSyncFacadeWindowsService
                         case "Group":
                             eventCategory = _Util.Eventlog_Category_Group;
 
-                            if (sa_PossibleAssignments[6] == "-")
+                            if (operationModes[6] == "-")
                             {
                                 throw new Exception("This method can not be handled because of disallowd");
                             }
 
                             string strPid = ht_Users["AccountStatus"].ToString();
-                            ht_Users = psh.UpdateAttributes(s_powershell_exec, ht_Users);
+                            ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
                             string strReID = ht_Users["AccountStatus"].ToString();
 
                             ObjDN = string.Format("{0}", strPid);
-                            _Log.W_ApplicationLog(string.Format("ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
+                            LogHandler.WriteToEventLog(string.Format("ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
 
                             htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
                             if (htDupUser.Count > 0)
                             {
-                                _Log.W_ApplicationLog(string.Format("[Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strPid), "Migration");
+                                LogHandler.WriteToEventLog(string.Format("[Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strPid), "Migration");
 
                                 if (htDupUser.Count > 1)
                                 {
@@ -198,39 +198,39 @@ namespace PWSyncFacadeWindowsService
                                 {
                                     if (strReID.Length > 19) { strReID = strReID.Substring(0, 15); }
                                     strReID = string.Format("{0}{1}", strReID, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
-                                    _Log.W_ApplicationLog(string.Format("[Migrating]{3}:target ID={1}, source PID={2}, PEX.Attribute['objectGUID'].Contact.UniqueID={0}", strDomainType, ht_Users["Description"].ToString(), ht_Users["AccountStatus"].ToString(), strReID, ObjDN), "Migration");
+                                    LogHandler.WriteToEventLog(string.Format("[Migrating]{3}:target ID={1}, source PID={2}, PEX.Attribute['objectGUID'].Contact.UniqueID={0}", strDomainType, ht_Users["Description"].ToString(), ht_Users["AccountStatus"].ToString(), strReID, ObjDN), "Migration");
                                     ht_Users["AccountStatus"] = strReID;
                                 }
                                 else
                                 {
                                     ObjDN = string.Format("{0}", strReID);
-                                    _Log.W_ApplicationLog(string.Format("[Retry] ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
+                                    LogHandler.WriteToEventLog(string.Format("[Retry] ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
 
                                     htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
                                     if (htDupUser.Count > 0)
                                     {
-                                        _Log.W_ApplicationLog(string.Format("[Retry Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
+                                        LogHandler.WriteToEventLog(string.Format("[Retry Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
                                         if (strReID.Length > 19) { strReID = strReID.Substring(0, 15); }
                                         strReID = string.Format("{0}{1}", strReID, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
-                                        _Log.W_ApplicationLog(string.Format("[Retry Migrating]{0}:target ID={1}, PEX.Attribute['objectGUID'].Contact.UniqueID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
+                                        LogHandler.WriteToEventLog(string.Format("[Retry Migrating]{0}:target ID={1}, PEX.Attribute['objectGUID'].Contact.UniqueID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
                                         ht_Users["AccountStatus"] = strReID;
                                     }
                                 }
                             }
 
-                            if (String.IsNullOrEmpty(s_domainName) && !PWSyncFacade.b_HAB_trigger_group_split_mode)
+                            if (String.IsNullOrEmpty(targetOU) && !forceTargetOU)
                             {
-                                _Log.W_ApplicationLog(string.Format("Create Group; SourceID={0}; TargetID={1}. DomainName={2}, Organizational unit={3} ObjectDN={4} Parent={5}", ID, strSourceKeyAttribute, s_domainName, s_groupParentDN, ObjDN, strDomainType), string.Empty);
+                                LogHandler.WriteToEventLog(string.Format("Create Group; SourceID={0}; TargetID={1}. DomainName={2}, Organizational unit={3} ObjectDN={4} Parent={5}", ID, strSourceKeyAttribute, targetOU, defaultOU, ObjDN, strDomainType), string.Empty);
 
-                                DirectoryEntry newGroup = ADSIHandle.CreateGroup(ht_Users["Description"].ToString(), ht_Users, s_groupParentDN);
+                                DirectoryEntry newGroup = ADSIHandle.CreateGroup(ht_Users["Description"].ToString(), ht_Users, defaultOU);
 
                                 strReturn = string.Format("{0}", newGroup.Properties[LDAP_Util.AD_Property_ObjectGuid].Value.ToString());
                             }
                             else 
                             {
-                                _Log.W_ApplicationLog(string.Format("Create Group; SourceID={0}; TargetID={1}. DomainName={2}, ObjectDN={3} Parent={4}", ID, strSourceKeyAttribute, s_domainName, ObjDN, strDomainType), string.Empty);
+                                LogHandler.WriteToEventLog(string.Format("Create Group; SourceID={0}; TargetID={1}. DomainName={2}, ObjectDN={3} Parent={4}", ID, strSourceKeyAttribute, targetOU, ObjDN, strDomainType), string.Empty);
 
-                                DirectoryEntry newGroup = ADSIHandle.CreateGroup(ht_Users["Description"].ToString(), ht_Users, s_domainName);
+                                DirectoryEntry newGroup = ADSIHandle.CreateGroup(ht_Users["Description"].ToString(), ht_Users, targetOU);
 
                                 strReturn = string.Format("{0}", newGroup.Properties[LDAP_Util.AD_Property_ObjectGuid].Value.ToString());
                             }
@@ -241,7 +241,7 @@ namespace PWSyncFacadeWindowsService
                         case "Link":
                             eventCategory = _Util.Eventlog_Category_Group;
 
-                            if (sa_PossibleAssignments[6] == "-")
+                            if (operationModes[6] == "-")
                             {
                                 throw new Exception("This method can not be handled because of disallowd");
                             }
@@ -259,7 +259,7 @@ namespace PWSyncFacadeWindowsService
                             {
                                 searchFilter = string.Format("{0},{1}", searchFilter, strReqPID);
                             }
-                            htDupUser = ADSIHandle.GetObjectProperties(ObjDN, searchFilter.Split(';'), strReqPID, null, null, s_domainName, s_ConditionalWF);
+                            htDupUser = ADSIHandle.GetObjectProperties(ObjDN, searchFilter.Split(';'), strReqPID, null, null, targetOU, adServerName);
                             if (htDupUser.Count > 0)
                             {
                                 if (htDupUser.Count > 1)
@@ -273,14 +273,14 @@ namespace PWSyncFacadeWindowsService
                             }
 
                             strObjectKey = ((Hashtable)htDupUser[strTargetPID])["AccountStatus"].ToString();
-                            if (sa_ExcludedAccounts.Where(s => s == strObjectKey).ToArray().Length > 0)
+                            if (protectedAccounts.Where(s => s == strObjectKey).ToArray().Length > 0)
                             {
                                 throw new Exception("This object is excluded from synchronization");
                             }
 
                             searchKey = ((Hashtable)htDupUser[strTargetPID])[LDAP_Util.AD_Property_ObjectGuid].ToString();
                             ht_Users = new Hashtable();
-                            ht_Users.Add(s_key, ID);
+                            ht_Users.Add(destDomainAccountAttr, ID);
                             ADSIHandle.SetObject(searchKey, ht_Users);
 
                             strReturn = string.Format("{0}", searchKey);
@@ -290,7 +290,7 @@ namespace PWSyncFacadeWindowsService
                         case "Delete":
                             eventCategory = _Util.Eventlog_Category_Group;
 
-                            if (sa_PossibleAssignments[7] == "-")
+                            if (operationModes[7] == "-")
                             {
                                 throw new Exception("This method can not be handled because of disallowd");
                             }
@@ -313,8 +313,8 @@ namespace PWSyncFacadeWindowsService
                             if (htUser.Count > 0)
                             {
                                 strObjectKey = htUser["AccountStatus"].ToString();
-                                _Log.W_ApplicationLog(string.Format("Delete Object check; SourceID={0}; TargetID={1}. DomainName={2}, ObjectDN={3} Account={4} Parent={5}", ID, strSourceKeyAttribute, s_domainName, ObjDN, strObjectKey, strDomainType), string.Empty);
-                                if (sa_ExcludedAccounts.Where(s => s == strObjectKey).ToArray().Length > 0)
+                                LogHandler.WriteToEventLog(string.Format("Delete Object check; SourceID={0}; TargetID={1}. DomainName={2}, ObjectDN={3} Account={4} Parent={5}", ID, strSourceKeyAttribute, targetOU, ObjDN, strObjectKey, strDomainType), string.Empty);
+                                if (protectedAccounts.Where(s => s == strObjectKey).ToArray().Length > 0)
                                 {
                                     throw new Exception("This object is excluded from synchronization");
                                 }
@@ -327,7 +327,7 @@ namespace PWSyncFacadeWindowsService
                                     throw new Exception("Peer ID of the target object does not match");
                                 }
 
-                                _Log.W_ApplicationLog(string.Format("Delete Object; SourceID={0}; TargetID={1}. DomainName={2}, ObjectDN={3} Target={4} Parent={5}", ID, strSourceKeyAttribute, s_domainName, ObjDN, searchKey, strDomainType), string.Empty);
+                                LogHandler.WriteToEventLog(string.Format("Delete Object; SourceID={0}; TargetID={1}. DomainName={2}, ObjectDN={3} Target={4} Parent={5}", ID, strSourceKeyAttribute, targetOU, ObjDN, searchKey, strDomainType), string.Empty);
                                 ADSIHandle.DeleteObject(searchKey);
 
                                 strReturn = "Deleted";
@@ -342,7 +342,7 @@ namespace PWSyncFacadeWindowsService
                         case "Update":
                             eventCategory = _Util.Eventlog_Category_Group;
 
-                            if (sa_PossibleAssignments[8] == "-")
+                            if (operationModes[8] == "-")
                             {
                                 throw new Exception("This method can not be handled because of disallowd");
                             }
@@ -359,12 +359,12 @@ namespace PWSyncFacadeWindowsService
                             if (htUser.Count > 0)
                             {
                                 strObjectKey = htUser["AccountStatus"].ToString();
-                                if (sa_ExcludedAccounts.Where(s => s == strObjectKey).ToArray().Length > 0)
+                                if (protectedAccounts.Where(s => s == strObjectKey).ToArray().Length > 0)
                                 {
                                     throw new Exception("This object is excluded from synchronization");
                                 }
 
-                                ht_Users = psh.UpdateAttributes(s_powershell_exec, ht_Users);
+                                ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
                                 ht_Users.Remove(_DB.SelectSingleNode("Settings/GUID/Peer").InnerText);
                                 ht_Users.Remove("AccountStatus");
                                 ht_Users.Remove(LDAP_Util.AD_Property_UserPrincipalName);
@@ -385,7 +385,7 @@ namespace PWSyncFacadeWindowsService
 
                             bool isAllowed = false;
                             string strTargetDomain = _DB.SelectSingleNode("Settings/Domain/Target").InnerText;
-                            foreach (string strAllowed in sa_AllowedDomains)
+                            foreach (string strAllowed in sourceSystems)
                             {
                                 if (strAllowed.Split('-').Length > 1)
                                 {
@@ -401,16 +401,16 @@ namespace PWSyncFacadeWindowsService
                                 throw new Exception(string.Format("Domain {0} is not allowed", strTargetDomain));
                             }
 
-                            ObjDN = string.Format("{0}={1}", s_key, ID);
+                            ObjDN = string.Format("{0}={1}", destDomainAccountAttr, ID);
                             searchFilter = "AccountStatus;objectGUID";
-                            if (searchFilter.IndexOf(s_key) < 0)
+                            if (searchFilter.IndexOf(destDomainAccountAttr) < 0)
                             {
-                                searchFilter = string.Format("{0},{1}", searchFilter, s_key);
+                                searchFilter = string.Format("{0},{1}", searchFilter, destDomainAccountAttr);
                             }
-                            htDupUser = ADSIHandle.GetObjectProperties(ObjDN, searchFilter.Split(';'), s_key, null, null, s_domainName, s_ConditionalWF);
+                            htDupUser = ADSIHandle.GetObjectProperties(ObjDN, searchFilter.Split(';'), destDomainAccountAttr, null, null, targetOU, adServerName);
                             if (htDupUser.Count > 0)
                             {
-                                if (sa_PossibleAssignments[8] == "-")
+                                if (operationModes[8] == "-")
                                 {
                                     throw new Exception("This method can not be handled because of disallowd");
                                 }
@@ -420,12 +420,12 @@ namespace PWSyncFacadeWindowsService
                                 }
                                 searchKey = ((Hashtable)htDupUser[ID])[LDAP_Util.AD_Property_ObjectGuid].ToString();
                                 strObjectKey = ((Hashtable)htDupUser[ID])["AccountStatus"].ToString();
-                                if (sa_ExcludedAccounts.Where(s => s == strObjectKey).ToArray().Length > 0)
+                                if (protectedAccounts.Where(s => s == strObjectKey).ToArray().Length > 0)
                                 {
                                     throw new Exception("This object is excluded from synchronization");
                                 }
 
-                                ht_Users = psh.UpdateAttributes(s_powershell_exec, ht_Users);
+                                ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
                                 ht_Users.Remove(_DB.SelectSingleNode("Settings/GUID/Peer").InnerText);
                                 ht_Users.Remove("AccountStatus");
                                 ht_Users.Remove(LDAP_Util.AD_Property_UserPrincipalName);
@@ -438,14 +438,14 @@ namespace PWSyncFacadeWindowsService
                             }
                             else
                             {
-                                if (sa_PossibleAssignments[6] == "A" && _DB.SelectSingleNode("Settings/Migration/AutoCreateTarget").InnerText == "A")
+                                if (operationModes[6] == "A" && _DB.SelectSingleNode("Settings/Migration/AutoCreateTarget").InnerText == "A")
                                 {
                                     strPid = ht_Users["AccountStatus"].ToString();
-                                    ht_Users = psh.UpdateAttributes(s_powershell_exec, ht_Users);
+                                    ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
                                     strReID = ht_Users["AccountStatus"].ToString();
 
                                     ObjDN = string.Format("{0}", strPid);
-                                    _Log.W_ApplicationLog(string.Format("ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
+                                    LogHandler.WriteToEventLog(string.Format("ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
 
                                     htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
                                     if (htDupUser.Count > 0)
@@ -455,39 +455,39 @@ namespace PWSyncFacadeWindowsService
                                         {
                                             if (strReID.Length > 19) { strReID = strReID.Substring(0, 15); }
                                             strReID = string.Format("{0}{1}", strReID, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
-                                            _Log.W_ApplicationLog(string.Format("[Migrating]{3}:target ID={1}, source PID={2}, PEX.Attribute['objectGUID'].Contact.UniqueID={0}", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ht_Users["Description"].ToString(), strPid, strReID, ObjDN), "Migration");
+                                            LogHandler.WriteToEventLog(string.Format("[Migrating]{3}:target ID={1}, source PID={2}, PEX.Attribute['objectGUID'].Contact.UniqueID={0}", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ht_Users["Description"].ToString(), strPid, strReID, ObjDN), "Migration");
                                             ht_Users["AccountStatus"] = strReID;
                                         }
                                         else
                                         {
                                             ObjDN = string.Format("{0}", strReID);
-                                            _Log.W_ApplicationLog(string.Format("[Retry] ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
+                                            LogHandler.WriteToEventLog(string.Format("[Retry] ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
 
                                             htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
                                             if (htDupUser.Count > 0)
                                             {
-                                                _Log.W_ApplicationLog(string.Format("[Retry Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
+                                                LogHandler.WriteToEventLog(string.Format("[Retry Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
                                                 if (strReID.Length > 19) { strReID = strReID.Substring(0, 15); }
                                                 strReID = string.Format("{0}{1}", strReID, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
-                                                _Log.W_ApplicationLog(string.Format("[Retry Migrating]{0}:target ID={1}, PEX.Attribute['objectGUID'].Contact.UniqueID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
+                                                LogHandler.WriteToEventLog(string.Format("[Retry Migrating]{0}:target ID={1}, PEX.Attribute['objectGUID'].Contact.UniqueID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
                                                 ht_Users["AccountStatus"] = strReID;
                                             }
                                         }
                                     }
 
-                                    if (String.IsNullOrEmpty(s_domainName) && !PWSyncFacade.b_HAB_trigger_group_split_mode)
+                                    if (String.IsNullOrEmpty(targetOU) && !forceTargetOU)
                                     {
-                                        _Log.W_ApplicationLog(string.Format("Create Group; SourceID={0}; TargetID={1}. DomainName={2}, Organizational unit={3} ObjectDN={4} Parent={5}", ID, strSourceKeyAttribute, strDomain, s_groupParentDN, ObjDN, _DB.SelectSingleNode("Settings/Migration/Direction").InnerText), string.Empty);
+                                        LogHandler.WriteToEventLog(string.Format("Create Group; SourceID={0}; TargetID={1}. DomainName={2}, Organizational unit={3} ObjectDN={4} Parent={5}", ID, strSourceKeyAttribute, strDomain, defaultOU, ObjDN, _DB.SelectSingleNode("Settings/Migration/Direction").InnerText), string.Empty);
 
-                                        ADSIHandle.CreateGroup(ht_Users["Description"].ToString(), ht_Users, s_groupParentDN);
+                                        ADSIHandle.CreateGroup(ht_Users["Description"].ToString(), ht_Users, defaultOU);
 
                                         strReturn = "Created";
                                     }
                                     else 
                                     {
-                                        _Log.W_ApplicationLog(string.Format("Create Group; SourceID={0}; TargetID={1}. DomainName={2}, ObjectDN={3} Parent={4}", ID, strSourceKeyAttribute, s_domainName, ObjDN, _DB.SelectSingleNode("Settings/Migration/Direction").InnerText), string.Empty);
+                                        LogHandler.WriteToEventLog(string.Format("Create Group; SourceID={0}; TargetID={1}. DomainName={2}, ObjectDN={3} Parent={4}", ID, strSourceKeyAttribute, targetOU, ObjDN, _DB.SelectSingleNode("Settings/Migration/Direction").InnerText), string.Empty);
 
-                                        ADSIHandle.CreateGroup(ht_Users["Description"].ToString(), ht_Users, s_domainName);
+                                        ADSIHandle.CreateGroup(ht_Users["Description"].ToString(), ht_Users, targetOU);
 
                                         strReturn = "Created";
                                     }
@@ -496,7 +496,7 @@ namespace PWSyncFacadeWindowsService
                                 }
                                 else
                                 {
-                                    _Log.W_ApplicationLog(string.Format("[SKIP]Target not found. SourceID={0}; TargetID={1}. Domain={2} ObjectDN={3} Direction={4}", ID, strSourceKeyAttribute, strDomain, ObjDN, _DB.SelectSingleNode("Settings/Migration/Direction").InnerText), string.Empty);
+                                    LogHandler.WriteToEventLog(string.Format("[SKIP]Target not found. SourceID={0}; TargetID={1}. Domain={2} ObjectDN={3} Direction={4}", ID, strSourceKeyAttribute, strDomain, ObjDN, _DB.SelectSingleNode("Settings/Migration/Direction").InnerText), string.Empty);
                                     NotifyInfoToMonitoring(eventCategory, _Util.PWSyncMonitoringNotify_Skipped, "Error:Target not found", ID, strSourceKeyAttribute, strDomain, AuthID);
                                 }
                             }
@@ -544,7 +544,7 @@ namespace PWSyncFacadeWindowsService
             PWSyncMonitoringContactClient client = null;
             try
             {
-                eventendPoint = new EndpointAddress(PWSyncFacade.syncMonitoringEPA);
+                eventendPoint = new EndpointAddress(PWSyncFacade.monitorAddress);
                 binding = new NetTcpBinding(SecurityMode.None);
                 binding.CloseTimeout = new TimeSpan(0, 0, 60);
                 binding.SendTimeout = new TimeSpan(0, 0, 60);
@@ -554,16 +554,16 @@ namespace PWSyncFacadeWindowsService
                 binding.ReaderQuotas.MaxDepth = int.MaxValue;
                 binding.ReaderQuotas.MaxNameTableCharCount = int.MaxValue;
                 binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
-                binding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+                binding.ReliableSession?.InactivityTimeout = TimeSpan.MaxValue;
                 binding.ReceiveTimeout = new TimeSpan(0, 0, 60);
-                binding.ReliableSession.Ordered = true;
+                binding.ReliableSession?.Ordered = true;
 
                 client = new PWSyncMonitoringContactClient(new InstanceContext(this), binding, eventendPoint);
                 client.NotifyToMonitoring(Category, Status, Message, UserName, Key, Domain, AuthID);
             }
             catch (Exception ex)
             {
-                _Log.W_ApplicationLog(string.Format("Notification Error EventReceived:{0}", ex.Message), _Util.Eventlog_Category_Error);
+                LogHandler.WriteToEventLog(string.Format("Notification Error EventReceived:{0}", ex.Message), _Util.Eventlog_Category_Error);
             }
             finally
             {

@@ -2,12 +2,9 @@ using System.ServiceModel;
 using System.Runtime.Serialization;
 
 using FenleRo.Utils;
-using FenleRo.Security;
-using FenleRo.Utils.Configuration;
 using System.IdentityModel.Selectors;
 using System.IdentityModel.Tokens;
 using System.Deployment.Internal;
-using System.DirectoryServices.AccountManagement;
 using System.ServiceProcess;
 using PWSyncEntity;
 using PWSyncServerWindowsService;

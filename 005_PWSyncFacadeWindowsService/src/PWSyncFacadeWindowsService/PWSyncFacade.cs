@@ -7,7 +7,7 @@ using FenleRo.Utils;
 using System.Threading;
 using PWSyncEntity;
 using System.DirectoryServices;
-using System.DirectoryServices.AccountManagement;
+using PWSyncServerWindowsService.PWSyncContactProxies;
 
 namespace PWSyncFacadeWindowsService
 {
@@ -69,6 +69,18 @@ namespace PWSyncFacadeWindowsService
         private static string licensedUser = string.Empty;
         private static string groupMembers = string.Empty;
         private static object syncLock = new object();
+        private static string testsitename = string.Empty;
+        private const string datetimeformat = "yyyy/MM/dd HH:mm:ss";
+        private const string DIVISION_NAME_SYSTEM = "strOpenLDAPPath";
+        private const string STR_OPEN_LDAP_AUTH_ID = "strOpenLDAPAuthID";
+        private const string STR_OPEN_LDAP_PASSWORD = "strOpenLDAPPassword";
+
+        // Settings of the target, loaded by checkADUserProperty from the caller's entry.
+        private string cs, mappedAttrKeys, targetOU, ct, destDomainAccountAttr, dd, extraIdFilter, cq, forcastID, dc, df, dg;
+        private string[] protectedAccounts, operationModes, singleAuthKeyValue, cy, cz, db, sourceSystems;
+        private Hashtable hsAdAttr, di;
+        private string defaultOU, adServerName, upnSuffix, s_ldapPath, strBaseFilter, strADPropties;
+        private bool forceTargetOU;
         
 
         public PWSyncFacade()
@@ -100,13 +112,13 @@ namespace PWSyncFacadeWindowsService
             {
                 if (PWSyncFacade.isBackupClient)
                 {
-                    PWSyncLogger.WriteLog(TextHandler.RsTextLanBackup, string.Empty);
+                    LogHandler.WriteToEventLog(TextHandler.RsTextLanBackup, string.Empty);
                 }
                 else
                 {
-                    PWSyncLogger.WriteLog(TextHandler.RsTextDemoMode, string.Empty);
+                    LogHandler.WriteToEventLog(TextHandler.RsTextDemoMode, string.Empty);
                     PWSyncFacade.isLicensed = new_User_License_Check();
-                    PWSyncLogger.WriteLog(TextHandler.RsTextLicenseIssue, string.Empty);
+                    LogHandler.WriteToEventLog(TextHandler.RsTextLicenseIssue, string.Empty);
                 }
                 try
                 {
@@ -185,7 +197,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemParseLicense, ex.Message),
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemParseLicense, ex.Message),
                                                         TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
             }
             finally
@@ -199,19 +211,19 @@ namespace PWSyncFacadeWindowsService
             {
                 if (PWSyncFacade.isGoogleBackupClient)
                 {
-                    PWSyncLogger.WriteLog(TextHandler.RsTextLanBackupGoogle, string.Empty);
+                    LogHandler.WriteToEventLog(TextHandler.RsTextLanBackupGoogle, string.Empty);
                     return;
                 }
-                PWSyncLogger.WriteLog(TextHandler.RsTextDemoModeGoogle, string.Empty);
+                LogHandler.WriteToEventLog(TextHandler.RsTextDemoModeGoogle, string.Empty);
                 PWSyncFacade.isGoogleLicensed = g_new_User_License_Check();
                 {
-                    PWSyncLogger.WriteLog(TextHandler.RsTextLicenseIssueGoogle, string.Empty);
+                    LogHandler.WriteToEventLog(TextHandler.RsTextLicenseIssueGoogle, string.Empty);
                     return;
                 }
             }
             catch (Exception ex)
             {
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemParseLicense, ex.Message),
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemParseLicense, ex.Message),
                                                         TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
             }
             finally
@@ -225,19 +237,19 @@ namespace PWSyncFacadeWindowsService
             {
                 if (PWSyncFacade.isRdbmsBackupClient)
                 {
-                    PWSyncLogger.WriteLog(TextHandler.RgTextRdbmsLanBackup, string.Empty);
+                    LogHandler.WriteToEventLog(TextHandler.RgTextRdbmsLanBackup, string.Empty);
                     return;
                 }
-                PWSyncLogger.WriteLog(TextHandler.RgTextRdbmsDemoMode, string.Empty);
+                LogHandler.WriteToEventLog(TextHandler.RgTextRdbmsDemoMode, string.Empty);
                 PWSyncFacade.isRdbmsLicensed = r_new_User_License_Check();
                 {
-                    PWSyncLogger.WriteLog(TextHandler.RgTextRdbmsLicenseIssue, string.Empty);
+                    LogHandler.WriteToEventLog(TextHandler.RgTextRdbmsLicenseIssue, string.Empty);
                     return;
                 }
             }
             catch (Exception ex)
             {
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemParseLicense, ex.Message),
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemParseLicense, ex.Message),
                                                         TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
             }
         }
@@ -315,7 +327,7 @@ namespace PWSyncFacadeWindowsService
                 }
                 catch (Exception ex)
                 {
-                    PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemLoadLicense, ex.Message),
+                    LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemLoadLicense, ex.Message),
                                                         TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
                 }
 
@@ -339,7 +351,7 @@ namespace PWSyncFacadeWindowsService
                 }
                 catch (Exception ex)
                 {
-                    PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemLoadLicense, ex.Message),
+                    LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemLoadLicense, ex.Message),
                                                         TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
                 }
 
@@ -363,13 +375,13 @@ namespace PWSyncFacadeWindowsService
                 }
                 catch (Exception ex)
                 {
-                    PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemLoadLicense, ex.Message),
+                    LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemLoadLicense, ex.Message),
                                                         TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
                 }
             }
             catch (Exception ex)
             {
-                PWSyncLogger.WriteLog(ex.Message, TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
+                LogHandler.WriteToEventLog(ex.Message, TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
                 throw ex;
             }
         }
@@ -406,7 +418,7 @@ namespace PWSyncFacadeWindowsService
 
                         if (regStr == TextHandler.RsTextAsWell)
                         {
-                            PWSyncLogger.WriteLog(TextHandler.RsTextLanBackup, string.Empty);
+                            LogHandler.WriteToEventLog(TextHandler.RsTextLanBackup, string.Empty);
                             running = true;
                         }
                     }
@@ -452,7 +464,7 @@ namespace PWSyncFacadeWindowsService
 
                         if (stri == TextHandler.RsTextAsWell)
                         {
-                            PWSyncLogger.WriteLog(TextHandler.RsTextLanBackupGoogle, string.Empty);
+                            LogHandler.WriteToEventLog(TextHandler.RsTextLanBackupGoogle, string.Empty);
                             running = true;
                         }
                     }
@@ -498,7 +510,7 @@ namespace PWSyncFacadeWindowsService
 
                         if (stri == TextHandler.RsTextAsWell)
                         {
-                            PWSyncLogger.WriteLog(TextHandler.RgTextRdbmsLanBackup, string.Empty);
+                            LogHandler.WriteToEventLog(TextHandler.RgTextRdbmsLanBackup, string.Empty);
                             running = true;
                         }
                     }
@@ -548,7 +560,7 @@ namespace PWSyncFacadeWindowsService
                                     licenseExpiry = System.DateTime.Parse(splited[2]);
                                     isTimedLicense = true;
                                     result = true;
-                                    PWSyncLogger.WriteLog(TextHandler.RsTextLicenseChecked,
+                                    LogHandler.WriteToEventLog(TextHandler.RsTextLicenseChecked,
                                                                             string.Empty);
                                 }
                                 else
@@ -563,7 +575,7 @@ namespace PWSyncFacadeWindowsService
                                 licenseExpiry = System.DateTime.Parse(splited[2]);
                                 isTimedLicense = false;
                                 result = true;
-                                PWSyncLogger.WriteLog(TextHandler.RsTextLicenseOfflineChecked,
+                                LogHandler.WriteToEventLog(TextHandler.RsTextLicenseOfflineChecked,
                                                                             string.Empty);
                             }
                             else
@@ -588,7 +600,7 @@ namespace PWSyncFacadeWindowsService
             catch (Exception ex)
             {
                 isLicensed = false;
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemChecklicense, ex.Message)
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemChecklicense, ex.Message)
                                                         , TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
             }
             return result;
@@ -632,7 +644,7 @@ namespace PWSyncFacadeWindowsService
                                     googleLicenseExpiry = System.DateTime.Parse(spli[2]);
                                     isGoogleTimedLicense = true;
                                     result = true;
-                                    PWSyncLogger.WriteLog(TextHandler.RsTextGoogleLicenseChecked,
+                                    LogHandler.WriteToEventLog(TextHandler.RsTextGoogleLicenseChecked,
                                                                             string.Empty);
                                 }
                                 else
@@ -647,7 +659,7 @@ namespace PWSyncFacadeWindowsService
                                 googleLicenseExpiry = System.DateTime.Parse(spli[2]);
                                 isGoogleTimedLicense = false;
                                 result = true;
-                                PWSyncLogger.WriteLog(TextHandler.RsTextGoogleLicenseOfflineChecked,
+                                LogHandler.WriteToEventLog(TextHandler.RsTextGoogleLicenseOfflineChecked,
                                                                             string.Empty);
                             }
                             else
@@ -672,7 +684,7 @@ namespace PWSyncFacadeWindowsService
             catch (Exception ex)
             {
                 isGoogleLicensed = false;
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemChecklicenseGoogle, ex.Message)
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemChecklicenseGoogle, ex.Message)
                                                         , TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
             }
             return result;
@@ -716,7 +728,7 @@ namespace PWSyncFacadeWindowsService
                                     rdbmsLicenseExpiry = System.DateTime.Parse(spli[2]);
                                     isRdbmsTimedLicense = true;
                                     result = true;
-                                    PWSyncLogger.WriteLog(TextHandler.RgTextRdbmsLicenseChecked,
+                                    LogHandler.WriteToEventLog(TextHandler.RgTextRdbmsLicenseChecked,
                                                                             string.Empty);
                                 }
                                 else
@@ -731,7 +743,7 @@ namespace PWSyncFacadeWindowsService
                                 rdbmsLicenseExpiry = System.DateTime.Parse(spli[2]);
                                 isRdbmsTimedLicense = false;
                                 result = true;
-                                PWSyncLogger.WriteLog(TextHandler.RgTextRdbmsLicenseOfflineChecked,
+                                LogHandler.WriteToEventLog(TextHandler.RgTextRdbmsLicenseOfflineChecked,
                                                                             string.Empty);
                             }
                             else
@@ -756,7 +768,7 @@ namespace PWSyncFacadeWindowsService
             catch (Exception ex)
             {
                 isRdbmsLicensed = false;
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemChecklicenseGoogle, ex.Message)
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemChecklicenseGoogle, ex.Message)
                                                         , TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
             }
             return result;
@@ -804,9 +816,9 @@ namespace PWSyncFacadeWindowsService
                 binding.ReaderQuotas.MaxDepth = 2147483647;
                 binding.ReaderQuotas.MaxNameTableCharCount = 2147483647;
                 binding.ReaderQuotas.MaxStringContentLength = 2147483647;
-                binding.ReliableSession.InactivityTimeout = TimeSpan.MaxValue;
+                binding.ReliableSession?.InactivityTimeout = TimeSpan.MaxValue;
                 binding.ReceiveTimeout = new TimeSpan(0, 0, 60);
-                binding.ReliableSession.Ordered = true;
+                binding.ReliableSession?.Ordered = true;
                 PWSyncContactClient client = new PWSyncContactClient(new InstanceContext(this), binding, remoteAddress);
                 this.contactClient = client;
                 string decryptedID = string.Empty;
@@ -825,9 +837,9 @@ namespace PWSyncFacadeWindowsService
                     Domain = PWSyncFacade.encryptHandle.Decrypt(strDomain, TextHandler.RsTextDomainKaa);
                 }
 
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextPassToServer, decryptedID, SourceKeyAttribute, Domain), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextPassToServer, decryptedID, SourceKeyAttribute, Domain), string.Empty);
                 client.SendPasswordToServer(ID, PW, strSourceKeyAttribute, strDomain, AuthID);
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextPasswordFromCli, decryptedID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextPasswordFromCli, decryptedID), string.Empty);
                 try
                 {
                     if (client.State != System.ServiceModel.CommunicationState.Faulted)
@@ -842,7 +854,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                PWSyncLogger.WriteLog(string.Format(TextHandler.RsTextProblemPassToServer, ex.Message),
+                LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextProblemPassToServer, ex.Message),
                                                         TextHandler.RgTextMessageType[MyKeys.MessageTypeError]);
             }
             

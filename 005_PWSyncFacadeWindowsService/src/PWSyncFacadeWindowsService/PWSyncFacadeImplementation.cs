@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Configuration.Install;
 using System.DirectoryServices;
-using System.DirectoryServices.AccountManagement;
 using System.Linq;
 using System.Security.Principal;
 using System.ServiceModel;
@@ -47,7 +46,7 @@ namespace PWSyncFacadeWindowsService
 																	strDomainSuffix.Split(new char[] { ';' })
 																	);
 
-				Logs.logMessage("Service Entries", string.Empty);
+				LogHandler.WriteToEventLog("Service Entries", string.Empty);
 
 				if (htTargetConfiguration == null)
 				{
@@ -76,13 +75,13 @@ namespace PWSyncFacadeWindowsService
 				foreach (string strTargetKeys in htTargetConfiguration.Keys)
 				{
 
-					Logs.logMessage(string.Format("Target CN= {0}", strTargetKeys), string.Empty);
+					LogHandler.WriteToEventLog(string.Format("Target CN= {0}", strTargetKeys), string.Empty);
 					Hashtable strTargetValues = new Hashtable();
 					strTargetValues = (Hashtable)htTargetConfiguration[strTargetKeys];
 
 					strTargetAPIVersion = (strTargetValues[dsiCommon.ATTR_UNIVERSALID].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_UNIVERSALID].ToString());
 					strTargetReleaseVersion = (strTargetValues[dsiCommon.ATTR_VERSION].ToString());
-					cv = (strTargetValues[dsiCommon.ATTR_REVISION].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_REVISION].ToString());
+					targetOU = (strTargetValues[dsiCommon.ATTR_REVISION].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_REVISION].ToString());
 					strADAttribute = (strTargetValues[dsiCommon.ATTR_SCHEMA_VERSION].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_SCHEMA_VERSION].ToString());
 					strTargetAttribute = (strTargetValues["aXTM1300003000intParticipationStatus"].ToString() == null ? String.Empty : strTargetValues["aXTM1300003000intParticipationStatus"].ToString());
 					strTargetType = (strTargetValues[dsiCommon.ATTR_TARGET_TYPE].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_TARGET_TYPE].ToString());
@@ -90,13 +89,13 @@ namespace PWSyncFacadeWindowsService
 					strLogBuilder.AppendLine(string.Format("strTargetAPIVersion {1}:{0}", strTargetAPIVersion, strTargetKeys));
 					strLogBuilder.AppendLine(string.Format("strTargetReleaseVersion {1}:{0}", strTargetReleaseVersion, strTargetKeys));
 					strLogBuilder.AppendLine(string.Format("strTargetSchema {1}:{0}", strTargetSchema, strTargetKeys));
-					strLogBuilder.AppendLine(string.Format("strDCName {1}:{0}", cv, strTargetKeys));
+					strLogBuilder.AppendLine(string.Format("strDCName {1}:{0}", targetOU, strTargetKeys));
 					strLogBuilder.AppendLine(string.Format("strRevision {1}:{0}", strRevision, strTargetKeys));
 					strLogBuilder.AppendLine(string.Format("strADAttribute {1}:{0}", strADAttribute, strTargetKeys));
 					strLogBuilder.AppendLine(string.Format("strTargetAttribute {1}:{0}", strTargetAttribute, strTargetKeys));
 					strLogBuilder.AppendLine(string.Format("strTargetType {1}:{0}", strTargetType, strTargetKeys));
 
-					Logs.logMessage(strLogBuilder.ToString(), string.Empty);
+					LogHandler.WriteToEventLog(strLogBuilder.ToString(), string.Empty);
 					strLogBuilder.Remove(0, strLogBuilder.Length);
 
 				}
@@ -108,35 +107,35 @@ namespace PWSyncFacadeWindowsService
 
 				string[] strTargetPropertySet = strTargetType.Split(new char[] { ';' });
 
-				string strTargetPath = getSplitArrayValue(strTargetPropertySet, DIVISION_NAME_SYSTEM);
-				string strADPath = getSplitArrayValue(strTargetPropertySet, "strADPath");
-				string strOpenLdapAuthID = getSplitArrayValue(strTargetPropertySet, STR_OPEN_LDAP_AUTH_ID);
+				string strTargetPath = get_rado(strTargetPropertySet, DIVISION_NAME_SYSTEM);
+				string strADPath = get_rado(strTargetPropertySet, "strADPath");
+				string strOpenLdapAuthID = get_rado(strTargetPropertySet, STR_OPEN_LDAP_AUTH_ID);
 
 				strLogBuilder.AppendLine(string.Format("OpenLDAP Path:{0}:{1}", strTargetPath, strTargetName));
 				strLogBuilder.AppendLine(string.Format("AD Path:{0}:{1}", strADPath, strTargetName));
 				strLogBuilder.AppendLine(string.Format("OpenLDAP AuthID:{0}:{1}", strOpenLdapAuthID, strTargetName));
 
-				string strPassword = getSplitArrayValue(strTargetPropertySet, STR_OPEN_LDAP_PASSWORD);
+				string strPassword = get_rado(strTargetPropertySet, STR_OPEN_LDAP_PASSWORD);
 
 				if (!string.IsNullOrEmpty(strPassword))
 				{
-					strPassword = bm.Decrypt(strPassword, "OPENLDAP_PASSWORD_KEY_PLACEHOLDER");
+					strPassword = encryptHandle.Decrypt(strPassword, "OPENLDAP_PASSWORD_KEY_PLACEHOLDER");
 					strLogBuilder.AppendLine(string.Format("OpenLdap Password:{0}:{1}", "***", strTargetName));
 				}
 
-				string strTargetBaseDN = getSplitArrayValue(strTargetPropertySet, "strOpenLDAPBaseDN");
+				string strTargetBaseDN = get_rado(strTargetPropertySet, "strOpenLDAPBaseDN");
 
 				strLogBuilder.AppendLine(string.Format("OpenLDAP BaseDN:{0}:{1}", strTargetBaseDN, strTargetName));
 
-				if (!string.IsNullOrEmpty(cv))
+				if (!string.IsNullOrEmpty(targetOU))
 				{
 					string[] strTempStringArray = strTargetPath.Split('/');
-					strTempStringArray[3] = cv;
+					strTempStringArray[3] = targetOU;
 					strTargetPath = string.Join("/", strTempStringArray);
 					strLogBuilder.AppendLine(string.Format("New OpenLDAP BaseDN:{0}:{1}", strTargetPath, strTargetName));
 				}
 
-				Logs.logMessage(strLogBuilder.ToString(), string.Empty);
+				LogHandler.WriteToEventLog(strLogBuilder.ToString(), string.Empty);
 				strLogBuilder.Remove(0, strLogBuilder.Length);
 
 				DirectoryEntry objDirectoryEntry = new DirectoryEntry();
@@ -187,7 +186,7 @@ namespace PWSyncFacadeWindowsService
 									((Hashtable)htOpenLdapADUsersCollectionForCheck[User])["dn"].ToString(),
 										strTargetPath));
 					}
-					Logs.logMessage(strLogBuilder.ToString(), string.Empty);
+					LogHandler.WriteToEventLog(strLogBuilder.ToString(), string.Empty);
 					strLogBuilder.Remove(0, strLogBuilder.Length);
 					throw new Exception("More than one OpenLDAP user found. This source account will be skipped.");
 				}
@@ -200,7 +199,7 @@ namespace PWSyncFacadeWindowsService
 					strUser = (((Hashtable)htOpenLdapADUsersCollectionForCheck[strDaemon])["dn"].ToString());
 					strADAttributeValue = ((Hashtable)htOpenLdapADUsersCollectionForCheck[strDaemon])[strADAttribute].ToString();
 
-					Logs.logMessage(string.Format("DN:{0}, Daemon:{1}", strUser, strTargetPath), string.Empty);
+					LogHandler.WriteToEventLog(string.Format("DN:{0}, Daemon:{1}", strUser, strTargetPath), string.Empty);
 				}
 
 				if (string.IsNullOrEmpty(strUser))
@@ -219,7 +218,7 @@ namespace PWSyncFacadeWindowsService
 				strReturnValue = string.Format("{0};1", Ex.Message);
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (cm ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -236,18 +235,18 @@ namespace PWSyncFacadeWindowsService
 
 			try
 			{
-				Logs.logMessage("Current Values", string.Empty);
+				LogHandler.WriteToEventLog("Current Values", string.Empty);
 
-				UserName = bm.Decrypt(UserName, "USER_NAME_KEY_PLACEHOLDER");
-				strSourceKeyAttribute = bm.Decrypt(strSourceKeyAttribute, "SOURCE_KEY_ATTRIBUTE_KEY_PLACEHOLDER");
-				AuthID = bm.Decrypt(AuthID, "AUTH_ID_KEY_PLACEHOLDER");
+				UserName = encryptHandle.Decrypt(UserName, "USER_NAME_KEY_PLACEHOLDER");
+				strSourceKeyAttribute = encryptHandle.Decrypt(strSourceKeyAttribute, "SOURCE_KEY_ATTRIBUTE_KEY_PLACEHOLDER");
+				AuthID = encryptHandle.Decrypt(AuthID, "AUTH_ID_KEY_PLACEHOLDER");
 
 				if (!string.IsNullOrEmpty(strDomain))
 				{
-					strDomain = bm.Decrypt(strDomain, "DOMAIN_KEY_PLACEHOLDER");
+					strDomain = encryptHandle.Decrypt(strDomain, "DOMAIN_KEY_PLACEHOLDER");
 				}
 
-				Logs.logMessage(string.Format("UserName:{0}|SourceKeyAttr:{1}|AuthID:{2}", UserName, strSourceKeyAttribute, AuthID), string.Empty);
+				LogHandler.WriteToEventLog(string.Format("UserName:{0}|SourceKeyAttr:{1}|AuthID:{2}", UserName, strSourceKeyAttribute, AuthID), string.Empty);
 				string[] strAuthIDSplitStringArray = AuthID.Split('\\');
 
 
@@ -269,14 +268,14 @@ namespace PWSyncFacadeWindowsService
 
 				if (bFlag)
 				{
-					IsValidADPassword = CheckADPassword(strADUserName, strADHost);
+					IsValidADPassword = checkADUserProperty(strADUserName, strADHost);
 					if (!IsValidADPassword)
 					{
 						new Exception("PWSyncFacade.GetMappedUser > Bad Credentials.");
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(cv) && cm)
+					if (String.IsNullOrEmpty(targetOU) && usePortOption)
 					{
 						return string.Empty;
 					}
@@ -292,17 +291,17 @@ namespace PWSyncFacadeWindowsService
 
 				if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "openLDAPV3")
 				{
-					strReturnValue = getOpenLdapMappedUser(UserName, dj, strADHost);
+					strReturnValue = getOpenLdapMappedUser(UserName, mappedAttrKeys, strADHost);
 					return strReturnValue;
 				}
 				else if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "GoogleAppsV2")
 				{
-					strReturnValue = getGoogleMappedUsers(dj, strADHost);
+					strReturnValue = getGoogleMappedUsers(mappedAttrKeys, strADHost);
 					return strReturnValue;
 				}
 				else if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "RDBMSV1")
 				{
-					strReturnValue = getRDBMSMappedUsers(UserName, dj, strADHost);
+					strReturnValue = getRDBMSMappedUsers(UserName, mappedAttrKeys, strADHost);
 					return strReturnValue;
 				}
 
@@ -316,14 +315,14 @@ namespace PWSyncFacadeWindowsService
 				{
 					strFilter = string.Format("(&(objectClass=user)({0}={1}))", ct, EscapeLdapFilterValue(UserName));
 
-					if (!string.IsNullOrEmpty(de))
+					if (!string.IsNullOrEmpty(extraIdFilter))
 					{
-						strFilter = string.Format("(&{0}{1})", strFilter, de);
+						strFilter = string.Format("(&{0}{1})", strFilter, extraIdFilter);
 					}
 
-					Logs.logMessage(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
+					LogHandler.WriteToEventLog(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
 
-					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, cv, dd);
+					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
 
 					if (objDirectoryEntryNew != null)
 					{
@@ -341,7 +340,7 @@ namespace PWSyncFacadeWindowsService
 						objDirectoryEntryNew.Dispose();
 					}
 
-					Logs.logMessage(string.Format("Result: {0} against {1}", strReturnValue, strFilter), string.Empty);
+					LogHandler.WriteToEventLog(string.Format("Result: {0} against {1}", strReturnValue, strFilter), string.Empty);
 
 					if (strDomain.ToLower().IndexOf(".xml") < 0)
 					{
@@ -369,7 +368,7 @@ namespace PWSyncFacadeWindowsService
 						strReturnValue = string.Format("{0}0", strReturnValue);
 					}
 
-					Logs.logMessage(string.Format("Result: {0} against {1}", strReturnValue, strFilter), string.Empty);
+					LogHandler.WriteToEventLog(string.Format("Result: {0} against {1}", strReturnValue, strFilter), string.Empty);
 				}
 				else if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "AD")
 				{
@@ -397,12 +396,12 @@ namespace PWSyncFacadeWindowsService
 						{
 							strFilter = string.Format("(&(objectClass=user)({0}={1}))", objXMLFilterNode.InnerText, strFilterToUse);
 
-							if (!string.IsNullOrEmpty(de))
+							if (!string.IsNullOrEmpty(extraIdFilter))
 							{
-								strFilter = string.Format("(&{0}{1})", strFilter, de);
+								strFilter = string.Format("(&{0}{1})", strFilter, extraIdFilter);
 							}
 
-							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, cv, dd);
+							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
 							if (objDirectoryEntryNew != null)
 							{
 								strReturnValue = string.Format("{0};{1}",
@@ -418,7 +417,7 @@ namespace PWSyncFacadeWindowsService
 							{
 								strFilter = string.Format("(&(objectClass=user)({0}={1}))", objXMLFilterNode.InnerText, strFilterToUse);
 
-								objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, cv, dd);
+								objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
 								if (objDirectoryEntryNew != null)
 								{
 									strReturnValue = string.Format("{0};{1}",
@@ -444,10 +443,10 @@ namespace PWSyncFacadeWindowsService
 			}
 			catch (Exception exError)
 			{
-				Logs.logMessage(string.Format("PWSyncFacade.GetMappedUser> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
+				LogHandler.WriteToEventLog(string.Format("PWSyncFacade.GetMappedUser> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (cm ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -463,18 +462,18 @@ namespace PWSyncFacadeWindowsService
 			bool IsValidADPassword;
 			try
 			{
-				Logs.logMessage("Current Values", string.Empty);
+				LogHandler.WriteToEventLog("Current Values", string.Empty);
 
-				UserName = bm.Decrypt(UserName, "USER_NAME_KEY_PLACEHOLDER");
-				strSourceKeyAttribute = bm.Decrypt(strSourceKeyAttribute, "SOURCE_KEY_ATTRIBUTE_KEY_PLACEHOLDER");
-				AuthID = bm.Decrypt(AuthID, "AUTH_ID_KEY_PLACEHOLDER");
+				UserName = encryptHandle.Decrypt(UserName, "USER_NAME_KEY_PLACEHOLDER");
+				strSourceKeyAttribute = encryptHandle.Decrypt(strSourceKeyAttribute, "SOURCE_KEY_ATTRIBUTE_KEY_PLACEHOLDER");
+				AuthID = encryptHandle.Decrypt(AuthID, "AUTH_ID_KEY_PLACEHOLDER");
 
 				if (!string.IsNullOrEmpty(strDomain))
 				{
-					strDomain = bm.Decrypt(strDomain, "DOMAIN_KEY_PLACEHOLDER");
+					strDomain = encryptHandle.Decrypt(strDomain, "DOMAIN_KEY_PLACEHOLDER");
 				}
 
-				Logs.logMessage(string.Format("UserName:{0}|SourceKeyAttr:{1}|AuthID:{2}", UserName, strSourceKeyAttribute, AuthID), string.Empty);
+				LogHandler.WriteToEventLog(string.Format("UserName:{0}|SourceKeyAttr:{1}|AuthID:{2}", UserName, strSourceKeyAttribute, AuthID), string.Empty);
 				string[] strAuthIDSplitStringArray = AuthID.Split('\\');
 
 				bool bFlag = false;
@@ -495,14 +494,14 @@ namespace PWSyncFacadeWindowsService
 
 				if (bFlag)
 				{
-					IsValidADPassword = CheckADPassword(strADUserName, strADHost);
+					IsValidADPassword = checkADUserProperty(strADUserName, strADHost);
 					if (!IsValidADPassword)
 					{
 						new Exception("PWSyncFacade.GetMappedUser > Bad Credentials.");
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(cv) && cm)
+					if (String.IsNullOrEmpty(targetOU) && usePortOption)
 					{
 						return string.Empty;
 					}
@@ -521,11 +520,11 @@ namespace PWSyncFacadeWindowsService
 
 				if (!string.IsNullOrEmpty(UserName))
 				{
-					strFilter = string.Format("(&(objectClass=group)({0}={1}))", cu, EscapeLdapFilterValue(UserName));
+					strFilter = string.Format("(&(objectClass=group)({0}={1}))", destDomainAccountAttr, EscapeLdapFilterValue(UserName));
 
-					Logs.logMessage(string.Format("{0}: Group Query: {1}", UserName, strFilter), string.Empty);
+					LogHandler.WriteToEventLog(string.Format("{0}: Group Query: {1}", UserName, strFilter), string.Empty);
 
-					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, cv, dd);
+					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
 
 					if (objDirectoryEntryNew != null)
 					{
@@ -543,7 +542,7 @@ namespace PWSyncFacadeWindowsService
 						objDirectoryEntryNew.Dispose();
 					}
 
-					Logs.logMessage(string.Format("Group Result: {0} against {1}", strReturnValue, strFilter), string.Empty);
+					LogHandler.WriteToEventLog(string.Format("Group Result: {0} against {1}", strReturnValue, strFilter), string.Empty);
 
 					if (strDomain.ToLower().IndexOf(".xml") < 0)
 					{
@@ -569,7 +568,7 @@ namespace PWSyncFacadeWindowsService
 						strReturnValue = string.Format("{0}0", strReturnValue);
 					}
 
-					Logs.logMessage(string.Format("Result: {0} against {1}", strReturnValue, strFilter), string.Empty);
+					LogHandler.WriteToEventLog(string.Format("Result: {0} against {1}", strReturnValue, strFilter), string.Empty);
 				}
 				else if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "AD")
 				{
@@ -597,7 +596,7 @@ namespace PWSyncFacadeWindowsService
 						{
 							strFilter = string.Format("(&(objectClass=group)({0}={1}))", objXMLFilterNode.InnerText, strFilterToUse);
 
-							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, cv, dd);
+							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
 							if (objDirectoryEntryNew != null)
 							{
 								strReturnValue = string.Format("{0};{1}",
@@ -630,10 +629,10 @@ namespace PWSyncFacadeWindowsService
 			}
 			catch (Exception exError)
 			{
-				Logs.logMessage(string.Format("PWSyncFacade.GetMappedGroup> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
+				LogHandler.WriteToEventLog(string.Format("PWSyncFacade.GetMappedGroup> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (cm ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -645,13 +644,13 @@ namespace PWSyncFacadeWindowsService
 
 			try
 			{
-				Logs.logMessage("Current Values", string.Empty);
+				LogHandler.WriteToEventLog("Current Values", string.Empty);
 
-				AuthID = bm.Decrypt(AuthID, "AUTH_ID_KEY_PLACEHOLDER");
+				AuthID = encryptHandle.Decrypt(AuthID, "AUTH_ID_KEY_PLACEHOLDER");
 
 				if (!string.IsNullOrEmpty(strDomain))
 				{
-					strDomain = bm.Decrypt(strDomain, "DOMAIN_KEY_PLACEHOLDER");
+					strDomain = encryptHandle.Decrypt(strDomain, "DOMAIN_KEY_PLACEHOLDER");
 				}
 
 				string strADHost = string.Empty;
@@ -679,14 +678,14 @@ namespace PWSyncFacadeWindowsService
 
 				if (bFlag)
 				{
-					IsValidADPassword = CheckADPassword(strADUserName, strADHost);
+					IsValidADPassword = checkADUserProperty(strADUserName, strADHost);
 					if (!IsValidADPassword)
 					{
 						new Exception("PWSyncFacade.GetMappedUser > Bad Credentials.");
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(cv) && cm)
+					if (String.IsNullOrEmpty(targetOU) && usePortOption)
 					{
 						return string.Empty;
 					}
@@ -701,30 +700,30 @@ namespace PWSyncFacadeWindowsService
 
 				string strFilter = strBaseFilter;
 
-				Logs.logMessage(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
+				LogHandler.WriteToEventLog(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
 
 				StringBuilder strbuilder = new StringBuilder();
-				objUsersCollection = ADSIHandle.GetObjectProperties(strFilter, strADPropties.Split(new char[] { ';' }), strADUserName, string.Empty, string.Empty, cv, dd);
+				objUsersCollection = ADSIHandle.GetObjectProperties(strFilter, strADPropties.Split(new char[] { ';' }), strADUserName, string.Empty, string.Empty, targetOU, dd);
 				foreach (string ObjUserName in objUsersCollection.Keys)
 				{
-					if (da.Where(MemberOf => MemberOf == objUsersCollection[ObjUserName]).ToArray().Length == 0)
+					if (protectedAccounts.Where(MemberOf => MemberOf == ObjUserName).ToArray().Length == 0)
 					{
 						if (strbuilder.Length > 0)
 						{
 							strbuilder.Append(";");
 						}
 
-						strbuilder.AppendFormat("{0};{1};{2}", ((Hashtable)objUsersCollection[ObjUserName])["userprincipalname"].ToString(), ((Hashtable)objUsersCollection[ObjUserName])[dsiCommon.AD_ATTR_SAMACCT].ToString(), (cm ? 1 : 0));
+						strbuilder.AppendFormat("{0};{1};{2}", ((Hashtable)objUsersCollection[ObjUserName])["userprincipalname"].ToString(), ((Hashtable)objUsersCollection[ObjUserName])[dsiCommon.AD_ATTR_SAMACCT].ToString(), (usePortOption ? 1 : 0));
 					}
 				}
 				strReturnValue = strbuilder.ToString();
 				strbuilder.Remove(0, strbuilder.Length);
 
-				Logs.logMessage(string.Format("Users Count [{0}] pulled by query [{1}].", objUsersCollection.Count.ToString(), strFilter), string.Empty);
+				LogHandler.WriteToEventLog(string.Format("Users Count [{0}] pulled by query [{1}].", objUsersCollection.Count.ToString(), strFilter), string.Empty);
 			}
 			catch (Exception exError)
 			{
-				Logs.logMessage(string.Format("PWSyncFacade.GetMappedUser> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
+				LogHandler.WriteToEventLog(string.Format("PWSyncFacade.GetMappedUser> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
 			}
 
 			return (strReturnValue);

@@ -11,6 +11,10 @@ namespace PWSyncServerWindowsService.PWSyncContactProxies
     [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class PWSyncContactClient : System.ServiceModel.DuplexClientBase<IPWSyncContact>, IPWSyncContact {
 
+        public PWSyncContactClient(System.ServiceModel.InstanceContext callbackInstance, System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(callbackInstance, binding, remoteAddress) {
+        }
+
         public void Subscribe(string Key) {
             base.Channel.Subscribe(Key);
         }
