@@ -1,7 +1,6 @@
 using System;
 using System.DirectoryServices;
 using System.Collections;
-using System.Management.Automation;
 
 namespace FenleRo.Utils
 {
@@ -37,15 +36,15 @@ namespace FenleRo.Utils
                 // The service name becomes the first path component. The rest of the path is built
                 // from the naming context, so the same service name maps to a different container
                 // in each domain.
-                String sLdapPass = String.Format("LDAP://service/{0},cn=services,cn=configuration,{1}", ServiceName, strDN);
+                String sLdapPass = String.Format("LDAP://cn={0},cn=services,cn=configuration,{1}", ServiceName, strDN);
                 // A null or empty user name means the entry binds with the current process
                 // identity, and the password is ignored.
                 if (!(String.IsNullOrEmpty(LdapUserName)))
                 {
-                    deService = new DirectoryEntry(sLdapPass, LdapUserName, LdapPassword);
+                    deService = ADSIHandle.GetOneObject(sLdapPass, LdapUserName, LdapPassword);
                 }
                 else {
-                    deService = new DirectoryEntry(sLdapPass);
+                    deService = ADSIHandle.GetOneObject(sLdapPass);
                 }
                 // DirectoryEntry binds lazily, so reading Properties forces the bind. Any
                 // exception here is taken to mean the container is missing, and it is then
@@ -83,7 +82,7 @@ namespace FenleRo.Utils
             {
                 sDefaultNamingContext = ADSIHandle.GetDefaultNamingContext(null, null);
 
-                DN = string.Format("LDAP://service/{0},cn=services,cn=configuration,{1}", ServiceName, sDefaultNamingContext);
+                DN = string.Format("LDAP://cn={0},cn=services,cn=configuration,{1}", ServiceName, sDefaultNamingContext);
             }
             catch (Exception ex) {
                 throw ex;
@@ -103,7 +102,7 @@ namespace FenleRo.Utils
             {
                 strDN = ADSIHandle.GetDefaultNamingContext(null, null);
 
-                String sLdapPass = String.Format("LDAP://service/{0},cn=services,cn=configuration,{1}", ServiceName, strDN);
+                String sLdapPass = String.Format("LDAP://cn={0},cn=services,cn=configuration,{1}", ServiceName, strDN);
                 isDeleted = ADSIHandle.DeleteObject(sLdapPass);
             }
             catch (Exception ex) {
@@ -146,7 +145,7 @@ namespace FenleRo.Utils
                 {
                     Hashtable oRtn = new Hashtable();
 
-                    DirectoryEntry de = sr.GetDirectoryEntry();
+                    DirectoryEntry de = ADSIHandle.GetOneObject(sr.Path);
 
                     foreach (String sAtt in oAtts)
                     {
@@ -257,7 +256,7 @@ namespace FenleRo.Utils
                 {
                     Hashtable oRtn = new Hashtable();
 
-                    DirectoryEntry de = sr.GetDirectoryEntry();
+                    DirectoryEntry de = ADSIHandle.GetOneObject(sr.Path);
 
                     foreach (String sAtt in oAtts)
                     {
@@ -316,11 +315,11 @@ namespace FenleRo.Utils
                 // rebound to the child entry named cn=ServiceEntryName, with the same credentials
                 // rule.
                 if (!(string.IsNullOrEmpty(LdapUserName))) {
-                    deService = new DirectoryEntry(String.Format("LDAP://cn={0},{1}", ServiceEntryName, deService.Properties["distinguishedName"].Value.ToString()),LdapUserName, LdapPassword);
+                    deService = ADSIHandle.GetOneObject(String.Format("LDAP://cn={0},{1}", ServiceEntryName, deService.Properties["distinguishedName"].Value.ToString()),LdapUserName, LdapPassword);
                 }
                 else
                 {
-                    deService = new DirectoryEntry(String.Format("LDAP://cn={0},{1}", ServiceEntryName, deService.Properties["distinguishedName"].Value.ToString()));
+                    deService = ADSIHandle.GetOneObject(String.Format("LDAP://cn={0},{1}", ServiceEntryName, deService.Properties["distinguishedName"].Value.ToString()));
                 }
 
                 // Values are joined the same way as in GetServiceEntries. The returned table has
@@ -376,7 +375,7 @@ namespace FenleRo.Utils
             DirectoryEntry deService = null;
             try
             {
-                deService = new DirectoryEntry(String.Format("LDAP://{0}",DN));
+                deService = ADSIHandle.GetOneObject(String.Format("LDAP://{0}",DN));
 
 
                 foreach (String sAtt in oAtts)
