@@ -4,6 +4,7 @@ using System.Drawing;
 using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
 using System.Windows.Forms;
+using FenleRo.Utils;
 
 public sealed class DirectoryBrowser : UserControl
 {
@@ -16,14 +17,15 @@ public sealed class DirectoryBrowser : UserControl
     private string targetObjectClass;
     private string configurationPath;
 
-    // Get Current domain name.
-    private static DirectoryContext context = new DirectoryContext(DirectoryContextType.Domain);
+    // Get Current domain name. Unused, and not created: new DirectoryContext(Domain) throws under
+    // Mono, which would stop the type loading.
+    private static DirectoryContext context;
     #endregion
 
     #region Constructor
     public DirectoryBrowser()
     {
-
+        InitializeComponent();
     }
     #endregion
 
@@ -95,10 +97,10 @@ public sealed class DirectoryBrowser : UserControl
     private void ReLoad()
     {
         // An empty domain path keeps the previous container. If no path was ever set, nothing is
-        // loaded.
+        // loaded. ADSIHandle puts the configured server into the path.
         if (!string.IsNullOrEmpty(GetDomainPath()))
         {
-            defaultContainer = new DirectoryEntry(string.Format("LDAP://{0}", this.GetDomainPath()));
+            defaultContainer = ADSIHandle.GetDirectoryContainer(null, null, string.Format("LDAP://{0}", this.GetDomainPath()));
         }
         if (defaultContainer != null)
         {

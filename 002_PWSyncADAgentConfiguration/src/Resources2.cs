@@ -1,0 +1,12 @@
+using System.Drawing;
+
+/// <summary>
+/// The image of the grids' image columns. The first commit holds no image: a blank placeholder.
+/// </summary>
+static class Resources2
+{
+    internal static Image GetImage()
+    {
+        return new Bitmap(16, 16);
+    }
+}
