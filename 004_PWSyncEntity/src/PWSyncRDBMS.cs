@@ -1042,10 +1042,10 @@ namespace PWSyncEntity
         }
 
         /// <summary>
-        /// Builds "select S from F &lt;filter&gt; and K=?". The filter text goes straight after the
+        /// Builds "select S from F &lt;filter&gt; and K={{username}}". The filter text goes straight after the
         /// table name, so Filter must hold its own "where" clause. An empty filter leaves "from F
-        /// K=?" with no "where". Example: Select "a,b", From "t", Filter "where x=1", key "cn"
-        /// gives "select a,b from t where x=1 and cn=?".
+        /// K={{username}}" with no "where". Example: Select "a,b", From "t", Filter "where x=1", key "cn"
+        /// gives "select a,b from t where x=1 and cn={{username}}".
         /// </summary>
         public string getSelectFullString()
         {
@@ -1057,7 +1057,7 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
-                ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
+                ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
             {
@@ -1080,7 +1080,7 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
-                ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
+                ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
             {
@@ -1116,7 +1116,7 @@ namespace PWSyncEntity
 
         /// <summary>
         /// The same filter rules as the select apply. With an empty Filter the statement lacks
-        /// "where" and becomes "delete from F K=?".
+        /// "where" and becomes "delete from F K={{username}}".
         /// </summary>
         public string getDeleteFullString()
         {
@@ -1127,7 +1127,7 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
-                ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
+                ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
             {
@@ -1146,12 +1146,10 @@ namespace PWSyncEntity
         }
 
         /// <summary>
-        /// Collects each "name=?" placeholder in the statement as a key and value of the table. The
-        /// statement is cut on " and ", so only conditions joined by lowercase " and " are found,
-        /// and a condition joined by OR stays inside its neighbour's piece. A repeated name is
-        /// added once, since the duplicate Add throws and that error is swallowed. Any other
-        /// failure also yields whatever was collected so far. Example: "select a from t where x=1
-        /// and cn=?" gives one entry, "cn".
+        /// Collects each "{{name}}" placeholder in the statement as a key and value of the table.
+        /// A repeated name is added once, since the duplicate Add throws and that error is
+        /// swallowed. Any other failure also yields whatever was collected so far. Example:
+        /// "select a from t where x={{x}} and cn={{username}}" gives "x" and "username".
         /// </summary>
         public Hashtable getSQLParams(string strSQL)
         {
@@ -1160,14 +1158,14 @@ namespace PWSyncEntity
 
             try
             {
-                string[] _ans = strSQL.Split(new string[1] { " and " }, StringSplitOptions.None);
+                string[] _ans = strSQL.Split(new string[1] { "{{" }, StringSplitOptions.None);
                 foreach (string _pam in _ans)
                 {
-                    if (_pam.IndexOf("=?") > -1)
+                    if (_pam.IndexOf("}}") > -1)
                     {
-                        // Everything before "=?" in the piece becomes the key, so a piece such as
-                        // "where cn=?" yields "where cn", including the keyword.
-                        _tmp = _pam.Split(new string[1] { "=?" }, StringSplitOptions.None)[0];
+                        // Everything before "}}" in the piece becomes the key, so a piece such as
+                        // "username}} and x=1" yields "username".
+                        _tmp = _pam.Split(new string[1] { "}}" }, StringSplitOptions.None)[0];
                         try
                         {
                             ht.Add(_tmp, _tmp);

@@ -11,7 +11,7 @@ namespace PWSyncEntity
         private string ldapUserName;
         private string ldapPassword;
 
-        private string _containerPath = "CN=pwsyncRDBMS,RDBMSTypes,Services,CN=PWSync";
+        private string _containerPath = "pwsyncRDBMS";
 
         public PWSyncRDBMSStore()
         { }

@@ -371,7 +371,7 @@ namespace PWSyncFacadeWindowsService
                 gusersList = PWSyncEntity.GoogleUserStore.getGoogleUsers(pwGoogleConfig);//pull all google users
 
                 int UsersCount = 0;
-                GoogleUser match = null;
+                GoogleUser match = new GoogleUser();
                 StringBuilder strMessage = new StringBuilder();
                 bool exists = false;
 
@@ -452,7 +452,7 @@ namespace PWSyncFacadeWindowsService
                                 match.hashFunction = "MD5";
                                 oldpwd = encryptHandle.MD5EncryptBased16(encPWD);
                                 break;
-                            case "SHA-1":
+                            case "SHA1":
                                 match.hashFunction = "SHA-1";
                                 oldpwd = encryptHandle.SHAHashBased16(encPWD);
                                 break;

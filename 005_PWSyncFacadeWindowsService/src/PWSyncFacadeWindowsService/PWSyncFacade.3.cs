@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using FenleRo.Utils;
 using System.Data;
-using System.Data.OleDb;
+using System.Data.Odbc;
 using System.Web;
 using System.ServiceModel;
 using PWSyncEntity;
@@ -169,7 +169,7 @@ namespace PWSyncFacadeWindowsService
       string strProcessMessage = string.Empty;
       bool boolReturnData = false;
       string strReturnUniqueKey = string.Empty;
-      OleDbConnection rdbmsConnection = new OleDbConnection();
+      OdbcConnection rdbmsConnection = new OdbcConnection();
 
       try
       {
@@ -181,8 +181,8 @@ namespace PWSyncFacadeWindowsService
         string strConn = oPWsRDBMS.getConnectionString(false);
         string strConnBlinded = oPWsRDBMS.getConnectionString(true);
         LogHandler.WriteToEventLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
-        rdbmsConnection = new OleDbConnection(strConn);
-        OleDbCommand rdbmsCommand = new OleDbCommand();
+        rdbmsConnection = new OdbcConnection(strConn);
+        OdbcCommand rdbmsCommand = new OdbcCommand();
         strSelectString = bindSqlValues(rdbmsCommand, strSelectString, new Hashtable() { { "username", UserName } });
         LogHandler.WriteToEventLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
 
@@ -190,7 +190,7 @@ namespace PWSyncFacadeWindowsService
         rdbmsCommand.Connection = rdbmsConnection;
         int rowCount = 0;
 
-        OleDbDataReader myReader;
+        OdbcDataReader myReader;
         try
         {
           rdbmsConnection.Open();
@@ -283,7 +283,7 @@ namespace PWSyncFacadeWindowsService
       string strProcessMessage = string.Empty;
       bool boolReturnData = false;
       string strReturnUniqueKey = string.Empty;
-      OleDbConnection rdbmsConnection = new OleDbConnection();
+      OdbcConnection rdbmsConnection = new OdbcConnection();
 
       try
       {
@@ -295,8 +295,8 @@ namespace PWSyncFacadeWindowsService
         string strConn = oPWsRDBMS.getConnectionString(false);
         string strConnBlinded = oPWsRDBMS.getConnectionString(true);
         LogHandler.WriteToEventLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
-        rdbmsConnection = new OleDbConnection(strConn);
-        OleDbCommand rdbmsCommand = new OleDbCommand();
+        rdbmsConnection = new OdbcConnection(strConn);
+        OdbcCommand rdbmsCommand = new OdbcCommand();
         strSelectString = bindSqlValues(rdbmsCommand, strSelectString, new Hashtable() { { "username", UserName } });
         LogHandler.WriteToEventLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
 
@@ -304,7 +304,7 @@ namespace PWSyncFacadeWindowsService
         rdbmsCommand.Connection = rdbmsConnection;
         int rowCount = 0;
 
-        OleDbDataReader myReader;
+        OdbcDataReader myReader;
         try
         {
           rdbmsConnection.Open();
@@ -365,14 +365,14 @@ namespace PWSyncFacadeWindowsService
           {
             string strUserPassword = "INITIAL_PASSWORD_PLACEHOLDER";
             string strCreateString = string.Empty;
-            // The configured encryption type decides how the password is stored. md5 and sha are
+            // The configured encryption type decides how the password is stored. MD5 and SHA1 are
             // hashed through bm, and any other value stores the password unchanged.
             switch (oPWsRDBMS.PWEncryptionType.ToString())
             {
-              case "md5":
+              case "MD5":
                 strCreateString = encryptHandle.MD5EncryptBased16(strUserPassword);
                 break;
-              case "sha":
+              case "SHA1":
                 strCreateString = encryptHandle.SHAHashBased16(strUserPassword);
                 break;
               default:
@@ -446,7 +446,7 @@ namespace PWSyncFacadeWindowsService
       string strProcessMessage = string.Empty;
       bool boolReturnData = false;
       string strReturnUniqueKey = string.Empty;
-      OleDbConnection rdbmsConnection = new OleDbConnection();
+      OdbcConnection rdbmsConnection = new OdbcConnection();
 
       try
       {
@@ -458,15 +458,15 @@ namespace PWSyncFacadeWindowsService
         string strConn = oPWsRDBMS.getConnectionString(false);
         string strConnBlinded = oPWsRDBMS.getConnectionString(true);
         LogHandler.WriteToEventLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
-        rdbmsConnection = new OleDbConnection(strConn);
-        OleDbCommand rdbmsCommand = new OleDbCommand();
+        rdbmsConnection = new OdbcConnection(strConn);
+        OdbcCommand rdbmsCommand = new OdbcCommand();
         strSelectString = bindSqlValues(rdbmsCommand, strSelectString, new Hashtable() { { "username", UserName } });
         LogHandler.WriteToEventLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
         rdbmsCommand.CommandText = strSelectString;
         rdbmsCommand.Connection = rdbmsConnection;
         int rowCount = 0;
 
-        OleDbDataReader myReader;
+        OdbcDataReader myReader;
         try
         {
           rdbmsConnection.Open();
@@ -590,8 +590,8 @@ namespace PWSyncFacadeWindowsService
         string strConn = oPWsRDBMS.getConnectionString(false);
         string strConnBlinded = oPWsRDBMS.getConnectionString(true);
         LogHandler.WriteToEventLog(string.Format("Connection String: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
-        OleDbConnection rdbmsConnection = new OleDbConnection(strConn);
-        OleDbCommand rdbmsCommand = new OleDbCommand();
+        OdbcConnection rdbmsConnection = new OdbcConnection(strConn);
+        OdbcCommand rdbmsCommand = new OdbcCommand();
         strSelectString = bindSqlValues(rdbmsCommand, strSelectString, new Hashtable() { { "username", UserName } });
         LogHandler.WriteToEventLog(string.Format("Query String: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
         rdbmsCommand.CommandText = strSelectString;
@@ -601,7 +601,7 @@ namespace PWSyncFacadeWindowsService
         {
           rdbmsConnection.Open();
           LogHandler.WriteToEventLog(string.Format("Connected with: [{0}] for [{1}] ", strConnBlinded, strTargetName), string.Empty);
-          OleDbDataReader myReader = rdbmsCommand.ExecuteReader();
+          OdbcDataReader myReader = rdbmsCommand.ExecuteReader();
           LogHandler.WriteToEventLog(string.Format("Executed Query: [{0}] for [{1}] ", strSelectString, strTargetName), string.Empty);
           strReturnUniqueKey = string.Empty;
           strProcessMessage = string.Format("<{0}List>", oPWsRDBMS.TargetKeyAttribute);
@@ -613,21 +613,20 @@ namespace PWSyncFacadeWindowsService
               rowCount++;
               if (rowCount == 1)
               {
-                // Only the element for the last non-excluded row remains, because each row
-                // overwrites the message. From the second row on, Count carries the running total.
-                strProcessMessage = string.Format("<{0} {0}=\"{1}\" />", oPWsRDBMS.TargetKeyAttribute, strReturnUniqueKey);
+                // Each row adds its element to the list. From the second row on, Count carries the
+                // running total.
+                strProcessMessage = string.Format("{2}<{0} {0}=\"{1}\" />", oPWsRDBMS.TargetKeyAttribute, strReturnUniqueKey, strProcessMessage);
               }
               else
               {
-                strProcessMessage = string.Format("<{0} {0}=\"{1}\" Count=\"{2}\" />", oPWsRDBMS.TargetKeyAttribute, strReturnUniqueKey, rowCount.ToString());
+                strProcessMessage = string.Format("{3}<{0} {0}=\"{1}\" Count=\"{2}\" />", oPWsRDBMS.TargetKeyAttribute, strReturnUniqueKey, rowCount.ToString(), strProcessMessage);
               }
             }
             else
             {
               LogHandler.WriteToEventLog(string.Format("Excluded user [{0}] from getPWSyncProvision request for User id: [{1}] Request: [{2}]", strReturnUniqueKey, UserName, AuthID), string.Empty);
-              // An excluded row replaces the message with an empty element, so when it is the last
-              // row it hides the earlier ones.
-              strProcessMessage = string.Format("<{0} />", oPWsRDBMS.TargetKeyAttribute);
+              // An excluded row adds an empty element in place of its key.
+              strProcessMessage = string.Format("{1}<{0} />", oPWsRDBMS.TargetKeyAttribute, strProcessMessage);
             }
           }
           myReader.Close();
@@ -641,9 +640,8 @@ namespace PWSyncFacadeWindowsService
           if (rdbmsConnection.State == ConnectionState.Open)
             rdbmsConnection.Close();
         }
-        // Only "</List>" is appended, so this closing tag does not match the TargetKeyAttribute
-        // element opened above.
-        strProcessMessage = string.Format("{0}</List>", strProcessMessage);
+        // The list closes with the TargetKeyAttribute element opened above.
+        strProcessMessage = string.Format("{0}</{1}List>", strProcessMessage, oPWsRDBMS.TargetKeyAttribute);
       }
       catch
       {
@@ -655,13 +653,13 @@ namespace PWSyncFacadeWindowsService
     /// Replaces the {{name}} tokens of a statement (quoted or not) with positional parameters bound to the given values.
     /// Tokens without a value in the table are left as they are.
     /// </summary>
-    private static string bindSqlValues(OleDbCommand oCommand, string strSql, Hashtable oHTValues)
+    private static string bindSqlValues(OdbcCommand oCommand, string strSql, Hashtable oHTValues)
     {
       // The same command object is reused for select, insert, update and delete, so parameters
       // from an earlier statement must be cleared or they would shift the positions of this one.
       oCommand.Parameters.Clear();
       // Each {{name}} token, with or without surrounding single quotes, becomes a bare "?" marker,
-      // so the quotes are dropped together with the token. OleDb parameters are positional, so
+      // so the quotes are dropped together with the token. Odbc parameters are positional, so
       // values are added in the order the tokens appear in the statement. For example "WHERE
       // a='{{username}}' AND b={{x}}" with both names in the table becomes "WHERE a=? AND b=?",
       // with the username value first and x second.
