@@ -7,8 +7,13 @@ using Xunit;
 
 namespace Security.Tests
 {
-    public class FenleRoUtilsTests
+    public class FenleRoUtilsTests : IDisposable
     {
+        public void Dispose()
+        {
+            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\FenleRo\\Tests", false);
+        }
+
         private static RegHandle Reg(string subKey)
         {
             RegHandle reg = new RegHandle();
@@ -70,7 +75,14 @@ namespace Security.Tests
             RegHandle reg = Reg("SOFTWARE\\FenleRo\\Log");
             reg.WriteEx("LogPath", dir);
             reg.WriteEx("LogType", "File");
-            LogHandler.WriteToEventLog("agent started", "error");
+            try
+            {
+                LogHandler.WriteToEventLog("agent started", "error");
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\FenleRo\\Log", false);
+            }
             string file = Path.Combine(dir, "evlogError_" + DateTime.Now.ToString("yyyy_MM_dd") + ".log");
             Assert.Contains("agent started", File.ReadAllText(file));
         }
