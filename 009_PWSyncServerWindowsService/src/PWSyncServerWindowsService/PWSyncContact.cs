@@ -47,7 +47,7 @@ namespace PWSyncServerWindowsService
 
             lock (lockObj)
             {
-                if (!list.Contains(connection))
+                if (!list.Exists(delegate(IPWSyncContactCallback kept) { return ReferenceEquals(kept, connection); }))
                     list.Add(connection);
             }
 
@@ -56,11 +56,12 @@ namespace PWSyncServerWindowsService
             connectionObj.Faulted += delegate(object sender, EventArgs arg) { Drop(list, connection); };
         }
 
+        // by reference: Mono's callback channel does not equal itself through Equals
         private static void Drop(List<IPWSyncContactCallback> list, IPWSyncContactCallback connection)
         {
             lock (lockObj)
             {
-                list.Remove(connection);
+                list.RemoveAll(delegate(IPWSyncContactCallback kept) { return ReferenceEquals(kept, connection); });
             }
         }
         #endregion

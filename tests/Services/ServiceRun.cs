@@ -1,0 +1,102 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using System.ServiceProcess;
+using System.Threading;
+using FenleRo.Utils;
+using Xunit;
+
+namespace Security.Tests
+{
+    // The hubs' tests run one after another, on ports of their own set in the hubs' settings.
+    [CollectionDefinition("Services")]
+    public class ServicesCollection { }
+
+    static class ServiceRun
+    {
+        // what the service control manager does: OnStart / OnStop
+        public static void Start(ServiceBase service)
+        {
+            typeof(ServiceBase).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[] { new string[0] });
+        }
+
+        public static void Stop(ServiceBase service)
+        {
+            typeof(ServiceBase).GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[0]);
+        }
+
+        // sets a registry value for the time of a test; Dispose puts the old value back
+        public static IDisposable Setting(string subKey, string name, string value)
+        {
+            RegHandle reg = new RegHandle();
+            reg.SubKey = subKey;
+            string old = reg.Read(name);
+            reg.WriteEx(name, value);
+            Flush(subKey);
+            return new Restore(delegate { reg.WriteEx(name, old); Flush(subKey); });
+        }
+
+        // Mono writes registry changes to disk about 3 s later; a service started before reads the old value
+        static void Flush(string subKey)
+        {
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subKey))
+                key.Flush();
+        }
+
+        class Restore : IDisposable
+        {
+            readonly Action action;
+            public Restore(Action action) { this.action = action; }
+            public void Dispose() { action(); }
+        }
+
+        public static bool Listening(int port)
+        {
+            try
+            {
+                using (TcpClient client = new TcpClient())
+                {
+                    client.Connect("127.0.0.1", port);
+                    return true;
+                }
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public static bool Until(Func<bool> condition, int milliseconds = 10000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.ElapsedMilliseconds > milliseconds)
+                    return false;
+                Thread.Sleep(100);
+            }
+            return true;
+        }
+
+        // README's way: `mono-service -l:<lockfile> X.exe`, then SIGTERM to the pid in the lock file
+        public static void StartAndStopWithMonoService(Assembly service, int port)
+        {
+            string lockFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lock");
+            Assert.False(Listening(port), "port " + port + " is taken");
+            string exe = new Uri(service.CodeBase).LocalPath;   // not Location: xunit runs from a shadow copy without the dlls beside it
+            Process.Start(new ProcessStartInfo("mono-service", "-l:" + lockFile + " " + Path.GetFileName(exe)) { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) }).WaitForExit();
+            try
+            {
+                Assert.True(Until(() => Listening(port)), "not listening on " + port);
+            }
+            finally
+            {
+                if (File.Exists(lockFile))
+                    Process.Start("kill", "-TERM " + File.ReadAllText(lockFile).Trim()).WaitForExit();
+            }
+            Assert.True(Until(() => !File.Exists(lockFile) && !Listening(port)), "still running after SIGTERM");
+        }
+    }
+}
