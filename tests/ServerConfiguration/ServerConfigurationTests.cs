@@ -1,8 +1,11 @@
 extern alias ServerConfiguration;
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.DirectoryServices;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using FenleRo.Utils;
 using Xunit;
@@ -16,6 +19,13 @@ namespace Security.Tests
     public class ServerConfigurationTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        // In the slapd stand-in (stubs/ldap).
+        const string Users = "CN=Users,dc=pwsync,dc=local";
+
+        static string NewName(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
 
         static T Field<T>(object o, string name)
         {
@@ -37,7 +47,8 @@ namespace Security.Tests
                         f.Close();
                     }
             };
-            form.Shown += delegate { timer.Start(); act(); form.Close(); };
+            form.Shown += delegate { act(); form.Close(); };
+            timer.Start();
             form.ShowDialog();
             timer.Stop();
             return messages;
@@ -103,6 +114,67 @@ namespace Security.Tests
             Assert.Equal(-Math.Sign(ascending), Math.Sign(descending));
             Assert.Equal(Math.Sign(string.Compare("1", "2")), Math.Sign(descending));
             Assert.Equal(0, comparer.Compare(a, "not an item"));
+        }
+
+        // UserCreationForm's save: the user is created under the chosen container with the form's
+        // attributes, its password set never to expire, and it joins the group named by the
+        // registry value software\lanrovik\syncserver\ou.
+        [Fact]
+        public void UserCreationCreatesTheUserAndAddsItToTheConfiguredGroup()
+        {
+            string groupName = NewName("g"), userName = NewName("u");
+            string groupDN = "CN=" + groupName + "," + Users;
+            ADSIHandle.CreateGroup(groupName, new Hashtable(), Users).Close();
+            RegHandle reg = new RegHandle();
+            reg.SubKey = "software\\lanrovik\\syncserver";
+            reg.WriteEx("ou", groupDN);
+
+            SC::UserCreationForm form = new SC::UserCreationForm();
+            List<string> messages = Run(form, () =>
+            {
+                Field<TextBox>(form, "userNameTextBox").Text = userName;
+                Field<TextBox>(form, "fullNameTextBox").Text = "Test User";
+                Field<TextBox>(form, "passwordTextBox").Text = "Secret1!";
+                Field<TextBox>(form, "confirmPasswordTextBox").Text = "Secret1!";
+                Field<TextBox>(form, "domainTextBox").Text = "pwsync.local";
+                Field<TextBox>(form, "profilePathTextBox").Text = Users;
+                Field<Button>(form, "saveButton").PerformClick();
+            });
+
+            Assert.Equal(new[] { "用户创建成功!" }, messages);
+            Hashtable user = ADSIHandle.GetOneObject("CN=" + userName + "," + Users, new[] { "displayName", "userPrincipalName", "co", "userAccountControl", "memberOf" });
+            Assert.Equal("Test User", user["displayName"]);
+            Assert.Equal(userName + "@pwsync.local", user["userPrincipalName"]);
+            Assert.Equal("037", user["co"]);
+            Assert.Equal(0x10000, int.Parse((string)user["userAccountControl"]) & 0x10000);
+            Assert.Equal(groupDN.ToLower(), ((string)user["memberOf"]).ToLower());
+        }
+
+        // MemberSearchForm.Query walks the member values of the search base (slip: it walked its
+        // objectClass values). The form itself cannot be made without the hidden strings, so Query
+        // runs on an uninitialised instance.
+        [Fact]
+        public void MemberSearchWalksTheBasesMembers()
+        {
+            SC::MemberSearchForm form = (SC::MemberSearchForm)FormatterServices.GetUninitializedObject(typeof(SC::MemberSearchForm));
+            GC.SuppressFinalize(form);
+            FieldInfo searchBase = typeof(SC::MemberSearchForm).GetField("m_strSearchBase", Any);
+            typeof(SC::MemberSearchForm).GetField("builtList", Any).SetValue(form, new ListView());
+            MethodInfo query = typeof(SC::MemberSearchForm).GetMethod("Query", Any);
+
+            // No members: nothing is searched.
+            searchBase.SetValue(form, Users);
+            Assert.Equal(0, query.Invoke(form, new object[] { null }));
+
+            // One member: it is searched, which needs the hidden attribute names.
+            string groupName = NewName("g"), userName = NewName("m");
+            DirectoryEntry user = ADSIHandle.CreateUser(userName, new Hashtable(), Users, "Secret1!");
+            ADSIHandle.CreateGroup(groupName, new Hashtable(), Users).Close();
+            ADSIHandle.AddUserToGroup(user.Properties["objectSid"].Value.ToString(), "CN=" + groupName + "," + Users).Close();
+            searchBase.SetValue(form, "CN=" + groupName + "," + Users);
+            Exception ex = Assert.Throws<TargetInvocationException>(() => query.Invoke(form, new object[] { null })).InnerException;
+            Assert.Contains("MemberSearchForm.ShowItemInList", ex.StackTrace);
+            Assert.Contains("StringDecoder.DecodeString", ex.StackTrace);
         }
     }
 }
