@@ -16,6 +16,7 @@ namespace Security.Tests
     // 008, the server configuration tool (run under xvfb-run). Its main window and most forms read
     // their names through StringDecoder.DecodeString, whose encrypted resource is not in the
     // project; these tests cover what runs without a hidden string.
+    [Collection("WinForms")]
     public class ServerConfigurationTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
