@@ -252,8 +252,8 @@ namespace PWSyncEntity{
         {
             // Names are lowercased both when written and when read, so comparisons against this
             // list should use lowercase. An empty entry reads as a one-element array holding "".
-            get { return this.hashSet["excluded_users"].ToString().ToLower().Split(';'); }
-            set { this.hashSet["excluded_users"] = string.Join(";", value).ToLower(); }
+            get { return this.hashSet["excludedUsers"].ToString().ToLower().Split(';'); }
+            set { this.hashSet["excludedUsers"] = string.Join(";", value).ToLower(); }
         }
 
         public string CertificatePW
@@ -380,8 +380,8 @@ namespace PWSyncEntity{
         public string[] UserMappedAtts
         {
             // An empty entry yields a single "" element. The parser below skips such entries.
-            get { return this.hashSet["attr_mapping_us"].ToString().Split(';'); }
-            set { this.hashSet["attr_mapping_us"] = string.Join(";", value); }
+            get { return this.hashSet["userMappedAtts"].ToString().Split(';'); }
+            set { this.hashSet["userMappedAtts"] = string.Join(";", value); }
         }
 
         public Hashtable UserMappedDetailAtts
@@ -499,8 +499,8 @@ namespace PWSyncEntity{
 
         public string[] UserIncludeAtts
         {
-            get { return this.hashSet["included_atts_us"].ToString().Split(';'); }
-            set { this.hashSet["included_atts_us"] = string.Join(";", value); }
+            get { return this.hashSet["userIncludeAtts"].ToString().Split(';'); }
+            set { this.hashSet["userIncludeAtts"] = string.Join(";", value); }
         }
 
         public string[] GroupIncludeAtts
@@ -514,7 +514,7 @@ namespace PWSyncEntity{
         /// </summary>
         internal string[] getParamNames()
         {
-            return "type;displayname;notes;targetkeyattr;subtree;smtp_server;smtp_port;mailfrom;recipient;mailchk;smtp_id;smtp_pw;subject;inittiatorattribute;mailbody;excluded_users;request4;Key;attr_mapping_us;attr_mapping_gr;included_atts_us;included_atts_gr".Split(';');
+            return "type;displayname;notes;targetkeyattr;subtree;smtp_server;smtp_port;mailfrom;recipient;mailchk;smtp_id;smtp_pw;subject;inittiatorattribute;mailbody;excludedUsers;request4;Key;userMappedAtts;attr_mapping_gr;userIncludeAtts;included_atts_gr".Split(';');
         }
 
         internal Hashtable GetHashSet()

@@ -157,8 +157,9 @@ namespace PWSyncFacadeWindowsService
 
         /// <summary>
         /// Builds the attribute values from the mapping in hdTarget and writes them onto
-        /// googleUser. A key without "[" maps straight to one value. A key with "[" holds a nested
-        /// table of detail keys, each with its own attribute map.
+        /// googleUser. A key without a leading "@" maps straight to one value. A key with a leading
+        /// "@" holds a nested table of detail keys, each with its own attribute map, and names the
+        /// attribute without its "@".
         /// </summary>
         private GoogleUser updateGoogleUser(Hashtable hdMLate, Hashtable hdTarget, GoogleUser googleUser)
         {
@@ -170,7 +171,7 @@ namespace PWSyncFacadeWindowsService
             {
                 key = myKey;
                 value = hdTarget[myKey].ToString();
-                if (key.IndexOf("[") < 0)
+                if (key.IndexOf("@") != 0)
                 {
 
 
@@ -227,7 +228,7 @@ namespace PWSyncFacadeWindowsService
                     }
 
 
-                    hdM.Add(key, hdMLateDetail);
+                    hdM.Add(key.Substring(1), hdMLateDetail);
                 }
             }
 
@@ -371,14 +372,14 @@ namespace PWSyncFacadeWindowsService
                 gusersList = PWSyncEntity.GoogleUserStore.getGoogleUsers(pwGoogleConfig);//pull all google users
 
                 int UsersCount = 0;
-                GoogleUser match = new GoogleUser();
+                GoogleUser match = new GoogleUser() { name = new Name() };
                 StringBuilder strMessage = new StringBuilder();
                 bool exists = false;
 
 
                 if (gusersList.Count > 0)
                 {
-                    match = new GoogleUser();
+                    match = new GoogleUser() { name = new Name() };
 
                     foreach (var user in gusersList)
                     {
