@@ -103,7 +103,7 @@ namespace PWSyncFacadeWindowsService
     internal static class dsiDSIS0101
     {
         internal const string msADPrefix = "OpenLDAP";
-        internal const string msADSuffix = "ipServiceName;version;revision;schemaversion;aXTM1300003000intParticipationStatus;targettype";
+        internal const string msADSuffix = "version;revision;schemaversion;aXTM1300003000intParticipationStatus;targettype";
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace PWSyncFacadeWindowsService
             {
                 this.cs = String.Format("({0}={1})", strtargetKeyAttribute, EscapeLdapFilterValue(strtargetKeyValue));
                 LogHandler.WriteToEventLog(String.Format("Search path: {0}", this.cs), string.Empty);
-                Hashtable authUserProperty = ADSIHandle.GetObjectProperties(this.cs, "(objectClass=*)".Split(';'), strtargetKeyAttribute, string.Empty, string.Empty, string.Empty, string.Empty);
+                Hashtable authUserProperty = ADSIHandle.GetObjectProperties(this.cs, "objectGUID;sAMAccountName;cn;targetkey;targetname;pwdLastSet;notificationemail;excludedusers;userincludeatts;usermappeddetailatts;passwordmonitor;usermlateraldetailatts;attributedefines;mapindex".Split(';'), strtargetKeyAttribute, string.Empty, string.Empty, string.Empty, string.Empty);
                 // Only a search that returns exactly one entry goes on. Zero or several hits leave
                 // the result false without reading any settings.
                 if (authUserProperty.Count == 1)
