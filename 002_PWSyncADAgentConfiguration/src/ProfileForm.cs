@@ -57,11 +57,9 @@ public sealed class ProfileForm : Form
         grdValues.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
         grdValues.Location = new Point(0, 0);
         grdValues.Size = new Size(520, 220);
-        grdValues.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         btnSave.Location = new Point(433, 228);
         btnSave.Size = new Size(75, 23);
         btnSave.Text = "Save";
-        btnSave.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
         btnSave.Click += new EventHandler(btnSave_Click);
         Controls.Add(grdValues);
         Controls.Add(btnSave);
