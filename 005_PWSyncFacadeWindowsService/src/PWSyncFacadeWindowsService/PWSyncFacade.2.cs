@@ -101,8 +101,6 @@ namespace PWSyncFacadeWindowsService
                             this.adServerName = get_rado(this.cz, "server");
                             this.upnSuffix = get_rado(this.cz, "upnsuffix");
                             this.s_ldapPath = get_rado(this.cz, "ldappath");
-                            this.strBaseFilter = get_rado(this.cz, "basefilter");
-                            this.strADPropties = get_rado(this.cz, "properties");
 
                             string[] strColumns = ((Hashtable)authUserProperty[strtargetKeyValue])["attributedefines"].ToString().Split(';');
                             string[] strTableMapping = ((Hashtable)authUserProperty[strtargetKeyValue])["mapindex"].ToString().Split(';');

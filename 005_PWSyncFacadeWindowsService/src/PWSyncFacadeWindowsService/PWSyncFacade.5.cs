@@ -396,7 +396,7 @@ namespace PWSyncFacadeWindowsService
                             {
                                 strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(newAccountName));
                                 LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
-                                domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail,mailNickname,UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
+                                domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail;mailNickname;UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                                 if (domainUser.Count > 0)
                                 {
                                     LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
@@ -420,7 +420,7 @@ namespace PWSyncFacadeWindowsService
                             LogHandler.WriteToEventLog(string.Format("Type: {0}; ID: {1}; Set UserPrincipalName {2}", docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText, htCCUUserAttr["cn"].ToString(), htCCUUserAttr["UserPrincipalName"].ToString()), string.Empty);
                         }
                         strSearchFilter = string.Format("(userPrincipalName={0})", EscapeLdapFilterValue(htCCUUserAttr["UserPrincipalName"].ToString()));
-                        domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail,mailNickname,UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
+                        domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail;mailNickname;UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                         if (domainUser.Count > 0)
                         {
                             htCCUUserAttr["UserPrincipalName"] = string.Format("{0}@{1}", newAccountName, upnSuffix);
@@ -650,7 +650,7 @@ namespace PWSyncFacadeWindowsService
                                     {
                                         strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(newAccountName));
                                         LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
-                                        domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail,mailNickname,UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
+                                        domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail;mailNickname;UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                                         if (domainUser.Count > 0)
                                         {
                                             LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
@@ -669,7 +669,7 @@ namespace PWSyncFacadeWindowsService
                                 }
                                 catch { ;}
                                 strSearchFilter = string.Format("(userPrincipalName={0}@{1})", EscapeLdapFilterValue(accountName), EscapeLdapFilterValue(upnSuffix));
-                                domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail,mailNickname,UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
+                                domainUser = ADSIHandle.GetObjectProperties(strSearchFilter, "mail;mailNickname;UserPrincipalName".Split(';'), "sAMAccountName", null, null, null, "DoWork");
                                 if (domainUser.Count > 0)
                                 {
                                     htCCUUserAttr["UserPrincipalName"] = string.Format("{0}@{1}", newAccountName, upnSuffix);

@@ -181,10 +181,10 @@ namespace PWSyncFacadeWindowsService
                             ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
                             string strReID = ht_Users["AccountStatus"].ToString();
 
-                            ObjDN = string.Format("{0}", strPid);
+                            ObjDN = string.Format("(AccountStatus={0})", EscapeLdapFilterValue(strPid));
                             LogHandler.WriteToEventLog(string.Format("ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
 
-                            htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
+                            htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus;Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
                             if (htDupUser.Count > 0)
                             {
                                 LogHandler.WriteToEventLog(string.Format("[Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strPid), "Migration");
@@ -203,10 +203,10 @@ namespace PWSyncFacadeWindowsService
                                 }
                                 else
                                 {
-                                    ObjDN = string.Format("{0}", strReID);
+                                    ObjDN = string.Format("(AccountStatus={0})", EscapeLdapFilterValue(strReID));
                                     LogHandler.WriteToEventLog(string.Format("[Retry] ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
 
-                                    htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
+                                    htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus;Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
                                     if (htDupUser.Count > 0)
                                     {
                                         LogHandler.WriteToEventLog(string.Format("[Retry Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
@@ -253,11 +253,11 @@ namespace PWSyncFacadeWindowsService
 
                             strReqPID = _DB.SelectSingleNode("Settings/GUID/Peer").InnerText;
                             string strTargetPID = ht_Users[strReqPID].ToString();
-                            ObjDN = string.Format("{0}={1}", strReqPID, strTargetPID);
+                            ObjDN = string.Format("({0}={1})", strReqPID, EscapeLdapFilterValue(strTargetPID));
                             searchFilter = "AccountStatus;objectGUID";
                             if (searchFilter.IndexOf(strReqPID) < 0)
                             {
-                                searchFilter = string.Format("{0},{1}", searchFilter, strReqPID);
+                                searchFilter = string.Format("{0};{1}", searchFilter, strReqPID);
                             }
                             htDupUser = ADSIHandle.GetObjectProperties(ObjDN, searchFilter.Split(';'), strReqPID, null, null, targetOU, adServerName);
                             if (htDupUser.Count > 0)
@@ -302,7 +302,7 @@ namespace PWSyncFacadeWindowsService
                                 string deleteFilter = "AccountStatus;objectGUID";
                                 if (deleteFilter.IndexOf(strReqPID) < 0)
                                 {
-                                    deleteFilter = string.Format("{0},{1}", deleteFilter, strReqPID);
+                                    deleteFilter = string.Format("{0};{1}", deleteFilter, strReqPID);
                                 }
                                 htUser = ADSIHandle.GetOneObject(searchKey, deleteFilter.Split(';'));
                             }
@@ -401,11 +401,11 @@ namespace PWSyncFacadeWindowsService
                                 throw new Exception(string.Format("Domain {0} is not allowed", strTargetDomain));
                             }
 
-                            ObjDN = string.Format("{0}={1}", destDomainAccountAttr, ID);
+                            ObjDN = string.Format("({0}={1})", destDomainAccountAttr, EscapeLdapFilterValue(ID));
                             searchFilter = "AccountStatus;objectGUID";
                             if (searchFilter.IndexOf(destDomainAccountAttr) < 0)
                             {
-                                searchFilter = string.Format("{0},{1}", searchFilter, destDomainAccountAttr);
+                                searchFilter = string.Format("{0};{1}", searchFilter, destDomainAccountAttr);
                             }
                             htDupUser = ADSIHandle.GetObjectProperties(ObjDN, searchFilter.Split(';'), destDomainAccountAttr, null, null, targetOU, adServerName);
                             if (htDupUser.Count > 0)
@@ -444,10 +444,10 @@ namespace PWSyncFacadeWindowsService
                                     ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
                                     strReID = ht_Users["AccountStatus"].ToString();
 
-                                    ObjDN = string.Format("{0}", strPid);
+                                    ObjDN = string.Format("(AccountStatus={0})", EscapeLdapFilterValue(strPid));
                                     LogHandler.WriteToEventLog(string.Format("ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
 
-                                    htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
+                                    htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus;Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
                                     if (htDupUser.Count > 0)
                                     {
                                         //************* 下記の１文を設定すると同一の値の問題が無くなる
@@ -460,10 +460,10 @@ namespace PWSyncFacadeWindowsService
                                         }
                                         else
                                         {
-                                            ObjDN = string.Format("{0}", strReID);
+                                            ObjDN = string.Format("(AccountStatus={0})", EscapeLdapFilterValue(strReID));
                                             LogHandler.WriteToEventLog(string.Format("[Retry] ObjectParentDomain= {0},target ID={1},objectDN={2}", strDomainType, ht_Users["Description"].ToString(), ObjDN), "Migration");
 
-                                            htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
+                                            htDupUser = ADSIHandle.GetObjectProperties(ObjDN, "AccountStatus;Description".Split(';'), "AccountStatus", null, null, null, LDAP_Util.AD_Property_SIDHistory);
                                             if (htDupUser.Count > 0)
                                             {
                                                 LogHandler.WriteToEventLog(string.Format("[Retry Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");

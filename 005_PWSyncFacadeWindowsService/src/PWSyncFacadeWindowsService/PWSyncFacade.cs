@@ -79,7 +79,9 @@ namespace PWSyncFacadeWindowsService
         private string cs, mappedAttrKeys, targetOU, ct, destDomainAccountAttr, dd, extraIdFilter, cq, forcastID, dc, df, dg;
         private string[] protectedAccounts, operationModes, singleAuthKeyValue, cy, cz, db, sourceSystems;
         private Hashtable hsAdAttr, di;
-        private string defaultOU, adServerName, upnSuffix, s_ldapPath, strBaseFilter, strADPropties;
+        private string defaultOU, adServerName, upnSuffix, s_ldapPath;
+        private const string strBaseFilter = "(objectClass=user)";
+        private const string strADPropties = "userprincipalname;sAMAccountName";
         private bool forceTargetOU;
         
 
