@@ -189,12 +189,12 @@ namespace PWSyncEntity
             clientConfigStore.LdapUserName = this.LdapUserName;
             clientConfigStore.LdapPassword = this.LdapPassword;
 
-            // Setting Key fills the "objectSid" entry of the command table, which is then used as
+            // Setting Key fills the "Key" entry of the command table, which is then used as
             // the object path below.
             activeDirectory.Key = Key;
             try
             {
-                userEntry = ADSIHandle.GetOneObject(activeDirectory.Properties["objectSid"].ToString(), LdapUserName, LdapPassword);
+                userEntry = ADSIHandle.GetOneObject(activeDirectory.Properties["Key"].ToString(), LdapUserName, LdapPassword);
 
                 List<PWSyncClientConfig> clientConfigs = new List<PWSyncClientConfig>();
 
@@ -230,7 +230,7 @@ namespace PWSyncEntity
             Boolean result = false;
             try
             {
-                String path  = oPWSyncActiveDirectory.Properties["objectSid"].ToString();
+                String path  = oPWSyncActiveDirectory.Properties["Key"].ToString();
                 Hashtable properties = oPWSyncActiveDirectory.Properties;
                 // objectSid is excluded from the write; further names could be added separated by
                 // ';'.
@@ -276,7 +276,7 @@ namespace PWSyncEntity
             {
                 PWSyncActiveDirectory activeDirectory = new PWSyncActiveDirectory();
                 activeDirectory.Key = Key;
-                String path = activeDirectory.Properties["objectSid"].ToString();
+                String path = activeDirectory.Properties["Key"].ToString();
                 // The account is deleted before its client settings; the object is built from Key
                 // alone, so ClientConfigurations holds only what the PWSyncActiveDirectory
                 // constructor supplies.

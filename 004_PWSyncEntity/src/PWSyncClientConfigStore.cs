@@ -11,7 +11,7 @@ namespace PWSyncEntity
     {
         private string m_LdapUserName = null;
         private string m_LdapPassword = null;
-        private string basePath = "LDAP://OU=PWSync,DC=corp,DC=example";
+        private string basePath = "PWSync";
         
         public PWSyncClientConfigStore()
         {

@@ -41,7 +41,7 @@ namespace PWSyncEntity
                 oPWSyncServerUser.Properties.Add("Relations", "memberOf");
                 root = ADSIHandle.CreateUser(oPWSyncServerUser.Name, oPWSyncServerUser.Properties, UserOUPath, Password, LdapUserName, LdapPassword);
 
-                oPWSyncServerUser.Key = root.Properties["Key"].Value.ToString();
+                oPWSyncServerUser.Key = root.Properties["objectSid"].Value.ToString();
                 oPWSyncServerUser.SAMAccountName = root.Properties["SAMAccountName"].Value.ToString();
                 oPWSyncServerUser.Properties.Remove("Relations");
 
@@ -52,7 +52,7 @@ namespace PWSyncEntity
                 catch
                 { }
 
-                ADSIHandle.AddUserToGroup(root.Properties["Key"].Value.ToString(),
+                ADSIHandle.AddUserToGroup(root.Properties["objectSid"].Value.ToString(),
                     PermissionGroupPath, LdapUserName, LdapPassword).Close();
 
                 root.Close();
@@ -71,7 +71,7 @@ namespace PWSyncEntity
             {
                 try
                 {
-                    deletePWSyncServerUser(root.Properties["Key"].Value.ToString());
+                    deletePWSyncServerUser(root.Properties["objectSid"].Value.ToString());
                 }
                 catch
                 { }

@@ -29,7 +29,7 @@ namespace PWSyncEntity
             get
             {
                 char[] delimiterChars = { ';' };
-                string sender = "ObjectClass;accessGroup;Key;UserPrincipalName;SAMAccountName;Name;DisplayName;Notes;TargetOU;TargetKeyAttribute;SubTree;ChangePassword;Purpose";
+                string sender = "ObjectClass;accessGroup;objectSid;UserPrincipalName;SAMAccountName;Name;DisplayName;Notes;TargetOU;TargetKeyAttribute;SubTree;ChangePassword;Purpose";
                 string words = sender;
                 return words.Split(delimiterChars);
             }
