@@ -1,0 +1,260 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using FenleRo.Utils;
+using PWSyncEntity;
+using Xunit;
+
+namespace Security.Tests
+{
+    // 004 PWSyncEntity against the stand-ins (bash stubs/start.sh): slapd (AD) and the Google API.
+    public class EntityTests
+    {
+        const string NC = "dc=pwsync,dc=local";
+        const string Api = "http://127.0.0.1:8088";
+        const string ServiceAccount = "sa@pwsync-tests.iam.gserviceaccount.com";
+        static readonly string P12;
+
+        // A service-account key made for the run (openssl); its certificate goes to the stand-in.
+        static EntityTests()
+        {
+            Environment.SetEnvironmentVariable("PWSYNC_GOOGLE_API", Api);
+            string dir = Path.Combine(Path.GetTempPath(), "pwsync-entity-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=pwsync-tests -keyout k.pem -out c.pem", dir);
+            Run("openssl", "pkcs12 -export -inkey k.pem -in c.pem -out sa.p12 -passout pass:notasecret -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", dir);
+            using (var web = new WebClient())
+                web.UploadString(Api + "/v1/projects/-/serviceAccounts/" + ServiceAccount + "/keys:upload",
+                    "{\"publicKeyData\":\"" + Convert.ToBase64String(File.ReadAllBytes(Path.Combine(dir, "c.pem"))) + "\"}");
+            P12 = Path.Combine(dir, "sa.p12");
+        }
+
+        static void Run(string file, string args, string dir)
+        {
+            var p = Process.Start(new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true });
+            p.StandardError.ReadToEnd();
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+        }
+
+        static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+        // A Google connector entry as the configuration writes it: ipService under CN=ServiceEntry.
+        static string WriteGoogleEntry(string domain)
+        {
+            string name = Unique("google");
+            var attrs = new Hashtable {
+                { "type", name }, { "displayname", "Google " + domain }, { "targetkeyattr", "primaryEmail" }, { "subtree", "True" },
+                { "mailchk", "False:False:False:True:False:False:False:False:True" },
+                { "request4", string.Format("certificatepw=notasecret;keyfilepath={0};serviceaccountemail={1};filter=;adminid=admin@{2};domainname={2};jwttoken=;pwencryptiontype=PLAIN", P12, ServiceAccount, domain) },
+                { "Key", string.Format("CN={0},CN=ServiceEntry,CN=Services,CN=Configuration,{1}", name, NC) } };
+            ADSISystem.CreateServiceEntry("ServiceEntry", name, attrs).Close();
+            return name;
+        }
+
+        static GoogleUser NewUser(string email)
+        {
+            return new GoogleUser { primaryEmail = email, password = "Pa55word!", targetKey = "primaryEmail",
+                name = new Name { givenName = "Given", familyName = "Family", fullName = "Given Family" } };
+        }
+
+        [Fact]
+        public void GoogleConnectorEntryIsReadBack()
+        {
+            string name = WriteGoogleEntry("read.example");
+            PWSyncGoogle google = new PWSyncGoogleStore().getPWSyncGoogle(name);
+            Assert.Equal("read.example", google.DomainName);
+            Assert.Equal(ServiceAccount, google.ServiceAccountEmail);
+            Assert.Equal("primaryEmail", google.TargetKeyAttribute);
+            Assert.True(google.Error && google.UserUpdate && !google.SSL);
+        }
+
+        [Fact]
+        public void GoogleUsersAreCreatedListedUpdatedAndDeleted()
+        {
+            string domain = Unique("crud") + ".example";
+            PWSyncGoogle google = new PWSyncGoogleStore().getPWSyncGoogle(WriteGoogleEntry(domain));
+
+            GoogleUser created = GoogleUserStore.createGoogleUser(google, NewUser("jürgen@" + domain));
+            Assert.False(string.IsNullOrEmpty(created.id));
+            Assert.StartsWith("Bearer ", google.JWTToken);
+
+            GoogleUser listed = GoogleUserStore.getGoogleUsers(google).Single();
+            Assert.Equal("jürgen@" + domain, listed.primaryEmail);
+
+            listed.targetKey = "primaryEmail";
+            listed.suspended = true;
+            listed.name.familyName = "Renamed";
+            GoogleUser updated = GoogleUserStore.updateGoogleUser(google, listed);
+            Assert.True(updated.suspended);
+            Assert.Equal("Renamed", updated.name.familyName);
+
+            updated.targetKey = "primaryEmail";
+            Assert.True(GoogleUserStore.deleteGoogleUser(google, updated));
+            google.nextPageToken = string.Empty;
+            Assert.Empty(GoogleUserStore.getGoogleUsers(google));
+        }
+
+        // The listing asks for 500 users a page and follows nextPageToken.
+        [Fact]
+        public void GoogleUsersAreListedAcrossPages()
+        {
+            string domain = Unique("pages") + ".example";
+            PWSyncGoogle google = new PWSyncGoogleStore().getPWSyncGoogle(WriteGoogleEntry(domain));
+            for (int i = 0; i < 502; i++)
+                GoogleUserStore.createGoogleUser(google, NewUser(string.Format("u{0:000}@{1}", i, domain)));
+            var users = GoogleUserStore.getGoogleUsers(google);
+            Assert.Equal(502, users.Select(u => u.primaryEmail).Distinct().Count());
+        }
+
+        // A refused token is replaced by a new one, which is stored in the connector entry.
+        [Fact]
+        public void RefusedTokenIsRenewedAndStored()
+        {
+            string name = WriteGoogleEntry(Unique("renew") + ".example");
+            PWSyncGoogleStore store = new PWSyncGoogleStore();
+            PWSyncGoogle google = store.getPWSyncGoogle(name);
+            google.JWTToken = "Bearer ya29.refused";
+            GoogleUserStore.getGoogleUsersRaw(google);
+            Assert.NotEqual("Bearer ya29.refused", google.JWTToken);
+            Assert.Equal(google.JWTToken, store.getPWSyncGoogle(name).JWTToken);
+        }
+
+        [Fact]
+        public void MissingConnectorEntryThrows()
+        {
+            Assert.ThrowsAny<Exception>(() => new PWSyncGoogleStore().getPWSyncGoogle(Unique("missing")));
+        }
+
+        [Fact]
+        public void RDBMSEntryGivesConnectionStringAndSql()
+        {
+            string name = Unique("rdbms");
+            var rdbms = new PWSyncRDBMS();
+            rdbms.Name = name;
+            rdbms.TargetKeyAttribute = "login";
+            rdbms.DatabaseType = ".ODBC";
+            rdbms.Database = "pwsync";
+            rdbms.AdminID = "pwsync";
+            rdbms.AdminPW = "pwsync";
+            rdbms.Select = "login,pw";
+            rdbms.From = "pwsync.users";
+            rdbms.Filter = "where active=1";
+            rdbms.Update = "update pwsync.users set pw=? ";
+            var store = new PWSyncRDBMSStore();
+            store.enablePWSyncRDBMS(rdbms);
+
+            PWSyncRDBMS read = store.getPWSyncRDBMS(name);
+            Assert.Equal("Provider=MSDASQL;Driver={Microsoft ODBC for Oracle};Server=pwsync;Uid=pwsync;Pwd=pwsync;", read.getConnectionString(false));
+            Assert.Equal("select login,pw from pwsync.users where active=1 and login={{username}}", read.getSelectFullString());
+            Assert.Equal("update pwsync.users set pw=? where active=1 and login={{username}}", read.getUpdateFullString());
+        }
+
+        const string Users = "CN=Users," + NC;
+
+        static string Group()
+        {
+            string name = Unique("grp");
+            ADSIHandle.CreateGroup(name, new Hashtable(), Users).Close();
+            return "CN=" + name + "," + Users;
+        }
+
+        // Create, read and delete; the update's ignore list is a hidden string (l.an), left undecoded.
+        [Fact]
+        public void OpenLdapConnectorEntryIsCreatedReadAndDeleted()
+        {
+            string name = Unique("openldap");
+            var store = new PWSyncOpenLdapStore();
+            var ol = new PWSyncOpenLdap();
+            ol.Name = name;
+            ol.Key = string.Format("CN={0},CN=SharePoint Data Store Connector,CN=Services,CN=Configuration,{1}", name, NC);
+            ol.ServerPath = "LDAP://localhost:389/ou=people,dc=hr,dc=local";
+            ol.PWEncryptionType = PWSyncOpenLdap.EncryptionType.SSHA;
+            ol.SSHAsaltSize = 8;
+            ol.Error = true;
+            ol.SSL = true;
+            store.enablePWSyncOpenLdap(ol);
+
+            PWSyncOpenLdap read = store.getPWSyncOpenLdap(name);
+            Assert.Equal("LDAP://localhost:389/ou=people,dc=hr,dc=local", read.ServerPath);
+            Assert.Equal(8, read.SSHAsaltSize);
+            Assert.True(read.Error && read.SSL && !read.Success);
+            Assert.ThrowsAny<Exception>(() => store.updatePWSyncOpenLdap(read));
+            Assert.True(store.disablePWSyncOpenLdap(read.Key));
+            Assert.ThrowsAny<Exception>(() => store.getPWSyncOpenLdap(name));
+        }
+
+        [Fact]
+        public void ClientConfigIsCreatedReadUpdatedAndDeleted()
+        {
+            string server = Unique("srv"), name = Unique("client");
+            ADSISystem.CheckServiceDN("PWSync").Close();
+            ADSIHandle.CreateObject("container", server, null, "CN=PWSync,CN=Services,CN=Configuration," + NC, null, null).Close();
+            var store = new PWSyncClientConfigStore();
+            var cc = new PWSyncClientConfig();
+            cc.Name = name;
+            cc.ServerID = server;
+            cc.ServerEndPoint = "net.tcp://localhost:8002/PWSyncContact";
+            cc.Key = string.Format("CN=CN={0},CN={1},CN=PWSync,CN=Services,CN=Configuration,{2}", name, server, NC);
+            store.createPWSyncClientConfig(cc);
+
+            PWSyncClientConfig read = store.getPWSyncClientConfig(server, name);
+            Assert.Equal("net.tcp://localhost:8002/PWSyncContact", read.ServerEndPoint);
+            Assert.False(read.Activate);
+            read.Activate = true;
+            store.updatePWSyncClientConfig(read);
+            Assert.True(store.getPWSyncClientConfig(server, name).Activate);
+            Assert.True(store.deletePWSyncClientConfig(read.Key));
+            Assert.ThrowsAny<Exception>(() => store.getPWSyncClientConfig(server, name));
+        }
+
+        [Fact]
+        public void ServerUserIsCreatedReadUpdatedAndDeleted()
+        {
+            string group = Group();
+            var store = new PWSyncServerStore();
+            var user = new PWSyncServerUser();
+            user.Name = Unique("srvuser");
+            user.Notes = "first";
+            user = store.createPWSyncServerUser(user, "S3cret!pw", Users, group);
+            Assert.Single(store.getPWSyncServerUsers(group));
+
+            PWSyncServerUser read = store.getPWSyncServerUser(user.Key);
+            Assert.Equal(user.Name + "@pwsync.local", read.UserPrincipalName);
+            read.Notes = "changed";
+            store.updatePWSyncServerUser(read);
+            Assert.Equal("changed", store.getPWSyncServerUser(user.Key).Notes);
+            Assert.True(store.deletePWSyncServerUser(user.Key));
+            Assert.ThrowsAny<Exception>(() => store.getPWSyncServerUser(user.Key));
+        }
+
+        [Fact]
+        public void ActiveDirectoryConnectorIsCreatedReadUpdatedAndDeleted()
+        {
+            string group = Group();
+            var store = new PWSyncActiveDirectoryStore();
+            var ad = new PWSyncActiveDirectory();
+            ad.Name = Unique("adconn");
+            ad.SMTPPort = 2525;
+            ad.Error = true;
+            ad.TwoWay = true;
+            ad = store.createPWSyncActiveDirectory(ad, "S3cret!pw", Users, group);
+            Assert.Single(store.getPWSyncActiveDirectories(group));
+
+            PWSyncActiveDirectory read = store.getPWSyncActiveDirectory(ad.Key);
+            Assert.True(read.Error && read.TwoWay && !read.SSL);
+            read.UserCreate = true;
+            read.SMTPPort = 587;
+            store.updatePWSyncActiveDirectory(read);
+            PWSyncActiveDirectory updated = store.getPWSyncActiveDirectory(ad.Key);
+            Assert.True(updated.UserCreate && updated.Error);
+            Assert.Equal(587, updated.SMTPPort);
+            Assert.True(store.deletePWSyncActiveDirectory(ad.Key));
+            Assert.ThrowsAny<Exception>(() => store.getPWSyncActiveDirectory(ad.Key));
+        }
+    }
+}
