@@ -26,18 +26,11 @@ namespace Security.Tests
             }
         }
 
-        readonly Monitoring::MonitorService service = new Monitoring::MonitorService();
-        readonly IDisposable setting = ServiceRun.Setting(SubKey, "ServerURL", Address);
-
-        public MonitoringTests()
-        {
-            ServiceRun.Start(service);
-        }
+        readonly MonitoringHub hub = new MonitoringHub();
 
         public void Dispose()
         {
-            service.Host.Abort();
-            setting.Dispose();
+            hub.Dispose();
         }
 
         // 006's client, as the mail agent, the facade and the AD agent make it
@@ -134,6 +127,30 @@ namespace Security.Tests
             Assert.Single(lines);
             Assert.EndsWith(@" tb_umam|Sync|UNSATISFIED|not applied|jdoe|key-2|CORP|CORP\agent1", lines[0]);
             Directory.Delete(folder, true);
+        }
+    }
+
+    // 007 started in-process at the test address (006 reads the same setting)
+    public class MonitoringHub : IDisposable
+    {
+        readonly Monitoring::MonitorService service = new Monitoring::MonitorService();
+        readonly IDisposable setting = ServiceRun.Setting(MonitoringTests.SubKey, "ServerURL", MonitoringTests.Address);
+
+        public MonitoringHub()
+        {
+            ServiceRun.Start(service);
+        }
+
+        public static int SubscriberCount()
+        {
+            Delegate callbacks = (Delegate)typeof(Monitoring::MonitorService).Assembly.GetType("MonitoringContactService").GetField("Callbacks").GetValue(null);
+            return callbacks == null ? 0 : callbacks.GetInvocationList().Length;
+        }
+
+        public void Dispose()
+        {
+            service.Host.Abort();
+            setting.Dispose();
         }
     }
 

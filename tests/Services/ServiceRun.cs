@@ -83,20 +83,25 @@ namespace Security.Tests
         // README's way: `mono-service -l:<lockfile> X.exe`, then SIGTERM to the pid in the lock file
         public static void StartAndStopWithMonoService(Assembly service, int port)
         {
-            string lockFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lock");
             Assert.False(Listening(port), "port " + port + " is taken");
+            StartAndStopWithMonoService(service, () => Listening(port));
+        }
+
+        public static void StartAndStopWithMonoService(Assembly service, Func<bool> running)
+        {
+            string lockFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lock");
             string exe = new Uri(service.CodeBase).LocalPath;   // not Location: xunit runs from a shadow copy without the dlls beside it
             Process.Start(new ProcessStartInfo("mono-service", "-l:" + lockFile + " " + Path.GetFileName(exe)) { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) }).WaitForExit();
             try
             {
-                Assert.True(Until(() => Listening(port)), "not listening on " + port);
+                Assert.True(Until(running), "not running");
             }
             finally
             {
                 if (File.Exists(lockFile))
                     Process.Start("kill", "-TERM " + File.ReadAllText(lockFile).Trim()).WaitForExit();
             }
-            Assert.True(Until(() => !File.Exists(lockFile) && !Listening(port)), "still running after SIGTERM");
+            Assert.True(Until(() => !File.Exists(lockFile) && !running()), "still running after SIGTERM");
         }
     }
 }
