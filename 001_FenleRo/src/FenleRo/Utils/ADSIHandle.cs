@@ -53,7 +53,7 @@ namespace FenleRo.Utils
         internal static string JoinValues(IEnumerable oValues)
         {
             String sRtn = String.Empty;
-            foreach (Object oV in oValues)
+            foreach (Object oV in oValues ?? new Object[0])
             {
                 if (!(String.IsNullOrEmpty(sRtn)))
                 {
