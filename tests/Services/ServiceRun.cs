@@ -34,15 +34,19 @@ namespace Security.Tests
             reg.SubKey = subKey;
             string old = reg.Read(name);
             reg.WriteEx(name, value);
-            Flush(subKey);
-            return new Restore(delegate { reg.WriteEx(name, old); Flush(subKey); });
+            Flush(subKey, null);
+            return new Restore(delegate { if (old.Length > 0) reg.WriteEx(name, old); Flush(subKey, old.Length > 0 ? null : name); });
         }
 
         // Mono writes registry changes to disk about 3 s later; a service started before reads the old value
-        static void Flush(string subKey)
+        static void Flush(string subKey, string deleteValue)
         {
-            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subKey))
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(subKey, true))
+            {
+                if (deleteValue != null)
+                    key.DeleteValue(deleteValue, false);
                 key.Flush();
+            }
         }
 
         class Restore : IDisposable
