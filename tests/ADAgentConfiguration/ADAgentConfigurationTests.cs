@@ -1,0 +1,245 @@
+extern alias ADAgentConfiguration;
+using System;
+using System.Collections.Generic;
+using System.DirectoryServices;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FenleRo.Utils;
+using Xunit;
+using AC = ADAgentConfiguration;
+
+namespace Security.Tests
+{
+    // 002, the AD agent configuration tool (run under xvfb-run, with the slapd stand-in). The main
+    // window's jobs are driven through its own buttons and menus; no licence is stored, so the
+    // status always takes the licence's failing branch.
+    public class ADAgentConfigurationTests : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        const string Key = @"SOFTWARE\FenleRo\PasswordSync\RemoteAgent";
+        const string Ou = "ou=ConfigToolTest,dc=pwsync,dc=local";
+        readonly AC::MainForm form = new AC::MainForm();
+
+        public ADAgentConfigurationTests()
+        {
+            Registry.LocalMachine.DeleteSubKey(Key, false);
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, Any).GetValue(o);
+        }
+
+        static void Write(string name, object value)
+        {
+            RegHandle reg = new RegHandle();
+            reg.SubKey = Key;
+            reg.WriteEx(name, value);
+        }
+
+        static object Stored(string name)
+        {
+            return Registry.LocalMachine.OpenSubKey(Key).GetValue(name);
+        }
+
+        // Runs act on the shown main window. Each dialog that opens meanwhile is handed to
+        // onDialog and then closed; the texts of message boxes are returned.
+        List<string> Run(Action act, Action<Form> onDialog = null)
+        {
+            List<string> messages = new List<string>();
+            HashSet<Form> handled = new HashSet<Form>();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && handled.Add(f)).ToArray())
+                {
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        messages.Add((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
+                        f.Close();
+                    }
+                    else
+                    {
+                        // Outside the tick, so that the timer can close the dialog's own boxes.
+                        f.BeginInvoke((Action)delegate { onDialog(f); f.Close(); });
+                    }
+                }
+            };
+            form.Show();
+            timer.Start();
+            act();
+            timer.Stop();
+            return messages;
+        }
+
+        static Control Find(Control parent, string name)
+        {
+            return parent.Controls.Find(name, true).Single();
+        }
+
+        [Fact]
+        public void MainWindowLoadsItsRegistrySettings()
+        {
+            Write("Location", "https://agent.pwsync.local:8911/PasswordSync/ChangePassword.aspx");
+            Write("AuthServices", Ou);
+            Write("Encrypted", 1);
+
+            Run(() => { });
+
+            Assert.Equal("https://agent.pwsync.local:8911/PasswordSync/ChangePassword.aspx", Field<TextBox>(form, "pathTextbox").Text);
+            Assert.Equal(Ou, Field<TextBox>(form, "authTextbox").Text);
+            Assert.Equal("Windows Domain", Field<ComboBox>(form, "authTypeCombobox").Text);
+        }
+
+        // RegHandle.Read gives "" for a missing value, so a first start loads, as NT4.
+        [Fact]
+        public void MissingValuesLoadAsEmptyAndNT4()
+        {
+            Run(() => { });
+
+            Assert.Equal("", Field<TextBox>(form, "pathTextbox").Text);
+            Assert.Equal("Windows NT4", Field<ComboBox>(form, "authTypeCombobox").Text);
+        }
+
+        [Fact]
+        public void StatusShowsTheLicencesFailingBranch()
+        {
+            Write("License", "not-a-licence");
+
+            Run(() => { });
+
+            ToolStripStatusLabel status = Field<ToolStripStatusLabel>(form, "toolStripStatusLabel1");
+            Assert.Equal("Invalid licence.", status.Text);
+            Assert.Equal(System.Drawing.Color.Red, status.ForeColor);
+        }
+
+        [Fact]
+        public void ApplyWritesTheSettingsAndReloadShowsThemBack()
+        {
+            List<string> messages = Run(() =>
+            {
+                Field<TextBox>(form, "pathTextbox").Text = "https://agent.pwsync.local:8912/PasswordSync/ChangePassword.aspx";
+                Field<ComboBox>(form, "authTypeCombobox").Text = "Windows Domain";
+                Field<Button>(form, "applyFormButton").PerformClick();
+                Field<TextBox>(form, "pathTextbox").Text = "typed, not applied";
+                Field<Button>(form, "reloadFormButton").PerformClick();
+            });
+
+            Assert.Equal(new[] { "The configuration was applied." }, messages);
+            Assert.Equal("agent.pwsync.local", Stored("Host"));
+            Assert.Equal("https://agent.pwsync.local:8912/PasswordSync/ChangePassword.aspx", Field<TextBox>(form, "pathTextbox").Text);
+        }
+
+        // The authentication type is stored as an int: 0 for NT4, 1 for any other text.
+        [Fact]
+        public void ApplyWritesTheAuthenticationTypeAs0Or1()
+        {
+            Run(() =>
+            {
+                Field<Button>(form, "applyFormButton").PerformClick();
+                Assert.Equal(0, Stored("Encrypted"));
+                Field<ComboBox>(form, "authTypeCombobox").Text = "Windows Domain";
+                Field<Button>(form, "applyFormButton").PerformClick();
+            });
+
+            Assert.Equal(1, Stored("Encrypted"));
+        }
+
+        [Fact]
+        public void AuthoritativeBrowserListsTheDirectoryAndReturnsTheChosenDN()
+        {
+            DirectoryEntry ou = ADSIHandle.GetDirectoryContainer(null, null, null).Children.Add("ou=ConfigToolTest", "organizationalUnit");
+            ou.Properties["objectClass"].Value = "organizationalUnit";
+            ou.Properties["objectClass"].Add("extensibleObject");
+            ou.Properties["distinguishedName"].Value = Ou;
+            ou.CommitChanges();
+            try
+            {
+                Run(() => Field<Button>(form, "authTypeButton").PerformClick(), dialog =>
+                {
+                    TreeView tree = (TreeView)Find(dialog, "trvTarget");
+                    tree.SelectedNode = tree.Nodes[0];
+                    tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "ou=ConfigToolTest");
+                    ((Button)Find(dialog, "btnOK")).PerformClick();
+                });
+
+                Assert.Equal(Ou, Field<TextBox>(form, "authTextbox").Text);
+            }
+            finally
+            {
+                ou.DeleteTree();
+            }
+        }
+
+        [Fact]
+        public void ApplicationSyncLoadsAnObjectAndSavesAChangedValue()
+        {
+            string dn = "CN=Users,dc=pwsync,dc=local";
+            List<string> messages = Run(() => Field<ToolStripMenuItem>(form, "applicationSyncToolStripMenuItem").PerformClick(), dialog =>
+            {
+                Find(dialog, "txtPath").Text = dn;
+                ((Button)Find(dialog, "btnLoad")).PerformClick();
+                DataGridView grid = (DataGridView)Find(dialog, "grdAttributes");
+                grid.Rows.Add("description", "users of the test");
+                ((Button)Find(dialog, "btnSave")).PerformClick();
+            });
+
+            Assert.Equal(new[] { "Saved." }, messages);
+            Assert.Equal("users of the test", ADSIHandle.GetOneObject(dn).Properties["description"].Value);
+            ADSIHandle.SetObject(dn, new System.Collections.Hashtable { { "description", "" } });
+        }
+
+        [Fact]
+        public void ProfileWritesAStoredValueAndTheMainWindowReloadsIt()
+        {
+            Write("Location", "https://old.pwsync.local:8911/PasswordSync/ChangePassword.aspx");
+
+            Run(() => Field<ToolStripMenuItem>(form, "profileToolStripMenuItem").PerformClick(), dialog =>
+            {
+                DataGridView grid = (DataGridView)dialog.Controls.OfType<DataGridView>().Single();
+                grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Location").Cells[1].Value = "https://new.pwsync.local:8911/PasswordSync/ChangePassword.aspx";
+                dialog.Controls.OfType<Button>().Single().PerformClick();
+            });
+
+            Assert.Equal("https://new.pwsync.local:8911/PasswordSync/ChangePassword.aspx", Field<TextBox>(form, "pathTextbox").Text);
+        }
+
+        [Fact]
+        public void AboutLicenseShowsTheMachineALicenceIsMadeFor()
+        {
+            string text = null;
+            Run(() => Field<ToolStripMenuItem>(form, "aboutLicenseToolStripMenuItem").PerformClick(),
+                dialog => text = dialog.Controls.OfType<Label>().Single().Text);
+
+            Assert.Contains(Environment.MachineName.ToUpper(), text);
+        }
+
+        [Fact]
+        public void HelpShowsWhatTheSettingsAre()
+        {
+            string text = null;
+            Run(() => Field<ToolStripMenuItem>(form, "helpToolStripMenuItem").PerformClick(),
+                dialog => text = dialog.Controls.OfType<TextBox>().Single().Text);
+
+            Assert.Contains("Password Change URL", text);
+        }
+
+        // MainForm2 reads every name through StringResolver.Resolve, whose encrypted resource is
+        // not in the project.
+        [Fact]
+        public void ServiceSyncStopsAtTheFirstHiddenString()
+        {
+            form.Show();
+            Exception ex = Assert.ThrowsAny<Exception>(() => Field<ToolStripMenuItem>(form, "serviceSyncToolStripMenuItem").PerformClick());
+
+            Assert.Contains("StringResolver.GetString", ex.StackTrace);
+            Assert.Contains("MainForm2..ctor", ex.StackTrace);
+        }
+    }
+}
