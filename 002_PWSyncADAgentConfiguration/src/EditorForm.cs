@@ -29,12 +29,12 @@ public sealed class EditorForm : Form
     /// </summary>
     public string GetStoredText()
     {
-        return textValue.Replace("\0x0D \0x0A", " \0x0D \0x0A ");
+        return textValue.Replace("\x0D \x0A", " \x0D \x0A ");
     }
 
     public void SetStoredText(string initSetting)
     {
-        textValue = initSetting.Replace(" \0x0D \0x0A ", "\0x0D \0x0A");
+        textValue = initSetting.Replace(" \x0D \x0A ", "\x0D \x0A");
 
     }
 
@@ -133,6 +133,7 @@ public sealed class EditorForm : Form
         catch (Exception ex)
         {
             configurations.AppendLine(ex.ToString());
+            MessageBox.Show(configurations.ToString());
         }
     }
 

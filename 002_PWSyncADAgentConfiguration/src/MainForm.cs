@@ -734,7 +734,7 @@ public sealed class MainForm : Form
 
             // A licence is exactly four colon-separated fields. Field 0 is the kind, field 1 the
             // machine name, field 2 a date and field 3 extra text shown in the status. Any other
-            // count is reported as an invalid licence.
+            // count, or a licence for another machine, is reported as an invalid licence.
             if (sDecryptedValue.Length == 4)
             {
                 decValue = sDecryptedValue[1];
@@ -768,6 +768,11 @@ public sealed class MainForm : Form
                         sStatus = string.Format(GlobalConstants.appLicInfoStrLifetime,
                             sDecryptedValue[3], iCount);
                     }
+                }
+                else
+                {
+                    toolStripStatusLabel1.ForeColor = Color.Red;
+                    sStatus = GlobalConstants.appLicInfoStrInvalidLic;
                 }
             }
             else

@@ -416,6 +416,7 @@ public sealed class MainForm2 : Form {
                 checkBox11.Checked = false;
                 checkBox8.Checked = false;
                 checkBox2.Checked = false;
+                checkBox6.Checked = false;
                 checkBox10.Checked = false;
                 textBox23.Enabled = false;
                 checkBox3.Checked = false;
@@ -854,7 +855,7 @@ public sealed class MainForm2 : Form {
                     }
                     // The filter value is escaped with EscapeFilterValue so that a name containing
                     // filter syntax characters cannot change the shape of the search.
-                    string filter = string.Format(StringResolver.Resolve(-148789328), EscapeFilterValue(listView1.SelectedItems[0].Text));
+                    string filter = string.Format(StringResolver.Resolve(-148789328), EscapeFilterValue(item.Text));
                     string propertiesToLoad = StringResolver.Resolve(-148789414);
                     Hashtable serviceEntries = ADSISystem.GetServiceEntries(serviceSearchBase, filter, propertiesToLoad.Split(';'));
                     // Each service entry is deleted on its own and a failure is ignored, so one
