@@ -359,18 +359,18 @@ public sealed class MainForm2 : Form {
     /// property, so clicking a different column also flips the direction.
     /// </summary>
     private void listView1_ColumnClick(object sender, ColumnClickEventArgs e) {
-        EntryColumnSorter sorter = new EntryColumnSorter();
+        ListViewItemComparer sorter = new ListViewItemComparer();
         listView1.ListViewItemSorter = sorter;
-        if (!(listView1.ListViewItemSorter is EntryColumnSorter)) {
+        if (!(listView1.ListViewItemSorter is ListViewItemComparer)) {
             return;
         }
-        sorter = (EntryColumnSorter)listView1.ListViewItemSorter;
+        sorter = (ListViewItemComparer)listView1.ListViewItemSorter;
         if (listView1.Sorting == SortOrder.Ascending) {
             listView1.Sorting = SortOrder.Descending;
         } else {
             listView1.Sorting = SortOrder.Ascending;
         }
-        sorter.SetColumn(e.Column);
+        sorter.SetSortColumn(e.Column);
         listView1.Sort();
     }
 

@@ -14,6 +14,7 @@ namespace Security.Tests
     // 002, the AD agent configuration tool (run under xvfb-run, with the slapd stand-in). The main
     // window's jobs are driven through its own buttons and menus; no licence is stored, so the
     // status always takes the licence's failing branch.
+    [Collection("WinForms")]
     public class ADAgentConfigurationTests : IDisposable
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
