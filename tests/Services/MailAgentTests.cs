@@ -35,7 +35,6 @@ namespace Security.Tests
     [Collection("Services")]
     public class MailAgentMailTests : IDisposable
     {
-        const string Blocked = "needs ADSIHandle.GetObjectProperties to read 006's ADPV(UM=CN,XS,CN=<name>) filter and TYPE(attribute) names, and the mail attributes in stubs/ldap (issue 4 report)";
         static readonly string SmtpFolder = Environment.GetEnvironmentVariable("PWSYNC_SMTP_DIR") ?? "/tmp/pwsync-smtp";
 
         readonly MonitoringHub hub = new MonitoringHub();
@@ -83,7 +82,7 @@ namespace Security.Tests
             return Directory.GetFiles(SmtpFolder, "*.eml").Select(File.ReadAllText).Where(m => m.Contains("X-Envelope-To: <" + to + ">")).ToArray();
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void SatisfiedEvent_IsMailedWithItsPlaceholdersFilled()
         {
             string to = Guid.NewGuid().ToString("N") + "@pwsync.local";
@@ -99,7 +98,7 @@ namespace Security.Tests
 
         // flag [2] mails SATISFIED, flag [3] mails UNSATISFIED; each event is handled in turn, so when the
         // later mail is there the earlier event has been let go
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void OnlyTheStatusWhoseFlagIsOn_IsMailed()
         {
             string toSatisfied = Guid.NewGuid().ToString("N") + "@pwsync.local", toUnsatisfied = Guid.NewGuid().ToString("N") + "@pwsync.local";

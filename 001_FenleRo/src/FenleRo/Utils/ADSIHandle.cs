@@ -238,19 +238,37 @@ namespace FenleRo.Utils
         {
             Hashtable oRtns = new Hashtable();
             string[] oLoad = new string[oAtts.Length + 1];
-            oAtts.CopyTo(oLoad, 0);
+            Array.ConvertAll(oAtts, AttName).CopyTo(oLoad, 0);
             oLoad[oAtts.Length] = KeyAtt;
-            foreach (SearchResult sr in Search(SearchRoot, Filter, oLoad, SearchScope.Subtree))
+            foreach (SearchResult sr in Search(SearchRoot, TypedFilter(Filter), oLoad, SearchScope.Subtree))
             {
                 Hashtable oRtn = new Hashtable();
                 foreach (string sAtt in oAtts)
                 {
-                    oRtn[sAtt] = JoinValues(sr.Properties[sAtt]);
+                    oRtn[sAtt] = JoinValues(sr.Properties[AttName(sAtt)]);
                 }
                 string sKey = JoinValues(sr.Properties[KeyAtt]);
                 oRtns[isLowerKey ? sKey.ToLower() : sKey] = oRtn;
             }
             return oRtns;
+        }
+
+        // A typed attribute name, "TEXT(To)", is attribute To.
+        private static string AttName(string sAtt)
+        {
+            int iParen = sAtt.IndexOf('(');
+            return iParen > 0 && sAtt.EndsWith(")") ? sAtt.Substring(iParen + 1, sAtt.Length - iParen - 2) : sAtt;
+        }
+
+        // The filter "ADPV(UM=CN,XS,CN=x)" finds the object named x.
+        private static string TypedFilter(string Filter)
+        {
+            if (Filter != null && Filter.StartsWith("ADPV("))
+            {
+                int iCN = Filter.LastIndexOf("CN=", StringComparison.OrdinalIgnoreCase);
+                return String.Format("(cn={0})", Filter.Substring(iCN + 3, Filter.Length - iCN - 4));
+            }
+            return Filter;
         }
 
         public static DirectoryEntry GetDirectoryContainer(string LdapUserName, string LdapPassword, string Path)
