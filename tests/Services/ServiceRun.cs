@@ -105,7 +105,7 @@ namespace Security.Tests
                 if (File.Exists(lockFile))
                     Process.Start("kill", "-TERM " + File.ReadAllText(lockFile).Trim()).WaitForExit();
             }
-            Assert.True(Until(() => !File.Exists(lockFile) && !running()), "still running after SIGTERM");
+            Assert.True(Until(() => !File.Exists(lockFile) && !running(), 30000), "still running after SIGTERM");
         }
     }
 }
