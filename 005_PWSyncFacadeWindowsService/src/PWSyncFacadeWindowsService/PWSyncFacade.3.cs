@@ -366,7 +366,7 @@ namespace PWSyncFacadeWindowsService
             string strUserPassword = "INITIAL_PASSWORD_PLACEHOLDER";
             string strCreateString = string.Empty;
             // The configured encryption type decides how the password is stored. MD5 and SHA1 are
-            // hashed through bm, and any other value stores the password unchanged.
+            // hashed through encryptHandle, and any other value stores the password unchanged.
             switch (oPWsRDBMS.PWEncryptionType.ToString())
             {
               case "MD5":
