@@ -30,6 +30,7 @@ namespace Security.Tests
         public void Dispose()
         {
             form.Dispose();
+            Registry.LocalMachine.DeleteSubKey(Key, false);
         }
 
         static T Field<T>(object o, string name)
@@ -98,23 +99,15 @@ namespace Security.Tests
             Assert.Equal("Windows Domain", Field<ComboBox>(form, "authTypeCombobox").Text);
         }
 
-        // RegHandle.Read gives "" for a missing value, so a first start loads, as NT4.
+        // RegHandle.Read gives "" for a missing value, so a first start loads, as NT4, and with no
+        // licence stored the status shows the licence's failing branch.
         [Fact]
-        public void MissingValuesLoadAsEmptyAndNT4()
+        public void MissingValuesLoadAsEmptyAndNT4_StatusShowsTheLicencesFailingBranch()
         {
             Run(() => { });
 
             Assert.Equal("", Field<TextBox>(form, "pathTextbox").Text);
             Assert.Equal("Windows NT4", Field<ComboBox>(form, "authTypeCombobox").Text);
-        }
-
-        [Fact]
-        public void StatusShowsTheLicencesFailingBranch()
-        {
-            Write("License", "not-a-licence");
-
-            Run(() => { });
-
             ToolStripStatusLabel status = Field<ToolStripStatusLabel>(form, "toolStripStatusLabel1");
             Assert.Equal("Invalid licence.", status.Text);
             Assert.Equal(System.Drawing.Color.Red, status.ForeColor);
@@ -192,8 +185,10 @@ namespace Security.Tests
             });
 
             Assert.Equal(new[] { "Saved." }, messages);
-            Assert.Equal("users of the test", ADSIHandle.GetOneObject(dn).Properties["description"].Value);
-            ADSIHandle.SetObject(dn, new System.Collections.Hashtable { { "description", "" } });
+            DirectoryEntry users = ADSIHandle.GetOneObject(dn);
+            Assert.Equal("users of the test", users.Properties["description"].Value);
+            users.Properties["description"].Remove("users of the test");   // SetObject's "" does not clear it under Mono
+            users.CommitChanges();
         }
 
         [Fact]

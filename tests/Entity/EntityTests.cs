@@ -12,7 +12,7 @@ using Xunit;
 namespace Security.Tests
 {
     // 004 PWSyncEntity against the stand-ins (bash stubs/start.sh): slapd (AD) and the Google API.
-    public class EntityTests
+    public class EntityTests : IClassFixture<EntityTests.KeyFolder>, IDisposable
     {
         const string NC = "dc=pwsync,dc=local";
         const string Api = "http://127.0.0.1:8088";
@@ -33,6 +33,21 @@ namespace Security.Tests
             P12 = Path.Combine(dir, "sa.p12");
         }
 
+        // removes the key made for the run
+        public class KeyFolder : IDisposable
+        {
+            public void Dispose() { Directory.Delete(Path.GetDirectoryName(P12), true); }
+        }
+
+        // the entries a test made, removed after it
+        readonly System.Collections.Generic.List<string> made = new System.Collections.Generic.List<string>();
+
+        public void Dispose()
+        {
+            foreach (string dn in made)
+                ADSIHandle.DeleteObject(dn);
+        }
+
         static void Run(string file, string args, string dir)
         {
             var p = Process.Start(new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true });
@@ -44,7 +59,7 @@ namespace Security.Tests
         static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         // A Google connector entry as the configuration writes it: ipService under CN=ServiceEntry.
-        static string WriteGoogleEntry(string domain)
+        string WriteGoogleEntry(string domain)
         {
             string name = Unique("google");
             var attrs = new Hashtable {
@@ -53,6 +68,7 @@ namespace Security.Tests
                 { "request4", string.Format("certificatepw=notasecret;keyfilepath={0};serviceaccountemail={1};filter=;adminid=admin@{2};domainname={2};jwttoken=;pwencryptiontype=PLAIN", P12, ServiceAccount, domain) },
                 { "Key", string.Format("CN={0},CN=ServiceEntry,CN=Services,CN=Configuration,{1}", name, NC) } };
             ADSISystem.CreateServiceEntry("ServiceEntry", name, attrs).Close();
+            made.Add((string)attrs["Key"]);
             return name;
         }
 
@@ -147,6 +163,7 @@ namespace Security.Tests
             rdbms.Update = "update pwsync.users set pw=? ";
             var store = new PWSyncRDBMSStore();
             store.enablePWSyncRDBMS(rdbms);
+            made.Add("CN=" + name + ",CN=pwsyncRDBMS,CN=Services,CN=Configuration," + NC);
 
             PWSyncRDBMS read = store.getPWSyncRDBMS(name);
             Assert.Equal("Provider=MSDASQL;Driver={Microsoft ODBC for Oracle};Server=pwsync;Uid=pwsync;Pwd=pwsync;", read.getConnectionString(false));
@@ -156,10 +173,11 @@ namespace Security.Tests
 
         const string Users = "CN=Users," + NC;
 
-        static string Group()
+        string Group()
         {
             string name = Unique("grp");
             ADSIHandle.CreateGroup(name, new Hashtable(), Users).Close();
+            made.Add("CN=" + name + "," + Users);
             return "CN=" + name + "," + Users;
         }
 
@@ -194,6 +212,7 @@ namespace Security.Tests
             string server = Unique("srv"), name = Unique("client");
             ADSISystem.CheckServiceDN("PWSync").Close();
             ADSIHandle.CreateObject("container", server, null, "CN=PWSync,CN=Services,CN=Configuration," + NC, null, null).Close();
+            made.Add("CN=" + server + ",CN=PWSync,CN=Services,CN=Configuration," + NC);
             var store = new PWSyncClientConfigStore();
             var cc = new PWSyncClientConfig();
             cc.Name = name;

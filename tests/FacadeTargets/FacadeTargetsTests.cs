@@ -16,7 +16,9 @@ namespace Security.Tests
 {
     // 005 facade: GetMappedUser with OpenLDAP, RDBMS and Google targets, and the Google/RDBMS MappedUser
     // jobs right behind DoWork's licence gate, against the stand-ins (bash stubs/start.sh; stubs/openldap).
-    public class FacadeTargetsTests
+    // The facade's settings and log settings are shared with the services' tests: in their collection.
+    [Collection("Services")]
+    public class FacadeTargetsTests : IClassFixture<FacadeTargetsTests.Cleanup>
     {
         static readonly string Repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Source()), "..", ".."));
         static readonly string T = "ft" + Guid.NewGuid().ToString("N").Substring(0, 8), Upn = T + "@pwsync.local";
@@ -24,6 +26,22 @@ namespace Security.Tests
         static readonly EncryptHandle Eh = new EncryptHandle("tests");
         static readonly PWSyncFacade F;
         static readonly string Conn;
+        static readonly System.Collections.Generic.List<string> Made = new System.Collections.Generic.List<string>();
+        static readonly IDisposable[] Settings = new IDisposable[2];
+
+        // removes what the static constructor and the tests made
+        public class Cleanup : IDisposable
+        {
+            public void Dispose()
+            {
+                foreach (IDisposable setting in Settings)
+                    setting.Dispose();
+                Sql("drop table pwsync.facade_t");
+                foreach (string dn in Made)
+                    ADSIHandle.DeleteObject(dn);
+                Directory.Delete(Keys, true);
+            }
+        }
 
         static string Source([CallerFilePath] string p = "") { return p; }
 
@@ -41,24 +59,24 @@ namespace Security.Tests
         {
             Environment.SetEnvironmentVariable("ODBCSYSINI", Path.Combine(Repo, "stubs", "odbc"));
             Environment.SetEnvironmentVariable("PWSYNC_GOOGLE_API", "http://127.0.0.1:8088");
-            Run("bash", Path.Combine(Repo, "stubs", "openldap", "start.sh"), Repo);
             string dn = string.Format("CN={0},CN=Users,dc=pwsync,dc=local", T);
             ADSIHandle.CreateObject("user", T, new Hashtable { { "userPrincipalName", Upn } }, "CN=Users,dc=pwsync,dc=local", null, null).Close();
+            Made.Add(dn);
             var de = ADSIHandle.GetOneObject(dn);
             de.Properties["objectClass"].Add("pwsyncTarget");
             de.CommitChanges();
             ADSIHandle.SetObject(dn, new Hashtable { { "objectGUID", Guid.NewGuid().ToString() }, { "sAMAccountName", "administrator" }, { "pwdLastSet", "0" },
                 { "targetkey", "login" }, { "targetname", "uid" }, { "notificationemail", "admin@pwsync.local" }, { "excludedusers", "admin" }, { "userincludeatts", "mail" },
                 { "usermappeddetailatts", "mail" }, { "passwordmonitor", "type=none" }, { "usermlateraldetailatts", "mail" }, { "attributedefines", "mail:mail" }, { "mapindex", "mail:0" } }).Close();
-            var reg = new RegHandle { SubKey = "SOFTWARE\\FenleRo\\PowerSync3" };
-            reg.WriteEx("GroupStructure", dn);
-            reg.WriteEx("TestMode", "0");
+            Settings[0] = ServiceRun.Setting("SOFTWARE\\FenleRo\\PowerSync3", "GroupStructure", dn);
+            Settings[1] = ServiceRun.Setting("SOFTWARE\\FenleRo\\PowerSync3", "TestMode", "0");
 
             var r = new PWSyncRDBMS { Name = T, TargetKeyAttribute = "login", DatabaseType = ".ODBC", Database = "localhost", AdminID = "pwsync", AdminPW = "pwsync",
                 Select = "login,mail", From = "pwsync.facade_t", Filter = "where active=1", Update = "update pwsync.facade_t set mail={{mail}} ",
                 Insert = "insert into pwsync.facade_t (login,pw,mail) values ({{username}},{{password}},{{mail}})",
                 PWEncryptionType = PWSyncRDBMS.EncryptionType.MD5, ExcludedUsers = new[] { "admin" }, UserCreate = true, UserUpdate = true, UserDelete = true };
             new PWSyncRDBMSStore().enablePWSyncRDBMS(r);
+            Made.Add(string.Format("CN={0},CN=pwsyncRDBMS,CN=Services,CN=Configuration,dc=pwsync,dc=local", T));
             Conn = r.getConnectionString(false);
             Sql("create table if not exists pwsync.facade_t (login varchar(64) primary key, pw varchar(128), mail varchar(128), active int default 1)");
             Sql("delete from pwsync.facade_t");
@@ -67,6 +85,7 @@ namespace Security.Tests
             ADSISystem.CreateServiceEntry("OpenLDAP", T, new Hashtable { { "ipServiceName", T }, { "version", "3" }, { "schemaversion", "uid" }, { "aXTM1300003000intParticipationStatus", "mail" },
                 { "targettype", "strOpenLDAPPath=LDAP://localhost:1389/ou=People,dc=target,dc=local;strOpenLDAPAuthID=cn=admin,dc=target,dc=local;strOpenLDAPPassword="
                     + Eh.Encrypt("secret", "OPENLDAP_PASSWORD_KEY_PLACEHOLDER") + ";strOpenLDAPBaseDN=(objectClass=inetOrgPerson)" } }).Close();
+            Made.Add(string.Format("CN={0},CN=OpenLDAP,CN=Services,CN=Configuration,dc=pwsync,dc=local", T));
 
             Directory.CreateDirectory(Keys);
             Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=facade-tests -keyout k.pem -out c.pem", Keys);
@@ -99,6 +118,7 @@ namespace Security.Tests
                 { "Key", string.Format("CN={0},CN=ServiceEntry,CN=Services,CN=Configuration,dc=pwsync,dc=local", name) },
                 { "excludedUsers", "boss@" + domain }, { "userIncludeAtts", "mail;givenname;sn;department" },
                 { "userMappedAtts", "primaryEmail:mail;orgUnitPath:department;@name@$givenName:givenname|@familyName:sn" } }).Close();
+            Made.Add(string.Format("CN={0},CN=ServiceEntry,CN=Services,CN=Configuration,dc=pwsync,dc=local", name));
             return new PWSyncGoogleStore().getPWSyncGoogle(name);
         }
 

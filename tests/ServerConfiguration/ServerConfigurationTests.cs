@@ -126,9 +126,7 @@ namespace Security.Tests
             string groupName = NewName("g"), userName = NewName("u");
             string groupDN = "CN=" + groupName + "," + Users;
             ADSIHandle.CreateGroup(groupName, new Hashtable(), Users).Close();
-            RegHandle reg = new RegHandle();
-            reg.SubKey = "software\\lanrovik\\syncserver";
-            reg.WriteEx("ou", groupDN);
+            IDisposable setting = ServiceRun.Setting("software\\lanrovik\\syncserver", "ou", groupDN);
 
             SC::UserCreationForm form = new SC::UserCreationForm();
             List<string> messages = Run(form, () =>
@@ -149,6 +147,9 @@ namespace Security.Tests
             Assert.Equal("037", user["co"]);
             Assert.Equal(0x10000, int.Parse((string)user["userAccountControl"]) & 0x10000);
             Assert.Equal(groupDN.ToLower(), ((string)user["memberOf"]).ToLower());
+            setting.Dispose();
+            ADSIHandle.DeleteObject("CN=" + userName + "," + Users);
+            ADSIHandle.DeleteObject(groupDN);
         }
 
         // MemberSearchForm.Query walks the member values of the search base (slip: it walked its
@@ -176,6 +177,8 @@ namespace Security.Tests
             Exception ex = Assert.Throws<TargetInvocationException>(() => query.Invoke(form, new object[] { null })).InnerException;
             Assert.Contains("MemberSearchForm.ShowItemInList", ex.StackTrace);
             Assert.Contains("StringDecoder.DecodeString", ex.StackTrace);
+            ADSIHandle.DeleteObject(user.Path);
+            ADSIHandle.DeleteObject("CN=" + groupName + "," + Users);
         }
     }
 }

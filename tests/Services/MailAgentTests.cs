@@ -40,7 +40,7 @@ namespace Security.Tests
         readonly MonitoringHub hub = new MonitoringHub();
         readonly MailAgent::ContactService agent = new MailAgent::ContactService();
         readonly string users = "CN=Users," + ADSIHandle.GetDefaultNamingContext(null, null);
-        readonly ArrayList created = new ArrayList();
+        readonly ArrayList created = new ArrayList(), recipients = new ArrayList();
 
         public MailAgentMailTests()
         {
@@ -53,6 +53,9 @@ namespace Security.Tests
             hub.Dispose();
             foreach (string path in created)
                 ADSIHandle.DeleteObject(path);
+            foreach (string file in Directory.GetFiles(SmtpFolder, "*.eml"))
+                if (recipients.Cast<string>().Any(to => File.ReadAllText(file).Contains("X-Envelope-To: <" + to + ">")))
+                    File.Delete(file);
         }
 
         // AuthType flags, ':'-separated: [0] SSL, [1] anonymous, [2] mail SATISFIED, [3] mail UNSATISFIED, [5] add the user's own address
@@ -67,6 +70,7 @@ namespace Security.Tests
                 { "Body", "Status={STATUS} Category={BasePath} User={NewValue} Message={OldValue} Key={PropertyType} Domain={ClassName} Agent={Name}" },
             };
             created.Add(ADSIHandle.CreateObject("user", name, attributes, users, null, null).Path);
+            recipients.Add(to);
             return name;
         }
 

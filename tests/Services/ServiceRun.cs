@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceProcess;
@@ -10,7 +11,8 @@ using Xunit;
 
 namespace Security.Tests
 {
-    // The hubs' tests run one after another, on ports of their own set in the hubs' settings.
+    // The hubs' tests run one after another, on ports of their own set in the hubs' settings; so do the
+    // tests that set the facade's or the log's registry settings, which the services read.
     [CollectionDefinition("Services")]
     public class ServicesCollection { }
 
@@ -72,6 +74,14 @@ namespace Security.Tests
             }
         }
 
+        // mono-service sets its SIGTERM handler only after OnStart has returned; a SIGTERM before that
+        // ends the process without OnStop and leaves the lock file behind
+        static bool CatchesSigterm(string pid)
+        {
+            string mask = File.ReadAllLines("/proc/" + pid + "/status").First(l => l.StartsWith("SigCgt:")).Substring(7).Trim();
+            return (Convert.ToUInt64(mask, 16) & (1UL << 14)) != 0;
+        }
+
         public static bool Until(Func<bool> condition, int milliseconds = 10000)
         {
             Stopwatch watch = Stopwatch.StartNew();
@@ -99,6 +109,7 @@ namespace Security.Tests
             try
             {
                 Assert.True(Until(running), "not running");
+                Assert.True(Until(() => CatchesSigterm(File.ReadAllText(lockFile).Trim())), "no SIGTERM handler");
             }
             finally
             {
