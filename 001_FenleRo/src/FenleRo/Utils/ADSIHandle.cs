@@ -150,7 +150,12 @@ namespace FenleRo.Utils
                 // An empty value clears the attribute, as the directory takes no empty values.
                 if (oAtts[sAtt] == null || oAtts[sAtt].ToString().Length == 0)
                 {
-                    de.Properties[sAtt].Clear();
+                    // Mono sends nothing for Clear(); removing each value clears the attribute.
+                    PropertyValueCollection oValues = de.Properties[sAtt];
+                    while (oValues.Count > 0)
+                    {
+                        oValues.Remove(oValues[0]);
+                    }
                 }
                 else
                 {
