@@ -35,7 +35,7 @@ namespace FenleRo.Utils
             return String.Format("LDAP://{0}/{1}", Server, s);
         }
 
-        private static string GetDN(string Path)
+        internal static string GetDN(string Path)
         {
             string s = GetPath(Path);
             return s.Substring(s.IndexOf('/', 7) + 1);
@@ -64,7 +64,7 @@ namespace FenleRo.Utils
             return sRtn;
         }
 
-        private static SearchResultCollection Search(DirectoryEntry SearchRoot, string Filter, string[] oAtts, SearchScope Scope)
+        internal static SearchResultCollection Search(DirectoryEntry SearchRoot, string Filter, string[] oAtts, SearchScope Scope)
         {
             DirectorySearcher dsSearch = new DirectorySearcher(SearchRoot);
             dsSearch.Filter = String.IsNullOrEmpty(Filter) ? "(objectClass=*)" : Filter;
@@ -78,7 +78,7 @@ namespace FenleRo.Utils
 
         private static DirectoryEntry FindOne(string Filter, string LdapUserName, string LdapPassword, string SearchRoot)
         {
-            DirectoryEntry deRoot = GetEntry(String.IsNullOrEmpty(SearchRoot) ? GetDefaultNamingContext(LdapUserName, LdapPassword) : SearchRoot, LdapUserName, LdapPassword);
+            DirectoryEntry deRoot = GetDirectoryContainer(LdapUserName, LdapPassword, SearchRoot);
             foreach (SearchResult sr in Search(deRoot, Filter, null, SearchScope.Subtree))
             {
                 return GetEntry(GetDN(sr.Path), LdapUserName, LdapPassword);
@@ -212,9 +212,9 @@ namespace FenleRo.Utils
             return oRtn;
         }
 
-        public static Hashtable GetObjectProperties(string Filter, string[] oAtts, string KeyAtt, string LdapUserName, string LdapPassword, string SearchRoot)
+        public static Hashtable GetObjectProperties(string Filter, string[] oAtts, string KeyAtt, string LdapUserName, string LdapPassword, string Server)
         {
-            return GetObjectProperties(Filter, oAtts, KeyAtt, LdapUserName, LdapPassword, null, SearchRoot, false);
+            return GetObjectProperties(Filter, oAtts, KeyAtt, LdapUserName, LdapPassword, null, Server, false);
         }
 
         public static Hashtable GetObjectProperties(string Filter, string[] oAtts, string KeyAtt, string LdapUserName, string LdapPassword, string SearchRoot, string Server)
@@ -228,18 +228,18 @@ namespace FenleRo.Utils
         /// </summary>
         public static Hashtable GetObjectProperties(string Filter, string[] oAtts, string KeyAtt, string LdapUserName, string LdapPassword, string SearchRoot, string Server, bool isLowerKey)
         {
-            DirectoryEntry deRoot = GetEntry(String.IsNullOrEmpty(SearchRoot) ? GetDefaultNamingContext(LdapUserName, LdapPassword) : SearchRoot, LdapUserName, LdapPassword);
-            Hashtable oRtns = GetObjectProperties(deRoot, Filter, oAtts, KeyAtt, Server, isLowerKey);
+            DirectoryEntry deRoot = GetDirectoryContainer(LdapUserName, LdapPassword, SearchRoot);
+            Hashtable oRtns = GetObjectProperties(deRoot, Filter, oAtts, KeyAtt, isLowerKey);
             deRoot.Close();
             return oRtns;
         }
 
         public static Hashtable GetObjectProperties(DirectoryEntry SearchRoot, string Filter, string[] oAtts, string KeyAtt, string Server)
         {
-            return GetObjectProperties(SearchRoot, Filter, oAtts, KeyAtt, Server, false);
+            return GetObjectProperties(SearchRoot, Filter, oAtts, KeyAtt, false);
         }
 
-        private static Hashtable GetObjectProperties(DirectoryEntry SearchRoot, string Filter, string[] oAtts, string KeyAtt, string Server, bool isLowerKey)
+        private static Hashtable GetObjectProperties(DirectoryEntry SearchRoot, string Filter, string[] oAtts, string KeyAtt, bool isLowerKey)
         {
             Hashtable oRtns = new Hashtable();
             string[] oLoad = new string[oAtts.Length + 1];
@@ -471,17 +471,14 @@ namespace FenleRo.Utils
                     sFilter = String.Format("(&{0}{1})", sFilter, sClause);
                 }
             }
-            DirectorySearcher dsSearch = new DirectorySearcher(SearchRoot);
-            dsSearch.Filter = sFilter;
-            foreach (SearchResult sr in dsSearch.FindAll())
+            foreach (SearchResult sr in ADSIHandle.Search(SearchRoot, sFilter, null, SearchScope.Subtree))
             {
                 Hashtable oRtn = new Hashtable(StringComparer.OrdinalIgnoreCase);
                 foreach (string sAtt in sr.Properties.PropertyNames)
                 {
                     oRtn[sAtt] = ADSIHandle.JoinValues(sr.Properties[sAtt]);
                 }
-                string sPath = sr.Path;
-                oRtn["dn"] = sPath.Substring(sPath.IndexOf('/', 7) + 1);
+                oRtn["dn"] = ADSIHandle.GetDN(sr.Path);
                 oRtns[oRtn[KeyAtt]] = oRtn;
             }
             return oRtns;

@@ -145,7 +145,7 @@ namespace FenleRo.Utils
                 {
                     Hashtable oRtn = new Hashtable();
 
-                    DirectoryEntry de = ADSIHandle.GetOneObject(sr.Path);
+                    DirectoryEntry de = ADSIHandle.GetOneObject(sr.Path, LdapUserName, LdapPassword);
 
                     foreach (String sAtt in oAtts)
                     {

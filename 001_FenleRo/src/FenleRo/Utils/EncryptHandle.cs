@@ -10,15 +10,12 @@ namespace FenleRo.Utils
     /// </summary>
     public class EncryptHandle
     {
-        private string _name;
-
         /// <summary>
         /// The name the caller gives the handle. Encrypt and Decrypt use only the key passed to
         /// them, so text made by one handle opens with any other handle given the same key.
         /// </summary>
         public EncryptHandle(string name)
         {
-            _name = name;
         }
 
         public string Encrypt(string text, string key)

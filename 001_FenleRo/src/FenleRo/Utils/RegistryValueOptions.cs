@@ -8,7 +8,6 @@ namespace FenleRo.Utils
     [Flags]
     public enum RegistryValueOptions
     {
-        None = 0,
-        DoNotExpandEnvironmentNames = 1
+        None = 0
     }
 }
