@@ -60,8 +60,9 @@ namespace PWSyncEntity
         /// </summary>
         internal string[] GetAttributesAll()
         {
-            return new string[] { _Name, _Key, _DisplayName, _Notes, _TargetOU, _TargetKeyAttribute, _SubTree, _Extra1, _Extra2, _Extra3,
-                _ServerConfiguration, _SMTPServer, _SMTPPort, _MailFrom, _Recipient, _NotifyConfiguration, _SMTPID, _SMTPPW, _Subject, _InitiatorAttribute, _MailBody };
+            string[] names = new string[_Values.Count];
+            _Values.Keys.CopyTo(names, 0);
+            return names;
         }
     }
 }

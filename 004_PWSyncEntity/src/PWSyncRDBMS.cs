@@ -22,6 +22,10 @@ namespace PWSyncEntity
         /// entry, so a missing key throws NullReferenceException.
         /// </summary>
         Hashtable _property;
+
+        // rdbmsProperty: each field as "letter:value;", the letter its getter looks for in
+        // getRDBMSProperty. Keep any change to one in step with the other.
+        private const string rdbms_property_format = "d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};";
         #endregion
 
         internal virtual string[] AttributeList {
@@ -352,9 +356,7 @@ namespace PWSyncEntity
             {
                 // All fourteen fields are rewritten together, each read back through its own
                 // getter, so the field order here must match every other setter in this region.
-                // Each field is written as "letter:value;", the letter its getter looks for in
-                // getRDBMSProperty. Keep any change to one in step with the other.
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        value,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -381,7 +383,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(value),
                                                                                        Database,
@@ -408,7 +410,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        value,
@@ -434,7 +436,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -460,7 +462,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -487,7 +489,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -523,7 +525,7 @@ namespace PWSyncEntity
                 // SHA1 is written as "SHA" so that the getter's mapping reads it back as SHA1. The
                 // other members are stored under their enum names.
                 string PWType = value == EncryptionType.SHA1 ? "SHA" : value.ToString();
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -550,7 +552,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -577,7 +579,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -604,7 +606,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -631,7 +633,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -657,7 +659,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -684,7 +686,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -711,7 +713,7 @@ namespace PWSyncEntity
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format("d:{0};a:{1};b:{2};f:{3};i:{4};y:{5};s:{6};e:{7};u:{8};l:{9};w:{10};n:{11};t:{12};z:{13};",
+                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -915,11 +917,8 @@ namespace PWSyncEntity
         #endregion
 
         /// <summary>
-        /// Returns the text after the first "Key:" match among the parameters, or empty when none
-        /// matches. The match is a substring test, not a prefix test. A one-letter key such as "d"
-        /// therefore also hits any entry whose value contains "d:", and the first entry in array
-        /// order wins. Every occurrence of "Key:" is removed from the found entry, not just the
-        /// leading one.
+        /// Returns the text after "Key:" of the first parameter that starts with it, or empty when
+        /// none does.
         /// </summary>
         private string getRDBMSProperty(string[] Parameters, string Key)
         {
@@ -929,9 +928,9 @@ namespace PWSyncEntity
             {
                 foreach (string _key in Parameters)
                 {
-                    if (_key.IndexOf(string.Format("{0}:", Key)) > -1)
+                    if (_key.StartsWith(string.Format("{0}:", Key)))
                     {
-                        ret = _key.Replace(string.Format("{0}:", Key), string.Empty);
+                        ret = _key.Substring(Key.Length + 1);
                         break;
                     }
                 }
