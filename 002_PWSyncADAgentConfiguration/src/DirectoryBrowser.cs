@@ -17,9 +17,6 @@ public sealed class DirectoryBrowser : UserControl
     private string targetObjectClass;
     private string configurationPath;
 
-    // Get Current domain name. Unused, and not created: new DirectoryContext(Domain) throws under
-    // Mono, which would stop the type loading.
-    private static DirectoryContext context;
     #endregion
 
     #region Constructor

@@ -127,14 +127,12 @@ public sealed class EditorForm : Form
                 configurations.AppendFormat("{0}=\t{1}\n", key, objUser[key].ToString());
             }
 
-            MessageBox.Show(configurations.ToString());
-
         }
         catch (Exception ex)
         {
             configurations.AppendLine(ex.ToString());
-            MessageBox.Show(configurations.ToString());
         }
+        MessageBox.Show(configurations.ToString());
     }
 
     private void InitializeComponent()

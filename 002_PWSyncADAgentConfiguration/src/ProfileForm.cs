@@ -20,8 +20,9 @@ public sealed class ProfileForm : Form
         {
             foreach (string name in key.GetValueNames())
             {
-                int index = grdValues.Rows.Add(name, Convert.ToString(key.GetValue(name)));
-                grdValues.Rows[index].Tag = key.GetValue(name);
+                object value = key.GetValue(name);
+                int index = grdValues.Rows.Add(name, Convert.ToString(value));
+                grdValues.Rows[index].Tag = value;
             }
             key.Close();
         }

@@ -5,8 +5,10 @@ using System.Drawing;
 /// </summary>
 static class Resources2
 {
+    private static readonly Image image = new Bitmap(16, 16);
+
     internal static Image GetImage()
     {
-        return new Bitmap(16, 16);
+        return image;
     }
 }

@@ -34,11 +34,6 @@ public sealed class DirectoryTreeView : UserControl
         base.Dispose(disposing);
     }
 
-    /// <summary>
-    /// Unused, and not created: new DirectoryContext(DirectoryContextType.Domain) throws under
-    /// Mono, which would make the type unusable.
-    /// </summary>
-    static DirectoryContext oContext;
     DirectoryEntry deRoot;
     private TreeView treeView;
     private string _OuName;

@@ -8,7 +8,6 @@ public sealed class MainForm : Form
 {
     private Label lblBusy = new Label();
     private Button btnClose = new Button();
-    private bool busy;
 
     public MainForm()
     {
@@ -17,8 +16,7 @@ public sealed class MainForm : Form
 
     public void SetBusy(bool value)
     {
-        busy = value;
-        lblBusy.Text = busy ? "Inbound: Enabled" : "Inbound: Disabled";
+        lblBusy.Text = value ? "Inbound: Enabled" : "Inbound: Disabled";
     }
 
     private void InitializeComponent()

@@ -3,14 +3,14 @@ using System.Windows.Forms;
 
 /// <summary>
 /// MainForm3's Edit: edits the ';'-separated users of an instance; MainForm3 reads them back with
-/// GetUsersInGroup. OK keeps the edited list, Close the one it was given.
+/// GetUsersInGroup. OK keeps the edited list, Close the one it was given. The instance's other
+/// settings that MainForm3 sets are not shown, so their setters keep nothing.
 /// </summary>
 public sealed class PropertiesDialog : Form
 {
     private TextBox txtUsers = new TextBox();
     private Button btnOK = new Button();
     private Button btnClose = new Button();
-    private string entryName, server, userName, password, database, dataSource, systemName, netDomain, conversionDatabase, advancedSearch;
     private string[] usersInGroup = new string[0];
 
     public PropertiesDialog()
@@ -18,16 +18,16 @@ public sealed class PropertiesDialog : Form
         InitializeComponent();
     }
 
-    public void SetEntryName(string value) { entryName = value; Text = value; }
-    public void SetServer(string value) { server = value; }
-    public void SetUserName(string value) { userName = value; }
-    public void SetPassword(string value) { password = value; }
-    public void SetDatabase(string value) { database = value; }
-    public void SetDataSource(string value) { dataSource = value; }
-    public void SetSystemName(string value) { systemName = value; }
-    public void SetNetDomain(string value) { netDomain = value; }
-    public void SetConversionDatabase(string value) { conversionDatabase = value; }
-    public void SetAdvancedSearch(string value) { advancedSearch = value; }
+    public void SetEntryName(string value) { Text = value; }
+    public void SetServer(string value) { }
+    public void SetUserName(string value) { }
+    public void SetPassword(string value) { }
+    public void SetDatabase(string value) { }
+    public void SetDataSource(string value) { }
+    public void SetSystemName(string value) { }
+    public void SetNetDomain(string value) { }
+    public void SetConversionDatabase(string value) { }
+    public void SetAdvancedSearch(string value) { }
 
     public void SetUsersInGroup(string[] value)
     {

@@ -377,8 +377,6 @@ namespace PWSyncFacadeWindowsService
 
                 if (gusersList.Count > 0)
                 {
-                    match = new GoogleUser() { name = new Name() };
-
                     foreach (var user in gusersList)
                     {
                         user.targetKey = pwGoogleConfig.TargetKeyAttribute;
