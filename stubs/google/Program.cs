@@ -26,7 +26,6 @@ class Program
     static readonly Dictionary<string, DateTime> Tokens = new Dictionary<string, DateTime>();
     static readonly List<Dictionary<string, object>> Users = new List<Dictionary<string, object>>();
     static readonly Random Rnd = new Random();
-    static readonly object Lock = new object();
 
     static void Main(string[] args)
     {
@@ -54,32 +53,29 @@ class Program
         string path = req.Url.AbsolutePath.TrimEnd('/');
         string body = new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd();
         Console.WriteLine("{0} {1}", req.HttpMethod, req.Url.PathAndQuery);
-        lock (Lock)
+        if (req.HttpMethod == "POST" && path == "/oauth2/v4/token")
+        { Token(ctx, body); return; }
+        if (req.HttpMethod == "POST" && path.StartsWith("/v1/projects/-/serviceAccounts/") && path.EndsWith("/keys:upload"))
         {
-            if (req.HttpMethod == "POST" && (path == "/oauth2/v4/token" || path == "/token" || path == "/o/oauth2/token"))
-            { Token(ctx, body); return; }
-            if (req.HttpMethod == "POST" && path.StartsWith("/v1/projects/-/serviceAccounts/") && path.EndsWith("/keys:upload"))
-            {
-                string email = Uri.UnescapeDataString(path.Substring(31, path.Length - 31 - 12));
-                var o = (Dictionary<string, object>)Json.DeserializeObject(body);
-                AddKey(email, Convert.FromBase64String((string)o["publicKeyData"]));
-                Send(ctx, 200, new Dictionary<string, object> { { "name", "projects/-/serviceAccounts/" + email + "/keys/" + Keys[email].Count }, { "keyOrigin", "USER_PROVIDED" } });
-                return;
-            }
-            const string users = "/admin/directory/v1/users";
-            if (path != users && !path.StartsWith(users + "/")) { Send(ctx, 404, Error(404, "Not Found")); return; }
-            string auth = req.Headers["Authorization"] ?? "";
-            DateTime exp;
-            if (!auth.StartsWith("Bearer ") || !Tokens.TryGetValue(auth.Substring(7), out exp) || exp < DateTime.UtcNow)
-            { Send(ctx, 401, Error(401, "Invalid Credentials")); return; }
-            string key = path.Length > users.Length ? Uri.UnescapeDataString(path.Substring(users.Length + 1)) : null;
-            if (key == null && req.HttpMethod == "GET") List(ctx, req);
-            else if (key == null && req.HttpMethod == "POST") Insert(ctx, body);
-            else if (key != null && req.HttpMethod == "GET") { var u = Find(key); if (u == null) Send(ctx, 404, Error(404, "Resource Not Found: userKey")); else Send(ctx, 200, Out(u)); }
-            else if (key != null && (req.HttpMethod == "PUT" || req.HttpMethod == "PATCH")) Update(ctx, key, body);
-            else if (key != null && req.HttpMethod == "DELETE") { var u = Find(key); if (u == null) Send(ctx, 404, Error(404, "Resource Not Found: userKey")); else { Users.Remove(u); Send(ctx, 204, null); } }
-            else Send(ctx, 405, Error(405, "Method Not Allowed"));
+            string email = Uri.UnescapeDataString(path.Substring(31, path.Length - 31 - 12));
+            var o = (Dictionary<string, object>)Json.DeserializeObject(body);
+            AddKey(email, Convert.FromBase64String((string)o["publicKeyData"]));
+            Send(ctx, 200, new Dictionary<string, object> { { "name", "projects/-/serviceAccounts/" + email + "/keys/" + Keys[email].Count }, { "keyOrigin", "USER_PROVIDED" } });
+            return;
         }
+        const string users = "/admin/directory/v1/users";
+        if (path != users && !path.StartsWith(users + "/")) { Send(ctx, 404, Error(404, "Not Found")); return; }
+        string auth = req.Headers["Authorization"] ?? "";
+        DateTime exp;
+        if (!auth.StartsWith("Bearer ") || !Tokens.TryGetValue(auth.Substring(7), out exp) || exp < DateTime.UtcNow)
+        { Send(ctx, 401, Error(401, "Invalid Credentials")); return; }
+        string key = path.Length > users.Length ? Uri.UnescapeDataString(path.Substring(users.Length + 1)) : null;
+        if (key == null && req.HttpMethod == "GET") List(ctx, req);
+        else if (key == null && req.HttpMethod == "POST") Insert(ctx, body);
+        else if (key != null && req.HttpMethod == "GET") { var u = Find(key); if (u == null) Send(ctx, 404, Error(404, "Resource Not Found: userKey")); else Send(ctx, 200, Out(u)); }
+        else if (key != null && req.HttpMethod == "PUT") Update(ctx, key, body);
+        else if (key != null && req.HttpMethod == "DELETE") { var u = Find(key); if (u == null) Send(ctx, 404, Error(404, "Resource Not Found: userKey")); else { Users.Remove(u); Send(ctx, 204, null); } }
+        else Send(ctx, 405, Error(405, "Method Not Allowed"));
     }
 
     static void AddKey(string email, byte[] data)
@@ -133,11 +129,11 @@ class Program
     static void List(HttpListenerContext ctx, HttpListenerRequest req)
     {
         string domain = req.QueryString["domain"], query = req.QueryString["query"], pageToken = req.QueryString["pageToken"];
-        if (string.IsNullOrEmpty(domain) && string.IsNullOrEmpty(req.QueryString["customer"])) { Send(ctx, 400, Error(400, "Bad Request")); return; }
+        if (string.IsNullOrEmpty(domain)) { Send(ctx, 400, Error(400, "Bad Request")); return; }
         int max = 100, start = 0;
         if (!string.IsNullOrEmpty(req.QueryString["maxResults"])) max = Math.Max(1, Math.Min(500, int.Parse(req.QueryString["maxResults"])));
         if (!string.IsNullOrEmpty(pageToken) && !int.TryParse(Encoding.ASCII.GetString(Convert.FromBase64String(pageToken)), out start)) { Send(ctx, 400, Error(400, "Invalid Input: pageToken")); return; }
-        var found = Users.Where(u => string.IsNullOrEmpty(domain) || ((string)u["primaryEmail"]).EndsWith("@" + domain, StringComparison.OrdinalIgnoreCase))
+        var found = Users.Where(u => ((string)u["primaryEmail"]).EndsWith("@" + domain, StringComparison.OrdinalIgnoreCase))
                          .Where(u => Matches(u, query)).OrderBy(u => (string)u["primaryEmail"]).ToList();
         var page = found.Skip(start).Take(max).Select(Out).ToList();
         var result = new Dictionary<string, object> { { "kind", "admin#directory#users" }, { "etag", "\"" + Hex(8) + "\"" } };
