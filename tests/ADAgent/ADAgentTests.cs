@@ -1,6 +1,5 @@
 extern alias ADAgent;
 using System;
-using System.Reflection;
 using Xunit;
 
 namespace Security.Tests
@@ -13,8 +12,7 @@ namespace Security.Tests
         public void OnStartFailsAtTheFirstHiddenString()
         {
             var service = new ADAgent::MonitorService();
-            MethodInfo onStart = typeof(System.ServiceProcess.ServiceBase).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic);
-            Exception ex = Assert.ThrowsAny<Exception>(() => onStart.Invoke(service, new object[] { new string[0] }));
+            Exception ex = Assert.ThrowsAny<Exception>(() => ServiceRun.Start(service));
             while (ex.InnerException != null)
                 ex = ex.InnerException;
             Assert.Contains("StringResolver.GetString", ex.StackTrace);

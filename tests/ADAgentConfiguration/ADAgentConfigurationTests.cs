@@ -3,10 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.DirectoryServices;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using FenleRo.Utils;
 using Xunit;
+using static Security.Tests.Forms;
 using AC = ADAgentConfiguration;
 
 namespace Security.Tests
@@ -17,7 +17,6 @@ namespace Security.Tests
     [Collection("WinForms")]
     public class ADAgentConfigurationTests : IDisposable
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         const string Key = @"SOFTWARE\FenleRo\PasswordSync\RemoteAgent";
         const string Ou = "ou=ConfigToolTest,dc=pwsync,dc=local";
         readonly AC::MainForm form = new AC::MainForm();
@@ -31,11 +30,6 @@ namespace Security.Tests
         {
             form.Dispose();
             Registry.LocalMachine.DeleteSubKey(Key, false);
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Any).GetValue(o);
         }
 
         static void Write(string name, object value)
@@ -54,30 +48,8 @@ namespace Security.Tests
         // onDialog and then closed; the texts of message boxes are returned.
         List<string> Run(Action act, Action<Form> onDialog = null)
         {
-            List<string> messages = new List<string>();
-            HashSet<Form> handled = new HashSet<Form>();
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && handled.Add(f)).ToArray())
-                {
-                    if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        messages.Add((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
-                        f.Close();
-                    }
-                    else
-                    {
-                        // Outside the tick, so that the timer can close the dialog's own boxes.
-                        f.BeginInvoke((Action)delegate { onDialog(f); f.Close(); });
-                    }
-                }
-            };
             form.Show();
-            timer.Start();
-            act();
-            timer.Stop();
-            return messages;
+            return Forms.Messages(act, onDialog);
         }
 
         static Control Find(Control parent, string name)

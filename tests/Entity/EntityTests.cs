@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -12,31 +11,13 @@ using Xunit;
 namespace Security.Tests
 {
     // 004 PWSyncEntity against the stand-ins (bash stubs/start.sh): slapd (AD) and the Google API.
-    public class EntityTests : IClassFixture<EntityTests.KeyFolder>, IDisposable
+    public class EntityTests : IDisposable
     {
         const string NC = "dc=pwsync,dc=local";
-        const string Api = "http://127.0.0.1:8088";
-        const string ServiceAccount = "sa@pwsync-tests.iam.gserviceaccount.com";
-        static readonly string P12;
 
-        // A service-account key made for the run (openssl); its certificate goes to the stand-in.
         static EntityTests()
         {
-            Environment.SetEnvironmentVariable("PWSYNC_GOOGLE_API", Api);
-            string dir = Path.Combine(Path.GetTempPath(), "pwsync-entity-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=pwsync-tests -keyout k.pem -out c.pem", dir);
-            Run("openssl", "pkcs12 -export -inkey k.pem -in c.pem -out sa.p12 -passout pass:notasecret -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", dir);
-            using (var web = new WebClient())
-                web.UploadString(Api + "/v1/projects/-/serviceAccounts/" + ServiceAccount + "/keys:upload",
-                    "{\"publicKeyData\":\"" + Convert.ToBase64String(File.ReadAllBytes(Path.Combine(dir, "c.pem"))) + "\"}");
-            P12 = Path.Combine(dir, "sa.p12");
-        }
-
-        // removes the key made for the run
-        public class KeyFolder : IDisposable
-        {
-            public void Dispose() { Directory.Delete(Path.GetDirectoryName(P12), true); }
+            Environment.SetEnvironmentVariable("PWSYNC_GOOGLE_API", GoogleKey.Api);
         }
 
         // the entries a test made, removed after it
@@ -48,14 +29,6 @@ namespace Security.Tests
                 ADSIHandle.DeleteObject(dn);
         }
 
-        static void Run(string file, string args, string dir)
-        {
-            var p = Process.Start(new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true });
-            p.StandardError.ReadToEnd();
-            p.WaitForExit();
-            Assert.Equal(0, p.ExitCode);
-        }
-
         static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         // A Google connector entry as the configuration writes it: ipService under CN=ServiceEntry.
@@ -65,7 +38,7 @@ namespace Security.Tests
             var attrs = new Hashtable {
                 { "type", name }, { "displayname", "Google " + domain }, { "targetkeyattr", "primaryEmail" }, { "subtree", "True" },
                 { "mailchk", "False:False:False:True:False:False:False:False:True" },
-                { "request4", string.Format("certificatepw=notasecret;keyfilepath={0};serviceaccountemail={1};filter=;adminid=admin@{2};domainname={2};jwttoken=;pwencryptiontype=PLAIN", P12, ServiceAccount, domain) },
+                { "request4", string.Format("certificatepw=notasecret;keyfilepath={0};serviceaccountemail={1};filter=;adminid=admin@{2};domainname={2};jwttoken=;pwencryptiontype=PLAIN", GoogleKey.P12, GoogleKey.ServiceAccount, domain) },
                 { "Key", string.Format("CN={0},CN=ServiceEntry,CN=Services,CN=Configuration,{1}", name, NC) } };
             ADSISystem.CreateServiceEntry("ServiceEntry", name, attrs).Close();
             made.Add((string)attrs["Key"]);
@@ -84,7 +57,7 @@ namespace Security.Tests
             string name = WriteGoogleEntry("read.example");
             PWSyncGoogle google = new PWSyncGoogleStore().getPWSyncGoogle(name);
             Assert.Equal("read.example", google.DomainName);
-            Assert.Equal(ServiceAccount, google.ServiceAccountEmail);
+            Assert.Equal(GoogleKey.ServiceAccount, google.ServiceAccountEmail);
             Assert.Equal("primaryEmail", google.TargetKeyAttribute);
             Assert.True(google.Error && google.UserUpdate && !google.SSL);
         }
@@ -154,7 +127,7 @@ namespace Security.Tests
             rdbms.Name = name;
             rdbms.TargetKeyAttribute = "login";
             rdbms.DatabaseType = ".ODBC";
-            rdbms.Database = "pwsync";
+            rdbms.Database = "oracle.pwsync.local:1521";   // the ODBC server; its "l:" must not be read as the From field
             rdbms.AdminID = "pwsync";
             rdbms.AdminPW = "pwsync";
             rdbms.Select = "login,pw";
@@ -166,7 +139,7 @@ namespace Security.Tests
             made.Add("CN=" + name + ",CN=pwsyncRDBMS,CN=Services,CN=Configuration," + NC);
 
             PWSyncRDBMS read = store.getPWSyncRDBMS(name);
-            Assert.Equal("Provider=MSDASQL;Driver={Microsoft ODBC for Oracle};Server=pwsync;Uid=pwsync;Pwd=pwsync;", read.getConnectionString(false));
+            Assert.Equal("Provider=MSDASQL;Driver={Microsoft ODBC for Oracle};Server=oracle.pwsync.local:1521;Uid=pwsync;Pwd=pwsync;", read.getConnectionString(false));
             Assert.Equal("select login,pw from pwsync.users where active=1 and login={{username}}", read.getSelectFullString());
             Assert.Equal("update pwsync.users set pw=? where active=1 and login={{username}}", read.getUpdateFullString());
         }
@@ -274,6 +247,32 @@ namespace Security.Tests
             Assert.Equal(587, updated.SMTPPort);
             Assert.True(store.deletePWSyncActiveDirectory(ad.Key));
             Assert.ThrowsAny<Exception>(() => store.getPWSyncActiveDirectory(ad.Key));
+        }
+    }
+
+    // The Google service-account key for the run (openssl), made once for EntityTests and FacadeTargetsTests;
+    // its certificate goes to the stand-in. Its folder is removed when the test process ends.
+    static class GoogleKey
+    {
+        public const string Api = "http://127.0.0.1:8088";
+        public const string ServiceAccount = "sa@pwsync-tests.iam.gserviceaccount.com";
+        static readonly Lazy<string> p12 = new Lazy<string>(Make);
+
+        public static string P12 { get { return p12.Value; } }
+
+        static string Make()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pwsync-key-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            EventHandler remove = delegate { if (Directory.Exists(dir)) Directory.Delete(dir, true); };
+            AppDomain.CurrentDomain.DomainUnload += remove;   // xunit's own domain
+            AppDomain.CurrentDomain.ProcessExit += remove;
+            ServiceRun.Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=pwsync-tests -keyout k.pem -out c.pem", dir);
+            ServiceRun.Run("openssl", "pkcs12 -export -inkey k.pem -in c.pem -out sa.p12 -passout pass:notasecret -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", dir);
+            using (var web = new WebClient())
+                web.UploadString(Api + "/v1/projects/-/serviceAccounts/" + ServiceAccount + "/keys:upload",
+                    "{\"publicKeyData\":\"" + Convert.ToBase64String(File.ReadAllBytes(Path.Combine(dir, "c.pem"))) + "\"}");
+            return Path.Combine(dir, "sa.p12");
         }
     }
 }

@@ -1,8 +1,7 @@
 extern alias ContactHub;
 extern alias Monitoring;
 using System;
-using System.Collections.Concurrent;
-using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
 using System.ServiceModel;
 using FenleRo.Utils;
@@ -20,16 +19,6 @@ namespace Security.Tests
         public string Auth { get { return T + "-admin@pwsync.local"; } }
         readonly string registry, lockFile;
 
-        static void Run(string file, string args, string input = null)
-        {
-            var p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true });
-            p.StandardInput.Write(input ?? string.Empty);
-            p.StandardInput.Close();
-            string error = p.StandardError.ReadToEnd();
-            p.WaitForExit();
-            Assert.True(p.ExitCode == 0, error);
-        }
-
         static string Entry(string cn, string parent, string cls, params string[] lines)
         {
             return string.Format("dn: cn={0},{1}\nobjectClass: {2}\ncn: {0}\n{3}\n\n", cn, parent, cls, string.Join("\n", lines));
@@ -38,7 +27,7 @@ namespace Security.Tests
         public FacadeFixture()
         {
             string cfg = "cn=" + T + "cfg," + Ou;
-            Run("ldapadd", "-x -H ldap://localhost:389/ -D cn=admin,dc=pwsync,dc=local -w secret",
+            ServiceRun.Run("ldapadd", "-x -H ldap://localhost:389/ -D cn=admin,dc=pwsync,dc=local -w secret", input:
                 "dn: " + Ou + "\nobjectClass: organizationalUnit\nou: " + T + "\n\n" +
                 Entry(T + "cfg", Ou, "user\nobjectClass: pwsyncTarget", "sAMAccountName: administrator", "userPrincipalName: " + Auth, "objectGUID: " + Guid.NewGuid(),
                     "pwdLastSet: 0", "targetkey: " + Ou, "targetname: displayName", "notificationemail: user2@" + T + ".local;admin@pwsync.local",
@@ -55,25 +44,14 @@ namespace Security.Tests
             File.WriteAllText(Path.Combine(key, "values.xml"), "<values>\n<value name=\"GroupStructure\"\ntype=\"string\">" + cfg + "</value>\n" +
                 "<value name=\"MonitoringURL\"\ntype=\"string\">" + MonitoringTests.Address + "</value>\n</values>\n");
 
-            string exe = new Uri(typeof(FacadeService).Assembly.CodeBase).LocalPath;   // not the shadow copy, which lacks the dependencies
-            lockFile = Path.Combine(registry, "facade.lock");
-            var start = new ProcessStartInfo("mono-service", "-l:" + lockFile + " " + Path.GetFileName(exe)) { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) };
-            start.Environment["MONO_REGISTRY_PATH"] = registry;
             Assert.False(ServiceRun.Listening(8003), "port 8003 is taken");
-            start.RedirectStandardError = true;
-            start.RedirectStandardOutput = true;
-            var p = Process.Start(start);
-            string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-            p.WaitForExit();
-            Assert.True(ServiceRun.Until(() => ServiceRun.Listening(8003)), "the facade does not listen on 8003: " + output);
+            lockFile = ServiceRun.StartWithMonoService(typeof(FacadeService).Assembly, () => ServiceRun.Listening(8003), new Dictionary<string, string> { { "MONO_REGISTRY_PATH", registry } });
         }
 
         public void Dispose()
         {
-            if (File.Exists(lockFile))
-                Process.Start("kill", "-TERM " + File.ReadAllText(lockFile).Trim()).WaitForExit();
-            ServiceRun.Until(() => !File.Exists(lockFile));
-            Run("ldapdelete", "-x -r -H ldap://localhost:389/ -D cn=admin,dc=pwsync,dc=local -w secret " + Ou);
+            ServiceRun.StopWithMonoService(lockFile, () => ServiceRun.Listening(8003));
+            ServiceRun.Run("ldapdelete", "-x -r -H ldap://localhost:389/ -D cn=admin,dc=pwsync,dc=local -w secret " + Ou);
             Directory.Delete(registry, true);
         }
     }
@@ -81,13 +59,6 @@ namespace Security.Tests
     [Collection("Services")]
     public class FacadeTests : IClassFixture<FacadeFixture>
     {
-        class Agent : ContactHub::IPWSyncContactCallback
-        {
-            public BlockingCollection<string> Received = new BlockingCollection<string>();
-            public void OnPasswordReceived(string UserName, string Password, string Key, string Domain, string AuthID) { Received.Add(string.Join("|", UserName, Password, Key, Domain, AuthID)); }
-            public void OnCustomPasswordReceived(string UserName, string Password, string Key, string Domain, string AuthID) { }
-        }
-
         const string AdRequest = "<Target><Type>AD</Type><Filter>userAccountControl</Filter><Tools><Filter Name=\"userAccountControl\">512</Filter></Tools><Map>users.xml</Map></Target>";
         static readonly EncryptHandle Eh = new EncryptHandle("tests");
         readonly FacadeFixture fx;
@@ -115,8 +86,8 @@ namespace Security.Tests
             ServiceRun.Start(hub);
             try
             {
-                Agent agent = new Agent();
-                var contact = new DuplexChannelFactory<ContactHub::IPWSyncContact>(new InstanceContext(agent), new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://localhost:8002/PWSyncContact")).CreateChannel();
+                var agent = new ContactHubTests.Agent();
+                var contact = ContactHubTests.Connect(agent, "net.tcp://localhost:8002/PWSyncContact");
                 contact.Subscribe("agent");
                 contact.GetAllCustomUsers("");
                 string id = Eh.Encrypt("user1", "PWSyncID"), key = Eh.Encrypt("sAMAccountName", "PWSyncSourceKeyAttribute"), domain = Eh.Encrypt("PWSYNC", "PWSyncDomain");

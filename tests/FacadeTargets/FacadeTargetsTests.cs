@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Data.Odbc;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using FenleRo.Utils;
@@ -22,7 +20,6 @@ namespace Security.Tests
     {
         static readonly string Repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Source()), "..", ".."));
         static readonly string T = "ft" + Guid.NewGuid().ToString("N").Substring(0, 8), Upn = T + "@pwsync.local";
-        static readonly string Keys = Path.Combine(Path.GetTempPath(), T), Sa = "facade@pwsync-tests.iam.gserviceaccount.com";
         static readonly EncryptHandle Eh = new EncryptHandle("tests");
         static readonly PWSyncFacade F;
         static readonly string Conn;
@@ -39,26 +36,17 @@ namespace Security.Tests
                 Sql("drop table pwsync.facade_t");
                 foreach (string dn in Made)
                     ADSIHandle.DeleteObject(dn);
-                Directory.Delete(Keys, true);
             }
         }
 
         static string Source([CallerFilePath] string p = "") { return p; }
-
-        static void Run(string file, string args, string dir)
-        {
-            var p = Process.Start(new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true });
-            p.StandardError.ReadToEnd();
-            p.WaitForExit();
-            Assert.Equal(0, p.ExitCode);
-        }
 
         // The caller's entry (cn = target name) with its target settings, the registry's GroupStructure
         // pointing at it, the three connectors named like it, the table and a Google service-account key.
         static FacadeTargetsTests()
         {
             Environment.SetEnvironmentVariable("ODBCSYSINI", Path.Combine(Repo, "stubs", "odbc"));
-            Environment.SetEnvironmentVariable("PWSYNC_GOOGLE_API", "http://127.0.0.1:8088");
+            Environment.SetEnvironmentVariable("PWSYNC_GOOGLE_API", GoogleKey.Api);
             string dn = string.Format("CN={0},CN=Users,dc=pwsync,dc=local", T);
             ADSIHandle.CreateObject("user", T, new Hashtable { { "userPrincipalName", Upn } }, "CN=Users,dc=pwsync,dc=local", null, null).Close();
             Made.Add(dn);
@@ -87,12 +75,6 @@ namespace Security.Tests
                     + Eh.Encrypt("secret", "OPENLDAP_PASSWORD_KEY_PLACEHOLDER") + ";strOpenLDAPBaseDN=(objectClass=inetOrgPerson)" } }).Close();
             Made.Add(string.Format("CN={0},CN=OpenLDAP,CN=Services,CN=Configuration,dc=pwsync,dc=local", T));
 
-            Directory.CreateDirectory(Keys);
-            Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=facade-tests -keyout k.pem -out c.pem", Keys);
-            Run("openssl", "pkcs12 -export -inkey k.pem -in c.pem -out sa.p12 -passout pass:notasecret -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", Keys);
-            using (var web = new WebClient())
-                web.UploadString("http://127.0.0.1:8088/v1/projects/-/serviceAccounts/" + Sa + "/keys:upload",
-                    "{\"publicKeyData\":\"" + Convert.ToBase64String(File.ReadAllBytes(Path.Combine(Keys, "c.pem"))) + "\"}");
             Google(T);
 
             F = new PWSyncFacade();
@@ -114,7 +96,7 @@ namespace Security.Tests
             string domain = name + ".example";
             ADSISystem.CreateServiceEntry("ServiceEntry", name, new Hashtable {
                 { "type", name }, { "targetkeyattr", "primaryEmail" }, { "subtree", "True" }, { "mailchk", "False:False:False:True:False:False:True:True:True" },
-                { "request4", string.Format("certificatepw=notasecret;keyfilepath={0}/sa.p12;serviceaccountemail={1};filter=;adminid=admin@{2};domainname={2};jwttoken=;pwencryptiontype=PLAIN", Keys, Sa, domain) },
+                { "request4", string.Format("certificatepw=notasecret;keyfilepath={0};serviceaccountemail={1};filter=;adminid=admin@{2};domainname={2};jwttoken=;pwencryptiontype=PLAIN", GoogleKey.P12, GoogleKey.ServiceAccount, domain) },
                 { "Key", string.Format("CN={0},CN=ServiceEntry,CN=Services,CN=Configuration,dc=pwsync,dc=local", name) },
                 { "excludedUsers", "boss@" + domain }, { "userIncludeAtts", "mail;givenname;sn;department" },
                 { "userMappedAtts", "primaryEmail:mail;orgUnitPath:department;@name@$givenName:givenname|@familyName:sn" } }).Close();

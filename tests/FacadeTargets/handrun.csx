@@ -17,6 +17,7 @@ string keys = Environment.GetEnvironmentVariable("KEYS"), sa = "facade@pwsync-ru
 var eh = new EncryptHandle("runs");
 
 // The caller's entry: its cn names the target; the registry's GroupStructure points at it.
+// (`int added =` only keeps csharp from echoing what Add returns.)
 ADSIHandle.CreateObject("user", target, new Hashtable { { "userPrincipalName", upn } }, "CN=Users,dc=pwsync,dc=local", null, null).Close();
 var de = ADSIHandle.GetOneObject(dn); int added = de.Properties["objectClass"].Add("pwsyncTarget"); de.CommitChanges(); de.Close();
 ADSIHandle.SetObject(dn, new Hashtable { { "objectGUID", Guid.NewGuid().ToString() }, { "sAMAccountName", "administrator" }, { "pwdLastSet", "0" },

@@ -1,6 +1,6 @@
 #!/bin/bash
 # Hand run of the facade's Google, RDBMS and OpenLDAP jobs (handrun.csx) against the stand-ins
-# (bash stubs/start.sh; bash stubs/openldap/start.sh). Makes the table pwsync.facade_users and a
+# (bash stubs/start.sh, which starts the OpenLDAP target too). Makes the table pwsync.facade_users and a
 # service-account key for the Google stand-in, then runs handrun.csx with Mono's csharp.
 set -e
 repo="$(cd "$(dirname "$0")/../.." && pwd)"

@@ -3,12 +3,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.DirectoryServices;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using FenleRo.Utils;
 using Xunit;
+using static Security.Tests.Forms;
 using SC = ServerConfiguration;
 
 namespace Security.Tests
@@ -19,7 +19,6 @@ namespace Security.Tests
     [Collection("WinForms")]
     public class ServerConfigurationTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         // In the slapd stand-in (stubs/ldap).
         const string Users = "CN=Users,dc=pwsync,dc=local";
 
@@ -28,31 +27,12 @@ namespace Security.Tests
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Any).GetValue(o);
-        }
-
         // Shows the form modally, runs act once it is shown, then closes it; returns the texts of
         // the message boxes that act raised (each is closed as it appears).
         static List<string> Run(Form form, Action act)
         {
-            List<string> messages = new List<string>();
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                    if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        messages.Add((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
-                        f.Close();
-                    }
-            };
             form.Shown += delegate { act(); form.Close(); };
-            timer.Start();
-            form.ShowDialog();
-            timer.Stop();
-            return messages;
+            return Forms.Messages(() => form.ShowDialog());
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Security.Tests
     [Collection("Services")]
     public class ContactHubTests : IDisposable
     {
-        class Agent : ContactHub::IPWSyncContactCallback
+        public class Agent : ContactHub::IPWSyncContactCallback
         {
             public BlockingCollection<string> Received = new BlockingCollection<string>();
             public void OnPasswordReceived(string UserName, string Password, string Key, string Domain, string AuthID) { Received.Add(string.Join("|", UserName, Password, Key, Domain, AuthID)); }
@@ -33,11 +33,11 @@ namespace Security.Tests
             setting.Dispose();
         }
 
-        static ContactHub::IPWSyncContact Connect(Agent agent)
+        public static ContactHub::IPWSyncContact Connect(Agent agent, string address = Address)
         {
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
             binding.SendTimeout = TimeSpan.FromSeconds(10);
-            return new DuplexChannelFactory<ContactHub::IPWSyncContact>(new InstanceContext(agent), binding, new EndpointAddress(Address)).CreateChannel();
+            return new DuplexChannelFactory<ContactHub::IPWSyncContact>(new InstanceContext(agent), binding, new EndpointAddress(address)).CreateChannel();
         }
 
         static string Next(Agent agent, int milliseconds = 5000)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -103,20 +104,55 @@ namespace Security.Tests
 
         public static void StartAndStopWithMonoService(Assembly service, Func<bool> running)
         {
+            Assert.True(StopWithMonoService(StartWithMonoService(service, running), running), "still running after SIGTERM");
+        }
+
+        // returns the lock file once the service runs and mono-service has set its SIGTERM handler
+        public static string StartWithMonoService(Assembly service, Func<bool> running, IDictionary<string, string> environment = null)
+        {
             string lockFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lock");
             string exe = new Uri(service.CodeBase).LocalPath;   // not Location: xunit runs from a shadow copy without the dlls beside it
-            Process.Start(new ProcessStartInfo("mono-service", "-l:" + lockFile + " " + Path.GetFileName(exe)) { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) }).WaitForExit();
+            var start = new ProcessStartInfo("mono-service", "-l:" + lockFile + " " + Path.GetFileName(exe)) { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe), RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (KeyValuePair<string, string> variable in environment ?? new Dictionary<string, string>())
+                start.Environment[variable.Key] = variable.Value;
+            var p = Process.Start(start);
+            string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+            p.WaitForExit();
             try
             {
-                Assert.True(Until(running), "not running");
+                Assert.True(Until(running), "not running: " + output);
                 Assert.True(Until(() => CatchesSigterm(File.ReadAllText(lockFile).Trim())), "no SIGTERM handler");
             }
-            finally
+            catch
             {
-                if (File.Exists(lockFile))
-                    Process.Start("kill", "-TERM " + File.ReadAllText(lockFile).Trim()).WaitForExit();
+                Terminate(lockFile);
+                throw;
             }
-            Assert.True(Until(() => !File.Exists(lockFile) && !running(), 30000), "still running after SIGTERM");
+            return lockFile;
+        }
+
+        // false if the service still runs 30 s after the SIGTERM
+        public static bool StopWithMonoService(string lockFile, Func<bool> running)
+        {
+            Terminate(lockFile);
+            return Until(() => !File.Exists(lockFile) && !running(), 30000);
+        }
+
+        static void Terminate(string lockFile)
+        {
+            if (File.Exists(lockFile))
+                Process.Start("kill", "-TERM " + File.ReadAllText(lockFile).Trim()).WaitForExit();
+        }
+
+        // runs a tool to its end, input on its stdin; its error output is the message of a failure
+        public static void Run(string file, string args, string dir = null, string input = null)
+        {
+            var p = Process.Start(new ProcessStartInfo(file, args) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true });
+            p.StandardInput.Write(input ?? string.Empty);
+            p.StandardInput.Close();
+            string error = p.StandardError.ReadToEnd();
+            p.WaitForExit();
+            Assert.True(p.ExitCode == 0, error);
         }
     }
 }
