@@ -70,6 +70,10 @@ namespace Security.Tests
             var b = Connect(staying);
             a.Subscribe("");
             b.Subscribe("");
+            a.NotifyToMonitoring("Sync", "READY", "", "", "", "", "");   // Subscribe is one-way: done once READY is back
+            b.NotifyToMonitoring("Sync", "READY", "", "", "", "", "");
+            while (leaving.Next(300) != null) { }
+            while (staying.Next(300) != null) { }
             a.Unsubscribe();
             a.NotifyToMonitoring("Sync", "SATISFIED", "first", "jdoe", "", "", "");
             Assert.Equal("Sync|SATISFIED|first|jdoe|||", staying.Next());

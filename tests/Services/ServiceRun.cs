@@ -75,12 +75,14 @@ namespace Security.Tests
             }
         }
 
-        // mono-service sets its SIGTERM handler only after OnStart has returned; a SIGTERM before that
-        // ends the process without OnStop and leaves the lock file behind
-        static bool CatchesSigterm(string pid)
+        // mono-service sets its SIGTERM handler only after OnStart has returned, and then waits for the signal in
+        // UnixSignal.WaitAny (poll, syscall 7 on x86-64) on its main thread. A SIGTERM before the handler ends the
+        // process without OnStop; one after the handler but before the wait is counted and never wakes the wait,
+        // so the service runs on and keeps its lock file
+        static bool WaitsForSigterm(string pid)
         {
             string mask = File.ReadAllLines("/proc/" + pid + "/status").First(l => l.StartsWith("SigCgt:")).Substring(7).Trim();
-            return (Convert.ToUInt64(mask, 16) & (1UL << 14)) != 0;
+            return (Convert.ToUInt64(mask, 16) & (1UL << 14)) != 0 && File.ReadAllText("/proc/" + pid + "/task/" + pid + "/syscall").Split(' ')[0] == "7";
         }
 
         public static bool Until(Func<bool> condition, int milliseconds = 10000)
@@ -107,7 +109,7 @@ namespace Security.Tests
             Assert.True(StopWithMonoService(StartWithMonoService(service, running), running), "still running after SIGTERM");
         }
 
-        // returns the lock file once the service runs and mono-service has set its SIGTERM handler
+        // returns the lock file once the service runs and mono-service waits for SIGTERM
         public static string StartWithMonoService(Assembly service, Func<bool> running, IDictionary<string, string> environment = null)
         {
             string lockFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lock");
@@ -121,7 +123,7 @@ namespace Security.Tests
             try
             {
                 Assert.True(Until(running), "not running: " + output);
-                Assert.True(Until(() => CatchesSigterm(File.ReadAllText(lockFile).Trim())), "no SIGTERM handler");
+                Assert.True(Until(() => WaitsForSigterm(File.ReadAllText(lockFile).Trim())), "not waiting for SIGTERM");
             }
             catch
             {
