@@ -121,7 +121,7 @@ namespace PWSyncFacadeWindowsService
                 // Replace quot and apos specially.
                 stringCommand = strDomain.Replace("&quot;", "&amp;quot;").Replace("&apos;", "&amp;apos;");
                 docStrDomain.LoadXml(stringCommand);
-                obType = docStrDomain.SelectSingleNode("ProvisioningSyncDescription").InnerText;
+                obType = docStrDomain.SelectSingleNode("ProvisioningSyncDescription/text()").Value;
 
                 try
                 {
