@@ -6,7 +6,7 @@ namespace FenleRo.Utils
 {
     /// <summary>
     /// Static helpers over System.DirectoryServices for the directory objects the parts read and
-    /// write. Every path, DN or SID given is bound on the configured server (env var
+    /// write. Every path, DN, SID or GUID given is bound on the configured server (env var
     /// PWSYNC_LDAP_SERVER, default "localhost:389"), since Mono needs the server in each LDAP path.
     /// Attribute values come back as strings keyed by attribute name; several values are joined
     /// with commas, and a requested attribute without values gives an empty string.
@@ -172,16 +172,18 @@ namespace FenleRo.Utils
         }
 
         /// <summary>
-        /// Path is an LDAP path, a DN or a SID ("S-1-..."). The entry binds when it is first read.
+        /// Path is an LDAP path, a DN, a SID ("S-1-...") or an objectGUID. The entry binds when it is first read.
         /// </summary>
         public static DirectoryEntry GetOneObject(string Path, string LdapUserName, string LdapPassword)
         {
-            if (Path.StartsWith("S-1-", StringComparison.OrdinalIgnoreCase))
+            Guid oGuid;
+            bool isGuid = Guid.TryParse(Path, out oGuid);
+            if (isGuid || Path.StartsWith("S-1-", StringComparison.OrdinalIgnoreCase))
             {
-                DirectoryEntry deSid = FindOne(String.Format("(objectSid={0})", Path), LdapUserName, LdapPassword, null);
+                DirectoryEntry deSid = FindOne(String.Format(isGuid ? "(objectGUID={0})" : "(objectSid={0})", Path), LdapUserName, LdapPassword, null);
                 if (deSid == null)
                 {
-                    throw new Exception(String.Format("No object with SID {0}.", Path));
+                    throw new Exception(String.Format(isGuid ? "No object with GUID {0}." : "No object with SID {0}.", Path));
                 }
                 return deSid;
             }
@@ -298,6 +300,7 @@ namespace FenleRo.Utils
                 oUser["sAMAccountName"] = UserName;
             }
             oUser["objectSid"] = NewSid(LdapUserName, LdapPassword);
+            oUser["objectGUID"] = Guid.NewGuid().ToString();
             oUser["userAccountControl"] = "512";
             oUser["userPassword"] = Password;
             return CreateObject("user", UserName, oUser, OUPath, LdapUserName, LdapPassword);
@@ -311,10 +314,11 @@ namespace FenleRo.Utils
                 oGroup["sAMAccountName"] = GroupName;
             }
             oGroup["objectSid"] = NewSid(null, null);
+            oGroup["objectGUID"] = Guid.NewGuid().ToString();
             return CreateObject("group", GroupName, oGroup, ParentDN, null, null);
         }
 
-        // The directory hands out no SIDs: a new one is the domain's SID and a random RID.
+        // The directory hands out no SIDs or GUIDs: a new SID is the domain's SID and a random RID.
         private static Random oRid = new Random();
 
         private static string NewSid(string LdapUserName, string LdapPassword)
