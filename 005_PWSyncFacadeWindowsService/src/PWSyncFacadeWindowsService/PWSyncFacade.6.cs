@@ -571,7 +571,7 @@ namespace PWSyncFacadeWindowsService
                 {
                     try
                     {
-                        if (client.State != CommunicationState.Faulted)
+                        if (client.State == CommunicationState.Opened)
                         {
                             client.Close();
                         }
