@@ -105,7 +105,7 @@ namespace Security.Tests
             }
         }
 
-        // the monitoring hub runs: under Mono, the facade's monitoring client fails the whole call when nothing listens
+        // the answer, and the notice that the monitoring hub passes on to its subscriber
         string Refusal(Func<IPWSyncFacade, string> job)
         {
             using (new MonitoringHub())
