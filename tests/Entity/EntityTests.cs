@@ -119,6 +119,28 @@ namespace Security.Tests
             Assert.ThrowsAny<Exception>(() => new PWSyncGoogleStore().getPWSyncGoogle(Unique("missing")));
         }
 
+        // Each store lists the two entries it made; an unknown name is refused.
+        [Fact]
+        public void StoresListTheEntriesTheyMade()
+        {
+            var google = new PWSyncGoogleStore();
+            var rdbms = new PWSyncRDBMSStore();
+            var openLdap = new PWSyncOpenLdapStore();
+            string[] names = { Unique("list"), Unique("list") };
+            foreach (string name in names)
+            {
+                google.enablePWSyncGoogle(new PWSyncGoogle { Name = name });
+                rdbms.enablePWSyncRDBMS(new PWSyncRDBMS { Name = name });
+                openLdap.enablePWSyncOpenLdap(new PWSyncOpenLdap { Name = name });
+                foreach (string service in new[] { "ServiceEntry", "pwsyncRDBMS", "SharePoint Data Store Connector" })
+                    made.Add(string.Format("CN={0},CN={1},CN=Services,CN=Configuration,{2}", name, service, NC));
+            }
+            Assert.Equal(2, google.getPWSyncGoogles().Count(g => names.Contains(g.Name)));
+            Assert.Equal(2, rdbms.getPWSyncRDBMSs().Count(r => names.Contains(r.Name)));
+            Assert.Equal(2, openLdap.getPWSyncOpenLdaps().Count(o => names.Contains(o.Name)));
+            Assert.ThrowsAny<Exception>(() => rdbms.getPWSyncRDBMS(Unique("unknown")));
+        }
+
         [Fact]
         public void RDBMSEntryGivesConnectionStringAndSql()
         {

@@ -432,6 +432,8 @@ namespace FenleRo.Utils
                 // should close it.
                 DirectoryEntry deDN = new DirectoryEntry();
                 deService = CheckServiceDN(ServiceName, LdapUserName, LdapPassword);
+                // GetServiceEntries lists an entry by its ipServiceName: one not given is the entry's name.
+                if (oAtts["ipServiceName"] == null) oAtts["ipServiceName"] = ServiceEntryName;
 
                 deSE = ADSIHandle.CreateObject("ipService", ServiceEntryName, oAtts, deService.Properties["distinguishedName"].Value.ToString(),LdapUserName,LdapPassword);
                 deService.Close();
