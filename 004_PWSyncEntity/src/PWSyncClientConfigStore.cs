@@ -34,7 +34,10 @@ namespace PWSyncEntity
         {
             try
             {
-                ADSISystem.CreateServiceEntry(basePath, string.Format("CN={0},CN={1}", oPWSyncClientConfig.Name, oPWSyncClientConfig.ServerID), oPWSyncClientConfig.GetSettings(), LdapUserName, LdapPassword);
+                // The entry, CN=<Name> in the server's container, also carries cn=<ServerID>, which the list searches.
+                Hashtable oAtts = new Hashtable(oPWSyncClientConfig.GetSettings());
+                oAtts["cn"] = oPWSyncClientConfig.ServerID;
+                ADSISystem.CreateServiceEntry(basePath, string.Format("CN={0},CN={1}", oPWSyncClientConfig.Name, oPWSyncClientConfig.ServerID), oAtts, LdapUserName, LdapPassword);
             }
             catch (Exception ex)
             {

@@ -201,20 +201,29 @@ namespace Security.Tests
             Assert.ThrowsAny<Exception>(() => store.getPWSyncOpenLdap(name));
         }
 
+        // The server's container (made here) with a client config for each name, as createPWSyncClientConfig makes them.
+        void CreateClientConfigs(string server, params string[] names)
+        {
+            ADSISystem.CheckServiceDN("PWSync").Close();
+            ADSIHandle.CreateObject("container", server, null, "CN=PWSync,CN=Services,CN=Configuration," + NC, null, null).Close();
+            made.Add("CN=" + server + ",CN=PWSync,CN=Services,CN=Configuration," + NC);
+            foreach (string name in names)
+            {
+                var cc = new PWSyncClientConfig();
+                cc.Name = name;
+                cc.ServerID = server;
+                cc.ServerEndPoint = "net.tcp://localhost:8002/PWSyncContact";
+                cc.Key = string.Format("CN=CN={0},CN={1},CN=PWSync,CN=Services,CN=Configuration,{2}", name, server, NC);
+                new PWSyncClientConfigStore().createPWSyncClientConfig(cc);
+            }
+        }
+
         [Fact]
         public void ClientConfigIsCreatedReadUpdatedAndDeleted()
         {
             string server = Unique("srv"), name = Unique("client");
-            ADSISystem.CheckServiceDN("PWSync").Close();
-            ADSIHandle.CreateObject("container", server, null, "CN=PWSync,CN=Services,CN=Configuration," + NC, null, null).Close();
-            made.Add("CN=" + server + ",CN=PWSync,CN=Services,CN=Configuration," + NC);
             var store = new PWSyncClientConfigStore();
-            var cc = new PWSyncClientConfig();
-            cc.Name = name;
-            cc.ServerID = server;
-            cc.ServerEndPoint = "net.tcp://localhost:8002/PWSyncContact";
-            cc.Key = string.Format("CN=CN={0},CN={1},CN=PWSync,CN=Services,CN=Configuration,{2}", name, server, NC);
-            store.createPWSyncClientConfig(cc);
+            CreateClientConfigs(server, name);
 
             PWSyncClientConfig read = store.getPWSyncClientConfig(server, name);
             Assert.Equal("net.tcp://localhost:8002/PWSyncContact", read.ServerEndPoint);
@@ -244,6 +253,23 @@ namespace Security.Tests
             Assert.Equal("changed", store.getPWSyncServerUser(user.Key).Notes);
             Assert.True(store.deletePWSyncServerUser(user.Key));
             Assert.ThrowsAny<Exception>(() => store.getPWSyncServerUser(user.Key));
+        }
+
+        // A server user's two client configs are listed, as PWSyncServerStore reads them; an unknown server has none.
+        [Fact]
+        public void ClientConfigsAreListedForTheirServer()
+        {
+            string group = Group();
+            var servers = new PWSyncServerStore();
+            var user = new PWSyncServerUser();
+            user.Name = Unique("srvuser");
+            user = servers.createPWSyncServerUser(user, "S3cret!pw", Users, group);
+            made.Add("CN=" + user.Name + "," + Users);
+            CreateClientConfigs(user.UserPrincipalName, "one", "two");
+
+            var configs = servers.getPWSyncServerUsers(group).Single().ClientConfigurations;
+            Assert.Equal(new[] { "one", "two" }, configs.Select(c => c.Name).OrderBy(n => n));
+            Assert.Empty(new PWSyncClientConfigStore().getPWSyncClientConfigs(Unique("unknown")));
         }
 
         [Fact]
