@@ -45,7 +45,7 @@ namespace Security.Tests
             return name;
         }
 
-        static GoogleUser NewUser(string email)
+        internal static GoogleUser NewUser(string email)
         {
             return new GoogleUser { primaryEmail = email, password = "Pa55word!", targetKey = "primaryEmail",
                 name = new Name { givenName = "Given", familyName = "Family", fullName = "Given Family" } };

@@ -90,7 +90,7 @@ namespace Security.Tests
             }
         }
 
-        // A Google connector for the domain <name>.example; boss@ is excluded.
+        // A Google connector for the domain <name>.example; boss@ and chief@ are excluded.
         static PWSyncGoogle Google(string name)
         {
             string domain = name + ".example";
@@ -98,7 +98,7 @@ namespace Security.Tests
                 { "type", name }, { "targetkeyattr", "primaryEmail" }, { "subtree", "True" }, { "mailchk", "False:False:False:True:False:False:True:True:True" },
                 { "request4", string.Format("certificatepw=notasecret;keyfilepath={0};serviceaccountemail={1};filter=;adminid=admin@{2};domainname={2};jwttoken=;pwencryptiontype=PLAIN", GoogleKey.P12, GoogleKey.ServiceAccount, domain) },
                 { "Key", string.Format("CN={0},CN=ServiceEntry,CN=Services,CN=Configuration,dc=pwsync,dc=local", name) },
-                { "excludedUsers", "boss@" + domain }, { "userIncludeAtts", "mail;givenname;sn;department" },
+                { "excludedUsers", "boss@" + domain + ";chief@" + domain }, { "userIncludeAtts", "mail;givenname;sn;department" },
                 { "userMappedAtts", "primaryEmail:mail;orgUnitPath:department;@name@$givenName:givenname|@familyName:sn" } }).Close();
             Made.Add(string.Format("CN={0},CN=ServiceEntry,CN=Services,CN=Configuration,dc=pwsync,dc=local", name));
             return new PWSyncGoogleStore().getPWSyncGoogle(name);
@@ -163,13 +163,25 @@ namespace Security.Tests
         public void GoogleUpdateChangesTheUserButNotAnExcludedOne()
         {
             string name = T + "u", dave = "dave@" + name + ".example", boss = "boss@" + name + ".example";
-            Google(name);
+            PWSyncGoogle google = Google(name);
             F.createGoogleMappedUser(dave, name, Upn, Req(dave, "/Sales"));
-            F.createGoogleMappedUser(boss, name, Upn, Req(boss, "/Sales"));
+            GoogleUserStore.createGoogleUser(google, EntityTests.NewUser(boss));   // the facade's create refuses boss
             F.updateGoogleMappedUser(dave, name, Upn, Req(dave, "/Support"));
             Assert.Equal("/Support", GoogleUserOf(name, dave).orgUnitPath);
             Assert.Contains("Excluded user", Assert.ThrowsAny<Exception>(() => F.updateGoogleMappedUser(boss, name, Upn, Req(boss, "/Support"))).Message);
-            Assert.Equal("/Sales", GoogleUserOf(name, boss).orgUnitPath);
+            Assert.Equal("/", GoogleUserOf(name, boss).orgUnitPath);
+        }
+
+        // The create refuses the two excluded users and an unknown connector; nobody is created.
+        [Fact]
+        public void GoogleCreateRefusesTheExcludedUsers()
+        {
+            string name = T + "x", domain = name + ".example";
+            PWSyncGoogle google = Google(name);
+            foreach (string who in new[] { "boss@" + domain, "chief@" + domain })
+                Assert.Contains("Excluded user", Assert.ThrowsAny<Exception>(() => F.createGoogleMappedUser(who, name, Upn, Req(who, "/Sales"))).Message);
+            Assert.ThrowsAny<Exception>(() => F.createGoogleMappedUser("dora@" + domain, name + "unknown", Upn, Req("dora@" + domain, "/Sales")));
+            Assert.Empty(GoogleUserStore.getGoogleUsers(google));
         }
 
         [Fact]

@@ -402,10 +402,10 @@ namespace PWSyncFacadeWindowsService
                 if (!exists)
                 {
 
-                    if ((!string.IsNullOrEmpty(match.targetKeyValue)) && (Array.IndexOf(pwGoogleConfig.ExcludedUsers, match.targetKeyValue.ToLower()) > -1))
+                    if ((!string.IsNullOrEmpty(UserName)) && (Array.IndexOf(pwGoogleConfig.ExcludedUsers, UserName.ToLower()) > -1))
                     {
-                        LogHandler.WriteToEventLog(String.Format("Excluded Host:{0} Username: {1} Request: {2} AuthID: {3}", match.targetKeyValue.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
-                        throw new System.Exception(String.Format("Excluded user Google creation cannot be performed:  {0}", match.targetKeyValue.ToLower()));
+                        LogHandler.WriteToEventLog(String.Format("Excluded Host:{0} Username: {1} Request: {2} AuthID: {3}", UserName.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
+                        throw new System.Exception(String.Format("Excluded user Google creation cannot be performed:  {0}", UserName.ToLower()));
                     }
 
 
