@@ -195,6 +195,28 @@ namespace Security.Tests
             Assert.Null(GoogleUserOf(name, erin));
         }
 
+        // GetTargetUsers leaves out both addresses of the caller's notificationemail, the last one too; an unknown caller
+        // gets nothing. The caller's entry points at a container of three users for this test.
+        [Fact]
+        public void GetTargetUsersLeavesOutTheNotifiedUsers()
+        {
+            string dn = string.Format("CN={0},CN=Users,dc=pwsync,dc=local", T), ou = string.Format("CN={0}o,CN=Users,dc=pwsync,dc=local", T);
+            ADSIHandle.CreateObject("container", T + "o", null, "CN=Users,dc=pwsync,dc=local", null, null).Close();
+            Made.Add(ou);
+            foreach (string u in new[] { "u1", "u2", "u3" })
+                ADSIHandle.CreateObject("user", u, new Hashtable { { "userPrincipalName", u + "@" + T + ".local" }, { "sAMAccountName", u } }, ou, null, null).Close();
+            ADSIHandle.SetObject(dn, new Hashtable { { "targetkey", ou }, { "notificationemail", "u1@" + T + ".local;u2@" + T + ".local" } }).Close();
+            try
+            {
+                Assert.Equal("u3@" + T + ".local;u3;0", F.GetTargetUsers("", "", "", Eh.Encrypt(Upn, "AUTH_ID_KEY_PLACEHOLDER")));
+                Assert.Equal("", F.GetTargetUsers("", "", "", Eh.Encrypt("nobody@pwsync.local", "AUTH_ID_KEY_PLACEHOLDER")));
+            }
+            finally
+            {
+                ADSIHandle.SetObject(dn, new Hashtable { { "targetkey", "login" }, { "notificationemail", "admin@pwsync.local" } }).Close();
+            }
+        }
+
         // The password column gets the MD5 hash of the initial password (EncryptionType MD5).
         [Fact]
         public void RdbmsCreateInsertsTheRowAndRefusesAnExistingKey()

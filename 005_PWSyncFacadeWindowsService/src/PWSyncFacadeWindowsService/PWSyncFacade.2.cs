@@ -60,11 +60,7 @@ namespace PWSyncFacadeWindowsService
                             String Newadmin = ((Hashtable)authUserProperty[strtargetKeyValue])["notificationemail"].ToString();
                             if (!String.IsNullOrEmpty(Newadmin))
                             {
-                                // The directory value may already hold several addresses separated
-                                // by ';'. The "||" join is not one of the split separators, so it
-                                // stays inside one element. For example, "a@x;b@y" joined with
-                                // "c@z" splits into ["a@x", "b@y||c@z"].
-                                Newadmin = String.Format("{0}||{1}", Newadmin, PWSyncFacade.groupMembers);
+                                Newadmin = String.Format("{0};{1}", Newadmin, PWSyncFacade.groupMembers);
                                 LogHandler.WriteToEventLog(String.Format("Notification Email address for Administator : {0}", PWSyncFacade.groupMembers), string.Empty);
                             }
                             else
