@@ -60,11 +60,7 @@ namespace PWSyncFacadeWindowsService
                             String Newadmin = ((Hashtable)authUserProperty[strtargetKeyValue])["notificationemail"].ToString();
                             if (!String.IsNullOrEmpty(Newadmin))
                             {
-                                // The directory value may already hold several addresses separated
-                                // by ';'. The "||" join is not one of the split separators, so it
-                                // stays inside one element. For example, "a@x;b@y" joined with
-                                // "c@z" splits into ["a@x", "b@y||c@z"].
-                                Newadmin = String.Format("{0}||{1}", Newadmin, PWSyncFacade.groupMembers);
+                                Newadmin = String.Format("{0};{1}", Newadmin, PWSyncFacade.groupMembers);
                                 LogHandler.WriteToEventLog(String.Format("Notification Email address for Administator : {0}", PWSyncFacade.groupMembers), string.Empty);
                             }
                             else
@@ -402,10 +398,10 @@ namespace PWSyncFacadeWindowsService
                 if (!exists)
                 {
 
-                    if ((!string.IsNullOrEmpty(match.targetKeyValue)) && (Array.IndexOf(pwGoogleConfig.ExcludedUsers, match.targetKeyValue.ToLower()) > -1))
+                    if ((!string.IsNullOrEmpty(UserName)) && (Array.IndexOf(pwGoogleConfig.ExcludedUsers, UserName.ToLower()) > -1))
                     {
-                        LogHandler.WriteToEventLog(String.Format("Excluded Host:{0} Username: {1} Request: {2} AuthID: {3}", match.targetKeyValue.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
-                        throw new System.Exception(String.Format("Excluded user Google creation cannot be performed:  {0}", match.targetKeyValue.ToLower()));
+                        LogHandler.WriteToEventLog(String.Format("Excluded Host:{0} Username: {1} Request: {2} AuthID: {3}", UserName.ToLower(), UserName, oXmlDoc.InnerXml, AuthID), string.Empty);
+                        throw new System.Exception(String.Format("Excluded user Google creation cannot be performed:  {0}", UserName.ToLower()));
                     }
 
 
