@@ -158,14 +158,6 @@ namespace Security.Tests
             Assert.Equal("3-u1", Read("CN=u1," + Ou, "telephoneNumber"));
         }
 
-        // the type reaches the Google and RDBMS gates, which stay shut: nothing here passes their licence checks
-        [Fact]
-        public void DoWorkGoogleAndRdbms_StopAtTheirOwnLicenceGates()
-        {
-            Assert.Contains("<Description>Fail to get the service licence status for sync with Google Apps.</Description>", Work("GoogleApps.MappedUser.Update", "x", ""));
-            Assert.Contains("<Description>Fail to get the service licence status for sync with RDBMS.</Description>", Work("RDBMS.MappedUser.Create", "x", ""));
-        }
-
         [Fact]
         public void DoGroupWorkGroup_MakesTwoGroupsAnswersTheirGuidAndRefusesWhenCreatingIsOff()
         {

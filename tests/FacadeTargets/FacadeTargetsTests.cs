@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data.Odbc;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using FenleRo.Utils;
@@ -218,6 +219,34 @@ namespace Security.Tests
         }
 
         // The password column gets the MD5 hash of the initial password (EncryptionType MD5).
+        // DoWork's own dispatch behind its gates: the static state passed checks leave, set in this process and put back.
+        // With the Google gate shut a Google job is refused; open, an RDBMS update and a Google create reach their methods.
+        [Fact]
+        public void DoWorkDispatchesTheRdbmsAndGoogleJobs()
+        {
+            var gates = Array.ConvertAll(new[] { "isLicensed", "isGoogleLicensed", "isRdbmsLicensed" }, n => typeof(PWSyncFacade).GetField(n, BindingFlags.Static | BindingFlags.NonPublic));
+            object[] old = Array.ConvertAll(gates, g => g.GetValue(null));
+            Func<string, string, string> work = (type, who) => F.DoWork(Eh.Encrypt(who, "<ID_DECRYPTION_KEY>"), "",
+                Eh.Encrypt(Req(who, "/Sales").OuterXml.Replace("<ProvisioningSyncDescription>", "<ProvisioningSyncDescription>" + type), "<DOMAIN_DECRYPTION_KEY>"), Eh.Encrypt(Upn, "<AUTH_ID_DECRYPTION_KEY>"));
+            string gina = "gina@" + T + ".example";
+            try
+            {
+                gates[0].SetValue(null, true);
+                Assert.Contains("<Description>Fail to get the service licence status for sync with Google Apps.</Description>", work("GoogleApps.MappedUser.Create", gina));
+                gates[1].SetValue(null, true);
+                gates[2].SetValue(null, true);
+                Assert.Equal("<loginUser login=\"alice\" updateddt=\"\" />", work("RDBMS.MappedUser.Update", "alice"));
+                Assert.Equal("alice@new", Sql("select mail from pwsync.facade_t where login='alice'"));
+                work("GoogleApps.MappedUser.Create", gina);
+                Assert.Equal("/Sales", GoogleUserOf(T, gina).orgUnitPath);
+            }
+            finally
+            {
+                for (int i = 0; i < gates.Length; i++)
+                    gates[i].SetValue(null, old[i]);
+            }
+        }
+
         [Fact]
         public void RdbmsCreateInsertsTheRowAndRefusesAnExistingKey()
         {
