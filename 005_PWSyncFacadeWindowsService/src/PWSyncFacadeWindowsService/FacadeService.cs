@@ -39,7 +39,7 @@ namespace PWSyncFacadeWindowsService
         {
             if (host != null)
             {
-                host.Abort();
+                host.Close();
                 host = null;
             }
         }

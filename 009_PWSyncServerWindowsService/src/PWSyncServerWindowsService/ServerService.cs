@@ -49,7 +49,7 @@ namespace PWSyncServerWindowsService
         {
             if (Host != null)
             {
-                Host.Abort();
+                Host.Close();
                 Host = null;
             }
         }
