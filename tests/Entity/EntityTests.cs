@@ -312,9 +312,7 @@ namespace Security.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "pwsync-key-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            EventHandler remove = delegate { if (Directory.Exists(dir)) Directory.Delete(dir, true); };
-            AppDomain.CurrentDomain.DomainUnload += remove;   // xunit's own domain
-            AppDomain.CurrentDomain.ProcessExit += remove;
+            AppDomain.CurrentDomain.ProcessExit += delegate { if (Directory.Exists(dir)) Directory.Delete(dir, true); };
             ServiceRun.Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=pwsync-tests -keyout k.pem -out c.pem", dir);
             ServiceRun.Run("openssl", "pkcs12 -export -inkey k.pem -in c.pem -out sa.p12 -passout pass:notasecret -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", dir);
             using (var web = new WebClient())

@@ -218,7 +218,6 @@ namespace Security.Tests
             }
         }
 
-        // The password column gets the MD5 hash of the initial password (EncryptionType MD5).
         // DoWork's own dispatch behind its gates: the static state passed checks leave, set in this process and put back.
         // With the Google gate shut a Google job is refused; open, an RDBMS update and a Google create reach their methods.
         [Fact]
@@ -247,6 +246,7 @@ namespace Security.Tests
             }
         }
 
+        // The password column gets the MD5 hash of the initial password (EncryptionType MD5).
         [Fact]
         public void RdbmsCreateInsertsTheRowAndRefusesAnExistingKey()
         {
