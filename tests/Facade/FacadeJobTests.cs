@@ -217,5 +217,14 @@ namespace Security.Tests
                 Assert.Equal(n == "up" ? "old" : "new", Read(dn, "description"));
             }
         }
+
+        // notificationemail is set and no group is configured: an object without an AccountStatus is not protected
+        [Fact]
+        public void DoGroupWorkUser_UpdatesAUserWithoutAccountStatus()
+        {
+            string dn = Add("user", "un", "mail", "id-un", "description", "old");
+            Assert.Equal("Updated", GroupWork("User", "id-un", "", "<Description>new</Description>"));
+            Assert.Equal("new", Read(dn, "description"));
+        }
     }
 }

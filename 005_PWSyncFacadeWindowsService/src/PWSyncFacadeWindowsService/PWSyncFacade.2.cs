@@ -60,7 +60,7 @@ namespace PWSyncFacadeWindowsService
                             String Newadmin = ((Hashtable)authUserProperty[strtargetKeyValue])["notificationemail"].ToString();
                             if (!String.IsNullOrEmpty(Newadmin))
                             {
-                                Newadmin = String.Format("{0};{1}", Newadmin, PWSyncFacade.groupMembers);
+                                Newadmin = String.IsNullOrEmpty(PWSyncFacade.groupMembers) ? Newadmin : String.Format("{0};{1}", Newadmin, PWSyncFacade.groupMembers);
                                 LogHandler.WriteToEventLog(String.Format("Notification Email address for Administator : {0}", PWSyncFacade.groupMembers), string.Empty);
                             }
                             else
