@@ -57,7 +57,7 @@ namespace Security.Tests
     }
 
     [Collection("Services")]
-    public class FacadeTests : IClassFixture<FacadeFixture>
+    public class FacadeTests : IClassFixture<FacadeFixture>, IDisposable
     {
         const string AdRequest = "<Target><Type>AD</Type><Filter>userAccountControl</Filter><Tools><Filter Name=\"userAccountControl\">512</Filter></Tools><Map>users.xml</Map></Target>";
         static readonly EncryptHandle Eh = new EncryptHandle("tests");
@@ -72,6 +72,13 @@ namespace Security.Tests
             facade = new ChannelFactory<IPWSyncFacade>(binding, new EndpointAddress("net.tcp://localhost:8003/PWSyncFacade")).CreateChannel();
         }
 
+        // each test's session ends with it: the facade serves 10 open sessions at most (Mono's MaxConcurrentSessions)
+        // and leaves the 11th client waiting in Open for ever
+        public void Dispose()
+        {
+            ((ICommunicationObject)facade).Abort();
+        }
+
         // the arguments as the facade decrypts them (the keys the code names)
         string Mapped(Func<string, string, string, string, string> job, string id, string request, string auth = null)
         {
@@ -83,7 +90,9 @@ namespace Security.Tests
         public void PassPasswordToServer_ReachesTheContactHubsAgents()
         {
             var hub = new ContactHub::PWSyncServerWindowsService.ServerService();
-            ServiceRun.Start(hub);
+            // the hub at the facade's default ServerURL, whatever another test left in the shared setting
+            using (ServiceRun.Setting(@"SOFTWARE\RentaNexSync\Server", "ServerURL", "net.tcp://localhost:8002/PWSyncContact"))
+                ServiceRun.Start(hub);
             try
             {
                 var agent = new ContactHubTests.Agent();

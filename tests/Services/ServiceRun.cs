@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.ServiceProcess;
 using System.Threading;
 using FenleRo.Utils;
@@ -76,13 +77,15 @@ namespace Security.Tests
         }
 
         // mono-service sets its SIGTERM handler only after OnStart has returned, and then waits for the signal in
-        // UnixSignal.WaitAny (poll, syscall 7 on x86-64) on its main thread. A SIGTERM before the handler ends the
-        // process without OnStop; one after the handler but before the wait is counted and never wakes the wait,
-        // so the service runs on and keeps its lock file
+        // UnixSignal.WaitAny on its main thread: poll, syscall 7 on x86-64; arm64 has no poll, and glibc's poll is
+        // ppoll there, syscall 73. A SIGTERM before the handler ends the process without OnStop; one after the
+        // handler but before the wait is counted and never wakes the wait, so the service runs on and keeps its lock file
+        static readonly string Poll = RuntimeInformation.ProcessArchitecture == Architecture.Arm64 ? "73" : "7";
+
         static bool WaitsForSigterm(string pid)
         {
             string mask = File.ReadAllLines("/proc/" + pid + "/status").First(l => l.StartsWith("SigCgt:")).Substring(7).Trim();
-            return (Convert.ToUInt64(mask, 16) & (1UL << 14)) != 0 && File.ReadAllText("/proc/" + pid + "/task/" + pid + "/syscall").Split(' ')[0] == "7";
+            return (Convert.ToUInt64(mask, 16) & (1UL << 14)) != 0 && File.ReadAllText("/proc/" + pid + "/task/" + pid + "/syscall").Split(' ')[0] == Poll;
         }
 
         public static bool Until(Func<bool> condition, int milliseconds = 10000)
