@@ -11,6 +11,7 @@ using Xunit;
 namespace Security.Tests
 {
     // 004 PWSyncEntity against the stand-ins (bash stubs/start.sh): slapd (AD) and the Google API.
+    [Collection("Services")]
     public class EntityTests : IDisposable
     {
         const string NC = "dc=pwsync,dc=local";

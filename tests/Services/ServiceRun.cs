@@ -14,7 +14,8 @@ using Xunit;
 namespace Security.Tests
 {
     // The hubs' tests run one after another, on ports of their own set in the hubs' settings; so do the
-    // tests that set the facade's or the log's registry settings, which the services read.
+    // tests that set the facade's or the log's registry settings, which the services read, and the tests that
+    // list every connector entry, which others make and delete.
     [CollectionDefinition("Services")]
     public class ServicesCollection { }
 
