@@ -423,16 +423,26 @@ namespace FenleRo.Utils
         public static bool hasSamePassword(string Filter, string Password, string SearchRoot)
         {
             DirectoryEntry de = FindOne(Filter, null, null, SearchRoot);
+            // Mono's DirectoryEntry.Close of a connection bound with a password races the LDAP client's reader thread
+            // (a NullReferenceException, or an assertion on ThreadAbortException that ends the process): this bind is
+            // made anonymous again before the connection is closed, so that closing it sends no unbind
+            Novell.Directory.Ldap.LdapConnection conn = new Novell.Directory.Ldap.LdapConnection();
             try
             {
-                DirectoryEntry deBind = new DirectoryEntry(de.Path, GetDN(de.Path), Password);
-                int iOK = deBind.Properties.Count;
-                deBind.Close();
+                string[] oServer = Server.Split(':');
+                conn.Connect(oServer[0], oServer.Length > 1 ? int.Parse(oServer[1]) : 389);
+                conn.Bind(GetDN(de.Path), Password);
+                conn.Bind(null, null);
                 return true;
             }
             catch
             {
                 return false;
+            }
+            finally
+            {
+                conn.Disconnect();
+                de.Close();
             }
         }
 
