@@ -442,7 +442,6 @@ namespace FenleRo.Utils
             finally
             {
                 conn.Disconnect();
-                de.Close();
             }
         }
 
