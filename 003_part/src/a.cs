@@ -66,6 +66,7 @@ public sealed class MonitorService : System.ServiceProcess.ServiceBase
 			running = true;
 			System.Threading.ThreadStart start = new System.Threading.ThreadStart(Run);
 			workerThread = new System.Threading.Thread(start);
+			workerThread.IsBackground = true;
 			workerThread.Start();
 		}
 		catch (System.Exception ex)
