@@ -1057,7 +1057,7 @@ public sealed class Worker : IPWSyncContactCallback, IPWSyncMonitoringContactCal
                             StringResolver.GetString(-522229267));
                         if (originalAccount == newAccount)
                         {
-                            if (newAccount.Length > 19)
+                            if (newAccount.Length > 15)
                                 newAccount = newAccount.Substring(0, 15);
                             newAccount = string.Format(StringResolver.GetString(-522229331), newAccount,
                                 Guid.NewGuid().ToString(StringResolver.GetString(-522229345)).Substring(0, 19)).Substring(0, 19);
@@ -1091,7 +1091,7 @@ public sealed class Worker : IPWSyncContactCallback, IPWSyncMonitoringContactCal
                                         doc.SelectSingleNode(StringResolver.GetString(-522227175)).InnerText,
                                         attributes[StringResolver.GetString(-522227086)].ToString(), newAccount),
                                     StringResolver.GetString(-522229267));
-                                if (newAccount.Length > 19)
+                                if (newAccount.Length > 15)
                                     newAccount = newAccount.Substring(0, 15);
                                 newAccount = string.Format(StringResolver.GetString(-522229331), newAccount,
                                     Guid.NewGuid().ToString(StringResolver.GetString(-522229345)).Substring(0, 19)).Substring(0, 19);
