@@ -90,7 +90,9 @@ public sealed class AppLogger
                 ds.PropertiesToLoad.Add(Property);
             }
 
-            foreach (SearchResult r in ds.FindAll())
+            using (ds)
+            using (SearchResultCollection results = ds.FindAll())
+            foreach (SearchResult r in results)
             {
                 System.Collections.Hashtable rec = new System.Collections.Hashtable();
                 foreach (string Property in arrRequired)
@@ -131,6 +133,7 @@ public sealed class AppLogger
         finally
         {
             searchRoot.Close();
+            rootDSE.Close();
         }
 
         return maq;
