@@ -56,7 +56,8 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
 
             IPWSyncMonitoringContactCallback connection = subscribed = OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>();
 
-            Callbacks += new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(connection.OnEventReceived);
+            lock (lockObj)
+                Callbacks += new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(connection.OnEventReceived);
 
             AppLogger.LogMessage(
                     string.Format(
@@ -70,7 +71,8 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
 
             connectionObj.Closed += delegate(object sender, System.EventArgs arg)
             {
-                MonitoringContactService.Callbacks -= new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(((IPWSyncMonitoringContactCallback)sender).OnEventReceived);
+                lock (lockObj)
+                    MonitoringContactService.Callbacks -= new MonitoringContactService.MonitoringEventHandler<string, string, string, string, string, string, string>(((IPWSyncMonitoringContactCallback)sender).OnEventReceived);
             };
 
             connectionObj.Closing += delegate(object sender, System.EventArgs arg)
@@ -95,7 +97,8 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
 
         IPWSyncMonitoringContactCallback connection = subscribed ?? OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>();
 
-        Callbacks -= new MonitoringEventHandler<string, string, string, string,string, string, string>(connection.OnEventReceived);
+        lock (lockObj)
+            Callbacks -= new MonitoringEventHandler<string, string, string, string,string, string, string>(connection.OnEventReceived);
         AppLogger.LogMessage(
                         string.Format(
                                       Resource.CLIENT_DISCONNECTION, OperationContext.Current.GetCallbackChannel<IPWSyncMonitoringContactCallback>().ToString()
@@ -158,7 +161,8 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
                     catch
                     {
                         // a subscriber that has gone away is dropped, the others still receive the event
-                        Callbacks -= callback;
+                        lock (lockObj)
+                            Callbacks -= callback;
                     }
                 }
 
