@@ -949,8 +949,10 @@ public sealed class MainForm : Form
                         NetAddReplaceHttpsCert(GlobalConstants.appNetOpAdd, sPsyncSrv, iPort, thumbPrintTextbox.Text, sPwPopup);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, GlobalConstants.appNetMsg, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
             }
 

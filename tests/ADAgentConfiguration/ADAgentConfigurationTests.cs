@@ -97,7 +97,9 @@ namespace Security.Tests
                 Field<Button>(form, "reloadFormButton").PerformClick();
             });
 
-            Assert.Equal(new[] { "The configuration was applied." }, messages);
+            // There is no netsh here, so binding the certificate to the new URL's port fails to
+            // start; Apply says so, not that the configuration was applied.
+            Assert.Equal(new[] { "Cannot find the specified file" }, messages);
             Assert.Equal("agent.pwsync.local", Stored("Host"));
             Assert.Equal("https://agent.pwsync.local:8912/PasswordSync/ChangePassword.aspx", Field<TextBox>(form, "pathTextbox").Text);
         }
