@@ -180,11 +180,11 @@ public sealed class DirectoryBrowser : UserControl
                         }
                     }
                 }
-                // Every selected leaf updates the selected path, including one that had no
-                // matching children.
-                SetSelectedPath(selectedDe.Properties["distinguishedName"].Value.ToString());
             }
         }
+        // Every selected node updates the selected path, including one whose children were
+        // loaded earlier and one that had no matching children.
+        SetSelectedPath(((DirectoryEntry)e.Node.Tag).Properties["distinguishedName"].Value.ToString());
     }
 
     protected override void Dispose(bool disposing)

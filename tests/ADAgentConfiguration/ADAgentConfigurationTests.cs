@@ -138,6 +138,18 @@ namespace Security.Tests
                 });
 
                 Assert.Equal(Ou, Field<TextBox>(form, "authTextbox").Text);
+
+                // A node chosen again after its children were listed is returned too.
+                Run(() => Field<Button>(form, "authTypeButton").PerformClick(), dialog =>
+                {
+                    TreeView tree = (TreeView)Find(dialog, "trvTarget");
+                    tree.SelectedNode = tree.Nodes[0];
+                    tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "ou=ConfigToolTest");
+                    tree.SelectedNode = tree.Nodes[0];
+                    ((Button)Find(dialog, "btnOK")).PerformClick();
+                });
+
+                Assert.Equal("dc=pwsync,dc=local", Field<TextBox>(form, "authTextbox").Text);
             }
             finally
             {
