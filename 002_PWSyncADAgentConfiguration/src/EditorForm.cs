@@ -118,9 +118,8 @@ public sealed class EditorForm : Form
             configurations.AppendLine("-----------------");
             FenleRo.Utils.PowerShellHandle powerShellHandler = new FenleRo.Utils.PowerShellHandle();
 
-            // This runs textValue, the text last accepted with OK or passed to SetStoredText, not
-            // what is currently typed in the editor box.
-            objUser = powerShellHandler.UpdateAttributes(textValue, objUser);
+            // This runs what is currently typed in the editor box, accepted with OK or not.
+            objUser = powerShellHandler.UpdateAttributes(schemaSettings.Text, objUser);
 
             foreach (string key in objUser.Keys)
             {

@@ -192,6 +192,25 @@ namespace Security.Tests
             Assert.Equal("https://new.pwsync.local:8911/PasswordSync/ChangePassword.aspx", Field<TextBox>(form, "pathTextbox").Text);
         }
 
+        // The script editor opens from Service Sync only (see below), so it is shown here by itself.
+        [Fact]
+        public void ScriptEditorsTestRunsTheTypedScriptBeforeOK()
+        {
+            using (AC::EditorForm editor = new AC::EditorForm())
+            {
+                editor.SetStoredText("$mail = 'stored'");
+                editor.SetEntries(new[] { "mail:x" });
+                List<string> messages = Forms.Messages(() =>
+                {
+                    editor.Show();
+                    Field<TextBox>(editor, "schemaSettings").Text = "$mail = 'typed'";
+                    Field<Button>(editor, "btnUpdateAttributes").PerformClick();
+                });
+
+                Assert.Contains("mail=\ttyped\n", messages.Single());
+            }
+        }
+
         [Fact]
         public void AboutLicenseShowsTheMachineALicenceIsMadeFor()
         {
