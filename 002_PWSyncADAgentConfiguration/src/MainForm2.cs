@@ -677,7 +677,7 @@ public sealed class MainForm2 : Form {
             attributes.Add(StringResolver.Resolve(-148783430), flag1);
             attributes.Add(StringResolver.Resolve(-148790410), schedule);
             attributes.Add(StringResolver.Resolve(-148786874), routes);
-            attributes.Add(StringResolver.Resolve(-148785433), customRoutes);
+            attributes.Add(StringResolver.Resolve(-148790501), customRoutes);
             // An all-blank settings string is stored as empty so that no whitespace-only value is
             // written.
             if (!string.IsNullOrEmpty(listView1.SelectedItems[0].SubItems[18].Text.Trim())) {
@@ -693,8 +693,7 @@ public sealed class MainForm2 : Form {
             }
             attributes.Add(StringResolver.Resolve(-148786561), textBox23.Text);
             // When checkBox6 is off, the template text and subject are reset to the built-in
-            // default and the subject is saved. When it is on, the subject is not included in this
-            // save.
+            // default before they are saved.
             if (!checkBox6.Checked) {
                 StringBuilder builder = new StringBuilder();
                 builder.AppendLine(StringResolver.Resolve(-148790943));
@@ -710,8 +709,8 @@ public sealed class MainForm2 : Form {
                 builder.AppendLine(StringResolver.Resolve(-148789592));
                 textBox24.Text = builder.ToString();
                 textBox25.Text = StringResolver.Resolve(-148789669);
-                attributes.Add(StringResolver.Resolve(-148786973), textBox25.Text);
             }
+            attributes.Add(StringResolver.Resolve(-148786973), textBox25.Text);
             attributes.Add(StringResolver.Resolve(-148786346), textBox24.Text);
             // The attribute table is keyed by attribute name, so adding the same key twice would
             // throw before anything is written.
