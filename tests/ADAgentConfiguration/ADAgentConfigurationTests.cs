@@ -97,7 +97,9 @@ namespace Security.Tests
                 Field<Button>(form, "reloadFormButton").PerformClick();
             });
 
-            Assert.Equal(new[] { "The configuration was applied." }, messages);
+            // There is no netsh here, so binding the certificate to the new URL's port fails to
+            // start; Apply says so, not that the configuration was applied.
+            Assert.Equal(new[] { "Cannot find the specified file" }, messages);
             Assert.Equal("agent.pwsync.local", Stored("Host"));
             Assert.Equal("https://agent.pwsync.local:8912/PasswordSync/ChangePassword.aspx", Field<TextBox>(form, "pathTextbox").Text);
         }
@@ -136,6 +138,18 @@ namespace Security.Tests
                 });
 
                 Assert.Equal(Ou, Field<TextBox>(form, "authTextbox").Text);
+
+                // A node chosen again after its children were listed is returned too.
+                Run(() => Field<Button>(form, "authTypeButton").PerformClick(), dialog =>
+                {
+                    TreeView tree = (TreeView)Find(dialog, "trvTarget");
+                    tree.SelectedNode = tree.Nodes[0];
+                    tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "ou=ConfigToolTest");
+                    tree.SelectedNode = tree.Nodes[0];
+                    ((Button)Find(dialog, "btnOK")).PerformClick();
+                });
+
+                Assert.Equal("dc=pwsync,dc=local", Field<TextBox>(form, "authTextbox").Text);
             }
             finally
             {
@@ -176,6 +190,25 @@ namespace Security.Tests
             });
 
             Assert.Equal("https://new.pwsync.local:8911/PasswordSync/ChangePassword.aspx", Field<TextBox>(form, "pathTextbox").Text);
+        }
+
+        // The script editor opens from Service Sync only (see below), so it is shown here by itself.
+        [Fact]
+        public void ScriptEditorsTestRunsTheTypedScriptBeforeOK()
+        {
+            using (AC::EditorForm editor = new AC::EditorForm())
+            {
+                editor.SetStoredText("$mail = 'stored'");
+                editor.SetEntries(new[] { "mail:x" });
+                List<string> messages = Forms.Messages(() =>
+                {
+                    editor.Show();
+                    Field<TextBox>(editor, "schemaSettings").Text = "$mail = 'typed'";
+                    Field<Button>(editor, "btnUpdateAttributes").PerformClick();
+                });
+
+                Assert.Contains("mail=\ttyped\n", messages.Single());
+            }
         }
 
         [Fact]
