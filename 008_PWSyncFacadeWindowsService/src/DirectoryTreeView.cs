@@ -91,6 +91,10 @@ public sealed class DirectoryTreeView : UserControl
                     
                 }
             }
+            else if (e.Node.Tag != null)
+            {
+                SetSearchPath(((DirectoryEntry)e.Node.Tag).Properties["distinguishedName"].Value.ToString());
+            }
         });
         // 
         // ADTreeControl
@@ -196,9 +200,9 @@ public sealed class DirectoryTreeView : UserControl
                             nodeOU.Tag = deChild;
                             break;
                         case "container":
-                            // At the top level, the only container shown is the one named "users",
+                            // At the top level, the only container shown is the one named "CN=Users",
                             // compared ignoring case.
-                            if (deChild.Name.ToLower() == "users")
+                            if (deChild.Name.ToLower() == "cn=users")
                             {
                                 TreeNode nodeContainer = topNode.Nodes.Add(deChild.Name);
                                 nodeContainer.Tag = deChild;

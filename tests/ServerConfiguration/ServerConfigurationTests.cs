@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.DirectoryServices;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -130,6 +131,34 @@ namespace Security.Tests
             setting.Dispose();
             ADSIHandle.DeleteObject("CN=" + userName + "," + Users);
             ADSIHandle.DeleteObject(groupDN);
+        }
+
+        // DirectoryTreeView on a top entry that holds a users container: the tree shows it, and
+        // selecting a node sets the search path, also for a node whose children are listed already.
+        [Fact]
+        public void DirectoryTreeShowsTheUsersContainerAndSelectsAnyNodesPath()
+        {
+            string name = NewName("t"), top = "CN=" + name + "," + Users;
+            ADSIHandle.CreateObject("container", name, null, Users, null, null).Close();
+            ADSIHandle.CreateObject("container", "Users", null, top, null, null).Close();
+            SC::DirectoryTreeView tree = new SC::DirectoryTreeView();
+            tree.SetServerName((Environment.GetEnvironmentVariable("PWSYNC_LDAP_SERVER") ?? "localhost:389") + "/" + top);
+            tree.SetFilterClass("container");
+            Form form = new Form();
+            form.Controls.Add(tree);
+            TreeView view = Field<TreeView>(tree, "treeView");
+            string usersPath = null, topPath = null;
+            Run(form, () =>
+            {
+                view.SelectedNode = view.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.ToLower() == "cn=users");
+                usersPath = tree.GetSearchPath();
+                view.SelectedNode = view.Nodes[0];
+                topPath = tree.GetSearchPath();
+            });
+
+            ADSIHandle.DeleteObject(top);
+            Assert.Equal("CN=Users," + top, usersPath, ignoreCase: true);
+            Assert.Equal(top, topPath, ignoreCase: true);
         }
 
         // MemberSearchForm.Query walks the member values of the search base (slip: it walked its
