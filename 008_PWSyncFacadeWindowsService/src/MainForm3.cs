@@ -105,8 +105,8 @@ public sealed partial class MainForm3 : Form
 
             Hashtable entries = new Hashtable();
 
-            // A failed search is only logged. entries then stays an empty table, and the code
-            // takes the "create default" branch below.
+            // A failed search is logged and shown by the outer catch; only a search that finds
+            // nothing takes the "create default" branch below.
             try
             {
                 AppSupport.WriteLog(StringDecoder.DecodeString(-1405982463), string.Empty);
@@ -118,6 +118,7 @@ public sealed partial class MainForm3 : Form
             catch (Exception x)
             {
                 AppSupport.WriteLog(string.Format(StringDecoder.DecodeString(-1405982387), x.Message), string.Empty);
+                throw;
             }
 
             AppSupport.WriteLog(StringDecoder.DecodeString(-1405982312), string.Empty);
