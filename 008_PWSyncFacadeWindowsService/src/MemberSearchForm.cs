@@ -197,9 +197,8 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
             listViewItem.SubItems.Add(((Hashtable)destopUser[key])["distinguishedName"].ToString());
             listViewItem.SubItems.Add(strPathInAD);
             listViewItem.SubItems.Add(sAccountType);
-            // This checks the display value for null but reads the account-type value; a result
-            // that lacks the account-type key throws here.
-            string strAccountValue = ((Hashtable)destopUser[key])[sDestopName] == null ? string.Empty : ((Hashtable)destopUser[key])[sAccountType].ToString();
+            // A result that lacks the account-type key shows an empty value.
+            string strAccountValue = ((Hashtable)destopUser[key])[sAccountType] == null ? string.Empty : ((Hashtable)destopUser[key])[sAccountType].ToString();
             listViewItem.SubItems.Add(strAccountValue);
             if (htEnabled[((Hashtable)destopUser[key])["distinguishedName"].ToString()] != null)
             {
