@@ -358,10 +358,10 @@ public sealed partial class GroupMembershipForm : Form
 
         // With no match text every named object is found; otherwise sAMAccountName must contain
         // the text, e.g. "adm" gives "samAccountName=*adm*)".
-        string o_Filter = string.Format("{0}name=*)", className);
+        string o_Filter = "name=*)";
         if (!string.IsNullOrEmpty(matchValue))
         {
-            o_Filter = string.Format("{0}samAccountName=*{1}*)", className, matchValue);
+            o_Filter = string.Format("samAccountName=*{0}*)", matchValue);
         }
 
         // Holds the member's current "member" values so each row found can be marked as already a
@@ -410,7 +410,7 @@ public sealed partial class GroupMembershipForm : Form
             listItem.SubItems.Add(((Hashtable)groupMembers[key])["distinguishedName"].ToString());
             listItem.SubItems.Add(name);
             listItem.SubItems.Add(className);
-            string displayName = ((Hashtable)groupMembers[key])["Name"] == null ? string.Empty : ((Hashtable)groupMembers[key])[className].ToString();
+            string displayName = ((Hashtable)groupMembers[key])[className] == null ? string.Empty : ((Hashtable)groupMembers[key])[className].ToString();
 
             listItem.SubItems.Add(displayName);
             // A row counts toward the return value only when its distinguishedName is not yet in
