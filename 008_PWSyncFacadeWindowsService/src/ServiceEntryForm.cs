@@ -177,6 +177,7 @@ public sealed partial class ServiceEntryForm : Form
             catch (Exception ex)
             {
                 AppSupport.WriteLog(string.Format("Failed : Search Query for Domain Groups.Message:{0}", ex.Message), string.Empty);
+                throw;
             }
 
             AppSupport.WriteLog("Completed : Querying Domain Groups", string.Empty);
