@@ -42,6 +42,12 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void Utils_GetConfigItemOfMissingSettingGivesEmpty()
+        {
+            Assert.Equal("", FenleRo.Utils.Utils.GetConfigItem("Missing"));
+        }
+
+        [Fact]
         public void EncryptHandle_DecryptOfTextItDidNotMakeThrows()
         {
             EncryptHandle handle = new EncryptHandle("a");

@@ -24,11 +24,11 @@ namespace FenleRo.Utils
 				if (!string.IsNullOrEmpty(settingsKey) && settingsKey.Length > 0)
 				{
 					string configItem = System.Configuration.ConfigurationManager.AppSettings.Get(settingsKey);
-					value = configItem;
-					if (value == null)
+					if (configItem == null)
 					{
 						throw new Exception(settingsKey + " key value not found in settings file web.config or app.config");
 					}
+					value = configItem;
 				}
 				else
 				{
