@@ -20,6 +20,8 @@ namespace Security.Tests
             Hashtable all = ADSISystem.GetServiceEntries(service, new[] { "description" }, false);
             Assert.Equal(2, all.Count);
             Assert.Equal("first", ((Hashtable)all["one"])["description"]);
+            Hashtable filtered = ADSISystem.GetServiceEntries(service, "cn=two", new[] { "ipServiceName", "description" });
+            Assert.Equal("Two", ((Hashtable)filtered["Two"])["ipServiceName"]);
 
             ADSISystem.UpdateServiceEntry(service, "one", new Hashtable { { "description", "changed" } }).Close();
             Assert.Equal("changed", ADSISystem.GetServiceEntry(service, "one", new[] { "description" })["description"]);

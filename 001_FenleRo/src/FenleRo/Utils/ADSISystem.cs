@@ -276,9 +276,9 @@ namespace FenleRo.Utils
                         oRtn.Add(sAtt, sRtn);
                     }
 
-                    // Unlike the case-aware overload, this uses Add. If oAtts already contains
-                    // "ipServiceName", it throws.
-                    oRtn.Add("ipServiceName", de.Properties["ipServiceName"].Value.ToString());
+                    // As in the case-aware overload, this overwrites the joined value if the
+                    // caller also requested "ipServiceName".
+                    oRtn["ipServiceName"] = de.Properties["ipServiceName"].Value.ToString();
 
                     // Keys keep the directory's case here. Duplicate names throw.
                     oRtns.Add(de.Properties["ipServiceName"].Value.ToString(), oRtn);
