@@ -320,6 +320,7 @@ namespace FenleRo.Utils
             // Only leaf keys are deleted here. Keys with children need DeleteSubKeyTree.
             if (rkey.SubKeyCount > 0)
             {
+                rkey.Close();
                 throw new InvalidOperationException("Cannot delete a subkey tree with DeleteSubKey");
             }
             rkey.Close();
