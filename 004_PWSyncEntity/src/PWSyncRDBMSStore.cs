@@ -107,6 +107,7 @@ namespace PWSyncEntity
                 string path = oPWSyncRDBMS.b64Property["Key"].ToString();
                 de = ADSIHandle.SetObject(path, oPWSyncRDBMS.b64Property, "Key;ObjectSid;cn;AllMembers;Members".Split(';'), LdapUserName, LdapPassword);
                 de.Close();
+                result = true;
             }
             catch (Exception ex)
             {

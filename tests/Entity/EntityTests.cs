@@ -167,6 +167,21 @@ namespace Security.Tests
             Assert.Equal("update pwsync.users set pw=? where active=1 and login={{username}}", read.getUpdateFullString());
         }
 
+        [Fact]
+        public void RDBMSEntryIsUpdated()
+        {
+            string name = Unique("rdbms");
+            string dn = string.Format("CN={0},CN=pwsyncRDBMS,CN=Services,CN=Configuration,{1}", name, NC);
+            var store = new PWSyncRDBMSStore();
+            store.enablePWSyncRDBMS(new PWSyncRDBMS { Name = name, Key = dn, From = "pwsync.users" });
+            made.Add(dn);
+
+            PWSyncRDBMS read = store.getPWSyncRDBMS(name);
+            read.Filter = "where active=1";
+            Assert.True(store.updatePWSyncRDBMS(read));
+            Assert.Equal("where active=1", store.getPWSyncRDBMS(name).Filter);
+        }
+
         const string Users = "CN=Users," + NC;
 
         string Group()
