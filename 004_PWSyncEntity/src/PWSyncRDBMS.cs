@@ -1042,8 +1042,8 @@ namespace PWSyncEntity
 
         /// <summary>
         /// Builds "select S from F &lt;filter&gt; and K={{username}}". The filter text goes straight after the
-        /// table name, so Filter must hold its own "where" clause. An empty filter leaves "from F
-        /// K={{username}}" with no "where". Example: Select "a,b", From "t", Filter "where x=1", key "cn"
+        /// table name, so Filter must hold its own "where" clause. An empty filter gives "from F
+        /// where K={{username}}". Example: Select "a,b", From "t", Filter "where x=1", key "cn"
         /// gives "select a,b from t where x=1 and cn={{username}}".
         /// </summary>
         public string getSelectFullString()
@@ -1056,6 +1056,8 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
+                else
+                    ret.Append("where ");
                 ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
@@ -1079,6 +1081,8 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
+                else
+                    ret.Append("where ");
                 ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
@@ -1103,6 +1107,8 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
+                else
+                    ret.Append("where ");
                 ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
             }
             catch (Exception ex)
@@ -1114,8 +1120,8 @@ namespace PWSyncEntity
         }
 
         /// <summary>
-        /// The same filter rules as the select apply. With an empty Filter the statement lacks
-        /// "where" and becomes "delete from F K={{username}}".
+        /// The same filter rules as the select apply. With an empty Filter the statement becomes
+        /// "delete from F where K={{username}}".
         /// </summary>
         public string getDeleteFullString()
         {
@@ -1126,6 +1132,8 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
+                else
+                    ret.Append("where ");
                 ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
