@@ -974,18 +974,19 @@ namespace PWSyncEntity
                 else if (this.DatabaseType.IndexOf(".") == 0)
                 {
                     string _type = this.DatabaseType;
+                    // NoPassword leaves the password's value empty, so the string can be shown.
+                    string _pw = NoPassword ? string.Empty : this.AdminPW;
                     switch (_type)
                     {
                         case ".MySql":
                             _ret.Append("Provider=MySQLProv;");
                             _ret.AppendFormat("Data Source={0};", this.DBServer);
                             // For MySql an empty SecurityType means login with credentials, and
-                            // any value means SSPI. This branch and the ones after it ignore
-                            // NoPassword.
+                            // any value means SSPI.
                             if (string.IsNullOrEmpty(this.SecurityType))
                             {
                                 _ret.AppendFormat("Database={0};", this.Database);
-                                _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                                _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, _pw);
                             }
                             else
                             {
@@ -997,12 +998,12 @@ namespace PWSyncEntity
                             _ret.Append(@"Provider=sqloledb;Network Library=DBMSSOCN;");
                             _ret.AppendFormat("Data Source={0};", this.DBServer);
                             _ret.AppendFormat("Initial Catalog={0};", this.Database);
-                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, _pw);
                             break;
                         case ".Access":
                             _ret.Append(@"Provider=Microsoft.Jet.OLEDB.4.0;");
                             _ret.AppendFormat(@"Data Source={0};", this.DBServer);
-                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, _pw);
                             break;
 
                         case ".SqlClient":
@@ -1017,7 +1018,7 @@ namespace PWSyncEntity
                             {
                                 // The format indexes put Database ({2}) ahead of the credentials
                                 // in the output.
-                                _ret.AppendFormat(";Initial Catalog={2};Integrated Security=SQLServer2005;User ID={0};Password={1}", this.AdminID, this.AdminPW, this.Database);
+                                _ret.AppendFormat(";Initial Catalog={2};Integrated Security=SQLServer2005;User ID={0};Password={1}", this.AdminID, _pw, this.Database);
                             }
                             break;
 
@@ -1027,7 +1028,7 @@ namespace PWSyncEntity
                             // Server takes the Database field here, not DBServer.
                             _ret.AppendFormat("Server={0};", this.Database);
                             _ret.Append(@"Uid=" + this.AdminID + @";");
-                            _ret.Append(@"Pwd=" + this.AdminPW + @";");
+                            _ret.Append(@"Pwd=" + _pw + @";");
                             break;
                     }
                 }

@@ -167,6 +167,19 @@ namespace Security.Tests
             Assert.Equal("update pwsync.users set pw=? where active=1 and login={{username}}", read.getUpdateFullString());
         }
 
+        // Without a Filter each statement still gets its "where"; the string to show holds no password.
+        [Fact]
+        public void RDBMSEntryWithoutFilterGivesWhereAndShowsNoPassword()
+        {
+            var rdbms = new PWSyncRDBMS { TargetKeyAttribute = "login", DatabaseType = ".ODBC", Database = "localhost", AdminID = "pwsync", AdminPW = "pwsync",
+                Select = "login,pw", From = "pwsync.users", Update = "update pwsync.users set mail={{mail}} ", PasswordColumn = "pw" };
+            Assert.Equal("Provider=MSDASQL;Driver={Microsoft ODBC for Oracle};Server=localhost;Uid=pwsync;Pwd=;", rdbms.getConnectionString(true));
+            Assert.Equal("select login,pw from pwsync.users where login={{username}}", rdbms.getSelectFullString());
+            Assert.Equal("update pwsync.users set mail={{mail}} where login={{username}}", rdbms.getUpdateFullString());
+            Assert.Equal("UPDATE pwsync.users set pw=? where login=?", rdbms.getUpdatePasswordFullString());
+            Assert.Equal("delete from pwsync.users where login={{username}}", rdbms.getDeleteFullString());
+        }
+
         [Fact]
         public void RDBMSEntryIsUpdated()
         {
