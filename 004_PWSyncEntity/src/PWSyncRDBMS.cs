@@ -1012,13 +1012,13 @@ namespace PWSyncEntity
                             // Otherwise credentials are sent. Contains is case-sensitive.
                             if (this.SecurityType.Contains("Windows"))
                             {
-                                _ret.AppendFormat(";Integrated Security=Windows;Initial Catalog={0}", this.Database);
+                                _ret.AppendFormat(";Integrated Security=SSPI;Initial Catalog={0}", this.Database);
                             }
                             else
                             {
                                 // The format indexes put Database ({2}) ahead of the credentials
                                 // in the output.
-                                _ret.AppendFormat(";Initial Catalog={2};Integrated Security=SQLServer2005;User ID={0};Password={1}", this.AdminID, _pw, this.Database);
+                                _ret.AppendFormat(";Initial Catalog={2};Integrated Security=False;User ID={0};Password={1}", this.AdminID, _pw, this.Database);
                             }
                             break;
 
