@@ -974,18 +974,19 @@ namespace PWSyncEntity
                 else if (this.DatabaseType.IndexOf(".") == 0)
                 {
                     string _type = this.DatabaseType;
+                    // NoPassword leaves the password's value empty, so the string can be shown.
+                    string _pw = NoPassword ? string.Empty : this.AdminPW;
                     switch (_type)
                     {
                         case ".MySql":
                             _ret.Append("Provider=MySQLProv;");
                             _ret.AppendFormat("Data Source={0};", this.DBServer);
                             // For MySql an empty SecurityType means login with credentials, and
-                            // any value means SSPI. This branch and the ones after it ignore
-                            // NoPassword.
+                            // any value means SSPI.
                             if (string.IsNullOrEmpty(this.SecurityType))
                             {
                                 _ret.AppendFormat("Database={0};", this.Database);
-                                _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                                _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, _pw);
                             }
                             else
                             {
@@ -997,12 +998,12 @@ namespace PWSyncEntity
                             _ret.Append(@"Provider=sqloledb;Network Library=DBMSSOCN;");
                             _ret.AppendFormat("Data Source={0};", this.DBServer);
                             _ret.AppendFormat("Initial Catalog={0};", this.Database);
-                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, _pw);
                             break;
                         case ".Access":
                             _ret.Append(@"Provider=Microsoft.Jet.OLEDB.4.0;");
                             _ret.AppendFormat(@"Data Source={0};", this.DBServer);
-                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, this.AdminPW);
+                            _ret.AppendFormat("User ID={0};Password={1}", this.AdminID, _pw);
                             break;
 
                         case ".SqlClient":
@@ -1011,13 +1012,13 @@ namespace PWSyncEntity
                             // Otherwise credentials are sent. Contains is case-sensitive.
                             if (this.SecurityType.Contains("Windows"))
                             {
-                                _ret.AppendFormat(";Integrated Security=Windows;Initial Catalog={0}", this.Database);
+                                _ret.AppendFormat(";Integrated Security=SSPI;Initial Catalog={0}", this.Database);
                             }
                             else
                             {
                                 // The format indexes put Database ({2}) ahead of the credentials
                                 // in the output.
-                                _ret.AppendFormat(";Initial Catalog={2};Integrated Security=SQLServer2005;User ID={0};Password={1}", this.AdminID, this.AdminPW, this.Database);
+                                _ret.AppendFormat(";Initial Catalog={2};Integrated Security=False;User ID={0};Password={1}", this.AdminID, _pw, this.Database);
                             }
                             break;
 
@@ -1027,7 +1028,7 @@ namespace PWSyncEntity
                             // Server takes the Database field here, not DBServer.
                             _ret.AppendFormat("Server={0};", this.Database);
                             _ret.Append(@"Uid=" + this.AdminID + @";");
-                            _ret.Append(@"Pwd=" + this.AdminPW + @";");
+                            _ret.Append(@"Pwd=" + _pw + @";");
                             break;
                     }
                 }
@@ -1042,8 +1043,8 @@ namespace PWSyncEntity
 
         /// <summary>
         /// Builds "select S from F &lt;filter&gt; and K={{username}}". The filter text goes straight after the
-        /// table name, so Filter must hold its own "where" clause. An empty filter leaves "from F
-        /// K={{username}}" with no "where". Example: Select "a,b", From "t", Filter "where x=1", key "cn"
+        /// table name, so Filter must hold its own "where" clause. An empty filter gives "from F
+        /// where K={{username}}". Example: Select "a,b", From "t", Filter "where x=1", key "cn"
         /// gives "select a,b from t where x=1 and cn={{username}}".
         /// </summary>
         public string getSelectFullString()
@@ -1056,6 +1057,8 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
+                else
+                    ret.Append("where ");
                 ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
@@ -1079,6 +1082,8 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
+                else
+                    ret.Append("where ");
                 ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
@@ -1103,6 +1108,8 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
+                else
+                    ret.Append("where ");
                 ret.AppendFormat("{0}=?", this.TargetKeyAttribute);
             }
             catch (Exception ex)
@@ -1114,8 +1121,8 @@ namespace PWSyncEntity
         }
 
         /// <summary>
-        /// The same filter rules as the select apply. With an empty Filter the statement lacks
-        /// "where" and becomes "delete from F K={{username}}".
+        /// The same filter rules as the select apply. With an empty Filter the statement becomes
+        /// "delete from F where K={{username}}".
         /// </summary>
         public string getDeleteFullString()
         {
@@ -1126,6 +1133,8 @@ namespace PWSyncEntity
                 ret.AppendFormat("{0}", this.Filter.Trim());
                 if (!string.IsNullOrEmpty(this.Filter.Trim()))
                     ret.Append(" and ");
+                else
+                    ret.Append("where ");
                 ret.AppendFormat("{0}={{{{username}}}}", this.TargetKeyAttribute);
             }
             catch (Exception ex)
