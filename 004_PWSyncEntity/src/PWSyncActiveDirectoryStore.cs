@@ -221,8 +221,8 @@ namespace PWSyncEntity
         }
 
         /// <summary>
-        /// The return value is always false; failures surface only as exceptions from the directory
-        /// write.
+        /// The return value is true once the directory write is done; failures surface only as
+        /// exceptions from it.
         /// </summary>
         public Boolean updatePWSyncActiveDirectory(PWSyncActiveDirectory oPWSyncActiveDirectory)
         {
@@ -238,6 +238,7 @@ namespace PWSyncEntity
 
                 userEntry = ADSIHandle.SetObject(path,properties,ignoreProperties.Split(new char[] { ';' }),LdapUserName, LdapPassword);
                 userEntry.Close();
+                result = true;
                 PWSyncClientConfigStore clientConfigStore=new PWSyncClientConfigStore();
 
                 clientConfigStore.LdapUserName = this.LdapUserName;

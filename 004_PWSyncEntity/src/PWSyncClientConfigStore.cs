@@ -147,6 +147,7 @@ namespace PWSyncEntity
                 String path = oPWSyncClientConfig.GetSettings()["Key"].ToString();
                 obj = FenleRo.Utils.ADSIHandle.SetObject(path, oPWSyncClientConfig.GetSettings(), "telephoneNumber".Split(new char[]{';'}), LdapUserName, LdapPassword);
                 obj.Close();
+                bRet = true;
             }
             catch (Exception ex)
             {

@@ -201,6 +201,7 @@ namespace PWSyncEntity
                 string path = oPWSyncServerUser.Properties["Key"].ToString();
                 de = ADSIHandle.SetObject(path, oPWSyncServerUser.Properties, "Key;ObjectSid;cn;AllMembers;Members".Split(';'), LdapUserName, LdapPassword);
                 de.Close();
+                result = true;
                 // set client configs
                 PWSyncClientConfigStore oPWSyncClientConfigStore = new PWSyncClientConfigStore();
                 oPWSyncClientConfigStore.LdapUserName = this.LdapUserName;
