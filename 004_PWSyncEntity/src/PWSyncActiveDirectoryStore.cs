@@ -275,12 +275,10 @@ namespace PWSyncEntity
             
             try
             {
-                PWSyncActiveDirectory activeDirectory = new PWSyncActiveDirectory();
+                PWSyncActiveDirectory activeDirectory = getPWSyncActiveDirectory(Key);
                 activeDirectory.Key = Key;
                 String path = activeDirectory.Properties["Key"].ToString();
-                // The account is deleted before its client settings; the object is built from Key
-                // alone, so ClientConfigurations holds only what the PWSyncActiveDirectory
-                // constructor supplies.
+                // The account is deleted before its client settings, which were read with it.
                 result = ADSIHandle.DeleteObject(path, LdapUserName, LdapPassword);
 
                 foreach (PWSyncClientConfig clientConfig in activeDirectory.ClientConfigurations)
