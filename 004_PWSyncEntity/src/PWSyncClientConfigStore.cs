@@ -32,8 +32,19 @@ namespace PWSyncEntity
 
         public PWSyncClientConfig createPWSyncClientConfig(PWSyncClientConfig oPWSyncClientConfig)
         {
+            bool isExisting = false;
             try
             {
+                // An entry already at Key was not made by this call, so a failed create leaves it.
+                try
+                {
+                    DirectoryEntry obj = ADSIHandle.GetOneObject(oPWSyncClientConfig.GetSettings()["Key"].ToString(), LdapUserName, LdapPassword);
+                    obj.RefreshCache();
+                    obj.Close();
+                    isExisting = true;
+                }
+                catch { }
+
                 // The entry, CN=<Name> in the server's container, also carries cn=<ServerID>, which the list searches.
                 Hashtable oAtts = new Hashtable(oPWSyncClientConfig.GetSettings());
                 oAtts["cn"] = oPWSyncClientConfig.ServerID;
@@ -41,7 +52,7 @@ namespace PWSyncEntity
             }
             catch (Exception ex)
             {
-                try { deletePWSyncClientConfig(oPWSyncClientConfig.GetSettings()["Key"].ToString()); }
+                try { if (!isExisting) deletePWSyncClientConfig(oPWSyncClientConfig.GetSettings()["Key"].ToString()); }
                 catch { }
                 throw ex;
             

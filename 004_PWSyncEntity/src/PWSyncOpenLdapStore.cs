@@ -59,8 +59,19 @@ namespace PWSyncEntity
         /// <returns>Returns the Synchronization information.</returns>
         public PWSyncOpenLdap enablePWSyncOpenLdap(PWSyncOpenLdap oPWSyncOpenLdap)
         {
+            bool isExisting = false;
             try
             {
+                // An entry already at msDS-PhotoLocation was not made by this call.
+                try
+                {
+                    DirectoryEntry entry = ADSIHandle.GetOneObject(oPWSyncOpenLdap.Attributes()["msDS-PhotoLocation"].ToString(), this.LdapUserName, this.LdapPassword);
+                    entry.RefreshCache();
+                    entry.Close();
+                    isExisting = true;
+                }
+                catch { }
+
                 // The administrator credentials set through LdapUserName and LdapPassword are
                 // passed on every directory call; nothing here checks that they were set first.
                 ADSISystem.CreateServiceEntry(this.applicaitionName, oPWSyncOpenLdap.Name,
@@ -69,11 +80,12 @@ namespace PWSyncEntity
             catch (Exception exception)
             {
                 // Cleanup after a failed create removes whatever partial entry exists, located by
-                // its msDS-PhotoLocation attribute. Any error during cleanup is swallowed so that
-                // the original create exception is the one rethrown.
+                // its msDS-PhotoLocation attribute, unless an entry was there before. Any error
+                // during cleanup is swallowed so that the original create exception is the one rethrown.
                 try
                 {
-                    this.disablePWSyncOpenLdap(oPWSyncOpenLdap.Attributes()["msDS-PhotoLocation"].ToString());
+                    if (!isExisting)
+                        this.disablePWSyncOpenLdap(oPWSyncOpenLdap.Attributes()["msDS-PhotoLocation"].ToString());
                 }
                 catch { }
 
