@@ -283,7 +283,7 @@ namespace PWSyncEntity
             set
             {
                 _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, 
-                    new object[] { ServerPath, value, ServerID, Filter, SchemaClassName, _ServerPW, PWEncryptionType, SSHAsaltSize });
+                    new object[] { ServerPath, value, ServerID, Filter, SchemaClassName, GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerPWKey), PWEncryptionType, SSHAsaltSize });
             }
         }
 
@@ -296,7 +296,7 @@ namespace PWSyncEntity
             // Each server setter re-serialises the whole ';'-separated record from the other
             // getters. Changing one field rewrites all of them in _ServerConfigurationFormat
             // order.
-            set { _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, new object[] { value, ServerPort, ServerID, Filter, SchemaClassName, _ServerPW, PWEncryptionType, SSHAsaltSize }); }
+            set { _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, new object[] { value, ServerPort, ServerID, Filter, SchemaClassName, GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerPWKey), PWEncryptionType, SSHAsaltSize }); }
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace PWSyncEntity
         public string ServerID
         {
             get { return GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerIDKey); }
-            set { _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, new object[] { ServerPath, ServerPort, value, Filter, SchemaClassName, _ServerPW, PWEncryptionType, SSHAsaltSize }); }
+            set { _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, new object[] { ServerPath, ServerPort, value, Filter, SchemaClassName, GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerPWKey), PWEncryptionType, SSHAsaltSize }); }
         }
 
         
@@ -315,7 +315,7 @@ namespace PWSyncEntity
         public string Filter
         {
             get { return GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _FilterKey); }
-            set { _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, new object[] { ServerPath, ServerPort, ServerID, value, SchemaClassName, _ServerPW, PWEncryptionType, SSHAsaltSize }); }
+            set { _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, new object[] { ServerPath, ServerPort, ServerID, value, SchemaClassName, GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerPWKey), PWEncryptionType, SSHAsaltSize }); }
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace PWSyncEntity
         public string SchemaClassName
         {
             get { return GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _SchemaClassNameKey); }
-            set { _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, new object[] { ServerPath, ServerPort, ServerID, Filter, value, _ServerPW, PWEncryptionType, SSHAsaltSize }); }
+            set { _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat, new object[] { ServerPath, ServerPort, ServerID, Filter, value, GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerPWKey), PWEncryptionType, SSHAsaltSize }); }
         }
 
         /// <summary>
@@ -335,8 +335,7 @@ namespace PWSyncEntity
             get
             {
                 EncryptHandle handle = new EncryptHandle("ICON");
-                // The getter refreshes the cached _ServerPW so later setters write back the stored
-                // encrypted form rather than the plain text.
+                // The stored encrypted form, which the other server setters write back as it is.
                 _ServerPW = GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerPWKey);
 
                 string temp = _ServerPW;
@@ -383,7 +382,7 @@ namespace PWSyncEntity
             set 
             { 
                 _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat,
-                    new object[] { ServerPath, ServerPort, ServerID, Filter, SchemaClassName, _ServerPW, value, SSHAsaltSize });
+                    new object[] { ServerPath, ServerPort, ServerID, Filter, SchemaClassName, GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerPWKey), value, SSHAsaltSize });
             }
         }
 
@@ -409,7 +408,7 @@ namespace PWSyncEntity
             set 
             { 
                 _Values[_ServerConfiguration] = string.Format(_ServerConfigurationFormat,
-                    new object[] { ServerPath, ServerPort, ServerID, Filter, SchemaClassName, _ServerPW, PWEncryptionType, value.ToString() });
+                    new object[] { ServerPath, ServerPort, ServerID, Filter, SchemaClassName, GetConfigValue(_Values[_ServerConfiguration].ToString().Split(';'), _ServerPWKey), PWEncryptionType, value.ToString() });
             }
         }
 
