@@ -84,7 +84,7 @@ namespace PWSyncEntity
                     s = string.Format("{0},{1}", s, ADSIHandle.GetDefaultNamingContext(string.Empty, string.Empty).ToLower());
                 }
                 else
-                    s = string.Format(",{0}", s, ADSIHandle.GetDefaultNamingContext(string.Empty, string.Empty).ToLower());
+                    s = string.Format("ou={0},{1}", s, ADSIHandle.GetDefaultNamingContext(string.Empty, string.Empty).ToLower());
                 return s;
             }
             set
@@ -97,7 +97,7 @@ namespace PWSyncEntity
 
         public UserPurpose Purpose
         {
-            get { return (UserPurpose)Enum.Parse(typeof(UserPurpose), Properties["Purpose"].ToString() == string.Empty ? "no" : Properties["Purpose"].ToString()); }
+            get { return (UserPurpose)Enum.Parse(typeof(UserPurpose), Properties["Purpose"].ToString() == string.Empty ? "0" : Properties["Purpose"].ToString()); }
             set { Properties["Purpose"] = ((int)value).ToString(); }
         }
 
