@@ -22,6 +22,7 @@ namespace PWSyncEntity
 			this.settings.Add("UsersOU", string.Empty);
 			this.settings.Add("MappingAttribute", string.Empty);
 			this.settings.Add("CreateUser", string.Empty);
+			this.settings.Add("SubTree", string.Empty);
 			this.settings.Add("Activate", "0");
 			// Eleven colon-separated flags, one per permission property in the order index 0 to
 			// 10; the permission getters and setters rely on this count and order.
@@ -53,8 +54,7 @@ namespace PWSyncEntity
 		}
 		/// <summary>
 		/// "Name" is not seeded by the constructor. Reading it before it is set, or before
-		/// SetSettings supplies it, calls ToString on null and throws. "SubTree" and "Key" behave
-		/// the same way.
+		/// SetSettings supplies it, calls ToString on null and throws.
 		/// </summary>
 		public string Name
 		{
