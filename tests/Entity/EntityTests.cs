@@ -202,6 +202,27 @@ namespace Security.Tests
             Assert.ThrowsAny<Exception>(() => store.getPWSyncOpenLdap(name));
         }
 
+        // A read connector keeps its server password when another server setting changes, and enabling it
+        // again fails without removing the entry that was there.
+        [Fact]
+        public void OpenLdapConnectorKeepsItsPasswordAndItsEntry()
+        {
+            string name = Unique("openldap");
+            var store = new PWSyncOpenLdapStore();
+            var ol = new PWSyncOpenLdap();
+            ol.Name = name;
+            ol.Key = string.Format("CN={0},CN=SharePoint Data Store Connector,CN=Services,CN=Configuration,{1}", name, NC);
+            ol.ServerPW = "Target!pw";
+            store.enablePWSyncOpenLdap(ol);
+            made.Add(string.Format("CN={0},CN=SharePoint Data Store Connector,CN=Services,CN=Configuration,{1}", name, NC));
+
+            PWSyncOpenLdap read = store.getPWSyncOpenLdap(name);
+            read.ServerPath = "LDAP://localhost:1389/dc=target,dc=local";
+            Assert.Equal("Target!pw", read.ServerPW);
+            Assert.ThrowsAny<Exception>(() => store.enablePWSyncOpenLdap(ol));
+            Assert.Equal(name, store.getPWSyncOpenLdap(name).Name);
+        }
+
         // The server's container (made here) with a client config for each name, as createPWSyncClientConfig makes them.
         void CreateClientConfigs(string server, params string[] names)
         {
@@ -236,6 +257,21 @@ namespace Security.Tests
             Assert.ThrowsAny<Exception>(() => store.getPWSyncClientConfig(server, name));
         }
 
+        // An update that is written answers true; creating the config again fails and leaves the stored one.
+        [Fact]
+        public void ClientConfigUpdateAnswersTrueAndASecondCreateKeepsTheFirst()
+        {
+            string server = Unique("srv"), name = Unique("client");
+            var store = new PWSyncClientConfigStore();
+            CreateClientConfigs(server, name);
+            Assert.False(new PWSyncClientConfig().SubTree);
+
+            PWSyncClientConfig read = store.getPWSyncClientConfig(server, name);
+            Assert.True(store.updatePWSyncClientConfig(read));
+            Assert.ThrowsAny<Exception>(() => store.createPWSyncClientConfig(read));
+            Assert.Equal("net.tcp://localhost:8002/PWSyncContact", store.getPWSyncClientConfig(server, name).ServerEndPoint);
+        }
+
         [Fact]
         public void ServerUserIsCreatedReadUpdatedAndDeleted()
         {
@@ -254,6 +290,25 @@ namespace Security.Tests
             Assert.Equal("changed", store.getPWSyncServerUser(user.Key).Notes);
             Assert.True(store.deletePWSyncServerUser(user.Key));
             Assert.ThrowsAny<Exception>(() => store.getPWSyncServerUser(user.Key));
+        }
+
+        // A server user read back gives the target OU it was given, Purpose General when none was set,
+        // and true for its update.
+        [Fact]
+        public void ServerUserGivesTargetOUPurposeAndUpdateResult()
+        {
+            string group = Group();
+            var store = new PWSyncServerStore();
+            var user = new PWSyncServerUser();
+            user.Name = Unique("srvuser");
+            user.TargetOU = "OU=Sales," + NC;
+            user = store.createPWSyncServerUser(user, "S3cret!pw", Users, group);
+            made.Add("CN=" + user.Name + "," + Users);
+
+            PWSyncServerUser read = store.getPWSyncServerUser(user.Key);
+            Assert.Equal("ou=sales," + NC, read.TargetOU);
+            Assert.Equal(PWSyncServerUser.UserPurpose.General, read.Purpose);
+            Assert.True(store.updatePWSyncServerUser(read));
         }
 
         // A server user's two client configs are listed, as PWSyncServerStore reads them; an unknown server has none.
@@ -296,6 +351,21 @@ namespace Security.Tests
             Assert.Equal(587, updated.SMTPPort);
             Assert.True(store.deletePWSyncActiveDirectory(ad.Key));
             Assert.ThrowsAny<Exception>(() => store.getPWSyncActiveDirectory(ad.Key));
+        }
+
+        // Deleting a connector deletes its client configs too; its update answers true.
+        [Fact]
+        public void ActiveDirectoryConnectorIsDeletedWithItsClientConfigs()
+        {
+            var store = new PWSyncActiveDirectoryStore();
+            var ad = new PWSyncActiveDirectory();
+            ad.Name = Unique("adconn");
+            ad = store.createPWSyncActiveDirectory(ad, "S3cret!pw", Users, Group());
+            CreateClientConfigs(ad.UserPrincipalName, "one");
+
+            Assert.True(store.updatePWSyncActiveDirectory(store.getPWSyncActiveDirectory(ad.Key)));
+            Assert.True(store.deletePWSyncActiveDirectory(ad.Key));
+            Assert.Empty(new PWSyncClientConfigStore().getPWSyncClientConfigs(ad.UserPrincipalName));
         }
     }
 
