@@ -182,7 +182,7 @@ namespace PWSyncEntity
         /// Updates the Synchronization.
         /// </summary>
         /// <param name="oPWSyncOpenLdap">Synchronization information</param>
-        /// <returns>Always returns 'false'.</returns>
+        /// <returns>Returns 'true', if the Synchronization is written.</returns>
         public bool updatePWSyncOpenLdap(PWSyncOpenLdap oPWSyncOpenLdap)
         {
             DirectoryEntry entry = null;
@@ -198,14 +198,14 @@ namespace PWSyncEntity
                     this.LdapUserName, this.LdapPassword);
                 // Closing the entry releases its directory connection once the write is done.
                 entry.Close();
+                flag = true;
             }
             catch (Exception exception)
             {
                 throw exception;
             }
 
-            // flag is never changed, so this returns false even after a successful write; failures
-            // surface only as exceptions.
+            // Failures surface only as exceptions.
             return flag;
         }
 
