@@ -88,7 +88,7 @@ namespace PWSyncEntity
                         {
                             if (Name == "Key")
                             {
-                                oPWSyncClientConfig.GetSettings()[Name] = dic2[Name]==null ? string.Empty : dic2[Name].ToString().Split('-')[0];
+                                oPWSyncClientConfig.GetSettings()[Name] = dic2[Name]==null ? string.Empty : dic2[Name].ToString();
                             }
                             else
                             {
@@ -128,7 +128,7 @@ namespace PWSyncEntity
                 {
                     if (key == "Key")
                     {
-                        oPWSyncClientConfig.GetSettings()[key] = dic[key] == null ? string.Empty : dic[key].ToString().Split('-')[0];
+                        oPWSyncClientConfig.GetSettings()[key] = dic[key] == null ? string.Empty : dic[key].ToString();
                     }
                     else
                     {
