@@ -257,11 +257,12 @@ namespace Security.Tests
             Assert.ThrowsAny<Exception>(() => store.getPWSyncClientConfig(server, name));
         }
 
-        // An update that is written answers true; creating the config again fails and leaves the stored one.
+        // A config whose name has a '-' is updated through the Key it was read with, and the update answers
+        // true; creating the config again fails and leaves the stored one.
         [Fact]
         public void ClientConfigUpdateAnswersTrueAndASecondCreateKeepsTheFirst()
         {
-            string server = Unique("srv"), name = Unique("client");
+            string server = Unique("srv"), name = Unique("web-client-");
             var store = new PWSyncClientConfigStore();
             CreateClientConfigs(server, name);
             Assert.False(new PWSyncClientConfig().SubTree);
