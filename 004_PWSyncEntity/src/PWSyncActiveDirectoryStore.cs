@@ -221,8 +221,8 @@ namespace PWSyncEntity
         }
 
         /// <summary>
-        /// The return value is always false; failures surface only as exceptions from the directory
-        /// write.
+        /// The return value is true once the directory write is done; failures surface only as
+        /// exceptions from it.
         /// </summary>
         public Boolean updatePWSyncActiveDirectory(PWSyncActiveDirectory oPWSyncActiveDirectory)
         {
@@ -238,6 +238,7 @@ namespace PWSyncEntity
 
                 userEntry = ADSIHandle.SetObject(path,properties,ignoreProperties.Split(new char[] { ';' }),LdapUserName, LdapPassword);
                 userEntry.Close();
+                result = true;
                 PWSyncClientConfigStore clientConfigStore=new PWSyncClientConfigStore();
 
                 clientConfigStore.LdapUserName = this.LdapUserName;
@@ -274,12 +275,10 @@ namespace PWSyncEntity
             
             try
             {
-                PWSyncActiveDirectory activeDirectory = new PWSyncActiveDirectory();
+                PWSyncActiveDirectory activeDirectory = getPWSyncActiveDirectory(Key);
                 activeDirectory.Key = Key;
                 String path = activeDirectory.Properties["Key"].ToString();
-                // The account is deleted before its client settings; the object is built from Key
-                // alone, so ClientConfigurations holds only what the PWSyncActiveDirectory
-                // constructor supplies.
+                // The account is deleted before its client settings, which were read with it.
                 result = ADSIHandle.DeleteObject(path, LdapUserName, LdapPassword);
 
                 foreach (PWSyncClientConfig clientConfig in activeDirectory.ClientConfigurations)

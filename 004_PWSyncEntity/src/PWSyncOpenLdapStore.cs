@@ -59,8 +59,19 @@ namespace PWSyncEntity
         /// <returns>Returns the Synchronization information.</returns>
         public PWSyncOpenLdap enablePWSyncOpenLdap(PWSyncOpenLdap oPWSyncOpenLdap)
         {
+            bool isExisting = false;
             try
             {
+                // An entry already at msDS-PhotoLocation was not made by this call.
+                try
+                {
+                    DirectoryEntry entry = ADSIHandle.GetOneObject(oPWSyncOpenLdap.Attributes()["msDS-PhotoLocation"].ToString(), this.LdapUserName, this.LdapPassword);
+                    entry.RefreshCache();
+                    entry.Close();
+                    isExisting = true;
+                }
+                catch { }
+
                 // The administrator credentials set through LdapUserName and LdapPassword are
                 // passed on every directory call; nothing here checks that they were set first.
                 ADSISystem.CreateServiceEntry(this.applicaitionName, oPWSyncOpenLdap.Name,
@@ -69,11 +80,12 @@ namespace PWSyncEntity
             catch (Exception exception)
             {
                 // Cleanup after a failed create removes whatever partial entry exists, located by
-                // its msDS-PhotoLocation attribute. Any error during cleanup is swallowed so that
-                // the original create exception is the one rethrown.
+                // its msDS-PhotoLocation attribute, unless an entry was there before. Any error
+                // during cleanup is swallowed so that the original create exception is the one rethrown.
                 try
                 {
-                    this.disablePWSyncOpenLdap(oPWSyncOpenLdap.Attributes()["msDS-PhotoLocation"].ToString());
+                    if (!isExisting)
+                        this.disablePWSyncOpenLdap(oPWSyncOpenLdap.Attributes()["msDS-PhotoLocation"].ToString());
                 }
                 catch { }
 
@@ -170,7 +182,7 @@ namespace PWSyncEntity
         /// Updates the Synchronization.
         /// </summary>
         /// <param name="oPWSyncOpenLdap">Synchronization information</param>
-        /// <returns>Always returns 'false'.</returns>
+        /// <returns>Returns 'true', if the Synchronization is written.</returns>
         public bool updatePWSyncOpenLdap(PWSyncOpenLdap oPWSyncOpenLdap)
         {
             DirectoryEntry entry = null;
@@ -186,14 +198,14 @@ namespace PWSyncEntity
                     this.LdapUserName, this.LdapPassword);
                 // Closing the entry releases its directory connection once the write is done.
                 entry.Close();
+                flag = true;
             }
             catch (Exception exception)
             {
                 throw exception;
             }
 
-            // flag is never changed, so this returns false even after a successful write; failures
-            // surface only as exceptions.
+            // Failures surface only as exceptions.
             return flag;
         }
 
