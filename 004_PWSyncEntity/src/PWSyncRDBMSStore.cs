@@ -30,15 +30,27 @@ namespace PWSyncEntity
 
         public PWSyncRDBMS enablePWSyncRDBMS(PWSyncRDBMS oPWSyncRDBMS)
         {
+            bool isExisting = false;
             try
             {
+                // An entry already at Key was not made by this call, so a failed create leaves it.
+                try
+                {
+                    DirectoryEntry entry = ADSIHandle.GetOneObject(oPWSyncRDBMS.b64Property["Key"].ToString(), LdapUserName, LdapPassword);
+                    entry.RefreshCache();
+                    entry.Close();
+                    isExisting = true;
+                }
+                catch { }
+
                 ADSISystem.CreateServiceEntry(this._containerPath, oPWSyncRDBMS.Name, oPWSyncRDBMS.b64Property, LdapUserName, LdapPassword);
             }
             catch (Exception ex)
             {
                 try
                 {
-                    disablePWSyncRDBMS(oPWSyncRDBMS.b64Property["Key"].ToString());
+                    if (!isExisting)
+                        disablePWSyncRDBMS(oPWSyncRDBMS.b64Property["Key"].ToString());
                 }
                 catch
                 { }

@@ -193,6 +193,8 @@ namespace Security.Tests
             read.Filter = "where active=1";
             Assert.True(store.updatePWSyncRDBMS(read));
             Assert.Equal("where active=1", store.getPWSyncRDBMS(name).Filter);
+            Assert.ThrowsAny<Exception>(() => store.enablePWSyncRDBMS(read));
+            Assert.Equal("where active=1", store.getPWSyncRDBMS(name).Filter);
         }
 
         const string Users = "CN=Users," + NC;
