@@ -151,13 +151,13 @@ namespace PWSyncEntity
                             this.LdapPassword);
 
                 oDE.Close();
+                response = true;
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            // Always returns false even when SetObject succeeds; failures surface only as
-            // exceptions.
+            // Returns true once SetObject succeeds; failures surface only as exceptions.
             return response;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -61,6 +62,16 @@ namespace Security.Tests
             Assert.Equal(GoogleKey.ServiceAccount, google.ServiceAccountEmail);
             Assert.Equal("primaryEmail", google.TargetKeyAttribute);
             Assert.True(google.Error && google.UserUpdate && !google.SSL);
+        }
+
+        [Fact]
+        public void GoogleConnectorEntryUpdateAnswersTrue()
+        {
+            var store = new PWSyncGoogleStore();
+            PWSyncGoogle google = store.getPWSyncGoogle(WriteGoogleEntry("update.example"));
+            google.DisplayName = "Renamed";
+            Assert.True(store.updatePWSyncGoogle(google));
+            Assert.Equal("Renamed", store.getPWSyncGoogle(google.Name).DisplayName);
         }
 
         [Fact]
