@@ -1035,12 +1035,12 @@ namespace PWSyncEntity
                     {
                         // counter counts entries actually written, so the first written entry gets
                         // no leading comma.
-                        if (counter > 0)
-                        {
-                            stringBuilder.Append(",");
-                        }
                         if (!string.IsNullOrEmpty(email.address))
                         {
+                            if (counter > 0)
+                            {
+                                stringBuilder.Append(",");
+                            }
                             stringBuilder.Append("{");
                             if (!string.IsNullOrEmpty(email.primary.ToString()))
                             {
@@ -1073,16 +1073,16 @@ namespace PWSyncEntity
                     int counter = 0;
                     foreach (var address in addresses)
                     {
-                        if (counter > 0)
-                        {
-                            stringBuilder.AppendLine(",");
-                        }
                         // An address qualifies when any of these six fields is non-empty.
                         // countryCode, formatted, extendedAddress, customType or type on their own
                         // do not qualify.
                         if (!string.IsNullOrEmpty(address.streetAddress) || !string.IsNullOrEmpty(address.country) || !string.IsNullOrEmpty(address.region)
                             || !string.IsNullOrEmpty(address.locality) || !string.IsNullOrEmpty(address.poBox) || !string.IsNullOrEmpty(address.postalCode))
                         {
+                            if (counter > 0)
+                            {
+                                stringBuilder.AppendLine(",");
+                            }
                             stringBuilder.Append("{");
                             if (!string.IsNullOrEmpty(address.country))
                             {
@@ -1149,14 +1149,14 @@ namespace PWSyncEntity
                     int counter = 0;
                     foreach (var phone in phones)
                     {
-                        if (counter > 0)
-                        {
-                            stringBuilder.AppendLine(",");
-                        }
                         // A phone is written only when it has a value. value is the closing member
                         // of the object.
                         if (!string.IsNullOrEmpty(phone.value))
                         {
+                            if (counter > 0)
+                            {
+                                stringBuilder.AppendLine(",");
+                            }
                             stringBuilder.Append("{");
                             if (!string.IsNullOrEmpty(phone.primary.ToString()))
                             {
@@ -1185,14 +1185,14 @@ namespace PWSyncEntity
                     int counter = 0;
                     foreach (var externalId in externalIds)
                     {
-                        if (counter > 0)
-                        {
-                            stringBuilder.AppendLine(",");
-                        }
                         // An external ID is written only when it has a value, which closes the
                         // object.
                         if (!string.IsNullOrEmpty(externalId.value))
                         {
+                            if (counter > 0)
+                            {
+                                stringBuilder.AppendLine(",");
+                            }
                             stringBuilder.Append("{");
                             if (!string.IsNullOrEmpty(externalId.customType))
                             {
@@ -1217,14 +1217,14 @@ namespace PWSyncEntity
                     int counter = 0;
                     foreach (var im in ims)
                     {
-                        if (counter > 0)
-                        {
-                            stringBuilder.AppendLine(",");
-                        }
                         // An IM entry is written only when im is non-empty, and im closes the
                         // object.
                         if (!string.IsNullOrEmpty(im.im))
                         {
+                            if (counter > 0)
+                            {
+                                stringBuilder.AppendLine(",");
+                            }
                             stringBuilder.Append("{");
                             if (!string.IsNullOrEmpty(im.customProtocol))
                             {
@@ -1261,14 +1261,14 @@ namespace PWSyncEntity
                     int counter = 0;
                     foreach (var organization in organizations)
                     {
-                        if (counter > 0)
-                        {
-                            stringBuilder.AppendLine(",");
-                        }
                         // An organization is written only when it has a name, and name closes the
                         // object.
                         if (!string.IsNullOrEmpty(organization.name))
                         {
+                            if (counter > 0)
+                            {
+                                stringBuilder.AppendLine(",");
+                            }
                             stringBuilder.Append("{");
                             if (!string.IsNullOrEmpty(organization.costCenter))
                             {
@@ -1325,13 +1325,13 @@ namespace PWSyncEntity
                     int counter = 0;
                     foreach (var relation in relations)
                     {
-                        if (counter > 0)
-                        {
-                            stringBuilder.AppendLine(",");
-                        }
                         // A relation is written only when it has a value, which closes the object.
                         if (!string.IsNullOrEmpty(relation.value))
                         {
+                            if (counter > 0)
+                            {
+                                stringBuilder.AppendLine(",");
+                            }
                             stringBuilder.Append("{");
                             if (!string.IsNullOrEmpty(relation.customType))
                             {

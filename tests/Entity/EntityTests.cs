@@ -100,6 +100,25 @@ namespace Security.Tests
             Assert.Empty(GoogleUserStore.getGoogleUsers(google));
         }
 
+        // An entry of a list left out for want of its value leaves no comma behind in the body.
+        [Fact]
+        public void GoogleUserWithEmptyListEntriesIsCreated()
+        {
+            string domain = Unique("lists") + ".example";
+            PWSyncGoogle google = new PWSyncGoogleStore().getPWSyncGoogle(WriteGoogleEntry(domain));
+            GoogleUser user = NewUser("erna@" + domain);
+            user.emails = new List<Email> { new Email { address = "erna@other.example" }, new Email(), new Email { address = "erna@third.example" } };
+            user.addresses = new List<Address> { new Address { locality = "Bonn" }, new Address() };
+            user.phones = new List<Phone> { new Phone { value = "+49 228 1" }, new Phone() };
+            user.externalIds = new List<ExternalId> { new ExternalId { value = "E1" }, new ExternalId() };
+            user.ims = new List<Im> { new Im { im = "erna" }, new Im() };
+            user.organizations = new List<Organization> { new Organization { name = "Org" }, new Organization() };
+            user.relations = new List<Relation> { new Relation { value = "Otto" }, new Relation() };
+            GoogleUser created = GoogleUserStore.createGoogleUser(google, user);
+            Assert.Equal(2, created.emails.Count);
+            Assert.Single(created.relations);
+        }
+
         // The listing asks for 500 users a page and follows nextPageToken.
         [Fact]
         public void GoogleUsersAreListedAcrossPages()
