@@ -35,13 +35,9 @@ namespace PWSyncEntity {
                         {
                             googleUsers.AddRange(ogoogleUsers.users);
                         }
-                        // On the last page the token is left as it was, so
-                        // oPWSyncGoogle.nextPageToken still holds the previous page's token after
-                        // the call; a second call on the same object starts from that page, not
-                        // the first.
-                        if (!String.IsNullOrEmpty(ogoogleUsers.nextPageToken)){
-                            oPWSyncGoogle.nextPageToken = ogoogleUsers.nextPageToken;
-                        }
+                        // The last page has no token and empties oPWSyncGoogle.nextPageToken, so
+                        // a second call on the same object starts from the first page again.
+                        oPWSyncGoogle.nextPageToken = ogoogleUsers.nextPageToken;
                     }catch(Exception ex){
                         throw ex;
                     }

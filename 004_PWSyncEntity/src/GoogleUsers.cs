@@ -35,8 +35,7 @@ namespace PWSyncEntity {
             set { _users = value; }
         }
         /// <summary>
-        /// Any parse failure is swallowed, leaving this object's properties unchanged;
-        /// nextPageToken is never copied, so a loaded object always looks like a final page.
+        /// Any parse failure is swallowed, leaving this object's properties unchanged.
         /// </summary>
         public void load(string json) {
             Stream s = null;
@@ -46,6 +45,7 @@ namespace PWSyncEntity {
                 GoogleUsers googleUsers = (GoogleUsers)serializer.ReadObject(s);
                 this.kind = googleUsers.kind;
                 this.etag = googleUsers.etag;
+                this.nextPageToken = googleUsers.nextPageToken;
                 this.users = googleUsers.users;
                 if(s != null) {
                     s.Close();
