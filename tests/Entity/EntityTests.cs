@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -64,6 +65,16 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void GoogleConnectorEntryUpdateAnswersTrue()
+        {
+            var store = new PWSyncGoogleStore();
+            PWSyncGoogle google = store.getPWSyncGoogle(WriteGoogleEntry("update.example"));
+            google.DisplayName = "Renamed";
+            Assert.True(store.updatePWSyncGoogle(google));
+            Assert.Equal("Renamed", store.getPWSyncGoogle(google.Name).DisplayName);
+        }
+
+        [Fact]
         public void GoogleUsersAreCreatedListedUpdatedAndDeleted()
         {
             string domain = Unique("crud") + ".example";
@@ -89,6 +100,25 @@ namespace Security.Tests
             Assert.Empty(GoogleUserStore.getGoogleUsers(google));
         }
 
+        // An entry of a list left out for want of its value leaves no comma behind in the body.
+        [Fact]
+        public void GoogleUserWithEmptyListEntriesIsCreated()
+        {
+            string domain = Unique("lists") + ".example";
+            PWSyncGoogle google = new PWSyncGoogleStore().getPWSyncGoogle(WriteGoogleEntry(domain));
+            GoogleUser user = NewUser("erna@" + domain);
+            user.emails = new List<Email> { new Email { address = "erna@other.example" }, new Email(), new Email { address = "erna@third.example" } };
+            user.addresses = new List<Address> { new Address { locality = "Bonn" }, new Address() };
+            user.phones = new List<Phone> { new Phone { value = "+49 228 1" }, new Phone() };
+            user.externalIds = new List<ExternalId> { new ExternalId { value = "E1" }, new ExternalId() };
+            user.ims = new List<Im> { new Im { im = "erna" }, new Im() };
+            user.organizations = new List<Organization> { new Organization { name = "Org" }, new Organization() };
+            user.relations = new List<Relation> { new Relation { value = "Otto" }, new Relation() };
+            GoogleUser created = GoogleUserStore.createGoogleUser(google, user);
+            Assert.Equal(2, created.emails.Count);
+            Assert.Single(created.relations);
+        }
+
         // The listing asks for 500 users a page and follows nextPageToken.
         [Fact]
         public void GoogleUsersAreListedAcrossPages()
@@ -99,6 +129,22 @@ namespace Security.Tests
                 GoogleUserStore.createGoogleUser(google, NewUser(string.Format("u{0:000}@{1}", i, domain)));
             var users = GoogleUserStore.getGoogleUsers(google);
             Assert.Equal(502, users.Select(u => u.primaryEmail).Distinct().Count());
+        }
+
+        // A second listing on the same settings starts from the first page; a loaded page keeps its next-page token.
+        [Fact]
+        public void GoogleUsersAreListedAgainFromTheFirstPage()
+        {
+            string domain = Unique("again") + ".example";
+            PWSyncGoogle google = new PWSyncGoogleStore().getPWSyncGoogle(WriteGoogleEntry(domain));
+            for (int i = 0; i < 501; i++)
+                GoogleUserStore.createGoogleUser(google, NewUser(string.Format("u{0:000}@{1}", i, domain)));
+            Assert.Equal(501, GoogleUserStore.getGoogleUsers(google).Count);
+            Assert.Equal(501, GoogleUserStore.getGoogleUsers(google).Count);
+            var page = new GoogleUsers();
+            page.load(GoogleUserStore.getGoogleUsersRaw(google));
+            Assert.Equal(500, page.users.Count);
+            Assert.False(string.IsNullOrEmpty(page.nextPageToken));
         }
 
         // A refused token is replaced by a new one, which is stored in the connector entry.
