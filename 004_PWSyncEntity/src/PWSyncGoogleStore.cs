@@ -34,8 +34,21 @@ namespace PWSyncEntity
 
         public PWSyncGoogle enablePWSyncGoogle(PWSyncGoogle oPWSyncGoogle)
         {
+            bool isExisting = false;
             try
             {
+                // An entry already at Key was not made by this call, so a failed create leaves it.
+                try
+                {
+                    DirectoryEntry entry = ADSIHandle.GetOneObject(oPWSyncGoogle.GetHashSet()["Key"].ToString(), LdapUserName, LdapPassword);
+                    entry.RefreshCache();
+                    entry.Close();
+                    isExisting = true;
+                }
+                catch
+                {
+                }
+
                 ADSISystem.CreateServiceEntry(ServiceEntryPath, oPWSyncGoogle.Name, oPWSyncGoogle.GetHashSet(), LdapUserName, LdapPassword);
             }
             catch (Exception ex)
@@ -44,7 +57,8 @@ namespace PWSyncEntity
                 {
                     // Rollback of a partly created entry uses the "Key" parameter; any failure
                     // here is swallowed so the original creation error is the one reported.
-                    this.disablePWSyncGoogle(oPWSyncGoogle.GetHashSet()["Key"].ToString());
+                    if (!isExisting)
+                        this.disablePWSyncGoogle(oPWSyncGoogle.GetHashSet()["Key"].ToString());
                 }
                 catch
                 {

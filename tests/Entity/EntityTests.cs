@@ -72,6 +72,8 @@ namespace Security.Tests
             google.DisplayName = "Renamed";
             Assert.True(store.updatePWSyncGoogle(google));
             Assert.Equal("Renamed", store.getPWSyncGoogle(google.Name).DisplayName);
+            Assert.ThrowsAny<Exception>(() => store.enablePWSyncGoogle(google));
+            Assert.Equal("Renamed", store.getPWSyncGoogle(google.Name).DisplayName);
         }
 
         [Fact]
