@@ -131,18 +131,8 @@ namespace Security.Tests
                 GoogleUserStore.createGoogleUser(google, NewUser(string.Format("u{0:000}@{1}", i, domain)));
             var users = GoogleUserStore.getGoogleUsers(google);
             Assert.Equal(502, users.Select(u => u.primaryEmail).Distinct().Count());
-        }
-
-        // A second listing on the same settings starts from the first page; a loaded page keeps its next-page token.
-        [Fact]
-        public void GoogleUsersAreListedAgainFromTheFirstPage()
-        {
-            string domain = Unique("again") + ".example";
-            PWSyncGoogle google = new PWSyncGoogleStore().getPWSyncGoogle(WriteGoogleEntry(domain));
-            for (int i = 0; i < 501; i++)
-                GoogleUserStore.createGoogleUser(google, NewUser(string.Format("u{0:000}@{1}", i, domain)));
-            Assert.Equal(501, GoogleUserStore.getGoogleUsers(google).Count);
-            Assert.Equal(501, GoogleUserStore.getGoogleUsers(google).Count);
+            // A second listing on the same settings starts from the first page; a loaded page keeps its next-page token.
+            Assert.Equal(502, GoogleUserStore.getGoogleUsers(google).Count);
             var page = new GoogleUsers();
             page.load(GoogleUserStore.getGoogleUsersRaw(google));
             Assert.Equal(500, page.users.Count);
