@@ -257,10 +257,12 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void RdbmsUpdateSetsTheMappedColumn()
+        public void RdbmsUpdateSetsTheMappedColumnButNotAnExcludedOne()
         {
             Assert.Equal("<loginUser login=\"bob\" updateddt=\"\" />", F.updateRDBMSMappedUser("bob", T, Upn, Req("bob", "")));
             Assert.Equal("bob@new", Sql("select mail from pwsync.facade_t where login='bob'"));
+            Assert.Contains("Excluded user", Assert.ThrowsAny<Exception>(() => F.updateRDBMSMappedUser("admin", T, Upn, Req("admin", ""))).Message);
+            Assert.Equal("admin@old", Sql("select mail from pwsync.facade_t where login='admin'"));
         }
 
         [Fact]

@@ -489,8 +489,9 @@ namespace PWSyncFacadeWindowsService
           }
           myReader.Close();
         }
-        catch
+        catch (Exception ex)
         {
+          throw ex;
         }
         // Only exactly one matching, non-excluded row allows the update. Zero rows and more than
         // one row both throw, each with its own error code prefix.
