@@ -265,6 +265,22 @@ namespace Security.Tests
             Assert.Equal("admin@old", Sql("select mail from pwsync.facade_t where login='admin'"));
         }
 
+        // The log of an update names a password attribute of the request but not its value.
+        [Fact]
+        public void RdbmsUpdateLogsNoPassword()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), T + "log");
+            XmlDocument req = Req("bob", "");
+            req.SelectSingleNode("//UserAttributes").AppendChild(req.CreateElement("password")).InnerText = "Pw-" + T;
+            using (ServiceRun.Setting("SOFTWARE\\FenleRo\\Log", "LogPath", dir))
+            using (ServiceRun.Setting("SOFTWARE\\FenleRo\\Log", "LogType", "File"))
+                F.updateRDBMSMappedUser("bob", T, Upn, req);
+            string log = string.Concat(Directory.GetFiles(dir).Select(File.ReadAllText));
+            Directory.Delete(dir, true);
+            Assert.Contains("NodeName: password", log);
+            Assert.DoesNotContain("Pw-" + T, log);
+        }
+
         [Fact]
         public void RdbmsDeleteRemovesTheRowButNotAnExcludedOne()
         {

@@ -517,7 +517,7 @@ namespace PWSyncFacadeWindowsService
               string strNodeName = oChildNode.Name;
               string strValue = HttpUtility.HtmlDecode(oChildNode.InnerText.Trim());
               oHTUserDetails.Add(strNodeName.ToLower(), strValue);
-              LogHandler.WriteToEventLog(string.Format("[Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}. Attribute is [{4}].", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strValue, strNodeName), string.Empty);
+              LogHandler.WriteToEventLog(string.Format("[Processable]Getting data for {0} the User id: {1}  with NodeName: {2}, value: {3}. Attribute is [{4}].", oXmlDoc.SelectSingleNode("//ObjectId").InnerText, UserName, oChildNode.Name, strNodeName.ToLower() == "password" ? "{sync:password}" : strValue, strNodeName), string.Empty);
             }
             string strObjectID = oXmlDoc.SelectSingleNode("//ObjectId").InnerText;
 
