@@ -105,6 +105,19 @@ namespace Security.Tests
             Assert.Null(Read("CN=c3," + Ou, "cn"));
         }
 
+        // a taken account name of 19 characters: its first 15 and 4 new characters, on create and on the automatic create of an update
+        [Fact]
+        public void DoWorkCreate_RenamesATakenAccountNameOf19Characters()
+        {
+            string name = "s" + T + "zzzzzzzz";
+            Add("user", "taken", "sAMAccountName", name);
+            Assert.Equal("API: Create user CN=n1," + Ou + ".", Work("BI.CCU.Create", "id-n1", "<sAMAccountName>" + name + "</sAMAccountName><cn>n1</cn><displayName>K-n1</displayName>"));
+            Modes("AUTO");
+            Assert.Equal("API: Create user.", Work("BI.CCU.Update", "id-n2", "<Source>hr</Source><CCU-Mode>AUTO</CCU-Mode><sAMAccountName>" + name + "</sAMAccountName><cn>n2</cn>"));
+            foreach (string n in new[] { "n1", "n2" })
+                Assert.Matches("^" + name.Substring(0, 15) + "[0-9a-f]{4}$", Read("CN=" + n + "," + Ou, "sAMAccountName"));
+        }
+
         [Fact]
         public void DoWorkLink_SetsTheIdOnTwoUsersAndRefusesAProtectedAccount()
         {
@@ -169,6 +182,16 @@ namespace Security.Tests
             Modes("-");
             Assert.Equal("This method can not be handled because of disallowd", GroupWork("Group", "id-g3", "", "<AccountStatus>gs3" + T + "</AccountStatus><Description>g3</Description>"));
             Assert.Null(Read("CN=g3," + Ou, "cn"));
+        }
+
+        // a taken AccountStatus of 19 characters: its first 15 and 4 new characters
+        [Fact]
+        public void DoGroupWorkGroup_RenamesATakenIdOf19Characters()
+        {
+            string id = "s" + T + "zzzzzzzz";
+            Add("group", "taken", "AccountStatus", id);
+            GroupWork("Group", "id-gn", "", "<AccountStatus>" + id + "</AccountStatus><Description>gn</Description>");
+            Assert.Matches("^" + id.Substring(0, 15) + "[0-9a-f]{4}$", Read("CN=gn," + Ou, "AccountStatus"));
         }
 
         [Fact]

@@ -386,7 +386,7 @@ namespace PWSyncFacadeWindowsService
                             }
                             if (accountName == newAccountName)
                             {
-                                if (newAccountName.Length > 19)
+                                if (newAccountName.Length > 15)
                                     newAccountName = newAccountName.Substring(0, 15);
                                 newAccountName = string.Format("{0}{1}", newAccountName, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
                                 LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use, changed to {3} ({4})", obType, htCCUUserAttr["cn"].ToString(), accountName, newAccountName, strSearchFilter), "Information");
@@ -400,7 +400,7 @@ namespace PWSyncFacadeWindowsService
                                 if (domainUser.Count > 0)
                                 {
                                     LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
-                                    if (newAccountName.Length > 19)
+                                    if (newAccountName.Length > 15)
                                         newAccountName = newAccountName.Substring(0, 15);
                                     newAccountName = string.Format("{0}{1}", newAccountName, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
                                     LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name changed to {2}", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
@@ -640,7 +640,7 @@ namespace PWSyncFacadeWindowsService
                                     LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Found AD Object with value {2}", obType, htCCUUserAttr["cn"].ToString(), accountName), "Information");
                                     if (accountName == newAccountName)
                                     {
-                                        if (newAccountName.Length > 19)
+                                        if (newAccountName.Length > 15)
                                             newAccountName = newAccountName.Substring(0, 15);
                                         newAccountName = string.Format("{0}{1}", newAccountName, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
                                         LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use, changed to {3} ({4})", obType, htCCUUserAttr["cn"].ToString(), accountName, newAccountName, strSearchFilter), "Information");
@@ -654,7 +654,7 @@ namespace PWSyncFacadeWindowsService
                                         if (domainUser.Count > 0)
                                         {
                                             LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name {2} is in use", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");
-                                            if (newAccountName.Length > 19)
+                                            if (newAccountName.Length > 15)
                                                 newAccountName = newAccountName.Substring(0, 15);
                                             newAccountName = string.Format("{0}{1}", newAccountName, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
                                             LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Account name changed to {2}", obType, htCCUUserAttr["cn"].ToString(), newAccountName), "Information");

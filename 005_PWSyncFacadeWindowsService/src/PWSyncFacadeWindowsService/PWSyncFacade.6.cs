@@ -196,7 +196,7 @@ namespace PWSyncFacadeWindowsService
                                 //************* 下記の１文を設定すると同一の値の問題が無くなる
                                 if (strPid == strReID)
                                 {
-                                    if (strReID.Length > 19) { strReID = strReID.Substring(0, 15); }
+                                    if (strReID.Length > 15) { strReID = strReID.Substring(0, 15); }
                                     strReID = string.Format("{0}{1}", strReID, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
                                     LogHandler.WriteToEventLog(string.Format("[Migrating]{3}:target ID={1}, source PID={2}, PEX.Attribute['objectGUID'].Contact.UniqueID={0}", strDomainType, ht_Users["Description"].ToString(), ht_Users["AccountStatus"].ToString(), strReID, ObjDN), "Migration");
                                     ht_Users["AccountStatus"] = strReID;
@@ -210,7 +210,7 @@ namespace PWSyncFacadeWindowsService
                                     if (htDupUser.Count > 0)
                                     {
                                         LogHandler.WriteToEventLog(string.Format("[Retry Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
-                                        if (strReID.Length > 19) { strReID = strReID.Substring(0, 15); }
+                                        if (strReID.Length > 15) { strReID = strReID.Substring(0, 15); }
                                         strReID = string.Format("{0}{1}", strReID, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
                                         LogHandler.WriteToEventLog(string.Format("[Retry Migrating]{0}:target ID={1}, PEX.Attribute['objectGUID'].Contact.UniqueID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
                                         ht_Users["AccountStatus"] = strReID;
@@ -453,7 +453,7 @@ namespace PWSyncFacadeWindowsService
                                         //************* 下記の１文を設定すると同一の値の問題が無くなる
                                         if (strPid == strReID)
                                         {
-                                            if (strReID.Length > 19) { strReID = strReID.Substring(0, 15); }
+                                            if (strReID.Length > 15) { strReID = strReID.Substring(0, 15); }
                                             strReID = string.Format("{0}{1}", strReID, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
                                             LogHandler.WriteToEventLog(string.Format("[Migrating]{3}:target ID={1}, source PID={2}, PEX.Attribute['objectGUID'].Contact.UniqueID={0}", _DB.SelectSingleNode("Settings/Migration/Direction").InnerText, ht_Users["Description"].ToString(), strPid, strReID, ObjDN), "Migration");
                                             ht_Users["AccountStatus"] = strReID;
@@ -467,7 +467,7 @@ namespace PWSyncFacadeWindowsService
                                             if (htDupUser.Count > 0)
                                             {
                                                 LogHandler.WriteToEventLog(string.Format("[Retry Migrating] duplicate SID={0},target ID={1},srouce PID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
-                                                if (strReID.Length > 19) { strReID = strReID.Substring(0, 15); }
+                                                if (strReID.Length > 15) { strReID = strReID.Substring(0, 15); }
                                                 strReID = string.Format("{0}{1}", strReID, Guid.NewGuid().ToString("N").Substring(0, 19)).Substring(0, 19);
                                                 LogHandler.WriteToEventLog(string.Format("[Retry Migrating]{0}:target ID={1}, PEX.Attribute['objectGUID'].Contact.UniqueID={2}", strDomainType, ht_Users["Description"].ToString(), strReID), "Migration");
                                                 ht_Users["AccountStatus"] = strReID;
