@@ -157,6 +157,7 @@ namespace Security.Tests
             Assert.Equal("user1;user1@" + fx.T + ".local;;0", Mapped(facade.GetMappedUser, "K-0001", AdRequest));
             Assert.Equal("user2;user2@" + fx.T + ".local;;0", Mapped(facade.GetMappedUser, "K-0002", AdRequest));
             Assert.Equal("", Mapped(facade.GetMappedUser, "K-9999", "<Target><Type>NOAD</Type></Target>"));
+            Assert.Equal("user1;user1@" + fx.T + ".local", Mapped(facade.GetMappedUser, "K-0001", "PWSYNC"));   // a plain domain name
         }
 
         [Fact]

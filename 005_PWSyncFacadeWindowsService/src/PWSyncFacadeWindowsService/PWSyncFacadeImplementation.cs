@@ -287,7 +287,8 @@ namespace PWSyncFacadeWindowsService
 				}
 
 				XmlDocument XDoc = new XmlDocument();
-				XDoc.LoadXml(strDomain);
+				// a plain domain name is no XML and names no target type: the directory lookup below answers it
+				XDoc.LoadXml(strDomain.TrimStart().StartsWith("<") ? strDomain : "<Target><Type /></Target>");
 
 				if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "openLDAPV3")
 				{
