@@ -79,12 +79,12 @@ namespace PWSyncFacadeWindowsService
 					Hashtable strTargetValues = new Hashtable();
 					strTargetValues = (Hashtable)htTargetConfiguration[strTargetKeys];
 
-					strTargetAPIVersion = (strTargetValues[dsiCommon.ATTR_UNIVERSALID].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_UNIVERSALID].ToString());
+					strTargetAPIVersion = (strTargetValues[dsiCommon.ATTR_UNIVERSALID] == null ? String.Empty : strTargetValues[dsiCommon.ATTR_UNIVERSALID].ToString());
 					strTargetReleaseVersion = (strTargetValues[dsiCommon.ATTR_VERSION].ToString());
-					targetOU = (strTargetValues[dsiCommon.ATTR_REVISION].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_REVISION].ToString());
-					strADAttribute = (strTargetValues[dsiCommon.ATTR_SCHEMA_VERSION].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_SCHEMA_VERSION].ToString());
-					strTargetAttribute = (strTargetValues["aXTM1300003000intParticipationStatus"].ToString() == null ? String.Empty : strTargetValues["aXTM1300003000intParticipationStatus"].ToString());
-					strTargetType = (strTargetValues[dsiCommon.ATTR_TARGET_TYPE].ToString() == null ? String.Empty : strTargetValues[dsiCommon.ATTR_TARGET_TYPE].ToString());
+					targetOU = (strTargetValues[dsiCommon.ATTR_REVISION] == null ? String.Empty : strTargetValues[dsiCommon.ATTR_REVISION].ToString());
+					strADAttribute = (strTargetValues[dsiCommon.ATTR_SCHEMA_VERSION] == null ? String.Empty : strTargetValues[dsiCommon.ATTR_SCHEMA_VERSION].ToString());
+					strTargetAttribute = (strTargetValues["aXTM1300003000intParticipationStatus"] == null ? String.Empty : strTargetValues["aXTM1300003000intParticipationStatus"].ToString());
+					strTargetType = (strTargetValues[dsiCommon.ATTR_TARGET_TYPE] == null ? String.Empty : strTargetValues[dsiCommon.ATTR_TARGET_TYPE].ToString());
 
 					strLogBuilder.AppendLine(string.Format("strTargetAPIVersion {1}:{0}", strTargetAPIVersion, strTargetKeys));
 					strLogBuilder.AppendLine(string.Format("strTargetReleaseVersion {1}:{0}", strTargetReleaseVersion, strTargetKeys));
