@@ -36,14 +36,7 @@ namespace PWSyncEntity
             try
             {
                 // An entry already at Key was not made by this call, so a failed create leaves it.
-                try
-                {
-                    DirectoryEntry obj = ADSIHandle.GetOneObject(oPWSyncClientConfig.GetSettings()["Key"].ToString(), LdapUserName, LdapPassword);
-                    obj.RefreshCache();
-                    obj.Close();
-                    isExisting = true;
-                }
-                catch { }
+                isExisting = ADSIHandle.Exists(oPWSyncClientConfig.GetSettings()["Key"] as string, LdapUserName, LdapPassword);
 
                 // The entry, CN=<Name> in the server's container, also carries cn=<ServerID>, which the list searches.
                 Hashtable oAtts = new Hashtable(oPWSyncClientConfig.GetSettings());

@@ -38,16 +38,7 @@ namespace PWSyncEntity
             try
             {
                 // An entry already at Key was not made by this call, so a failed create leaves it.
-                try
-                {
-                    DirectoryEntry entry = ADSIHandle.GetOneObject(oPWSyncGoogle.GetHashSet()["Key"].ToString(), LdapUserName, LdapPassword);
-                    entry.RefreshCache();
-                    entry.Close();
-                    isExisting = true;
-                }
-                catch
-                {
-                }
+                isExisting = ADSIHandle.Exists(oPWSyncGoogle.GetHashSet()["Key"] as string, LdapUserName, LdapPassword);
 
                 ADSISystem.CreateServiceEntry(ServiceEntryPath, oPWSyncGoogle.Name, oPWSyncGoogle.GetHashSet(), LdapUserName, LdapPassword);
             }

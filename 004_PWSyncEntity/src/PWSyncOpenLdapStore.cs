@@ -63,14 +63,7 @@ namespace PWSyncEntity
             try
             {
                 // An entry already at msDS-PhotoLocation was not made by this call.
-                try
-                {
-                    DirectoryEntry entry = ADSIHandle.GetOneObject(oPWSyncOpenLdap.Attributes()["msDS-PhotoLocation"].ToString(), this.LdapUserName, this.LdapPassword);
-                    entry.RefreshCache();
-                    entry.Close();
-                    isExisting = true;
-                }
-                catch { }
+                isExisting = ADSIHandle.Exists(oPWSyncOpenLdap.Attributes()["msDS-PhotoLocation"] as string, this.LdapUserName, this.LdapPassword);
 
                 // The administrator credentials set through LdapUserName and LdapPassword are
                 // passed on every directory call; nothing here checks that they were set first.

@@ -34,14 +34,7 @@ namespace PWSyncEntity
             try
             {
                 // An entry already at Key was not made by this call, so a failed create leaves it.
-                try
-                {
-                    DirectoryEntry entry = ADSIHandle.GetOneObject(oPWSyncRDBMS.b64Property["Key"].ToString(), LdapUserName, LdapPassword);
-                    entry.RefreshCache();
-                    entry.Close();
-                    isExisting = true;
-                }
-                catch { }
+                isExisting = ADSIHandle.Exists(oPWSyncRDBMS.b64Property["Key"] as string, LdapUserName, LdapPassword);
 
                 ADSISystem.CreateServiceEntry(this._containerPath, oPWSyncRDBMS.Name, oPWSyncRDBMS.b64Property, LdapUserName, LdapPassword);
             }

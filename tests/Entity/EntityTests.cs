@@ -276,13 +276,14 @@ namespace Security.Tests
         public void OpenLdapConnectorKeepsItsPasswordAndItsEntry()
         {
             string name = Unique("openldap");
+            string dn = string.Format("CN={0},CN=SharePoint Data Store Connector,CN=Services,CN=Configuration,{1}", name, NC);
             var store = new PWSyncOpenLdapStore();
             var ol = new PWSyncOpenLdap();
             ol.Name = name;
-            ol.Key = string.Format("CN={0},CN=SharePoint Data Store Connector,CN=Services,CN=Configuration,{1}", name, NC);
+            ol.Key = dn;
             ol.ServerPW = "Target!pw";
             store.enablePWSyncOpenLdap(ol);
-            made.Add(string.Format("CN={0},CN=SharePoint Data Store Connector,CN=Services,CN=Configuration,{1}", name, NC));
+            made.Add(dn);
 
             PWSyncOpenLdap read = store.getPWSyncOpenLdap(name);
             read.ServerPath = "LDAP://localhost:1389/dc=target,dc=local";

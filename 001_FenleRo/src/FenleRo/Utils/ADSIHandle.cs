@@ -191,6 +191,24 @@ namespace FenleRo.Utils
         }
 
         /// <summary>
+        /// Whether an entry is at Path (as GetOneObject takes it); a Path that names none, or no Path, gives false.
+        /// </summary>
+        public static bool Exists(string Path, string LdapUserName, string LdapPassword)
+        {
+            try
+            {
+                DirectoryEntry de = GetOneObject(Path, LdapUserName, LdapPassword);
+                de.RefreshCache();
+                de.Close();
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// The first object under SearchRoot (default naming context when empty) that Filter finds,
         /// or null.
         /// </summary>
