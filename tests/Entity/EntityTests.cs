@@ -259,37 +259,21 @@ namespace Security.Tests
             ol.SSHAsaltSize = 8;
             ol.Error = true;
             ol.SSL = true;
+            ol.ServerPW = "Target!pw";
             store.enablePWSyncOpenLdap(ol);
 
             PWSyncOpenLdap read = store.getPWSyncOpenLdap(name);
             Assert.Equal("LDAP://localhost:389/ou=people,dc=hr,dc=local", read.ServerPath);
             Assert.Equal(8, read.SSHAsaltSize);
             Assert.True(read.Error && read.SSL && !read.Success);
-            Assert.ThrowsAny<Exception>(() => store.updatePWSyncOpenLdap(read));
-            Assert.True(store.disablePWSyncOpenLdap(read.Key));
-            Assert.ThrowsAny<Exception>(() => store.getPWSyncOpenLdap(name));
-        }
-
-        // A read connector keeps its server password when another server setting changes, and enabling it
-        // again fails without removing the entry that was there.
-        [Fact]
-        public void OpenLdapConnectorKeepsItsPasswordAndItsEntry()
-        {
-            string name = Unique("openldap");
-            string dn = string.Format("CN={0},CN=SharePoint Data Store Connector,CN=Services,CN=Configuration,{1}", name, NC);
-            var store = new PWSyncOpenLdapStore();
-            var ol = new PWSyncOpenLdap();
-            ol.Name = name;
-            ol.Key = dn;
-            ol.ServerPW = "Target!pw";
-            store.enablePWSyncOpenLdap(ol);
-            made.Add(dn);
-
-            PWSyncOpenLdap read = store.getPWSyncOpenLdap(name);
+            // the server password stays when another server setting changes; enabling again fails and leaves the entry
             read.ServerPath = "LDAP://localhost:1389/dc=target,dc=local";
             Assert.Equal("Target!pw", read.ServerPW);
             Assert.ThrowsAny<Exception>(() => store.enablePWSyncOpenLdap(ol));
             Assert.Equal(name, store.getPWSyncOpenLdap(name).Name);
+            Assert.ThrowsAny<Exception>(() => store.updatePWSyncOpenLdap(read));
+            Assert.True(store.disablePWSyncOpenLdap(read.Key));
+            Assert.ThrowsAny<Exception>(() => store.getPWSyncOpenLdap(name));
         }
 
         // The server's container (made here) with a client config for each name, as createPWSyncClientConfig makes them.
