@@ -86,15 +86,10 @@ public sealed class DirectoryTreeView : UserControl
                             }
                         }
                     }
-
-                    SetSearchPath(deRoot.Properties["distinguishedName"].Value.ToString());
-                    
                 }
             }
-            else if (e.Node.Tag != null)
-            {
-                SetSearchPath(((DirectoryEntry)e.Node.Tag).Properties["distinguishedName"].Value.ToString());
-            }
+            // Every selected node sets the search path, also one whose children were listed before.
+            SetSearchPath(((DirectoryEntry)e.Node.Tag).Properties["distinguishedName"].Value.ToString());
         });
         // 
         // ADTreeControl
