@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using RegistryValueOptions = Microsoft.Win32.RegistryValueOptions;
 
 namespace FenleRo.Utils
 {

@@ -1,6 +1,7 @@
 using System;
 
 using FenleRo.Utils;
+using RegistryValueOptions = Microsoft.Win32.RegistryValueOptions;
 
 namespace FenleRo.Utils
 {

@@ -1,4 +1,5 @@
 using System;
+using RegistryValueOptions = Microsoft.Win32.RegistryValueOptions;
 
 namespace FenleRo.Utils
 {
@@ -62,7 +63,7 @@ namespace FenleRo.Utils
 
         public object GetValue(RegistryKey registryKey, string name, object defaultValue, RegistryValueOptions options)
         {
-            return Native(registryKey).GetValue(name, defaultValue, (Microsoft.Win32.RegistryValueOptions)options);
+            return Native(registryKey).GetValue(name, defaultValue, options);
         }
 
         public void SetValue(RegistryKey registryKey, string name, object value)
