@@ -36,15 +36,15 @@ namespace FenleRo.Utils
                 // The service name becomes the first path component. The rest of the path is built
                 // from the naming context, so the same service name maps to a different container
                 // in each domain.
-                String sLdapPass = String.Format("LDAP://cn={0},cn=services,cn=configuration,{1}", ServiceName, strDN);
+                String sLdapPath = String.Format("LDAP://cn={0},cn=services,cn=configuration,{1}", ServiceName, strDN);
                 // A null or empty user name means the entry binds with the current process
                 // identity, and the password is ignored.
                 if (!(String.IsNullOrEmpty(LdapUserName)))
                 {
-                    deService = ADSIHandle.GetOneObject(sLdapPass, LdapUserName, LdapPassword);
+                    deService = ADSIHandle.GetOneObject(sLdapPath, LdapUserName, LdapPassword);
                 }
                 else {
-                    deService = ADSIHandle.GetOneObject(sLdapPass);
+                    deService = ADSIHandle.GetOneObject(sLdapPath);
                 }
                 // DirectoryEntry binds lazily, so reading Properties forces the bind. Any
                 // exception here is taken to mean the container is missing, and it is then
@@ -102,8 +102,8 @@ namespace FenleRo.Utils
             {
                 strDN = ADSIHandle.GetDefaultNamingContext(null, null);
 
-                String sLdapPass = String.Format("LDAP://cn={0},cn=services,cn=configuration,{1}", ServiceName, strDN);
-                isDeleted = ADSIHandle.DeleteObject(sLdapPass);
+                String sLdapPath = String.Format("LDAP://cn={0},cn=services,cn=configuration,{1}", ServiceName, strDN);
+                isDeleted = ADSIHandle.DeleteObject(sLdapPath);
             }
             catch (Exception ex) {
                 throw ex;
