@@ -502,14 +502,14 @@ namespace FenleRo.Utils
         /// </summary>
         public static bool UpdateServiceEntry(string DN, Hashtable oAtts)
         {
-            bool isRZ = false;
+            bool isUpdated = false;
             DirectoryEntry deDN = null;
             try
             {
                 deDN = ADSIHandle.SetObject(DN, oAtts);
                 // The result is true only when SetObject returned without throwing. Failures
                 // surface as exceptions, not as false.
-                isRZ = true;
+                isUpdated = true;
             }
             catch (Exception ex) {
                 throw ex;
@@ -521,7 +521,7 @@ namespace FenleRo.Utils
                     deDN.Dispose();
                 }
             }
-            return isRZ;
+            return isUpdated;
         }
     }
 }
