@@ -430,7 +430,6 @@ namespace FenleRo.Utils
             {
                 // Only the entry that CreateObject returns is handed back. The caller owns it and
                 // should close it.
-                DirectoryEntry deDN = new DirectoryEntry();
                 deService = CheckServiceDN(ServiceName, LdapUserName, LdapPassword);
                 // GetServiceEntries lists an entry by its ipServiceName: one not given is the entry's name.
                 if (oAtts["ipServiceName"] == null) oAtts["ipServiceName"] = ServiceEntryName;
@@ -466,7 +465,6 @@ namespace FenleRo.Utils
         }
 
         public static DirectoryEntry UpdateServiceEntry(string ServiceName, String ServiceEntryName, Hashtable oAtts) {
-            DirectoryEntry deDN = new DirectoryEntry();
             DirectoryEntry deService;
             DirectoryEntry deSE = new DirectoryEntry();
             try
