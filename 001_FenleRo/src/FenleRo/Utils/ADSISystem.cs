@@ -74,7 +74,7 @@ namespace FenleRo.Utils
         /// This builds the container's path only. It does not bind, check for the container, or
         /// create it.
         /// </summary>
-        public static String GeterviceDN(string ServiceName) {
+        public static String GetServiceDN(string ServiceName) {
             String DN = String.Empty;
             String sDefaultNamingContext = String.Empty;
 
