@@ -961,7 +961,7 @@ public sealed class Worker : IPWSyncContactCallback, IPWSyncMonitoringContactCal
                     existingDN = ((Hashtable)existingUsers[accountName.ToLower()])[StringResolver.GetString(-522226676)].ToString();
                     if (checkSamePassword == StringResolver.GetString(-522224136))
                     {
-                        if (ADSIHandle.isEabledUser(userFilter, targetPath))
+                        if (ADSIHandle.isEnabledUser(userFilter, targetPath))
                         {
                             try
                             {

@@ -428,7 +428,7 @@ namespace FenleRo.Utils
             return true;
         }
 
-        public static bool isEabledUser(string Filter, string SearchRoot)
+        public static bool isEnabledUser(string Filter, string SearchRoot)
         {
             DirectoryEntry de = FindOne(Filter, null, null, SearchRoot);
             // ADS_UF_ACCOUNTDISABLE
