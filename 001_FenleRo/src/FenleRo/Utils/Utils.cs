@@ -64,11 +64,10 @@ namespace FenleRo.Utils
 				// log. Otherwise only error entries reach the event log.
 				if (logType == sbFile)
 				{
-					string tmp = "{0} {1}";
 					DateTime now = DateTime.Now;
 					// The timestamp is added to Context here, so the event log text carries it as
 					// well as the file.
-					Context = string.Format(tmp, now.ToString(TimeFormat), Context);
+					Context = string.Format("{0} {1}", now.ToString(TimeFormat), Context);
 					FileHandler.checkDirectory(logPath, true);
 					FileHandler.SaveToFile(logPath, string.Format(FileNameFormat, src, DateTime.Now.ToString(DateFormat)), Context, false);
 
