@@ -11,7 +11,7 @@ namespace FenleRo.Utils
         // LogType value that writes entries to files as well as to the event log.
         internal const string sbFile = "File";
         // {0}: the LogPath value.
-        internal const string LogTypeValue = "{0}";
+        internal const string LogPathFormat = "{0}";
         // {0}: source, {1}: date in DateFormat.
         internal const string FileNameFormat = "{0}_{1}.log";
         internal const string DateFormat = "yyyy_MM_dd";

@@ -53,7 +53,7 @@ namespace FenleRo.Utils
 				regHandle.SubKey = logKey;
 
 				regHandle.ShowError = true;
-				string logPath = string.Format(LogTypeValue, regHandle.Read(wEventlogValue));
+				string logPath = string.Format(LogPathFormat, regHandle.Read(wEventlogValue));
 
 				string logType = regHandle.Read(LogSourceValue).Trim();
 
