@@ -6,7 +6,7 @@ namespace Security.Tests
 {
     public class ADAgentTests
     {
-        // OnStart (a.cs) creates Worker, whose names all come from StringResolver.GetString; the
+        // OnStart (MonitorService.cs) creates Worker, whose names all come from StringResolver.GetString; the
         // encrypted resource is not in the project, so the service must not start.
         [Fact]
         public void OnStartFailsAtTheFirstHiddenString()
