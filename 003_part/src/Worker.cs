@@ -516,22 +516,22 @@ public sealed class Worker : IPWSyncContactCallback, IPWSyncMonitoringContactCal
 
     public void OnEventReceived(
         string requestType,
-        string key,
-        string targetIdentity,
+        string status,
+        string message,
+        string accountName,
+        string requestId,
         string sourceXml,
-        string callbackKey,
-        string callbackURI,
-        string userSearchScope)
+        string agentIdentity)
     {
         return;
     }
 
     public void OnCustomPasswordReceived(
-        string requestType,
-        string key,
-        string targetIdentity,
+        string accountName,
+        string password,
+        string requestId,
         string sourceXml,
-        string callbackKey)
+        string agentIdentity)
     {
         return;
     }
