@@ -64,8 +64,7 @@ public sealed class MonitorService : System.ServiceProcess.ServiceBase
 			worker.StartSubscription();
 			// The flag is set before the thread starts so that Run's first check sees true.
 			running = true;
-			System.Threading.ThreadStart start = new System.Threading.ThreadStart(Run);
-			workerThread = new System.Threading.Thread(start);
+			workerThread = new System.Threading.Thread(Run);
 			workerThread.IsBackground = true;
 			workerThread.Start();
 		}
