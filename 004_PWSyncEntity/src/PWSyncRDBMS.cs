@@ -31,7 +31,7 @@ namespace PWSyncEntity
         internal virtual string[] AttributeList {
             get
             {
-                // The names of the settings kept in b64Property. Derived classes may override this.
+                // The names of the settings kept in Properties. Derived classes may override this.
                 return "name;displayName;notes;targetKeyAttribute;subtree;smtpHost;smtpPort;mailFrom;recipient;sendMail;smtpId;smtpPw;subject;initiatorAttribute;customBody;excludedUsers;rdbmsProperty;Key;userMappedAtts;groupMappedAtts;userIncludeAtts;groupIncludeAtts".Split(new char[]{';'});
             }
         }
@@ -47,7 +47,7 @@ namespace PWSyncEntity
             _property["sendMail"] = "0:0:0:0:0:0:0:0:0";
         }
 
-        internal Hashtable b64Property {
+        internal Hashtable Properties {
             get {
                 return _property;
             }
@@ -60,20 +60,20 @@ namespace PWSyncEntity
         public string Name
         {
             get {
-                return b64Property["name"].ToString();
+                return Properties["name"].ToString();
             }
             set {
-                b64Property["name"] = value;
+                Properties["name"] = value;
             }
         }
 
         public string DisplayName
         {
             get {
-                return b64Property["displayName"].ToString();
+                return Properties["displayName"].ToString();
             }
             set {
-                b64Property["displayName"] = value;
+                Properties["displayName"] = value;
             }
         }
 
@@ -81,21 +81,21 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["notes"].ToString();
+                return Properties["notes"].ToString();
             }
             set
             {
-                b64Property["notes"] = value;
+                Properties["notes"] = value;
             }
         }
 
         public string TargetKeyAttribute
         {
             get {
-                return b64Property["targetKeyAttribute"].ToString();
+                return Properties["targetKeyAttribute"].ToString();
             }
             set {
-                b64Property["targetKeyAttribute"] = value;
+                Properties["targetKeyAttribute"] = value;
             }
         }
 
@@ -103,20 +103,20 @@ namespace PWSyncEntity
         {
             get {
                 // Only "1" reads as true. Any other stored text, including "true", reads as false.
-                return b64Property["subtree"].ToString() == "1" ? true : false;
+                return Properties["subtree"].ToString() == "1" ? true : false;
             }
             set {
-                b64Property["subtree"] = value ? "1" : "0";
+                Properties["subtree"] = value ? "1" : "0";
             }
         }
 
         public string SMTPServer
         {
             get {
-                return b64Property["smtpHost"].ToString();
+                return Properties["smtpHost"].ToString();
             }
             set {
-                b64Property["smtpHost"] = value;
+                Properties["smtpHost"] = value;
             }
         }
 
@@ -125,31 +125,31 @@ namespace PWSyncEntity
             get {
                 // An empty port reads as 0. Any other non-numeric text throws FormatException. A
                 // missing key throws NullReferenceException at ToString.
-                return int.Parse(string.IsNullOrEmpty(b64Property["smtpPort"].ToString()) ? "0" : b64Property["smtpPort"].ToString());
+                return int.Parse(string.IsNullOrEmpty(Properties["smtpPort"].ToString()) ? "0" : Properties["smtpPort"].ToString());
             }
             set {
                 // The port is stored as a boxed int, which ToString reads back as its digits.
-                b64Property["smtpPort"] = value;
+                Properties["smtpPort"] = value;
             }
         }
 
         public string MailFrom
         {
             get {
-                return b64Property["mailFrom"].ToString();
+                return Properties["mailFrom"].ToString();
             }
             set {
-                b64Property["mailFrom"] = value;
+                Properties["mailFrom"] = value;
             }
         }
 
         public string Recipient
         {
             get {
-                return b64Property["recipient"].ToString();
+                return Properties["recipient"].ToString();
             }
             set {
-                b64Property["recipient"] = value;
+                Properties["recipient"] = value;
             }
         }
 
@@ -164,30 +164,30 @@ namespace PWSyncEntity
         public bool SSL
         {
             get {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[0] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[0] == "1" ? true : false;
             }
             set {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (value ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (value ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
             }
         }
 
         public bool Anonymous
         {
             get {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[1] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[1] == "1" ? true : false;
             }
             set {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (value ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (value ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
             }
         }
 
         public bool Success
         {
             get {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[2] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[2] == "1" ? true : false;
             }
             set {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (value ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (value ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
             }
         }
 
@@ -195,11 +195,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[3] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[3] == "1" ? true : false;
             }
             set
             {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (value ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (value ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
             }
         }
 
@@ -207,11 +207,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[4] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[4] == "1" ? true : false;
             }
             set
             {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (value ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (value ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
             }
         }
 
@@ -219,11 +219,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["smtpId"].ToString();
+                return Properties["smtpId"].ToString();
             }
             set
             {
-                b64Property["smtpId"] = value;
+                Properties["smtpId"] = value;
             }
         }
 
@@ -233,11 +233,11 @@ namespace PWSyncEntity
             {
                 // The value is stored encrypted and decrypted on read. The format is whatever
                 // StringUtil.Crypt produces.
-                return StringUtil.Decrypt(b64Property["smtpPw"].ToString()); 
+                return StringUtil.Decrypt(Properties["smtpPw"].ToString()); 
             }
             set
             {
-                b64Property["smtpPw"] = StringUtil.Crypt(value);
+                Properties["smtpPw"] = StringUtil.Crypt(value);
             }
         }
 
@@ -245,11 +245,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["subject"].ToString(); 
+                return Properties["subject"].ToString(); 
             }
             set
             {
-                b64Property["subject"] = value;
+                Properties["subject"] = value;
             }
         }
 
@@ -257,11 +257,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["initiatorAttribute"].ToString();
+                return Properties["initiatorAttribute"].ToString();
             }
             set
             {
-                b64Property["initiatorAttribute"] = value;
+                Properties["initiatorAttribute"] = value;
             }
         }
 
@@ -272,11 +272,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["customBody"].ToString();
+                return Properties["customBody"].ToString();
             }
             set
             {
-                b64Property["customBody"] = value;
+                Properties["customBody"] = value;
             }
         }
 
@@ -284,11 +284,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[5] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[5] == "1" ? true : false;
             }
             set
             {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (value ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (value ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
             }
         }
 
@@ -296,11 +296,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[6] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[6] == "1" ? true : false;
             }
             set
             {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (value ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (value ? "1" : "0"), (UserDelete ? "1" : "0"), (UserUpdate ? "1" : "0"));
             }
         }
 
@@ -308,11 +308,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[7] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[7] == "1" ? true : false;
             }
             set
             {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (value ? "1" : "0"), (UserUpdate ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (value ? "1" : "0"), (UserUpdate ? "1" : "0"));
             }
         }
 
@@ -320,11 +320,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["sendMail"].ToString().Split(new char[] { ':' })[8] == "1" ? true : false;
+                return Properties["sendMail"].ToString().Split(new char[] { ':' })[8] == "1" ? true : false;
             }
             set
             {
-                b64Property["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (value ? "1" : "0"));
+                Properties["sendMail"] = string.Format("{0}:{1}:{2}:{3}:{4}:{5}:{6}:{7}:{8}", (SSL ? "1" : "0"), (Anonymous ? "1" : "0"), (Success ? "1" : "0"), (Error ? "1" : "0"), (CustomBody ? "1" : "0"), (Initiator ? "1" : "0"), (UserCreate ? "1" : "0"), (UserDelete ? "1" : "0"), (value ? "1" : "0"));
             }
         }
 
@@ -337,10 +337,10 @@ namespace PWSyncEntity
         {
             get 
             {
-                return b64Property["excludedUsers"].ToString().ToLower().Split(new char[] { ';' }); 
+                return Properties["excludedUsers"].ToString().ToLower().Split(new char[] { ';' }); 
             }
             set {
-                b64Property["excludedUsers"] = string.Join(";", value).ToLower();
+                Properties["excludedUsers"] = string.Join(";", value).ToLower();
             }
         }
         #endregion
@@ -350,13 +350,13 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }),"d");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }),"d");
             }
             set
             {
                 // All fourteen fields are rewritten together, each read back through its own
                 // getter, so the field order here must match every other setter in this region.
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        value,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -379,11 +379,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return StringUtil.Decrypt(getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "a"));
+                return StringUtil.Decrypt(getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "a"));
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(value),
                                                                                        Database,
@@ -406,11 +406,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "b");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "b");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        value,
@@ -432,11 +432,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "f");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "f");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -458,11 +458,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "i");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "i");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -485,11 +485,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "y");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "y");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -515,7 +515,7 @@ namespace PWSyncEntity
                 // The stored value may carry extra ":"-separated text, and only the part before
                 // the first ":" is parsed. Empty maps to PLAIN, and the stored "SHA" maps to SHA1.
                 // Any other text makes Enum.Parse throw.
-                string EnryptionType = getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "e");
+                string EnryptionType = getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "e");
                 EnryptionType = string.IsNullOrEmpty(EnryptionType) ? "PLAIN" : EnryptionType;
                 EnryptionType = (EnryptionType == "SHA" ? "SHA1" : EnryptionType);
                 return (EncryptionType)Enum.Parse(typeof(EncryptionType), EnryptionType.Split(new char[] { ':' })[0]);
@@ -525,7 +525,7 @@ namespace PWSyncEntity
                 // SHA1 is written as "SHA" so that the getter's mapping reads it back as SHA1. The
                 // other members are stored under their enum names.
                 string PWType = value == EncryptionType.SHA1 ? "SHA" : value.ToString();
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -548,11 +548,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "s");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "s");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -575,11 +575,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "u");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "u");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -602,11 +602,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "l");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "l");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -629,11 +629,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "w");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "w");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -655,11 +655,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "n");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "n");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -682,11 +682,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "t");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "t");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -709,11 +709,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return getRDBMSProperty(b64Property["rdbmsProperty"].ToString().Split(new char[] { ';' }), "z");
+                return getRDBMSProperty(Properties["rdbmsProperty"].ToString().Split(new char[] { ';' }), "z");
             }
             set
             {
-                b64Property["rdbmsProperty"] = string.Format(rdbms_property_format,
+                Properties["rdbmsProperty"] = string.Format(rdbms_property_format,
                                                                                        DBServer,
                                                                                        StringUtil.Crypt(AdminPW),
                                                                                        Database,
@@ -743,7 +743,7 @@ namespace PWSyncEntity
 
                 try
                 {
-                    sRet = new EncryptHandle("1.2.840.113549.3.2").Encrypt(b64Property["Key"].ToString(), @"ENCRYPTION_KEY_PLACEHOLDER");
+                    sRet = new EncryptHandle("1.2.840.113549.3.2").Encrypt(Properties["Key"].ToString(), @"ENCRYPTION_KEY_PLACEHOLDER");
                 }
                 catch
                 {
@@ -754,15 +754,15 @@ namespace PWSyncEntity
             }
             set {
                 // This first assignment is overwritten by one of the two branches below.
-                b64Property["Key"] = value;
+                Properties["Key"] = value;
 
                 try
                 {
-                    b64Property["Key"] = new EncryptHandle("1.2.840.113549.3.2").Decrypt(value, @"ENCRYPTION_KEY_PLACEHOLDER");
+                    Properties["Key"] = new EncryptHandle("1.2.840.113549.3.2").Decrypt(value, @"ENCRYPTION_KEY_PLACEHOLDER");
                 }
                 catch
                 {
-                    b64Property["Key"] = value;
+                    Properties["Key"] = value;
                 }
             }
         }
@@ -771,11 +771,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["userMappedAtts"].ToString().Split(new char[] { ';' });
+                return Properties["userMappedAtts"].ToString().Split(new char[] { ';' });
             }
             set
             {
-                b64Property["userMappedAtts"] = string.Join(";", value);
+                Properties["userMappedAtts"] = string.Join(";", value);
             }
         }
 
@@ -883,11 +883,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["groupMappedAtts"].ToString().Split(new char[] { ';' });
+                return Properties["groupMappedAtts"].ToString().Split(new char[] { ';' });
             }
             set
             {
-                b64Property["groupMappedAtts"] = string.Join(";", value);
+                Properties["groupMappedAtts"] = string.Join(";", value);
             }
         }
 
@@ -895,11 +895,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["userIncludeAtts"].ToString().Split(new char[] { ';' });
+                return Properties["userIncludeAtts"].ToString().Split(new char[] { ';' });
             }
             set
             {
-                b64Property["userIncludeAtts"] = string.Join(";", value);
+                Properties["userIncludeAtts"] = string.Join(";", value);
             }
         }
 
@@ -907,11 +907,11 @@ namespace PWSyncEntity
         {
             get
             {
-                return b64Property["groupIncludeAtts"].ToString().Split(new char[] { ';' });
+                return Properties["groupIncludeAtts"].ToString().Split(new char[] { ';' });
             }
             set
             {
-                b64Property["groupIncludeAtts"] = string.Join(";", value);
+                Properties["groupIncludeAtts"] = string.Join(";", value);
             }
         }
         #endregion

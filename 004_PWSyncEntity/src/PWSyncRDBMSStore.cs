@@ -34,16 +34,16 @@ namespace PWSyncEntity
             try
             {
                 // An entry already at Key was not made by this call, so a failed create leaves it.
-                isExisting = ADSIHandle.Exists(oPWSyncRDBMS.b64Property["Key"] as string, LdapUserName, LdapPassword);
+                isExisting = ADSIHandle.Exists(oPWSyncRDBMS.Properties["Key"] as string, LdapUserName, LdapPassword);
 
-                ADSISystem.CreateServiceEntry(this._containerPath, oPWSyncRDBMS.Name, oPWSyncRDBMS.b64Property, LdapUserName, LdapPassword);
+                ADSISystem.CreateServiceEntry(this._containerPath, oPWSyncRDBMS.Name, oPWSyncRDBMS.Properties, LdapUserName, LdapPassword);
             }
             catch (Exception ex)
             {
                 try
                 {
                     if (!isExisting)
-                        disablePWSyncRDBMS(oPWSyncRDBMS.b64Property["Key"].ToString());
+                        disablePWSyncRDBMS(oPWSyncRDBMS.Properties["Key"].ToString());
                 }
                 catch
                 { }
@@ -70,7 +70,7 @@ namespace PWSyncEntity
                         oPWSyncRDBMS = new PWSyncRDBMS();
 
                         foreach (string attr in oPWSyncRDBMS.AttributeList)
-                            oPWSyncRDBMS.b64Property[attr] = hashPWSyncRDBMS[attr] == null ? string.Empty : hashPWSyncRDBMS[attr].ToString();
+                            oPWSyncRDBMS.Properties[attr] = hashPWSyncRDBMS[attr] == null ? string.Empty : hashPWSyncRDBMS[attr].ToString();
 
                         PWSyncRDBMSs.Add(oPWSyncRDBMS);
                     }
@@ -94,7 +94,7 @@ namespace PWSyncEntity
                 hashPWSyncRDBMS = ADSISystem.GetServiceEntry(this._containerPath, Name, oPWSyncRDBMS.AttributeList, LdapUserName, LdapPassword);
 
                 foreach (string attr in oPWSyncRDBMS.AttributeList)
-                    oPWSyncRDBMS.b64Property[attr] = hashPWSyncRDBMS[attr] == null ? string.Empty : hashPWSyncRDBMS[attr].ToString();
+                    oPWSyncRDBMS.Properties[attr] = hashPWSyncRDBMS[attr] == null ? string.Empty : hashPWSyncRDBMS[attr].ToString();
             }
             catch (Exception ex)
             {
@@ -109,8 +109,8 @@ namespace PWSyncEntity
             bool result = false;
             try
             {
-                string path = oPWSyncRDBMS.b64Property["Key"].ToString();
-                de = ADSIHandle.SetObject(path, oPWSyncRDBMS.b64Property, "Key;ObjectSid;cn;AllMembers;Members".Split(';'), LdapUserName, LdapPassword);
+                string path = oPWSyncRDBMS.Properties["Key"].ToString();
+                de = ADSIHandle.SetObject(path, oPWSyncRDBMS.Properties, "Key;ObjectSid;cn;AllMembers;Members".Split(';'), LdapUserName, LdapPassword);
                 de.Close();
                 result = true;
             }
@@ -128,7 +128,7 @@ namespace PWSyncEntity
             bool result = false;
             try
             {
-                string path = oPWSyncRDBMS.b64Property["Key"].ToString();
+                string path = oPWSyncRDBMS.Properties["Key"].ToString();
                 result = ADSIHandle.DeleteObject(path, this.LdapUserName, this.LdapPassword);
             }
             catch (Exception ex)
