@@ -186,7 +186,7 @@ namespace PWSyncEntity
             // setters rebuilds the whole string from the other three getters plus the new value.
             // If a part is missing, its getter returns an empty string, so after any setter runs,
             // all four parts are written back.
-            get { return dx(this["ADConfigure"].ToString().Split(';'), hash_config_default_ou); }
+            get { return GetConfigValue(this["ADConfigure"].ToString().Split(';'), hash_config_default_ou); }
             // Argument order follows the ADConfigure format: default OU, principal domain, group
             // key attribute, then the two-way flag as Y/N.
             set { this["ADConfigure"] = string.Format(hash_config_basic_format, value, this.PrincipalDomain, this.GroupTargetKeyAttribute, this.TwoWay ? "Y" : "N"); }
@@ -197,7 +197,7 @@ namespace PWSyncEntity
         /// </summary>
         public string PrincipalDomain
         {
-            get { return dx(this["ADConfigure"].ToString().Split(';'), hash_config_domain_name); }
+            get { return GetConfigValue(this["ADConfigure"].ToString().Split(';'), hash_config_domain_name); }
             set { this["ADConfigure"] = string.Format(hash_config_basic_format, this.DefaultOU, value, this.GroupTargetKeyAttribute, this.TwoWay ? "Y" : "N"); }
         }
 
@@ -206,7 +206,7 @@ namespace PWSyncEntity
         /// </summary>
         public string GroupTargetKeyAttribute
         {
-            get { return dx(this["ADConfigure"].ToString().Split(';'), hash_config_target_key_name); }
+            get { return GetConfigValue(this["ADConfigure"].ToString().Split(';'), hash_config_target_key_name); }
             set { this["ADConfigure"] = string.Format(hash_config_basic_format, this.DefaultOU, this.PrincipalDomain, value, this.TwoWay ? "Y" : "N"); }
         }
 
@@ -216,7 +216,7 @@ namespace PWSyncEntity
         public bool TwoWay
         {
             // Only "Y" counts as true. A missing part or any other value reads as false.
-            get { return dx(this["ADConfigure"].ToString().Split(';'), hash_config_twoway) == "Y"; }
+            get { return GetConfigValue(this["ADConfigure"].ToString().Split(';'), hash_config_twoway) == "Y"; }
             set { this["ADConfigure"] = string.Format(hash_config_basic_format, this.DefaultOU, this.PrincipalDomain, this.GroupTargetKeyAttribute, value ? "Y" : "N"); }
         }
 
@@ -349,7 +349,7 @@ namespace PWSyncEntity
         /// part matches, it returns an empty string, and any exception is swallowed into that empty
         /// result.
         /// </summary>
-        private string dx(string[] raw, string partkey)
+        private string GetConfigValue(string[] raw, string partkey)
         {
             string Rtn = string.Empty;
             try
