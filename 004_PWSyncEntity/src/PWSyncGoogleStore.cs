@@ -178,9 +178,9 @@ namespace PWSyncEntity
 
                 // The delete target is read back from the parameter table after setting Key, so it
                 // reflects whatever the Key property stores there.
-                string asd = gObject.GetHashSet()["Key"].ToString();
+                string path = gObject.GetHashSet()["Key"].ToString();
                 response = ADSIHandle.DeleteObject(
-                    asd,
+                    path,
                     this.LdapUserName,
                     this.LdapPassword);
             }
