@@ -119,8 +119,7 @@ namespace PWSyncEntity
 				EncryptHandle encryptHandle = new EncryptHandle("");
 				// The value is encrypted before storing; the plain password is not kept in the
 				// table.
-				string value2 = encryptHandle.Encrypt(value, "1");
-				this.settings["ServerPW"] = value2;
+				this.settings["ServerPW"] = encryptHandle.Encrypt(value, "1");
 			}
 		}
 		public string SyncScope

@@ -424,8 +424,7 @@ namespace PWSyncEntity
                     EncryptHandle handle = new EncryptHandle("ICON");
                     // The key is held decrypted in _Values and handed out encrypted. Any
                     // encryption failure returns an empty string instead of throwing.
-                    string temp = handle.Encrypt(_Values[_Key].ToString(), "<KEY_ENCRYPTION_KEY>");
-                    return temp;
+                    return handle.Encrypt(_Values[_Key].ToString(), "<KEY_ENCRYPTION_KEY>");
                 }
                 catch { return string.Empty; }
             }

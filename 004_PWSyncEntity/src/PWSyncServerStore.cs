@@ -236,7 +236,6 @@ namespace PWSyncEntity
             oPWSyncClientConfigStore.LdapPassword = this.LdapPassword;
             try
             {
-                PWSyncServerUser oPWSyncServerUser = new PWSyncServerUser();
                 PWSyncServerUser oEntityUser = getPWSyncServerUser(Key);
                 string path = oEntityUser.Properties["Key"].ToString();
                 result = ADSIHandle.DeleteObject(path, LdapUserName, LdapPassword);

@@ -29,9 +29,8 @@ namespace PWSyncEntity
             get
             {
                 char[] delimiterChars = { ';' };
-                string sender = "ObjectClass;accessGroup;objectSid;UserPrincipalName;SAMAccountName;Name;DisplayName;Notes;TargetOU;TargetKeyAttribute;SubTree;ChangePassword;Purpose";
-                string words = sender;
-                return words.Split(delimiterChars);
+                string names = "ObjectClass;accessGroup;objectSid;UserPrincipalName;SAMAccountName;Name;DisplayName;Notes;TargetOU;TargetKeyAttribute;SubTree;ChangePassword;Purpose";
+                return names.Split(delimiterChars);
             }
         }
 
