@@ -37,7 +37,7 @@ namespace PWSyncEntity{
         /// Request template as ';'-separated "name:value" pairs. The query pair keeps its own '='
         /// and '&amp;' text, with #EMAILQUERY# and #TOKEN# left for the caller to fill in.
         /// </summary>
-        internal virtual string[] split(){
+        internal virtual string[] GetRequestTemplate(){
             return "type:user;request0:users;response0:nextPageToken;userfield:primaryEmail;query:query=email-like=#EMAILQUERY#&pageToken=#TOKEN#&viewType=admin_view;".Split(';');
         }
 
