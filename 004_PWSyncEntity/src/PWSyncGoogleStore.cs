@@ -143,14 +143,14 @@ namespace PWSyncEntity
             try
             {
                 string sKey = oPWSyncGoogle.GetHashSet()["Key"].ToString();
-                Hashtable htFileParams = oPWSyncGoogle.GetHashSet();
+                Hashtable htParams = oPWSyncGoogle.GetHashSet();
                 // Split on ';' gives a one-element array here; more names can be added to the same
                 // string separated by ';'.
                 string ngparams = "SubjectType";
 
                 oDE = ADSIHandle.SetObject(
                             sKey,
-                            htFileParams,
+                            htParams,
                             ngparams.Split(new char[] { ';' }),
                             this.LdapUserName,
                             this.LdapPassword);
