@@ -143,14 +143,14 @@ namespace PWSyncEntity
             try
             {
                 string sKey = oPWSyncGoogle.GetHashSet()["Key"].ToString();
-                Hashtable htFileParams = oPWSyncGoogle.GetHashSet();
+                Hashtable htParams = oPWSyncGoogle.GetHashSet();
                 // Split on ';' gives a one-element array here; more names can be added to the same
                 // string separated by ';'.
                 string ngparams = "SubjectType";
 
                 oDE = ADSIHandle.SetObject(
                             sKey,
-                            htFileParams,
+                            htParams,
                             ngparams.Split(new char[] { ';' }),
                             this.LdapUserName,
                             this.LdapPassword);
@@ -178,9 +178,9 @@ namespace PWSyncEntity
 
                 // The delete target is read back from the parameter table after setting Key, so it
                 // reflects whatever the Key property stores there.
-                string asd = gObject.GetHashSet()["Key"].ToString();
+                string path = gObject.GetHashSet()["Key"].ToString();
                 response = ADSIHandle.DeleteObject(
-                    asd,
+                    path,
                     this.LdapUserName,
                     this.LdapPassword);
             }
