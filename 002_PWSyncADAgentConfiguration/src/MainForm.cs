@@ -1099,7 +1099,7 @@ public sealed class MainForm : Form
                     sNoPwRq = GlobalConstants.appLdapIgnoreObjGuest;
                 }
 
-                System.DirectoryServices.DirectoryEntry oConfigDir = ADSIHandle.GetDirectoryContainer((string)null, (string)null, sContainer);
+                System.DirectoryServices.DirectoryEntry oConfigDir = ADSIHandle.GetDirectoryContainer(null, null, sContainer);
                 Hashtable hFilterOutSIDValues = ADSIHandle.GetObjectProperties(oConfigDir, sFilterOut, sNoPwRq.Split(';'),
                     GlobalConstants.appAdsiObjectSID, sAuthenticativeType);
                 oConfigDir.Close();
