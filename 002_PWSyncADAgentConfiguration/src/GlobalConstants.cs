@@ -65,10 +65,10 @@ static class GlobalConstants
     internal const string appLdapMemberOf = "memberOf";
     internal const string appAdsiObjectGuest = "guest";
     internal const string appAdsiObjectSID = "objectSid";
-    internal const string appLdapFilterKey_DN_1 = "(&(objectClass=user)(objectSid=*))";
-    internal const string appLdapFilterKey_2 = "Filter";
-    internal const string appLdapFilterKey_3 = "{0}=";
-    internal const string appLdapFilterKey_4 = "{0}=";
+    internal const string appLdapUserFilter = "(&(objectClass=user)(objectSid=*))";
+    internal const string appLdapFilterKey = "Filter";
+    internal const string appLdapKeyPattern = "{0}=";
+    internal const string appLdapKeyPrefix = "{0}=";
     internal const string appLdapFilterKey_12 = "objectSid;sAMAccountName";
     internal const string appLdapIgnoreObjGuest = "objectSid";
     internal const string appLdapDomainFilerKey = "Subtree";

@@ -1031,7 +1031,7 @@ public sealed class MainForm : Form
         string sContainer = userDir.Properties[GlobalConstants.appAdsiContainer].Value == null
             ? string.Empty
             : userDir.Properties[GlobalConstants.appAdsiContainer].Value.ToString();
-        string sFilterOut = string.Format(GlobalConstants.appLdapFilterKey_DN_1, sUsername);
+        string sFilterOut = string.Format(GlobalConstants.appLdapUserFilter, sUsername);
         string sObjectClass = userDir.Properties[GlobalConstants.appAdsiObjectClass].Value == null
             ? string.Empty
             : userDir.Properties[GlobalConstants.appAdsiObjectClass].Value.ToString();
@@ -1061,7 +1061,7 @@ public sealed class MainForm : Form
 
             string[] arrfilterOuts = s1.Split(';');
 
-            string sAFilterOut = GetPropValue(arrfilterOuts, GlobalConstants.appLdapFilterKey_2);
+            string sAFilterOut = GetPropValue(arrfilterOuts, GlobalConstants.appLdapFilterKey);
             if (!string.IsNullOrEmpty(sAFilterOut))
             {
                 // The extra clause found among the memberships is appended to the per-user filter.
@@ -1178,9 +1178,9 @@ public sealed class MainForm : Form
             foreach (string sLdap in sFilters)
             {
                 // Only the first entry containing the key is used, with the key prefix stripped.
-                if (sLdap.IndexOf(string.Format(GlobalConstants.appLdapFilterKey_3, cKey)) > -1)
+                if (sLdap.IndexOf(string.Format(GlobalConstants.appLdapKeyPattern, cKey)) > -1)
                 {
-                    sRExecuted = sLdap.Replace(string.Format(GlobalConstants.appLdapFilterKey_4, cKey), string.Empty);
+                    sRExecuted = sLdap.Replace(string.Format(GlobalConstants.appLdapKeyPrefix, cKey), string.Empty);
                     break;
                 }
             }
