@@ -71,9 +71,9 @@ public sealed class MainForm : Form
     private Button cancelButton;
 
     /// <summary>
-    /// Auth type button
+    /// Authoritative button
     /// </summary>
-    private Button authTypeButton;
+    private Button authoritativeButton;
 
     /// <summary>
     /// Auth type label
@@ -261,7 +261,7 @@ public sealed class MainForm : Form
         applyFormButton = new Button();
         sharingButton = new Button();
         cancelButton = new Button();
-        authTypeButton = new Button();
+        authoritativeButton = new Button();
         label2 = new Label();
         authTextbox = new TextBox();
         pathTextbox = new TextBox();
@@ -366,7 +366,7 @@ public sealed class MainForm : Form
         panel1.Controls.Add(applyFormButton);
         panel1.Controls.Add(sharingButton);
         panel1.Controls.Add(cancelButton);
-        panel1.Controls.Add(authTypeButton);
+        panel1.Controls.Add(authoritativeButton);
         panel1.Controls.Add(label2);
         panel1.Controls.Add(authTextbox);
         panel1.Controls.Add(pathTextbox);
@@ -500,19 +500,19 @@ public sealed class MainForm : Form
         cancelButton.UseVisualStyleBackColor = true;
         cancelButton.Click += OnClickCancelButton;
         // 
-        // authTypeButton
+        // authoritativeButton
         // 
-        authTypeButton.Cursor = Cursors.Hand;
-        authTypeButton.FlatAppearance.MouseOverBackColor = Color.FromArgb(128, 128, 255);
-        authTypeButton.FlatStyle = FlatStyle.Flat;
-        authTypeButton.Font = new Font("Segoe UI", 8.25F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
-        authTypeButton.Location = new Point(546, 153);
-        authTypeButton.Name = "authTypeButton";
-        authTypeButton.Size = new Size(28, 20);
-        authTypeButton.TabIndex = 34;
-        authTypeButton.Text = "...";
-        authTypeButton.UseVisualStyleBackColor = true;
-        authTypeButton.Click += OnClickAuthTypeButton;
+        authoritativeButton.Cursor = Cursors.Hand;
+        authoritativeButton.FlatAppearance.MouseOverBackColor = Color.FromArgb(128, 128, 255);
+        authoritativeButton.FlatStyle = FlatStyle.Flat;
+        authoritativeButton.Font = new Font("Segoe UI", 8.25F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+        authoritativeButton.Location = new Point(546, 153);
+        authoritativeButton.Name = "authoritativeButton";
+        authoritativeButton.Size = new Size(28, 20);
+        authoritativeButton.TabIndex = 34;
+        authoritativeButton.Text = "...";
+        authoritativeButton.UseVisualStyleBackColor = true;
+        authoritativeButton.Click += OnClickAuthoritativeButton;
         // 
         // label2
         // 
@@ -847,7 +847,7 @@ public sealed class MainForm : Form
     /// <summary>
     /// Select authoritative object
     /// </summary>
-    void OnClickAuthTypeButton(object sender, EventArgs e)
+    void OnClickAuthoritativeButton(object sender, EventArgs e)
     {
         FileBrowserForm oBrowser = new FileBrowserForm();
         oBrowser.StartPosition = FormStartPosition.CenterParent;

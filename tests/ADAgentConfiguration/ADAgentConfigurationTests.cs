@@ -129,7 +129,7 @@ namespace Security.Tests
             ou.CommitChanges();
             try
             {
-                Run(() => Field<Button>(form, "authTypeButton").PerformClick(), dialog =>
+                Run(() => Field<Button>(form, "authoritativeButton").PerformClick(), dialog =>
                 {
                     TreeView tree = (TreeView)Find(dialog, "trvTarget");
                     tree.SelectedNode = tree.Nodes[0];
@@ -140,7 +140,7 @@ namespace Security.Tests
                 Assert.Equal(Ou, Field<TextBox>(form, "authTextbox").Text);
 
                 // A node chosen again after its children were listed is returned too.
-                Run(() => Field<Button>(form, "authTypeButton").PerformClick(), dialog =>
+                Run(() => Field<Button>(form, "authoritativeButton").PerformClick(), dialog =>
                 {
                     TreeView tree = (TreeView)Find(dialog, "trvTarget");
                     tree.SelectedNode = tree.Nodes[0];
