@@ -1,7 +1,7 @@
 using System.Drawing;
 
 /// <summary>
-/// The image of the grids' image columns. The first commit holds no image: a blank placeholder.
+/// The image of the grids' image columns. The project holds no image: a blank placeholder.
 /// </summary>
 static class Resources2
 {
