@@ -71,9 +71,9 @@ public sealed class MainForm : Form
     private Button cancelButton;
 
     /// <summary>
-    /// Auth type button
+    /// Authoritative button
     /// </summary>
-    private Button authTypeButton;
+    private Button authoritativeButton;
 
     /// <summary>
     /// Auth type label
@@ -261,7 +261,7 @@ public sealed class MainForm : Form
         applyFormButton = new Button();
         sharingButton = new Button();
         cancelButton = new Button();
-        authTypeButton = new Button();
+        authoritativeButton = new Button();
         label2 = new Label();
         authTextbox = new TextBox();
         pathTextbox = new TextBox();
@@ -366,7 +366,7 @@ public sealed class MainForm : Form
         panel1.Controls.Add(applyFormButton);
         panel1.Controls.Add(sharingButton);
         panel1.Controls.Add(cancelButton);
-        panel1.Controls.Add(authTypeButton);
+        panel1.Controls.Add(authoritativeButton);
         panel1.Controls.Add(label2);
         panel1.Controls.Add(authTextbox);
         panel1.Controls.Add(pathTextbox);
@@ -500,19 +500,19 @@ public sealed class MainForm : Form
         cancelButton.UseVisualStyleBackColor = true;
         cancelButton.Click += OnClickCancelButton;
         // 
-        // authTypeButton
+        // authoritativeButton
         // 
-        authTypeButton.Cursor = Cursors.Hand;
-        authTypeButton.FlatAppearance.MouseOverBackColor = Color.FromArgb(128, 128, 255);
-        authTypeButton.FlatStyle = FlatStyle.Flat;
-        authTypeButton.Font = new Font("Segoe UI", 8.25F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
-        authTypeButton.Location = new Point(546, 153);
-        authTypeButton.Name = "authTypeButton";
-        authTypeButton.Size = new Size(28, 20);
-        authTypeButton.TabIndex = 34;
-        authTypeButton.Text = "...";
-        authTypeButton.UseVisualStyleBackColor = true;
-        authTypeButton.Click += OnClickAuthTypeButton;
+        authoritativeButton.Cursor = Cursors.Hand;
+        authoritativeButton.FlatAppearance.MouseOverBackColor = Color.FromArgb(128, 128, 255);
+        authoritativeButton.FlatStyle = FlatStyle.Flat;
+        authoritativeButton.Font = new Font("Segoe UI", 8.25F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+        authoritativeButton.Location = new Point(546, 153);
+        authoritativeButton.Name = "authoritativeButton";
+        authoritativeButton.Size = new Size(28, 20);
+        authoritativeButton.TabIndex = 34;
+        authoritativeButton.Text = "...";
+        authoritativeButton.UseVisualStyleBackColor = true;
+        authoritativeButton.Click += OnClickAuthoritativeButton;
         // 
         // label2
         // 
@@ -847,7 +847,7 @@ public sealed class MainForm : Form
     /// <summary>
     /// Select authoritative object
     /// </summary>
-    void OnClickAuthTypeButton(object sender, EventArgs e)
+    void OnClickAuthoritativeButton(object sender, EventArgs e)
     {
         FileBrowserForm oBrowser = new FileBrowserForm();
         oBrowser.StartPosition = FormStartPosition.CenterParent;
@@ -1031,7 +1031,7 @@ public sealed class MainForm : Form
         string sContainer = userDir.Properties[GlobalConstants.appAdsiContainer].Value == null
             ? string.Empty
             : userDir.Properties[GlobalConstants.appAdsiContainer].Value.ToString();
-        string sFilterOut = string.Format(GlobalConstants.appLdapFilterKey_DN_1, sUsername);
+        string sFilterOut = string.Format(GlobalConstants.appLdapUserFilter, sUsername);
         string sObjectClass = userDir.Properties[GlobalConstants.appAdsiObjectClass].Value == null
             ? string.Empty
             : userDir.Properties[GlobalConstants.appAdsiObjectClass].Value.ToString();
@@ -1061,7 +1061,7 @@ public sealed class MainForm : Form
 
             string[] arrfilterOuts = s1.Split(';');
 
-            string sAFilterOut = GetPropValue(arrfilterOuts, GlobalConstants.appLdapFilterKey_2);
+            string sAFilterOut = GetPropValue(arrfilterOuts, GlobalConstants.appLdapFilterKey);
             if (!string.IsNullOrEmpty(sAFilterOut))
             {
                 // The extra clause found among the memberships is appended to the per-user filter.
@@ -1099,7 +1099,7 @@ public sealed class MainForm : Form
                     sNoPwRq = GlobalConstants.appLdapIgnoreObjGuest;
                 }
 
-                System.DirectoryServices.DirectoryEntry oConfigDir = ADSIHandle.GetDirectoryContainer((string)null, (string)null, sContainer);
+                System.DirectoryServices.DirectoryEntry oConfigDir = ADSIHandle.GetDirectoryContainer(null, null, sContainer);
                 Hashtable hFilterOutSIDValues = ADSIHandle.GetObjectProperties(oConfigDir, sFilterOut, sNoPwRq.Split(';'),
                     GlobalConstants.appAdsiObjectSID, sAuthenticativeType);
                 oConfigDir.Close();
@@ -1178,9 +1178,9 @@ public sealed class MainForm : Form
             foreach (string sLdap in sFilters)
             {
                 // Only the first entry containing the key is used, with the key prefix stripped.
-                if (sLdap.IndexOf(string.Format(GlobalConstants.appLdapFilterKey_3, cKey)) > -1)
+                if (sLdap.IndexOf(string.Format(GlobalConstants.appLdapKeyPattern, cKey)) > -1)
                 {
-                    sRExecuted = sLdap.Replace(string.Format(GlobalConstants.appLdapFilterKey_4, cKey), string.Empty);
+                    sRExecuted = sLdap.Replace(string.Format(GlobalConstants.appLdapKeyPrefix, cKey), string.Empty);
                     break;
                 }
             }
