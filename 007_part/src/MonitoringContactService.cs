@@ -107,28 +107,28 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
                     );
     }
 
-    public int NotifyToMonitoring(string who, string what, string where, string when, string message, string instructions, string original)
+    public int NotifyToMonitoring(string Category, string Status, string Message, string UserName, string Key, string Domain, string AuthID)
     {
        
 
         try
         {
-            if (who.ToUpper().IndexOf("DEBUG") > -1)
+            if (Category.ToUpper().IndexOf("DEBUG") > -1)
             {
                 try
                 {
-                    who = who.Split(new Char[] { ':' })[1]; 
+                    Category = Category.Split(new Char[] { ':' })[1]; 
                     if (!string.IsNullOrEmpty(cachedSetting))
                     {
 
                         string data = string.Format("tb_umam|{0}|{1}|{2}|{3}|{4}|{5}|{6}"
-                                             , who
-                                             , what
-                                             , where
-                                             , when
-                                             , message
-                                             , instructions
-                                             , original);
+                                             , Category
+                                             , Status
+                                             , Message
+                                             , UserName
+                                             , Key
+                                             , Domain
+                                             , AuthID);
 
                         AppLogger.LogEvent(Resource.THERIS_DEBUG_SRC, Resource.THERIS_LOG_NAME, Resource.NOTIFICATION, cachedSetting, data);
                     }
@@ -142,12 +142,12 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
                 AppLogger.LogMessage(
                             string.Format(
                                   Resource.DATA_RECEIVED
-                                , when
-                                , message
-                                , instructions
-                                , who
-                                , what
-                                , where
+                                , UserName
+                                , Key
+                                , Domain
+                                , Category
+                                , Status
+                                , Message
                             )
                             , string.Empty
                 );
@@ -156,7 +156,7 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
                 {
                     try
                     {
-                        callback(who, what, where, when, message, instructions, original);
+                        callback(Category, Status, Message, UserName, Key, Domain, AuthID);
                     }
                     catch
                     {
@@ -169,12 +169,12 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
                 AppLogger.LogMessage(
                             string.Format(
                                   Resource.DATA_SENT_TO_SUBSCRIBERS
-                                , when
-                                , message
-                                , instructions
-                                , who
-                                , what
-                                , where
+                                , UserName
+                                , Key
+                                , Domain
+                                , Category
+                                , Status
+                                , Message
                             )
                             , string.Empty
                 );
