@@ -91,7 +91,7 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 	{
 	}
 
-	public void OnEventReceived(string BasePath, string PropertyNames, string OldValues, string NewValues, string PropertyTypes, string ClassName, string Name)
+	public void OnEventReceived(string BasePath, string Status, string OldValues, string NewValues, string PropertyTypes, string ClassName, string Name)
 	{
 		string[] Values = new string[1];
 		string ApplyDir = string.Empty, Atts = string.Empty;
@@ -152,8 +152,8 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 
 						string MailSubject = ((Hashtable)(hsUserProps[Values[1]]))["TEXT(Subject)"].ToString();
 						string MailBody = ((Hashtable)(hsUserProps[Values[1]]))["TEXT(Body)"].ToString();
-						MailBody = MailBody.Replace("{STATUS}", "{Status}").Replace("{Status}", PropertyNames);
-						MailBody = MailBody.Replace("{STATUS}", "{Status}").Replace("{Status}", PropertyNames);
+						MailBody = MailBody.Replace("{STATUS}", "{Status}").Replace("{Status}", Status);
+						MailBody = MailBody.Replace("{STATUS}", "{Status}").Replace("{Status}", Status);
 						MailBody = MailBody.Replace("{BASEPATH}", "{BasePath}").Replace("{BasePath}", BasePath);
 						MailBody = MailBody.Replace("{NEWVALUE}", "{NewValue}").Replace("{NewValue}", NewValues);
 						MailBody = MailBody.Replace("{PROPERTYTYPE}", "{PropertyType}").Replace("{PropertyType}", PropertyTypes);
@@ -173,8 +173,8 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("SWITTH SSL:{0}/Anonymous:{1}/Authentication:{2}", mailServer.SSL.ToString(), mailServer.Anonymous.ToString(), isAuthentication.ToString()), string.Empty);
 						}
 
-						MailSubject = MailSubject.Replace("{STATUS}", "{Status}").Replace("{Status}", PropertyNames);
-						MailSubject = MailSubject.Replace("{STATUS}", "{Status}").Replace("{Status}", PropertyNames);
+						MailSubject = MailSubject.Replace("{STATUS}", "{Status}").Replace("{Status}", Status);
+						MailSubject = MailSubject.Replace("{STATUS}", "{Status}").Replace("{Status}", Status);
 						MailSubject = MailSubject.Replace("{BASEPATH}", "{BasePath}").Replace("{BasePath}", BasePath);
 						MailSubject = MailSubject.Replace("{NEWVALUE}", "{NewValue}").Replace("{NewValue}", NewValues);
 						MailSubject = MailSubject.Replace("{PROPERTYTYPE}", "{PropertyType}").Replace("{PropertyType}", PropertyTypes);
@@ -209,17 +209,17 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 							}
 						}
 
-						if ((PTypes[2] == "1") && PropertyNames == "SATISFIED")
+						if ((PTypes[2] == "1") && Status == "SATISFIED")
 						{
 							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0}", Recipient), string.Empty);
 							mailServer.SendMessage(MailBody, MailSubject, Recipient, string.Empty);
-							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0} == {1}", Recipient, PropertyNames), string.Empty);
+							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0} == {1}", Recipient, Status), string.Empty);
 						}
-						else if ((PTypes[3] == "1") && PropertyNames == "UNSATISFIED")
+						else if ((PTypes[3] == "1") && Status == "UNSATISFIED")
 						{
 							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0}", Recipient), string.Empty);
 							mailServer.SendMessage(MailBody, MailSubject, Recipient, string.Empty);
-							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0} == {1}", Recipient, PropertyNames), string.Empty);
+							FenleRo.Utils.LogHandler.WriteToEventLog(string.Format("PW SendMailBody ==> {0} == {1}", Recipient, Status), string.Empty);
 						}
 					}
 				}
