@@ -36,8 +36,7 @@ public sealed class SyncMonitorSubscriber : IPWSyncMonitoringContactCallback
 
 			try
 			{
-				string RegServerURL = Rh.Read("ServerURL");
-				SyncMonitorSubscriber.ServerURL = RegServerURL;
+				SyncMonitorSubscriber.ServerURL = Rh.Read("ServerURL");
 			}
 			catch
 			{
