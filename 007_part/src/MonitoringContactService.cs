@@ -28,9 +28,7 @@ sealed class MonitoringContactService : IPWSyncMonitoringContact
 
             try
             {
-                string value = regHandle.Read(Resource.ERROR_LOG_NAME);
-
-                cachedSetting = value;
+                cachedSetting = regHandle.Read(Resource.ERROR_LOG_NAME);
             }
             catch { }
         }
