@@ -178,7 +178,7 @@ namespace PWSyncFacadeWindowsService
                             }
 
                             string strPid = ht_Users["AccountStatus"].ToString();
-                            ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
+                            ht_Users = psh.UpdateAttributes(actionTemplate, ht_Users);
                             string strReID = ht_Users["AccountStatus"].ToString();
 
                             ObjDN = string.Format("(AccountStatus={0})", EscapeLdapFilterValue(strPid));
@@ -364,7 +364,7 @@ namespace PWSyncFacadeWindowsService
                                     throw new Exception("This object is excluded from synchronization");
                                 }
 
-                                ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
+                                ht_Users = psh.UpdateAttributes(actionTemplate, ht_Users);
                                 ht_Users.Remove(_DB.SelectSingleNode("Settings/GUID/Peer").InnerText);
                                 ht_Users.Remove("AccountStatus");
                                 ht_Users.Remove(LDAP_Util.AD_Property_UserPrincipalName);
@@ -425,7 +425,7 @@ namespace PWSyncFacadeWindowsService
                                     throw new Exception("This object is excluded from synchronization");
                                 }
 
-                                ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
+                                ht_Users = psh.UpdateAttributes(actionTemplate, ht_Users);
                                 ht_Users.Remove(_DB.SelectSingleNode("Settings/GUID/Peer").InnerText);
                                 ht_Users.Remove("AccountStatus");
                                 ht_Users.Remove(LDAP_Util.AD_Property_UserPrincipalName);
@@ -441,7 +441,7 @@ namespace PWSyncFacadeWindowsService
                                 if (operationModes[6] == "A" && _DB.SelectSingleNode("Settings/Migration/AutoCreateTarget").InnerText == "A")
                                 {
                                     strPid = ht_Users["AccountStatus"].ToString();
-                                    ht_Users = psh.UpdateAttributes(forcastID, ht_Users);
+                                    ht_Users = psh.UpdateAttributes(actionTemplate, ht_Users);
                                     strReID = ht_Users["AccountStatus"].ToString();
 
                                     ObjDN = string.Format("(AccountStatus={0})", EscapeLdapFilterValue(strPid));

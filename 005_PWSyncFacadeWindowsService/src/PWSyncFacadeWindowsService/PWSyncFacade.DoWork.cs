@@ -160,7 +160,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = updateGoogleMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = updateGoogleMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "UPDATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -176,7 +176,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = createGoogleMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = createGoogleMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "CREATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -192,7 +192,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = deleteGoogleMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = deleteGoogleMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "DELETE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -240,7 +240,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = updateRDBMSMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = updateRDBMSMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "UPDATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -256,7 +256,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = createRDBMSMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = createRDBMSMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "CREATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -272,7 +272,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = deleteRDBMSMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = deleteRDBMSMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "DELETE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -372,7 +372,7 @@ namespace PWSyncFacadeWindowsService
                         if (operationModes[6] == "OFF")
                             throw new Exception("Creating users is disabled.");
                         accountName = htCCUUserAttr["sAMAccountName"].ToString();
-                        htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
+                        htCCUUserAttr = psHandle.UpdateAttributes(actionTemplate, htCCUUserAttr);
                         newAccountName = htCCUUserAttr["sAMAccountName"].ToString();
                         strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(accountName));
                         LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
@@ -545,7 +545,7 @@ namespace PWSyncFacadeWindowsService
                             {
                                 throw new Exception("This account is protected against changes.");
                             }
-                            htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
+                            htCCUUserAttr = psHandle.UpdateAttributes(actionTemplate, htCCUUserAttr);
                             htCCUUserAttr.Remove(docStrDomain.SelectSingleNode("ProvisioningSyncDescription/Attr[@name='Name']").InnerText);
                             htCCUUserAttr.Remove("sAMAccountName");
                             htCCUUserAttr.Remove("UserPrincipalName");
@@ -607,9 +607,9 @@ namespace PWSyncFacadeWindowsService
                             {
                                 throw new Exception("This account is protected against changes.");
                             }
-                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Start to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, forcastID), string.Empty);
-                            htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
-                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; End to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, forcastID), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Start to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, actionTemplate), string.Empty);
+                            htCCUUserAttr = psHandle.UpdateAttributes(actionTemplate, htCCUUserAttr);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; End to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, actionTemplate), string.Empty);
                             htCCUUserAttr.Remove(docStrDomain.SelectSingleNode("ProvisioningSyncDescription/Attr[@name='Name']").InnerText);
                             htCCUUserAttr.Remove("sAMAccountName");
                             htCCUUserAttr.Remove("UserPrincipalName");
@@ -630,7 +630,7 @@ namespace PWSyncFacadeWindowsService
                             if (operationModes[6] == "AUTO" && docStrDomain.SelectSingleNode("ProvisioningSyncDescription/CCU-Mode").InnerText == "AUTO")  // New Create 
                             {
                                 accountName = htCCUUserAttr["sAMAccountName"].ToString();
-                                htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
+                                htCCUUserAttr = psHandle.UpdateAttributes(actionTemplate, htCCUUserAttr);
                                 newAccountName = htCCUUserAttr["sAMAccountName"].ToString();
                                 strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(accountName));
                                 LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");

@@ -145,7 +145,7 @@ namespace PWSyncFacadeWindowsService
 				objDirectoryEntry.AuthenticationType = AuthenticationTypes.ServerBind;
 				objDirectoryEntry.RefreshCache();
 
-				cs = string.Format("(&{0}({1}={2}))", strTargetBaseDN, strADAttribute, EscapeLdapFilterValue(UserName));
+				userFilter = string.Format("(&{0}({1}={2}))", strTargetBaseDN, strADAttribute, EscapeLdapFilterValue(UserName));
 
 				//Ignore Group names like daemon,root,ldap
 				string strIgnoreGroupName = string.Empty;
@@ -159,7 +159,7 @@ namespace PWSyncFacadeWindowsService
 				}
 				Hashtable htOpenLdapADUsersCollectionForCheck = OpenLdapHandle.GetObjectProperties(
 																objDirectoryEntry,
-																cs,
+																userFilter,
 																strIgnoreGroupName.Split(new char[] { ';' }),
 																"dn",
 																strTargetAttribute
@@ -292,17 +292,17 @@ namespace PWSyncFacadeWindowsService
 
 				if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "openLDAPV3")
 				{
-					strReturnValue = getOpenLdapMappedUser(UserName, mappedAttrKeys, strADHost);
+					strReturnValue = getOpenLdapMappedUser(UserName, targetName, strADHost);
 					return strReturnValue;
 				}
 				else if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "GoogleAppsV2")
 				{
-					strReturnValue = getGoogleMappedUsers(mappedAttrKeys, strADHost);
+					strReturnValue = getGoogleMappedUsers(targetName, strADHost);
 					return strReturnValue;
 				}
 				else if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "RDBMSV1")
 				{
-					strReturnValue = getRDBMSMappedUsers(UserName, mappedAttrKeys, strADHost);
+					strReturnValue = getRDBMSMappedUsers(UserName, targetName, strADHost);
 					return strReturnValue;
 				}
 
@@ -314,7 +314,7 @@ namespace PWSyncFacadeWindowsService
 
 				if (!string.IsNullOrEmpty(UserName))
 				{
-					strFilter = string.Format("(&(objectClass=user)({0}={1}))", ct, EscapeLdapFilterValue(UserName));
+					strFilter = string.Format("(&(objectClass=user)({0}={1}))", targetNameAttr, EscapeLdapFilterValue(UserName));
 
 					if (!string.IsNullOrEmpty(extraIdFilter))
 					{
@@ -323,7 +323,7 @@ namespace PWSyncFacadeWindowsService
 
 					LogHandler.WriteToEventLog(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
 
-					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 
 					if (objDirectoryEntryNew != null)
 					{
@@ -402,7 +402,7 @@ namespace PWSyncFacadeWindowsService
 								strFilter = string.Format("(&{0}{1})", strFilter, extraIdFilter);
 							}
 
-							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 							if (objDirectoryEntryNew != null)
 							{
 								strReturnValue = string.Format("{0};{1}",
@@ -418,7 +418,7 @@ namespace PWSyncFacadeWindowsService
 							{
 								strFilter = string.Format("(&(objectClass=user)({0}={1}))", objXMLFilterNode.InnerText, strFilterToUse);
 
-								objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+								objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 								if (objDirectoryEntryNew != null)
 								{
 									strReturnValue = string.Format("{0};{1}",
@@ -525,7 +525,7 @@ namespace PWSyncFacadeWindowsService
 
 					LogHandler.WriteToEventLog(string.Format("{0}: Group Query: {1}", UserName, strFilter), string.Empty);
 
-					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 
 					if (objDirectoryEntryNew != null)
 					{
@@ -597,7 +597,7 @@ namespace PWSyncFacadeWindowsService
 						{
 							strFilter = string.Format("(&(objectClass=group)({0}={1}))", objXMLFilterNode.InnerText, strFilterToUse);
 
-							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 							if (objDirectoryEntryNew != null)
 							{
 								strReturnValue = string.Format("{0};{1}",
@@ -704,7 +704,7 @@ namespace PWSyncFacadeWindowsService
 				LogHandler.WriteToEventLog(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
 
 				StringBuilder strbuilder = new StringBuilder();
-				objUsersCollection = ADSIHandle.GetObjectProperties(strFilter, strADPropties.Split(new char[] { ';' }), strADUserName, string.Empty, string.Empty, targetOU, dd);
+				objUsersCollection = ADSIHandle.GetObjectProperties(strFilter, strADPropties.Split(new char[] { ';' }), strADUserName, string.Empty, string.Empty, targetOU, pwdLastSet);
 				foreach (string ObjUserName in objUsersCollection.Keys)
 				{
 					if (protectedAccounts.Where(MemberOf => MemberOf == ObjUserName).ToArray().Length == 0)

@@ -18,9 +18,9 @@ namespace PWSyncFacadeWindowsService
             bool b = false;
             try
             {
-                this.cs = String.Format("({0}={1})", strtargetKeyAttribute, EscapeLdapFilterValue(strtargetKeyValue));
-                LogHandler.WriteToEventLog(String.Format("Search path: {0}", this.cs), string.Empty);
-                Hashtable authUserProperty = ADSIHandle.GetObjectProperties(this.cs, "objectGUID;sAMAccountName;cn;targetkey;targetname;pwdLastSet;notificationemail;excludedusers;userincludeatts;usermappeddetailatts;passwordmonitor;usermlateraldetailatts;attributedefines;mapindex".Split(';'), strtargetKeyAttribute, string.Empty, string.Empty, string.Empty, string.Empty);
+                this.userFilter = String.Format("({0}={1})", strtargetKeyAttribute, EscapeLdapFilterValue(strtargetKeyValue));
+                LogHandler.WriteToEventLog(String.Format("Search path: {0}", this.userFilter), string.Empty);
+                Hashtable authUserProperty = ADSIHandle.GetObjectProperties(this.userFilter, "objectGUID;sAMAccountName;cn;targetkey;targetname;pwdLastSet;notificationemail;excludedusers;userincludeatts;usermappeddetailatts;passwordmonitor;usermlateraldetailatts;attributedefines;mapindex".Split(';'), strtargetKeyAttribute, string.Empty, string.Empty, string.Empty, string.Empty);
                 // Only a search that returns exactly one entry goes on. Zero or several hits leave
                 // the result false without reading any settings.
                 if (authUserProperty.Count == 1)
@@ -45,17 +45,17 @@ namespace PWSyncFacadeWindowsService
                                 break;
                             }
 
-                            this.mappedAttrKeys = ((Hashtable)authUserProperty[strtargetKeyValue])["cn"].ToString();
+                            this.targetName = ((Hashtable)authUserProperty[strtargetKeyValue])["cn"].ToString();
                             this.targetOU = ((Hashtable)authUserProperty[strtargetKeyValue])["targetkey"].ToString();
-                            this.ct = ((Hashtable)authUserProperty[strtargetKeyValue])["targetname"].ToString();
+                            this.targetNameAttr = ((Hashtable)authUserProperty[strtargetKeyValue])["targetname"].ToString();
 
-                            this.dd = ((Hashtable)authUserProperty[strtargetKeyValue])["pwdLastSet"].ToString();
+                            this.pwdLastSet = ((Hashtable)authUserProperty[strtargetKeyValue])["pwdLastSet"].ToString();
                             // A pwdLastSet of "0" becomes "Yes" and every other value becomes
                             // "No". No other form is kept.
-                            if (this.dd == "0")
-                            { this.dd = "Yes"; }
+                            if (this.pwdLastSet == "0")
+                            { this.pwdLastSet = "Yes"; }
                             else
-                            { this.dd = "No"; }
+                            { this.pwdLastSet = "No"; }
 
                             String Newadmin = ((Hashtable)authUserProperty[strtargetKeyValue])["notificationemail"].ToString();
                             if (!String.IsNullOrEmpty(Newadmin))
@@ -76,33 +76,33 @@ namespace PWSyncFacadeWindowsService
                             // ';'.
                             this.operationModes = ((Hashtable)authUserProperty[strtargetKeyValue])["excludedusers"].ToString().Split(':');
                             this.singleAuthKeyValue = ((Hashtable)authUserProperty[strtargetKeyValue])["userincludeatts"].ToString().Split(';');
-                            this.cy = ((Hashtable)authUserProperty[strtargetKeyValue])["usermappeddetailatts"].ToString().Split(';');
-                            this.cz = ((Hashtable)authUserProperty[strtargetKeyValue])["passwordmonitor"].ToString().Split(';');
-                            this.db = ((Hashtable)authUserProperty[strtargetKeyValue])["usermlateraldetailatts"].ToString().Split(';');
+                            this.userMappedDetailAtts = ((Hashtable)authUserProperty[strtargetKeyValue])["usermappeddetailatts"].ToString().Split(';');
+                            this.passwordMonitor = ((Hashtable)authUserProperty[strtargetKeyValue])["passwordmonitor"].ToString().Split(';');
+                            this.userMlateralDetailAtts = ((Hashtable)authUserProperty[strtargetKeyValue])["usermlateraldetailatts"].ToString().Split(';');
 
-                            this.cq = get_rado(this.cz, "type");
-                            this.forcastID = get_rado(this.cz, "action");
-                            this.dc = get_rado(this.cz, "updateaction");
-                            this.destDomainAccountAttr = get_rado(this.cz, "keyattribute");
-                            this.extraIdFilter = get_rado(this.cz, "services");
-                            this.df = get_rado(this.cz, "emailaddress");
+                            this.monitorType = get_rado(this.passwordMonitor, "type");
+                            this.actionTemplate = get_rado(this.passwordMonitor, "action");
+                            this.updateAction = get_rado(this.passwordMonitor, "updateaction");
+                            this.destDomainAccountAttr = get_rado(this.passwordMonitor, "keyattribute");
+                            this.extraIdFilter = get_rado(this.passwordMonitor, "services");
+                            this.emailAddresses = get_rado(this.passwordMonitor, "emailaddress");
                             // Commas are turned into ';' so that both separators work as the same
                             // address list.
-                            this.df = this.df.Replace(",", ";");
-                            this.dg = get_rado(this.cz, "emailsender");
-                            this.dg = this.dg.Replace(",", ";");
-                            this.sourceSystems = get_rado(this.cz, "sources").Split(',');
-                            this.defaultOU = get_rado(this.cz, "defaultou");
-                            this.forceTargetOU = get_rado(this.cz, "forcetargetou") == "1";
-                            this.adServerName = get_rado(this.cz, "server");
-                            this.upnSuffix = get_rado(this.cz, "upnsuffix");
-                            this.s_ldapPath = get_rado(this.cz, "ldappath");
+                            this.emailAddresses = this.emailAddresses.Replace(",", ";");
+                            this.emailSender = get_rado(this.passwordMonitor, "emailsender");
+                            this.emailSender = this.emailSender.Replace(",", ";");
+                            this.sourceSystems = get_rado(this.passwordMonitor, "sources").Split(',');
+                            this.defaultOU = get_rado(this.passwordMonitor, "defaultou");
+                            this.forceTargetOU = get_rado(this.passwordMonitor, "forcetargetou") == "1";
+                            this.adServerName = get_rado(this.passwordMonitor, "server");
+                            this.upnSuffix = get_rado(this.passwordMonitor, "upnsuffix");
+                            this.s_ldapPath = get_rado(this.passwordMonitor, "ldappath");
 
                             string[] strColumns = ((Hashtable)authUserProperty[strtargetKeyValue])["attributedefines"].ToString().Split(';');
                             string[] strTableMapping = ((Hashtable)authUserProperty[strtargetKeyValue])["mapindex"].ToString().Split(';');
 
                             this.hsAdAttr = new Hashtable();
-                            this.di = new Hashtable();
+                            this.mapIndex = new Hashtable();
                             foreach (string strColumn in strColumns)
                             {
                                 // Each entry must be "name:value". Entries with no ':' are
@@ -120,14 +120,14 @@ namespace PWSyncFacadeWindowsService
                                 string[] strOneMapping = strMapping.Split(':');
                                 if (strOneMapping.Length > 1)
                                 {
-                                    this.di.Add(strOneMapping[0], strOneMapping[1]);
+                                    this.mapIndex.Add(strOneMapping[0], strOneMapping[1]);
                                 }
                             }
 
                             // The result becomes true only after every setting above has been read
                             // without an exception.
                             b = true;
-                            LogHandler.WriteToEventLog(String.Format("Finished sending email to {0}", this.cs), string.Empty);
+                            LogHandler.WriteToEventLog(String.Format("Finished sending email to {0}", this.userFilter), string.Empty);
 
                             break;
                         }

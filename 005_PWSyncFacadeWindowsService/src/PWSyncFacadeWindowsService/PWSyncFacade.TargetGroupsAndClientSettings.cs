@@ -74,7 +74,7 @@ namespace PWSyncFacadeWindowsService
                 deObjInput = ADSIHandle.GetObjectProperties(strFilter, a.ae(-1523047900).Split(new char[1]
 				{
 					';'
-				}), userDomain, string.Empty, string.Empty, this.targetOU, this.dd);
+				}), userDomain, string.Empty, string.Empty, this.targetOU, this.pwdLastSet);
 
                 IEnumerator enumerator1 = deObjInput.Keys.GetEnumerator();
                 try
@@ -170,7 +170,7 @@ namespace PWSyncFacadeWindowsService
                             PWSyncGoogle deObjInput = new PWSyncGoogle();
                             PWSyncGoogleStore i1 = new PWSyncGoogleStore();
                             new List<GoogleUser>();
-                            deObjInput = i1.getPWSyncGoogle(this.mappedAttrKeys);
+                            deObjInput = i1.getPWSyncGoogle(this.targetName);
                             if (deObjInput.UserCreate)
                                 detailsToSync = a.ae(-1523047620);
                             if (deObjInput.UserDelete)
@@ -189,7 +189,7 @@ namespace PWSyncFacadeWindowsService
                             PWSyncGoogle deObjInput = new PWSyncGoogle();
                             PWSyncGoogleStore i1 = new PWSyncGoogleStore();
                             new List<GoogleUser>();
-                            deObjInput = i1.getPWSyncGoogle(this.mappedAttrKeys);
+                            deObjInput = i1.getPWSyncGoogle(this.targetName);
                             if (deObjInput.UserCreate)
                                 detailsToSync = a.ae(-1523047620);
                             if (deObjInput.UserDelete)
@@ -288,7 +288,7 @@ namespace PWSyncFacadeWindowsService
                     userName = authData[1];
                     userDomain = a.ae(-1523054911);
                     LogHandler.WriteToEventLog(string.Format(a.ae(-1523044676), (object)AuthID), string.Empty);
-                    string fetchUserPropertiesFilter = this.cs;
+                    string fetchUserPropertiesFilter = this.userFilter;
                     
                     ADSIHandle.GetObjectProperties(fetchUserPropertiesFilter, a.ae(-1523044758).Split(new char[1]
 					{
@@ -455,7 +455,7 @@ namespace PWSyncFacadeWindowsService
                         new Exception(a.ae(-1523046829));
                         return string.Empty;
                     }
-                    groupPermittedAttributes = string.Join(a.ae(-1523050195), cy);
+                    groupPermittedAttributes = string.Join(a.ae(-1523050195), userMappedDetailAtts);
                     
                 }
                 else
@@ -504,7 +504,7 @@ namespace PWSyncFacadeWindowsService
                         new Exception(a.ae(-1523046829));
                         return string.Empty;
                     }
-                    syncTime = string.Join(a.ae(-1523050195), db);
+                    syncTime = string.Join(a.ae(-1523050195), userMlateralDetailAtts);
                     
                 }
                 else

@@ -76,9 +76,9 @@ namespace PWSyncFacadeWindowsService
         private const string STR_OPEN_LDAP_PASSWORD = "strOpenLDAPPassword";
 
         // Settings of the target, loaded by checkADUserProperty from the caller's entry.
-        private string cs, mappedAttrKeys, targetOU, ct, destDomainAccountAttr, dd, extraIdFilter, cq, forcastID, dc, df, dg;
-        private string[] protectedAccounts, operationModes, singleAuthKeyValue, cy, cz, db, sourceSystems;
-        private Hashtable hsAdAttr, di;
+        private string userFilter, targetName, targetOU, targetNameAttr, destDomainAccountAttr, pwdLastSet, extraIdFilter, monitorType, actionTemplate, updateAction, emailAddresses, emailSender;
+        private string[] protectedAccounts, operationModes, singleAuthKeyValue, userMappedDetailAtts, passwordMonitor, userMlateralDetailAtts, sourceSystems;
+        private Hashtable hsAdAttr, mapIndex;
         private string defaultOU, adServerName, upnSuffix, s_ldapPath;
         private const string strBaseFilter = "(objectClass=user)";
         private const string strADPropties = "userprincipalname;sAMAccountName";
