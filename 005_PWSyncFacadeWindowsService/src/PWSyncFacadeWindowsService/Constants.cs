@@ -77,8 +77,7 @@ namespace PWSyncFacadeWindowsService
         internal const string RjKe = "net.tcp://localhost:8001";
         internal const string Rg_Name = "mail";
         internal const string DominoGroupMemberIQuery_ToString = "member";
-        internal const string GroupCN_IndicatedStr = "{0}=";
-        internal const string MatchedIndicatedStrNext = "{0}=";
+        internal const string NamedValuePrefix = "{0}=";
     }
 
     /// <summary>

@@ -107,15 +107,15 @@ namespace PWSyncFacadeWindowsService
 
 				string[] strTargetPropertySet = strTargetType.Split(new char[] { ';' });
 
-				string strTargetPath = get_rado(strTargetPropertySet, DIVISION_NAME_SYSTEM);
-				string strADPath = get_rado(strTargetPropertySet, "strADPath");
-				string strOpenLdapAuthID = get_rado(strTargetPropertySet, STR_OPEN_LDAP_AUTH_ID);
+				string strTargetPath = getNamedValue(strTargetPropertySet, STR_OPEN_LDAP_PATH);
+				string strADPath = getNamedValue(strTargetPropertySet, "strADPath");
+				string strOpenLdapAuthID = getNamedValue(strTargetPropertySet, STR_OPEN_LDAP_AUTH_ID);
 
 				strLogBuilder.AppendLine(string.Format("OpenLDAP Path:{0}:{1}", strTargetPath, strTargetName));
 				strLogBuilder.AppendLine(string.Format("AD Path:{0}:{1}", strADPath, strTargetName));
 				strLogBuilder.AppendLine(string.Format("OpenLDAP AuthID:{0}:{1}", strOpenLdapAuthID, strTargetName));
 
-				string strPassword = get_rado(strTargetPropertySet, STR_OPEN_LDAP_PASSWORD);
+				string strPassword = getNamedValue(strTargetPropertySet, STR_OPEN_LDAP_PASSWORD);
 
 				if (!string.IsNullOrEmpty(strPassword))
 				{
@@ -123,7 +123,7 @@ namespace PWSyncFacadeWindowsService
 					strLogBuilder.AppendLine(string.Format("OpenLdap Password:{0}:{1}", "***", strTargetName));
 				}
 
-				string strTargetBaseDN = get_rado(strTargetPropertySet, "strOpenLDAPBaseDN");
+				string strTargetBaseDN = getNamedValue(strTargetPropertySet, "strOpenLDAPBaseDN");
 
 				strLogBuilder.AppendLine(string.Format("OpenLDAP BaseDN:{0}:{1}", strTargetBaseDN, strTargetName));
 

@@ -80,23 +80,23 @@ namespace PWSyncFacadeWindowsService
                             this.passwordMonitor = ((Hashtable)authUserProperty[strtargetKeyValue])["passwordmonitor"].ToString().Split(';');
                             this.userMlateralDetailAtts = ((Hashtable)authUserProperty[strtargetKeyValue])["usermlateraldetailatts"].ToString().Split(';');
 
-                            this.monitorType = get_rado(this.passwordMonitor, "type");
-                            this.actionTemplate = get_rado(this.passwordMonitor, "action");
-                            this.updateAction = get_rado(this.passwordMonitor, "updateaction");
-                            this.destDomainAccountAttr = get_rado(this.passwordMonitor, "keyattribute");
-                            this.extraIdFilter = get_rado(this.passwordMonitor, "services");
-                            this.emailAddresses = get_rado(this.passwordMonitor, "emailaddress");
+                            this.monitorType = getNamedValue(this.passwordMonitor, "type");
+                            this.actionTemplate = getNamedValue(this.passwordMonitor, "action");
+                            this.updateAction = getNamedValue(this.passwordMonitor, "updateaction");
+                            this.destDomainAccountAttr = getNamedValue(this.passwordMonitor, "keyattribute");
+                            this.extraIdFilter = getNamedValue(this.passwordMonitor, "services");
+                            this.emailAddresses = getNamedValue(this.passwordMonitor, "emailaddress");
                             // Commas are turned into ';' so that both separators work as the same
                             // address list.
                             this.emailAddresses = this.emailAddresses.Replace(",", ";");
-                            this.emailSender = get_rado(this.passwordMonitor, "emailsender");
+                            this.emailSender = getNamedValue(this.passwordMonitor, "emailsender");
                             this.emailSender = this.emailSender.Replace(",", ";");
-                            this.sourceSystems = get_rado(this.passwordMonitor, "sources").Split(',');
-                            this.defaultOU = get_rado(this.passwordMonitor, "defaultou");
-                            this.forceTargetOU = get_rado(this.passwordMonitor, "forcetargetou") == "1";
-                            this.adServerName = get_rado(this.passwordMonitor, "server");
-                            this.upnSuffix = get_rado(this.passwordMonitor, "upnsuffix");
-                            this.s_ldapPath = get_rado(this.passwordMonitor, "ldappath");
+                            this.sourceSystems = getNamedValue(this.passwordMonitor, "sources").Split(',');
+                            this.defaultOU = getNamedValue(this.passwordMonitor, "defaultou");
+                            this.forceTargetOU = getNamedValue(this.passwordMonitor, "forcetargetou") == "1";
+                            this.adServerName = getNamedValue(this.passwordMonitor, "server");
+                            this.upnSuffix = getNamedValue(this.passwordMonitor, "upnsuffix");
+                            this.s_ldapPath = getNamedValue(this.passwordMonitor, "ldappath");
 
                             string[] strColumns = ((Hashtable)authUserProperty[strtargetKeyValue])["attributedefines"].ToString().Split(';');
                             string[] strTableMapping = ((Hashtable)authUserProperty[strtargetKeyValue])["mapindex"].ToString().Split(';');

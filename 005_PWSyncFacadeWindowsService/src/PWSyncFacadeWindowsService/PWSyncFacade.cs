@@ -71,7 +71,7 @@ namespace PWSyncFacadeWindowsService
         private static object syncLock = new object();
         private static string testsitename = string.Empty;
         private const string datetimeformat = "yyyy/MM/dd HH:mm:ss";
-        private const string DIVISION_NAME_SYSTEM = "strOpenLDAPPath";
+        private const string STR_OPEN_LDAP_PATH = "strOpenLDAPPath";
         private const string STR_OPEN_LDAP_AUTH_ID = "strOpenLDAPAuthID";
         private const string STR_OPEN_LDAP_PASSWORD = "strOpenLDAPPassword";
 
@@ -776,16 +776,16 @@ namespace PWSyncFacadeWindowsService
             return result;
         }
 
-        private string get_rado(string[] values, string groupName)
+        private string getNamedValue(string[] values, string name)
         {
             string result = string.Empty;
             try
             {
                 foreach (string value in values)
                 {
-                    if (value.IndexOf(string.Format(MyKeys.GroupCN_IndicatedStr, groupName)) > -1)
+                    if (value.IndexOf(string.Format(MyKeys.NamedValuePrefix, name)) > -1)
                     {
-                        result = value.Replace(string.Format(MyKeys.MatchedIndicatedStrNext, groupName), string.Empty);
+                        result = value.Replace(string.Format(MyKeys.NamedValuePrefix, name), string.Empty);
                         break;
                     }
                 }
