@@ -15,9 +15,9 @@ namespace PWSyncFacadeWindowsService
         internal const string RsTextUserUpperCase = "USER";
 
         // Keys of the encrypted arguments of PassPasswordToServer.
-        internal const string RsTextIDkeyAsidc = "PWSyncID";
-        internal const string RsTextSKADake = "PWSyncSourceKeyAttribute";
-        internal const string RsTextDomainKaa = "PWSyncDomain";
+        internal const string RsTextIDKey = "PWSyncID";
+        internal const string RsTextSourceKeyAttributeKey = "PWSyncSourceKeyAttribute";
+        internal const string RsTextDomainKey = "PWSyncDomain";
 
         internal const string RgTextGetBksadRdbms = "SOFTWARE\\FenleRo\\PowerSync3\\RDBMS";
 
@@ -69,14 +69,14 @@ namespace PWSyncFacadeWindowsService
         internal const string RegKeyPathGoogle = "SOFTWARE\\FenleRo\\PowerSync3\\Google";
         internal const string ValueName = "LicensedUser";
         internal const string Rga = "License";
-        internal const string Rj = "GroupStructure";
-        internal const string Rka = "TestMode";
-        internal const string RjKt = "ServerURL";
-        internal const string RjKc = "net.tcp://localhost:8002/PWSyncContact";
-        internal const string RjKd = "MonitoringURL";
-        internal const string RjKe = "net.tcp://localhost:8001";
-        internal const string Rg_Name = "mail";
-        internal const string DominoGroupMemberIQuery_ToString = "member";
+        internal const string GroupStructure = "GroupStructure";
+        internal const string TestMode = "TestMode";
+        internal const string ServerURL = "ServerURL";
+        internal const string ServerURLValue = "net.tcp://localhost:8002/PWSyncContact";
+        internal const string MonitoringURL = "MonitoringURL";
+        internal const string MonitoringURLValue = "net.tcp://localhost:8001";
+        internal const string MailAttribute = "mail";
+        internal const string MemberAttribute = "member";
         internal const string NamedValuePrefix = "{0}=";
     }
 
@@ -99,10 +99,10 @@ namespace PWSyncFacadeWindowsService
         internal const string ATTR_TARGET_TYPE = "targettype";
     }
 
-    internal static class dsiDSIS0101
+    internal static class dsiOpenLDAP
     {
-        internal const string msADPrefix = "OpenLDAP";
-        internal const string msADSuffix = "version;revision;schemaversion;aXTM1300003000intParticipationStatus;targettype";
+        internal const string SERVICE_NAME = "OpenLDAP";
+        internal const string ATTRIBUTES = "version;revision;schemaversion;aXTM1300003000intParticipationStatus;targettype";
     }
 
     /// <summary>

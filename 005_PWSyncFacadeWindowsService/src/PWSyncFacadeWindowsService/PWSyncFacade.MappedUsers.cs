@@ -36,8 +36,8 @@ namespace PWSyncFacadeWindowsService
 					throw new Exception("Filter provided is invalid.");
 				}
 
-				strDomainPrefix = dsiDSIS0101.msADPrefix;
-				strDomainSuffix = dsiDSIS0101.msADSuffix;
+				strDomainPrefix = dsiOpenLDAP.SERVICE_NAME;
+				strDomainSuffix = dsiOpenLDAP.ATTRIBUTES;
 
 				Hashtable htTargetConfiguration;
 				htTargetConfiguration = ADSISystem.GetServiceEntries(

@@ -160,7 +160,7 @@ namespace PWSyncFacadeWindowsService
                     {
                         DirectoryEntry groupEntry = ADSIHandle.GetOneObject(PWSyncFacade.groupPath);
                         string toCollection = string.Empty;
-                        foreach (object member in groupEntry.Properties[MyKeys.DominoGroupMemberIQuery_ToString])
+                        foreach (object member in groupEntry.Properties[MyKeys.MemberAttribute])
                         {
                             DirectoryEntry memberEntry = ADSIHandle.GetOneObject(member.ToString());
                             if (string.IsNullOrEmpty(toCollection) == false)
@@ -169,7 +169,7 @@ namespace PWSyncFacadeWindowsService
                             }
                             toCollection = string.Format(TextHandler.RsTextEnDePassword,
                                                                         toCollection,
-                                                                        memberEntry.Properties[MyKeys.Rg_Name][0].ToString());
+                                                                        memberEntry.Properties[MyKeys.MailAttribute][0].ToString());
                             if (memberEntry != null)
                             {
                                 memberEntry.Close();
@@ -280,13 +280,12 @@ namespace PWSyncFacadeWindowsService
                 rdbmsRegHandle.ShowError = true;
 
 
-                string rj = regHandle.Read(MyKeys.Rj);
-                groupPath = rj;
-                string portFlag = regHandle.Read(MyKeys.Rka);
+                groupPath = regHandle.Read(MyKeys.GroupStructure);
+                string portFlag = regHandle.Read(MyKeys.TestMode);
                 usePortOption = portFlag.Trim() == "1";
                 try
                 {
-                    serverAddress = regHandle.Read(MyKeys.RjKt);
+                    serverAddress = regHandle.Read(MyKeys.ServerURL);
                 }
                 catch
                 { 
@@ -294,12 +293,12 @@ namespace PWSyncFacadeWindowsService
 
                 if (string.IsNullOrEmpty(serverAddress))
                 {
-                    serverAddress = MyKeys.RjKc;
+                    serverAddress = MyKeys.ServerURLValue;
                 }
 
                 try
                 {
-                    monitorAddress = regHandle.Read(MyKeys.RjKd);
+                    monitorAddress = regHandle.Read(MyKeys.MonitoringURL);
                 }
                 catch
                 {
@@ -307,7 +306,7 @@ namespace PWSyncFacadeWindowsService
 
                 if (string.IsNullOrEmpty(monitorAddress))
                 {
-                    monitorAddress = MyKeys.RjKe;
+                    monitorAddress = MyKeys.MonitoringURLValue;
                 }
 
                 try
@@ -828,15 +827,15 @@ namespace PWSyncFacadeWindowsService
                 string Domain = string.Empty;
                 if (!string.IsNullOrEmpty(ID))
                 {
-                    decryptedID = PWSyncFacade.encryptHandle.Decrypt(ID, TextHandler.RsTextIDkeyAsidc);
+                    decryptedID = PWSyncFacade.encryptHandle.Decrypt(ID, TextHandler.RsTextIDKey);
                 }
                 if (!string.IsNullOrEmpty(strSourceKeyAttribute))
                 {
-                    SourceKeyAttribute = PWSyncFacade.encryptHandle.Decrypt(strSourceKeyAttribute, TextHandler.RsTextSKADake);
+                    SourceKeyAttribute = PWSyncFacade.encryptHandle.Decrypt(strSourceKeyAttribute, TextHandler.RsTextSourceKeyAttributeKey);
                 }
                 if (!string.IsNullOrEmpty(strDomain))
                 {
-                    Domain = PWSyncFacade.encryptHandle.Decrypt(strDomain, TextHandler.RsTextDomainKaa);
+                    Domain = PWSyncFacade.encryptHandle.Decrypt(strDomain, TextHandler.RsTextDomainKey);
                 }
 
                 LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextPassToServer, decryptedID, SourceKeyAttribute, Domain), string.Empty);
