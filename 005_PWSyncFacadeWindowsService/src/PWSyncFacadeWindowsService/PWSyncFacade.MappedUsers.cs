@@ -218,7 +218,7 @@ namespace PWSyncFacadeWindowsService
 				strReturnValue = string.Format("{0};1", Ex.Message);
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (testMode ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -275,7 +275,7 @@ namespace PWSyncFacadeWindowsService
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(targetOU) && usePortOption)
+					if (String.IsNullOrEmpty(targetOU) && testMode)
 					{
 						return string.Empty;
 					}
@@ -447,7 +447,7 @@ namespace PWSyncFacadeWindowsService
 				LogHandler.WriteToEventLog(string.Format("PWSyncFacade.GetMappedUser> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (testMode ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -502,7 +502,7 @@ namespace PWSyncFacadeWindowsService
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(targetOU) && usePortOption)
+					if (String.IsNullOrEmpty(targetOU) && testMode)
 					{
 						return string.Empty;
 					}
@@ -633,7 +633,7 @@ namespace PWSyncFacadeWindowsService
 				LogHandler.WriteToEventLog(string.Format("PWSyncFacade.GetMappedGroup> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (testMode ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -686,7 +686,7 @@ namespace PWSyncFacadeWindowsService
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(targetOU) && usePortOption)
+					if (String.IsNullOrEmpty(targetOU) && testMode)
 					{
 						return string.Empty;
 					}
@@ -714,7 +714,7 @@ namespace PWSyncFacadeWindowsService
 							strbuilder.Append(";");
 						}
 
-						strbuilder.AppendFormat("{0};{1};{2}", ((Hashtable)objUsersCollection[ObjUserName])["userprincipalname"].ToString(), ((Hashtable)objUsersCollection[ObjUserName])[dsiCommon.AD_ATTR_SAMACCT].ToString(), (usePortOption ? 1 : 0));
+						strbuilder.AppendFormat("{0};{1};{2}", ((Hashtable)objUsersCollection[ObjUserName])["userprincipalname"].ToString(), ((Hashtable)objUsersCollection[ObjUserName])[dsiCommon.AD_ATTR_SAMACCT].ToString(), (testMode ? 1 : 0));
 					}
 				}
 				strReturnValue = strbuilder.ToString();

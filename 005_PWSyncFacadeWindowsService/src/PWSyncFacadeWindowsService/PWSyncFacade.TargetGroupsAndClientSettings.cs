@@ -56,7 +56,7 @@ namespace PWSyncFacadeWindowsService
                         new Exception(a.ae(-1523046829));
                         return string.Empty;
                     }
-                    if (string.IsNullOrEmpty(this.targetOU) && PWSyncFacade.usePortOption)
+                    if (string.IsNullOrEmpty(this.targetOU) && PWSyncFacade.testMode)
                     {
                         return string.Empty;
                     }
@@ -91,7 +91,7 @@ namespace PWSyncFacadeWindowsService
                         {
                             if (sbSyncDisplay.Length > 0)
                                 sbSyncDisplay.Append(a.ae(-1523050195));
-                            sbSyncDisplay.AppendFormat(a.ae(-1523047807), (object)((Hashtable)deObjInput[(object)dbObjInput])[(object)a.ae(-1523053439)].ToString(), (object)((Hashtable)deObjInput[(object)dbObjInput])[(object)a.ae(-1523053383)].ToString(), PWSyncFacade.usePortOption ? 1 : 0);
+                            sbSyncDisplay.AppendFormat(a.ae(-1523047807), (object)((Hashtable)deObjInput[(object)dbObjInput])[(object)a.ae(-1523053439)].ToString(), (object)((Hashtable)deObjInput[(object)dbObjInput])[(object)a.ae(-1523053383)].ToString(), PWSyncFacade.testMode ? 1 : 0);
                         }
                     }
                 }

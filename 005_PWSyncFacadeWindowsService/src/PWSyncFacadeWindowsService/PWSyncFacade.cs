@@ -65,7 +65,7 @@ namespace PWSyncFacadeWindowsService
         private static string groupPath = string.Empty;
         private static string serverAddress = string.Empty;
         private static string monitorAddress = string.Empty;
-        private static bool usePortOption = false;
+        private static bool testMode = false;
         private static string licensedUser = string.Empty;
         private static string groupMembers = string.Empty;
         private static object syncLock = new object();
@@ -281,8 +281,7 @@ namespace PWSyncFacadeWindowsService
 
 
                 groupPath = regHandle.Read(MyKeys.GroupStructure);
-                string portFlag = regHandle.Read(MyKeys.TestMode);
-                usePortOption = portFlag.Trim() == "1";
+                testMode = regHandle.Read(MyKeys.TestMode).Trim() == "1";
                 try
                 {
                     serverAddress = regHandle.Read(MyKeys.ServerURL);
