@@ -548,7 +548,7 @@ namespace PWSyncFacadeWindowsService
                 binding = new NetTcpBinding(SecurityMode.None);
                 binding.CloseTimeout = new TimeSpan(0, 0, 60);
                 binding.SendTimeout = new TimeSpan(0, 0, 60);
-                binding.MaxReceivedMessageSize = 2147483647;
+                binding.MaxReceivedMessageSize = int.MaxValue;
                 binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
                 binding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
                 binding.ReaderQuotas.MaxDepth = int.MaxValue;
