@@ -68,7 +68,7 @@ namespace PWSyncFacadeWindowsService
                 }
                 Hashtable deObjInput;
                 string strFilter = a.ae(-1523047817);
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523046404), (object)UserName, (object)strFilter), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523046404), UserName, strFilter), string.Empty);
                 StringBuilder sbSyncDisplay = new StringBuilder();
                 userDomain = a.ae(-1523054911);
                 deObjInput = ADSIHandle.GetObjectProperties(strFilter, a.ae(-1523047900).Split(new char[1]
@@ -91,24 +91,24 @@ namespace PWSyncFacadeWindowsService
                         {
                             if (sbSyncDisplay.Length > 0)
                                 sbSyncDisplay.Append(a.ae(-1523050195));
-                            sbSyncDisplay.AppendFormat(a.ae(-1523047807), (object)((Hashtable)deObjInput[(object)dbObjInput])[(object)a.ae(-1523053439)].ToString(), (object)((Hashtable)deObjInput[(object)dbObjInput])[(object)a.ae(-1523053383)].ToString(), PWSyncFacade.testMode ? 1 : 0);
+                            sbSyncDisplay.AppendFormat(a.ae(-1523047807), ((Hashtable)deObjInput[dbObjInput])[a.ae(-1523053439)].ToString(), ((Hashtable)deObjInput[dbObjInput])[a.ae(-1523053383)].ToString(), PWSyncFacade.testMode ? 1 : 0);
                         }
                     }
                 }
                 finally
                 {
-                    IDisposable idisposable = (object)enumerator1 as IDisposable;
+                    IDisposable idisposable = enumerator1 as IDisposable;
                     if (idisposable != null)
                         idisposable.Dispose();
                 }
 
                 targetGroups = sbSyncDisplay.ToString();
                 sbSyncDisplay.Remove(0, sbSyncDisplay.Length);
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047470), (object)deObjInput.Count.ToString(), (object)strFilter), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047470), deObjInput.Count.ToString(), strFilter), string.Empty);
             }
             catch (Exception ex)
             {
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047548), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047548), AuthID, ex.Message), a.ae(-1523054608));
             }
             return targetGroups;
         }
@@ -123,7 +123,7 @@ namespace PWSyncFacadeWindowsService
             {
                 LogHandler.WriteToEventLog(a.ae(-1523047598), string.Empty);
                 AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047554), (object)AuthID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523047554), AuthID), string.Empty);
 
                 userDomain = string.Empty;
                 userName = string.Empty;
@@ -174,9 +174,9 @@ namespace PWSyncFacadeWindowsService
                             if (deObjInput.UserCreate)
                                 detailsToSync = a.ae(-1523047620);
                             if (deObjInput.UserDelete)
-                                detailsToSync = string.Format(a.ae(-1523048253), (object)detailsToSync);
+                                detailsToSync = string.Format(a.ae(-1523048253), detailsToSync);
                             if (deObjInput.UserUpdate)
-                                detailsToSync = string.Format(a.ae(-1523048238), (object)detailsToSync);
+                                detailsToSync = string.Format(a.ae(-1523048238), detailsToSync);
                         }
                         catch
                         { }
@@ -193,9 +193,9 @@ namespace PWSyncFacadeWindowsService
                             if (deObjInput.UserCreate)
                                 detailsToSync = a.ae(-1523047620);
                             if (deObjInput.UserDelete)
-                                detailsToSync = string.Format(a.ae(-1523048253), (object)detailsToSync);
+                                detailsToSync = string.Format(a.ae(-1523048253), detailsToSync);
                             if (deObjInput.UserUpdate)
-                                detailsToSync = string.Format(a.ae(-1523048238), (object)detailsToSync);
+                                detailsToSync = string.Format(a.ae(-1523048238), detailsToSync);
                         }
                         catch
                         { }
@@ -205,9 +205,9 @@ namespace PWSyncFacadeWindowsService
                         if (operationModes[6] == a.ae(-1523055586))
                             detailsToSync = a.ae(-1523047620);
                         if (operationModes[7] == a.ae(-1523055586))
-                            detailsToSync = string.Format(a.ae(-1523048253), (object)detailsToSync);
+                            detailsToSync = string.Format(a.ae(-1523048253), detailsToSync);
                         if (operationModes[8] == a.ae(-1523055586))
-                            detailsToSync = string.Format(a.ae(-1523048238), (object)detailsToSync);
+                            detailsToSync = string.Format(a.ae(-1523048238), detailsToSync);
                     }
 
                 }
@@ -219,7 +219,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048196), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048196), AuthID, ex.Message), a.ae(-1523054608));
             }
             return detailsToSync;
         }
@@ -249,7 +249,7 @@ namespace PWSyncFacadeWindowsService
                     string[] attributeToSynch = regHandle.ReadMultiSz(a.ae(-1523048331));
                     string[] SynchUserByAttribute = regHandle.ReadMultiSz(a.ae(-1523048434));
                     string[] userList = regHandle.ReadMultiSz(a.ae(-1523048422));
-                    dataTypeList = string.Format(a.ae(-1523048386), (object)string.Join(a.ae(-1523050195), userAttribute), (object)string.Join(a.ae(-1523050195), attributeToSynch), (object)string.Join(a.ae(-1523050195), SynchUserByAttribute), (object)string.Join(a.ae(-1523050195), userList));
+                    dataTypeList = string.Format(a.ae(-1523048386), string.Join(a.ae(-1523050195), userAttribute), string.Join(a.ae(-1523050195), attributeToSynch), string.Join(a.ae(-1523050195), SynchUserByAttribute), string.Join(a.ae(-1523050195), userList));
                 }
                 else
                 {
@@ -259,7 +259,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), AuthID, ex.Message), a.ae(-1523054608));
             }
             return dataTypeList;
         }
@@ -278,7 +278,7 @@ namespace PWSyncFacadeWindowsService
             {
                 LogHandler.WriteToEventLog(a.ae(-1523048142), string.Empty);
                 AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044644), (object)AuthID, (object)ID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044644), AuthID, ID), string.Empty);
                 userName = string.Empty;
                 userDomain = string.Empty;
                 authData = AuthID.Split('\\');
@@ -287,7 +287,7 @@ namespace PWSyncFacadeWindowsService
                 {
                     userName = authData[1];
                     userDomain = a.ae(-1523054911);
-                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523044676), (object)AuthID), string.Empty);
+                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523044676), AuthID), string.Empty);
                     string fetchUserPropertiesFilter = this.userFilter;
                     
                     ADSIHandle.GetObjectProperties(fetchUserPropertiesFilter, a.ae(-1523044758).Split(new char[1]
@@ -296,38 +296,38 @@ namespace PWSyncFacadeWindowsService
 					}), userDomain, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
 
-                string authFilter = string.Format(a.ae(-1523044839), (object)EscapeLdapFilterValue(ID), (object)EscapeLdapFilterValue(AuthID));
+                string authFilter = string.Format(a.ae(-1523044839), EscapeLdapFilterValue(ID), EscapeLdapFilterValue(AuthID));
                 string authAttributes = a.ae(-1523044824);
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044525), (object)AuthID, (object)ID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044525), AuthID, ID), string.Empty);
                 Hashtable configInput = ADSISystem.GetServiceEntries(authBase, authFilter, authAttributes.Split(new char[1]
 				{
 					';'
 				}));
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044585), (object)AuthID, (object)ID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523044585), AuthID, ID), string.Empty);
                 if ((configInput != null && configInput.Count > 0))
                 {
-                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523045174), (object)configInput.Count.ToString(), (object)AuthID, (object)ID), string.Empty);
+                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523045174), configInput.Count.ToString(), AuthID, ID), string.Empty);
                     Hashtable configOutput = new Hashtable();
-                    configOutput = (Hashtable)configInput[(object)string.Format(a.ae(-1523045239), (object)ID, (object)AuthID)];
-                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523045217), (object)string.Format(a.ae(-1523045239), (object)ID, (object)AuthID)), string.Empty);
-                    string authValue = configOutput[(object)a.ae(-1523053383)].ToString();
+                    configOutput = (Hashtable)configInput[string.Format(a.ae(-1523045239), ID, AuthID)];
+                    LogHandler.WriteToEventLog(string.Format(a.ae(-1523045217), string.Format(a.ae(-1523045239), ID, AuthID)), string.Empty);
+                    string authValue = configOutput[a.ae(-1523053383)].ToString();
                     string wssIndividualAuthValue = authValue.Split(new char[1]
 					{
 						'-'
 					})[0];
-                    string wssIndividualFirstName = configOutput[(object)a.ae(-1523045200)].ToString();
-                    string wssIndividualLastName = configOutput[(object)a.ae(-1523045310)].ToString();
-                    string wssIndividualEmailID = configOutput[(object)a.ae(-1523045284)].ToString();
-                    string wssIndividualMsisdnNumber = configOutput[(object)a.ae(-1523045272)].ToString();
-                    string wssIndividualHomeDirectory = configOutput[(object)a.ae(-1523053415)].ToString();
-                    string wssIndividualDepartment = configOutput[(object)a.ae(-1523045365)].ToString();
-                    string wssIndividualDivision = configOutput[(object)a.ae(-1523045357)].ToString();
-                    string wssIndividualOrganisation = configOutput[(object)a.ae(-1523045331)].ToString();
-                    string wssIndividualLocation = configOutput[(object)a.ae(-1523053457)].ToString();
-                    string wssIndividualOU = configOutput[(object)a.ae(-1523053213)].ToString();
-                    string wssIndividualAttribute12 = configOutput[(object)a.ae(-1523053161)].ToString();
-                    string wssIndividualAttribute13 = configOutput[(object)a.ae(-1523045328)].ToString();
-                    string wssIndividualAttribute14 = configOutput[(object)a.ae(-1523044922)].ToString();
+                    string wssIndividualFirstName = configOutput[a.ae(-1523045200)].ToString();
+                    string wssIndividualLastName = configOutput[a.ae(-1523045310)].ToString();
+                    string wssIndividualEmailID = configOutput[a.ae(-1523045284)].ToString();
+                    string wssIndividualMsisdnNumber = configOutput[a.ae(-1523045272)].ToString();
+                    string wssIndividualHomeDirectory = configOutput[a.ae(-1523053415)].ToString();
+                    string wssIndividualDepartment = configOutput[a.ae(-1523045365)].ToString();
+                    string wssIndividualDivision = configOutput[a.ae(-1523045357)].ToString();
+                    string wssIndividualOrganisation = configOutput[a.ae(-1523045331)].ToString();
+                    string wssIndividualLocation = configOutput[a.ae(-1523053457)].ToString();
+                    string wssIndividualOU = configOutput[a.ae(-1523053213)].ToString();
+                    string wssIndividualAttribute12 = configOutput[a.ae(-1523053161)].ToString();
+                    string wssIndividualAttribute13 = configOutput[a.ae(-1523045328)].ToString();
+                    string wssIndividualAttribute14 = configOutput[a.ae(-1523044922)].ToString();
                     StringBuilder sbData = new StringBuilder();
                     sbData.Append(Guid.NewGuid().ToString());
                     sbData.Append(Guid.NewGuid().ToString());
@@ -367,7 +367,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                UserConfig = string.Format(a.ae(-1523044983), (object)ex.Message);
+                UserConfig = string.Format(a.ae(-1523044983), ex.Message);
             }
             return UserConfig;
         }
@@ -381,7 +381,7 @@ namespace PWSyncFacadeWindowsService
             {
                 LogHandler.WriteToEventLog(a.ae(-1523044968), string.Empty);
                 AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045046), (object)AuthID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045046), AuthID), string.Empty);
                 userName = string.Empty;
                 userDomain = string.Empty;
                 authData = AuthID.Split('\\');
@@ -417,7 +417,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), AuthID, ex.Message), a.ae(-1523054608));
             }
             return PermittedAttributes;
         }
@@ -430,7 +430,7 @@ namespace PWSyncFacadeWindowsService
             {
                 LogHandler.WriteToEventLog(a.ae(-1523045119), string.Empty);
                 AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045063), (object)AuthID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045063), AuthID), string.Empty);
                 userName = string.Empty;
                 userDomain = string.Empty;
                 authData = AuthID.Split('\\');
@@ -466,7 +466,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523048113), AuthID, ex.Message), a.ae(-1523054608));
             }
             return groupPermittedAttributes;
         }
@@ -479,7 +479,7 @@ namespace PWSyncFacadeWindowsService
             {
                 LogHandler.WriteToEventLog(a.ae(-1523045646), string.Empty);
                 AuthID = encryptHandle.Decrypt(AuthID, a.ae(-1523046705));
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045734), (object)AuthID), string.Empty);
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045734), AuthID), string.Empty);
                 userName = string.Empty;
                 userDomain = string.Empty;
                 authData = AuthID.Split('\\');
@@ -515,7 +515,7 @@ namespace PWSyncFacadeWindowsService
             }
             catch (Exception ex)
             {
-                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045808), (object)AuthID, (object)ex.Message), a.ae(-1523054608));
+                LogHandler.WriteToEventLog(string.Format(a.ae(-1523045808), AuthID, ex.Message), a.ae(-1523054608));
             }
             return syncTime;
         }
