@@ -167,15 +167,14 @@ namespace PWSyncFacadeWindowsService
                     {
                         try
                         {
-                            PWSyncGoogle deObjInput = new PWSyncGoogle();
-                            PWSyncGoogleStore i1 = new PWSyncGoogleStore();
-                            new List<GoogleUser>();
-                            deObjInput = i1.getPWSyncGoogle(this.targetName);
-                            if (deObjInput.UserCreate)
+                            PWSyncGoogle googleConfig = new PWSyncGoogle();
+                            PWSyncGoogleStore googleStore = new PWSyncGoogleStore();
+                            googleConfig = googleStore.getPWSyncGoogle(this.targetName);
+                            if (googleConfig.UserCreate)
                                 detailsToSync = a.ae(-1523047620);
-                            if (deObjInput.UserDelete)
+                            if (googleConfig.UserDelete)
                                 detailsToSync = string.Format(a.ae(-1523048253), detailsToSync);
-                            if (deObjInput.UserUpdate)
+                            if (googleConfig.UserUpdate)
                                 detailsToSync = string.Format(a.ae(-1523048238), detailsToSync);
                         }
                         catch
@@ -186,15 +185,14 @@ namespace PWSyncFacadeWindowsService
                     {
                         try
                         {
-                            PWSyncGoogle deObjInput = new PWSyncGoogle();
-                            PWSyncGoogleStore i1 = new PWSyncGoogleStore();
-                            new List<GoogleUser>();
-                            deObjInput = i1.getPWSyncGoogle(this.targetName);
-                            if (deObjInput.UserCreate)
+                            PWSyncGoogle googleConfig = new PWSyncGoogle();
+                            PWSyncGoogleStore googleStore = new PWSyncGoogleStore();
+                            googleConfig = googleStore.getPWSyncGoogle(this.targetName);
+                            if (googleConfig.UserCreate)
                                 detailsToSync = a.ae(-1523047620);
-                            if (deObjInput.UserDelete)
+                            if (googleConfig.UserDelete)
                                 detailsToSync = string.Format(a.ae(-1523048253), detailsToSync);
-                            if (deObjInput.UserUpdate)
+                            if (googleConfig.UserUpdate)
                                 detailsToSync = string.Format(a.ae(-1523048238), detailsToSync);
                         }
                         catch
