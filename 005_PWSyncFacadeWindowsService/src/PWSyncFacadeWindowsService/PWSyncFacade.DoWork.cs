@@ -33,7 +33,7 @@ namespace PWSyncFacadeWindowsService
 
             LogHandler.WriteToEventLog("DoWork: request received.", string.Empty);
 
-            Hashtable hsGoogleUserInfo = new Hashtable();
+            Hashtable adUserInfo = new Hashtable();
 
             string[] authParts;
             bool hasIdentity;
@@ -500,22 +500,22 @@ namespace PWSyncFacadeWindowsService
                             {
                                 strAttrList = string.Format("{0};{1}", strAttrList, strKeyAttr);
                             }
-                            hsGoogleUserInfo = ADSIHandle.GetOneObject(strADDN, strAttrList.Split(';'));
+                            adUserInfo = ADSIHandle.GetOneObject(strADDN, strAttrList.Split(';'));
                         }
                         catch { ;}
-                        if (hsGoogleUserInfo.Count > 0)
+                        if (adUserInfo.Count > 0)
                         {
-                            accountToCheck = hsGoogleUserInfo["sAMAccountName"].ToString();
+                            accountToCheck = adUserInfo["sAMAccountName"].ToString();
                             LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Account {4}; Type {5}; Check object to delete", ID, strSourceKeyAttribute, targetOU, strSearchFilter, accountToCheck, obType), string.Empty);
                             if (protectedAccounts.Where(s => string.Compare(s, accountToCheck, true) == 0).ToArray().Length > 0)
                             {
                                 throw new Exception("This account is protected against deletion.");
                             }
-                            if (hsGoogleUserInfo[strKeyAttr] == null || string.IsNullOrEmpty(hsGoogleUserInfo[strKeyAttr].ToString()))
+                            if (adUserInfo[strKeyAttr] == null || string.IsNullOrEmpty(adUserInfo[strKeyAttr].ToString()))
                             {
                                 throw new Exception("The name attribute of the object is empty.");
                             }
-                            if (htCCUUserAttr[strKeyAttr] == null || hsGoogleUserInfo[strKeyAttr].ToString() != htCCUUserAttr[strKeyAttr].ToString())
+                            if (htCCUUserAttr[strKeyAttr] == null || adUserInfo[strKeyAttr].ToString() != htCCUUserAttr[strKeyAttr].ToString())
                             {
                                 throw new Exception("The name attribute of the object does not match.");
                             }
@@ -535,12 +535,12 @@ namespace PWSyncFacadeWindowsService
                         strADDN = docStrDomain.SelectSingleNode("ProvisioningSyncDescription/DN").InnerText;
                         try
                         {
-                            hsGoogleUserInfo = ADSIHandle.GetOneObject(strADDN, "sAMAccountName;distinguishedName".Split(';'));
+                            adUserInfo = ADSIHandle.GetOneObject(strADDN, "sAMAccountName;distinguishedName".Split(';'));
                         }
                         catch { ;}
-                        if (hsGoogleUserInfo.Count > 0)
+                        if (adUserInfo.Count > 0)
                         {
-                            accountToCheck = hsGoogleUserInfo["sAMAccountName"].ToString();
+                            accountToCheck = adUserInfo["sAMAccountName"].ToString();
                             if (protectedAccounts.Where(s => string.Compare(s, accountToCheck, true) == 0).ToArray().Length > 0)
                             {
                                 throw new Exception("This account is protected against changes.");

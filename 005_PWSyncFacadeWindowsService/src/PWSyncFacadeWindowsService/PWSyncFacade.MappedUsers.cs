@@ -704,7 +704,7 @@ namespace PWSyncFacadeWindowsService
 				LogHandler.WriteToEventLog(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
 
 				StringBuilder strbuilder = new StringBuilder();
-				objUsersCollection = ADSIHandle.GetObjectProperties(strFilter, strADPropties.Split(new char[] { ';' }), strADUserName, string.Empty, string.Empty, targetOU, pwdLastSet);
+				objUsersCollection = ADSIHandle.GetObjectProperties(strFilter, strADProperties.Split(new char[] { ';' }), strADUserName, string.Empty, string.Empty, targetOU, pwdLastSet);
 				foreach (string ObjUserName in objUsersCollection.Keys)
 				{
 					if (protectedAccounts.Where(MemberOf => MemberOf == ObjUserName).ToArray().Length == 0)

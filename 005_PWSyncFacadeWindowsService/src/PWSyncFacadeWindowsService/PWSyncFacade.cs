@@ -81,7 +81,7 @@ namespace PWSyncFacadeWindowsService
         private Hashtable hsAdAttr, mapIndex;
         private string defaultOU, adServerName, upnSuffix, s_ldapPath;
         private const string strBaseFilter = "(objectClass=user)";
-        private const string strADPropties = "userprincipalname;sAMAccountName";
+        private const string strADProperties = "userprincipalname;sAMAccountName";
         private bool forceTargetOU;
         
 
