@@ -62,12 +62,12 @@ namespace PWSyncFacadeWindowsService
 
                 name = string.Empty;
                 domain = string.Empty;
-                string[] r_ = AuthID.Split(charSeparators);
+                string[] authParts = AuthID.Split(charSeparators);
 
                 bool isPass = false;
                 if (AuthID.IndexOf('\\') > -1)
                 {
-                    name = r_[1];
+                    name = authParts[1];
                     domain = "AccountStatus";
                     isPass = true;
                 }
