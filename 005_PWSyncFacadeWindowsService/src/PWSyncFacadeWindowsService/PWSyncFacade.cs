@@ -65,23 +65,23 @@ namespace PWSyncFacadeWindowsService
         private static string groupPath = string.Empty;
         private static string serverAddress = string.Empty;
         private static string monitorAddress = string.Empty;
-        private static bool usePortOption = false;
+        private static bool testMode = false;
         private static string licensedUser = string.Empty;
         private static string groupMembers = string.Empty;
         private static object syncLock = new object();
         private static string testsitename = string.Empty;
         private const string datetimeformat = "yyyy/MM/dd HH:mm:ss";
-        private const string DIVISION_NAME_SYSTEM = "strOpenLDAPPath";
+        private const string STR_OPEN_LDAP_PATH = "strOpenLDAPPath";
         private const string STR_OPEN_LDAP_AUTH_ID = "strOpenLDAPAuthID";
         private const string STR_OPEN_LDAP_PASSWORD = "strOpenLDAPPassword";
 
         // Settings of the target, loaded by checkADUserProperty from the caller's entry.
-        private string cs, mappedAttrKeys, targetOU, ct, destDomainAccountAttr, dd, extraIdFilter, cq, forcastID, dc, df, dg;
-        private string[] protectedAccounts, operationModes, singleAuthKeyValue, cy, cz, db, sourceSystems;
-        private Hashtable hsAdAttr, di;
+        private string userFilter, targetName, targetOU, targetNameAttr, destDomainAccountAttr, pwdLastSet, extraIdFilter, monitorType, actionTemplate, updateAction, emailAddresses, emailSender;
+        private string[] protectedAccounts, operationModes, singleAuthKeyValue, userMappedDetailAtts, passwordMonitor, userMlateralDetailAtts, sourceSystems;
+        private Hashtable hsAdAttr, mapIndex;
         private string defaultOU, adServerName, upnSuffix, s_ldapPath;
         private const string strBaseFilter = "(objectClass=user)";
-        private const string strADPropties = "userprincipalname;sAMAccountName";
+        private const string strADProperties = "userprincipalname;sAMAccountName";
         private bool forceTargetOU;
         
 
@@ -160,7 +160,7 @@ namespace PWSyncFacadeWindowsService
                     {
                         DirectoryEntry groupEntry = ADSIHandle.GetOneObject(PWSyncFacade.groupPath);
                         string toCollection = string.Empty;
-                        foreach (object member in groupEntry.Properties[MyKeys.DominoGroupMemberIQuery_ToString])
+                        foreach (object member in groupEntry.Properties[MyKeys.MemberAttribute])
                         {
                             DirectoryEntry memberEntry = ADSIHandle.GetOneObject(member.ToString());
                             if (string.IsNullOrEmpty(toCollection) == false)
@@ -169,7 +169,7 @@ namespace PWSyncFacadeWindowsService
                             }
                             toCollection = string.Format(TextHandler.RsTextEnDePassword,
                                                                         toCollection,
-                                                                        memberEntry.Properties[MyKeys.Rg_Name][0].ToString());
+                                                                        memberEntry.Properties[MyKeys.MailAttribute][0].ToString());
                             if (memberEntry != null)
                             {
                                 memberEntry.Close();
@@ -280,13 +280,11 @@ namespace PWSyncFacadeWindowsService
                 rdbmsRegHandle.ShowError = true;
 
 
-                string rj = regHandle.Read(MyKeys.Rj);
-                groupPath = rj;
-                string portFlag = regHandle.Read(MyKeys.Rka);
-                usePortOption = portFlag.Trim() == "1";
+                groupPath = regHandle.Read(MyKeys.GroupStructure);
+                testMode = regHandle.Read(MyKeys.TestMode).Trim() == "1";
                 try
                 {
-                    serverAddress = regHandle.Read(MyKeys.RjKt);
+                    serverAddress = regHandle.Read(MyKeys.ServerURL);
                 }
                 catch
                 { 
@@ -294,12 +292,12 @@ namespace PWSyncFacadeWindowsService
 
                 if (string.IsNullOrEmpty(serverAddress))
                 {
-                    serverAddress = MyKeys.RjKc;
+                    serverAddress = MyKeys.ServerURLValue;
                 }
 
                 try
                 {
-                    monitorAddress = regHandle.Read(MyKeys.RjKd);
+                    monitorAddress = regHandle.Read(MyKeys.MonitoringURL);
                 }
                 catch
                 {
@@ -307,7 +305,7 @@ namespace PWSyncFacadeWindowsService
 
                 if (string.IsNullOrEmpty(monitorAddress))
                 {
-                    monitorAddress = MyKeys.RjKe;
+                    monitorAddress = MyKeys.MonitoringURLValue;
                 }
 
                 try
@@ -776,16 +774,16 @@ namespace PWSyncFacadeWindowsService
             return result;
         }
 
-        private string get_rado(string[] values, string groupName)
+        private string getNamedValue(string[] values, string name)
         {
             string result = string.Empty;
             try
             {
                 foreach (string value in values)
                 {
-                    if (value.IndexOf(string.Format(MyKeys.GroupCN_IndicatedStr, groupName)) > -1)
+                    if (value.IndexOf(string.Format(MyKeys.NamedValuePrefix, name)) > -1)
                     {
-                        result = value.Replace(string.Format(MyKeys.MatchedIndicatedStrNext, groupName), string.Empty);
+                        result = value.Replace(string.Format(MyKeys.NamedValuePrefix, name), string.Empty);
                         break;
                     }
                 }
@@ -812,12 +810,12 @@ namespace PWSyncFacadeWindowsService
                 NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
                 binding.CloseTimeout = new TimeSpan(0, 10, 0);
                 binding.SendTimeout = new TimeSpan(0, 10, 0);
-                binding.MaxReceivedMessageSize = 2147483647;
-                binding.ReaderQuotas.MaxArrayLength = 2147483647;
-                binding.ReaderQuotas.MaxBytesPerRead = 2147483647;
-                binding.ReaderQuotas.MaxDepth = 2147483647;
-                binding.ReaderQuotas.MaxNameTableCharCount = 2147483647;
-                binding.ReaderQuotas.MaxStringContentLength = 2147483647;
+                binding.MaxReceivedMessageSize = int.MaxValue;
+                binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
+                binding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
+                binding.ReaderQuotas.MaxDepth = int.MaxValue;
+                binding.ReaderQuotas.MaxNameTableCharCount = int.MaxValue;
+                binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
                 binding.ReliableSession?.InactivityTimeout = TimeSpan.MaxValue;
                 binding.ReceiveTimeout = new TimeSpan(0, 0, 60);
                 binding.ReliableSession?.Ordered = true;
@@ -828,15 +826,15 @@ namespace PWSyncFacadeWindowsService
                 string Domain = string.Empty;
                 if (!string.IsNullOrEmpty(ID))
                 {
-                    decryptedID = PWSyncFacade.encryptHandle.Decrypt(ID, TextHandler.RsTextIDkeyAsidc);
+                    decryptedID = PWSyncFacade.encryptHandle.Decrypt(ID, TextHandler.RsTextIDKey);
                 }
                 if (!string.IsNullOrEmpty(strSourceKeyAttribute))
                 {
-                    SourceKeyAttribute = PWSyncFacade.encryptHandle.Decrypt(strSourceKeyAttribute, TextHandler.RsTextSKADake);
+                    SourceKeyAttribute = PWSyncFacade.encryptHandle.Decrypt(strSourceKeyAttribute, TextHandler.RsTextSourceKeyAttributeKey);
                 }
                 if (!string.IsNullOrEmpty(strDomain))
                 {
-                    Domain = PWSyncFacade.encryptHandle.Decrypt(strDomain, TextHandler.RsTextDomainKaa);
+                    Domain = PWSyncFacade.encryptHandle.Decrypt(strDomain, TextHandler.RsTextDomainKey);
                 }
 
                 LogHandler.WriteToEventLog(string.Format(TextHandler.RsTextPassToServer, decryptedID, SourceKeyAttribute, Domain), string.Empty);

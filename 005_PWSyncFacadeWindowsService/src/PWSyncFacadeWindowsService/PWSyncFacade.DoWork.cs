@@ -33,7 +33,7 @@ namespace PWSyncFacadeWindowsService
 
             LogHandler.WriteToEventLog("DoWork: request received.", string.Empty);
 
-            Hashtable hsGoogleUserInfo = new Hashtable();
+            Hashtable adUserInfo = new Hashtable();
 
             string[] authParts;
             bool hasIdentity;
@@ -160,7 +160,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = updateGoogleMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = updateGoogleMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "UPDATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -176,7 +176,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = createGoogleMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = createGoogleMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "CREATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -192,7 +192,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = deleteGoogleMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = deleteGoogleMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "DELETE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -240,7 +240,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = updateRDBMSMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = updateRDBMSMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "UPDATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -256,7 +256,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = createRDBMSMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = createRDBMSMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "CREATE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -272,7 +272,7 @@ namespace PWSyncFacadeWindowsService
                     strExceptionStatusTmp = "fail";
                     try
                     {
-                        strResult = deleteRDBMSMappedUser(ID, mappedAttrKeys, AuthID, docStrDomain);
+                        strResult = deleteRDBMSMappedUser(ID, targetName, AuthID, docStrDomain);
                         NotifyInfoToMonitoring(strExceptionStatusTmp, "UPDATE", "DELETE", ID, strSourceKeyAttribute, strDomain, AuthID);
                     }
                     catch (Exception ex)
@@ -372,7 +372,7 @@ namespace PWSyncFacadeWindowsService
                         if (operationModes[6] == "OFF")
                             throw new Exception("Creating users is disabled.");
                         accountName = htCCUUserAttr["sAMAccountName"].ToString();
-                        htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
+                        htCCUUserAttr = psHandle.UpdateAttributes(actionTemplate, htCCUUserAttr);
                         newAccountName = htCCUUserAttr["sAMAccountName"].ToString();
                         strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(accountName));
                         LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");
@@ -500,22 +500,22 @@ namespace PWSyncFacadeWindowsService
                             {
                                 strAttrList = string.Format("{0};{1}", strAttrList, strKeyAttr);
                             }
-                            hsGoogleUserInfo = ADSIHandle.GetOneObject(strADDN, strAttrList.Split(';'));
+                            adUserInfo = ADSIHandle.GetOneObject(strADDN, strAttrList.Split(';'));
                         }
                         catch { ;}
-                        if (hsGoogleUserInfo.Count > 0)
+                        if (adUserInfo.Count > 0)
                         {
-                            accountToCheck = hsGoogleUserInfo["sAMAccountName"].ToString();
+                            accountToCheck = adUserInfo["sAMAccountName"].ToString();
                             LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Account {4}; Type {5}; Check object to delete", ID, strSourceKeyAttribute, targetOU, strSearchFilter, accountToCheck, obType), string.Empty);
                             if (protectedAccounts.Where(s => string.Compare(s, accountToCheck, true) == 0).ToArray().Length > 0)
                             {
                                 throw new Exception("This account is protected against deletion.");
                             }
-                            if (hsGoogleUserInfo[strKeyAttr] == null || string.IsNullOrEmpty(hsGoogleUserInfo[strKeyAttr].ToString()))
+                            if (adUserInfo[strKeyAttr] == null || string.IsNullOrEmpty(adUserInfo[strKeyAttr].ToString()))
                             {
                                 throw new Exception("The name attribute of the object is empty.");
                             }
-                            if (htCCUUserAttr[strKeyAttr] == null || hsGoogleUserInfo[strKeyAttr].ToString() != htCCUUserAttr[strKeyAttr].ToString())
+                            if (htCCUUserAttr[strKeyAttr] == null || adUserInfo[strKeyAttr].ToString() != htCCUUserAttr[strKeyAttr].ToString())
                             {
                                 throw new Exception("The name attribute of the object does not match.");
                             }
@@ -535,17 +535,17 @@ namespace PWSyncFacadeWindowsService
                         strADDN = docStrDomain.SelectSingleNode("ProvisioningSyncDescription/DN").InnerText;
                         try
                         {
-                            hsGoogleUserInfo = ADSIHandle.GetOneObject(strADDN, "sAMAccountName;distinguishedName".Split(';'));
+                            adUserInfo = ADSIHandle.GetOneObject(strADDN, "sAMAccountName;distinguishedName".Split(';'));
                         }
                         catch { ;}
-                        if (hsGoogleUserInfo.Count > 0)
+                        if (adUserInfo.Count > 0)
                         {
-                            accountToCheck = hsGoogleUserInfo["sAMAccountName"].ToString();
+                            accountToCheck = adUserInfo["sAMAccountName"].ToString();
                             if (protectedAccounts.Where(s => string.Compare(s, accountToCheck, true) == 0).ToArray().Length > 0)
                             {
                                 throw new Exception("This account is protected against changes.");
                             }
-                            htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
+                            htCCUUserAttr = psHandle.UpdateAttributes(actionTemplate, htCCUUserAttr);
                             htCCUUserAttr.Remove(docStrDomain.SelectSingleNode("ProvisioningSyncDescription/Attr[@name='Name']").InnerText);
                             htCCUUserAttr.Remove("sAMAccountName");
                             htCCUUserAttr.Remove("UserPrincipalName");
@@ -607,9 +607,9 @@ namespace PWSyncFacadeWindowsService
                             {
                                 throw new Exception("This account is protected against changes.");
                             }
-                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Start to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, forcastID), string.Empty);
-                            htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
-                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; End to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, forcastID), string.Empty);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; Start to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, actionTemplate), string.Empty);
+                            htCCUUserAttr = psHandle.UpdateAttributes(actionTemplate, htCCUUserAttr);
+                            LogHandler.WriteToEventLog(string.Format("ID {0}; Source key {1}; OU {2}; Filter {3}; Server {4}; Type {5}; End to apply template {6}", ID, strSourceKeyAttribute, targetOU, strSearchFilter, adServerName, obType, actionTemplate), string.Empty);
                             htCCUUserAttr.Remove(docStrDomain.SelectSingleNode("ProvisioningSyncDescription/Attr[@name='Name']").InnerText);
                             htCCUUserAttr.Remove("sAMAccountName");
                             htCCUUserAttr.Remove("UserPrincipalName");
@@ -630,7 +630,7 @@ namespace PWSyncFacadeWindowsService
                             if (operationModes[6] == "AUTO" && docStrDomain.SelectSingleNode("ProvisioningSyncDescription/CCU-Mode").InnerText == "AUTO")  // New Create 
                             {
                                 accountName = htCCUUserAttr["sAMAccountName"].ToString();
-                                htCCUUserAttr = psHandle.UpdateAttributes(forcastID, htCCUUserAttr);
+                                htCCUUserAttr = psHandle.UpdateAttributes(actionTemplate, htCCUUserAttr);
                                 newAccountName = htCCUUserAttr["sAMAccountName"].ToString();
                                 strSearchFilter = string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(accountName));
                                 LogHandler.WriteToEventLog(string.Format("Type {0}; ID {1}; Search AD User by {2}", obType, htCCUUserAttr["cn"].ToString(), strSearchFilter), "Information");

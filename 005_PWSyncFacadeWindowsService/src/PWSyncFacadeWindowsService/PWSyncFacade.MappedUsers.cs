@@ -36,8 +36,8 @@ namespace PWSyncFacadeWindowsService
 					throw new Exception("Filter provided is invalid.");
 				}
 
-				strDomainPrefix = dsiDSIS0101.msADPrefix;
-				strDomainSuffix = dsiDSIS0101.msADSuffix;
+				strDomainPrefix = dsiOpenLDAP.SERVICE_NAME;
+				strDomainSuffix = dsiOpenLDAP.ATTRIBUTES;
 
 				Hashtable htTargetConfiguration;
 				htTargetConfiguration = ADSISystem.GetServiceEntries(
@@ -107,15 +107,15 @@ namespace PWSyncFacadeWindowsService
 
 				string[] strTargetPropertySet = strTargetType.Split(new char[] { ';' });
 
-				string strTargetPath = get_rado(strTargetPropertySet, DIVISION_NAME_SYSTEM);
-				string strADPath = get_rado(strTargetPropertySet, "strADPath");
-				string strOpenLdapAuthID = get_rado(strTargetPropertySet, STR_OPEN_LDAP_AUTH_ID);
+				string strTargetPath = getNamedValue(strTargetPropertySet, STR_OPEN_LDAP_PATH);
+				string strADPath = getNamedValue(strTargetPropertySet, "strADPath");
+				string strOpenLdapAuthID = getNamedValue(strTargetPropertySet, STR_OPEN_LDAP_AUTH_ID);
 
 				strLogBuilder.AppendLine(string.Format("OpenLDAP Path:{0}:{1}", strTargetPath, strTargetName));
 				strLogBuilder.AppendLine(string.Format("AD Path:{0}:{1}", strADPath, strTargetName));
 				strLogBuilder.AppendLine(string.Format("OpenLDAP AuthID:{0}:{1}", strOpenLdapAuthID, strTargetName));
 
-				string strPassword = get_rado(strTargetPropertySet, STR_OPEN_LDAP_PASSWORD);
+				string strPassword = getNamedValue(strTargetPropertySet, STR_OPEN_LDAP_PASSWORD);
 
 				if (!string.IsNullOrEmpty(strPassword))
 				{
@@ -123,7 +123,7 @@ namespace PWSyncFacadeWindowsService
 					strLogBuilder.AppendLine(string.Format("OpenLdap Password:{0}:{1}", "***", strTargetName));
 				}
 
-				string strTargetBaseDN = get_rado(strTargetPropertySet, "strOpenLDAPBaseDN");
+				string strTargetBaseDN = getNamedValue(strTargetPropertySet, "strOpenLDAPBaseDN");
 
 				strLogBuilder.AppendLine(string.Format("OpenLDAP BaseDN:{0}:{1}", strTargetBaseDN, strTargetName));
 
@@ -145,7 +145,7 @@ namespace PWSyncFacadeWindowsService
 				objDirectoryEntry.AuthenticationType = AuthenticationTypes.ServerBind;
 				objDirectoryEntry.RefreshCache();
 
-				cs = string.Format("(&{0}({1}={2}))", strTargetBaseDN, strADAttribute, EscapeLdapFilterValue(UserName));
+				userFilter = string.Format("(&{0}({1}={2}))", strTargetBaseDN, strADAttribute, EscapeLdapFilterValue(UserName));
 
 				//Ignore Group names like daemon,root,ldap
 				string strIgnoreGroupName = string.Empty;
@@ -159,7 +159,7 @@ namespace PWSyncFacadeWindowsService
 				}
 				Hashtable htOpenLdapADUsersCollectionForCheck = OpenLdapHandle.GetObjectProperties(
 																objDirectoryEntry,
-																cs,
+																userFilter,
 																strIgnoreGroupName.Split(new char[] { ';' }),
 																"dn",
 																strTargetAttribute
@@ -218,7 +218,7 @@ namespace PWSyncFacadeWindowsService
 				strReturnValue = string.Format("{0};1", Ex.Message);
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (testMode ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -275,7 +275,7 @@ namespace PWSyncFacadeWindowsService
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(targetOU) && usePortOption)
+					if (String.IsNullOrEmpty(targetOU) && testMode)
 					{
 						return string.Empty;
 					}
@@ -292,17 +292,17 @@ namespace PWSyncFacadeWindowsService
 
 				if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "openLDAPV3")
 				{
-					strReturnValue = getOpenLdapMappedUser(UserName, mappedAttrKeys, strADHost);
+					strReturnValue = getOpenLdapMappedUser(UserName, targetName, strADHost);
 					return strReturnValue;
 				}
 				else if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "GoogleAppsV2")
 				{
-					strReturnValue = getGoogleMappedUsers(mappedAttrKeys, strADHost);
+					strReturnValue = getGoogleMappedUsers(targetName, strADHost);
 					return strReturnValue;
 				}
 				else if (XDoc.SelectSingleNode(dsiCommon.TARGET_TYPE).InnerText == "RDBMSV1")
 				{
-					strReturnValue = getRDBMSMappedUsers(UserName, mappedAttrKeys, strADHost);
+					strReturnValue = getRDBMSMappedUsers(UserName, targetName, strADHost);
 					return strReturnValue;
 				}
 
@@ -314,7 +314,7 @@ namespace PWSyncFacadeWindowsService
 
 				if (!string.IsNullOrEmpty(UserName))
 				{
-					strFilter = string.Format("(&(objectClass=user)({0}={1}))", ct, EscapeLdapFilterValue(UserName));
+					strFilter = string.Format("(&(objectClass=user)({0}={1}))", targetNameAttr, EscapeLdapFilterValue(UserName));
 
 					if (!string.IsNullOrEmpty(extraIdFilter))
 					{
@@ -323,7 +323,7 @@ namespace PWSyncFacadeWindowsService
 
 					LogHandler.WriteToEventLog(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
 
-					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 
 					if (objDirectoryEntryNew != null)
 					{
@@ -402,7 +402,7 @@ namespace PWSyncFacadeWindowsService
 								strFilter = string.Format("(&{0}{1})", strFilter, extraIdFilter);
 							}
 
-							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 							if (objDirectoryEntryNew != null)
 							{
 								strReturnValue = string.Format("{0};{1}",
@@ -418,7 +418,7 @@ namespace PWSyncFacadeWindowsService
 							{
 								strFilter = string.Format("(&(objectClass=user)({0}={1}))", objXMLFilterNode.InnerText, strFilterToUse);
 
-								objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+								objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 								if (objDirectoryEntryNew != null)
 								{
 									strReturnValue = string.Format("{0};{1}",
@@ -447,7 +447,7 @@ namespace PWSyncFacadeWindowsService
 				LogHandler.WriteToEventLog(string.Format("PWSyncFacade.GetMappedUser> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (testMode ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -502,7 +502,7 @@ namespace PWSyncFacadeWindowsService
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(targetOU) && usePortOption)
+					if (String.IsNullOrEmpty(targetOU) && testMode)
 					{
 						return string.Empty;
 					}
@@ -525,7 +525,7 @@ namespace PWSyncFacadeWindowsService
 
 					LogHandler.WriteToEventLog(string.Format("{0}: Group Query: {1}", UserName, strFilter), string.Empty);
 
-					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+					objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 
 					if (objDirectoryEntryNew != null)
 					{
@@ -597,7 +597,7 @@ namespace PWSyncFacadeWindowsService
 						{
 							strFilter = string.Format("(&(objectClass=group)({0}={1}))", objXMLFilterNode.InnerText, strFilterToUse);
 
-							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, dd);
+							objDirectoryEntryNew = ADSIHandle.GetOneObject(strFilter, string.Empty, string.Empty, targetOU, pwdLastSet);
 							if (objDirectoryEntryNew != null)
 							{
 								strReturnValue = string.Format("{0};{1}",
@@ -633,7 +633,7 @@ namespace PWSyncFacadeWindowsService
 				LogHandler.WriteToEventLog(string.Format("PWSyncFacade.GetMappedGroup> {0} could not retreive values. Message [{1}]", AuthID, exError.Message), "ERR");
 			}
 
-			strReturnValue = string.Format("{0};{1}", strReturnValue, (usePortOption ? 1 : 0));
+			strReturnValue = string.Format("{0};{1}", strReturnValue, (testMode ? 1 : 0));
 			return (strReturnValue);
 		}
 		#endregion
@@ -686,7 +686,7 @@ namespace PWSyncFacadeWindowsService
 						return string.Empty;
 					}
 
-					if (String.IsNullOrEmpty(targetOU) && usePortOption)
+					if (String.IsNullOrEmpty(targetOU) && testMode)
 					{
 						return string.Empty;
 					}
@@ -704,7 +704,7 @@ namespace PWSyncFacadeWindowsService
 				LogHandler.WriteToEventLog(string.Format("{0}: Query: {1}", UserName, strFilter), string.Empty);
 
 				StringBuilder strbuilder = new StringBuilder();
-				objUsersCollection = ADSIHandle.GetObjectProperties(strFilter, strADPropties.Split(new char[] { ';' }), strADUserName, string.Empty, string.Empty, targetOU, dd);
+				objUsersCollection = ADSIHandle.GetObjectProperties(strFilter, strADProperties.Split(new char[] { ';' }), strADUserName, string.Empty, string.Empty, targetOU, pwdLastSet);
 				foreach (string ObjUserName in objUsersCollection.Keys)
 				{
 					if (protectedAccounts.Where(MemberOf => MemberOf == ObjUserName).ToArray().Length == 0)
@@ -714,7 +714,7 @@ namespace PWSyncFacadeWindowsService
 							strbuilder.Append(";");
 						}
 
-						strbuilder.AppendFormat("{0};{1};{2}", ((Hashtable)objUsersCollection[ObjUserName])["userprincipalname"].ToString(), ((Hashtable)objUsersCollection[ObjUserName])[dsiCommon.AD_ATTR_SAMACCT].ToString(), (usePortOption ? 1 : 0));
+						strbuilder.AppendFormat("{0};{1};{2}", ((Hashtable)objUsersCollection[ObjUserName])["userprincipalname"].ToString(), ((Hashtable)objUsersCollection[ObjUserName])[dsiCommon.AD_ATTR_SAMACCT].ToString(), (testMode ? 1 : 0));
 					}
 				}
 				strReturnValue = strbuilder.ToString();
