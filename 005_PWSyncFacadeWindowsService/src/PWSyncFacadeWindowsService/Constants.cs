@@ -122,7 +122,7 @@ namespace PWSyncFacadeWindowsService
     }
 
     /// <summary>
-    /// Hidden strings of PWSyncFacade.4.cs, read through the shared StringResolver.
+    /// Hidden strings of PWSyncFacade.TargetGroupsAndClientSettings.cs, read through the shared StringResolver.
     /// </summary>
     static class a
     {
