@@ -28,7 +28,7 @@ public sealed class MainForm2 : Form
     private System.Windows.Forms.Button btnCancel;
     private System.Windows.Forms.Button btnBrowseLdap;
     private System.Windows.Forms.Label lblCredential;
-    private System.Windows.Forms.TextBox otherCredentialLDAPProviderUser;
+    private System.Windows.Forms.TextBox txtUserGroup;
     private System.Windows.Forms.TextBox txtLDAP;
     private System.Windows.Forms.Label lblLDAP;
     private System.Windows.Forms.ComboBox cclInbound;
@@ -86,7 +86,7 @@ public sealed class MainForm2 : Form
             this.cclInbound.Text = "Enabled";
         else
             this.cclInbound.Text = "Disabled";
-        try { this.ADSyncUserGroup = this.oReg.Read(StringDecoder.DecodeString(-1405982524)); this.otherCredentialLDAPProviderUser.Text = ADSyncUserGroup; }
+        try { this.ADSyncUserGroup = this.oReg.Read(StringDecoder.DecodeString(-1405982524)); this.txtUserGroup.Text = ADSyncUserGroup; }
         catch { }
         string reg = string.Empty;
         try
@@ -179,7 +179,7 @@ public sealed class MainForm2 : Form
         }
         this.lblText.Text = reg;
     }
-    private void button3_Click(object sender, EventArgs e)
+    private void btnSave_Click(object sender, EventArgs e)
     {
         try
         {
@@ -194,7 +194,7 @@ public sealed class MainForm2 : Form
             // change test and the old firewall port.
             string oldLdap = oReg.Read(StringDecoder.DecodeString(-1405982540));
 
-            oReg.WriteEx(StringDecoder.DecodeString(-1405982524), this.otherCredentialLDAPProviderUser.Text);
+            oReg.WriteEx(StringDecoder.DecodeString(-1405982524), this.txtUserGroup.Text);
             oReg.WriteEx(StringDecoder.DecodeString(-1405982540), this.txtLDAP.Text); //endpoint
             oReg.WriteEx(StringDecoder.DecodeString(-1405982559), this.txtCert.Text);
             oReg.WriteEx(StringDecoder.DecodeString(-1405982573), this.txtCertThumbprint.Text); //cert fingerprint
@@ -275,7 +275,7 @@ public sealed class MainForm2 : Form
         ldapForm.SetSourceKind(StringDecoder.DecodeString(-1405983987));
         ldapForm.ShowDialog();
         if (ldapForm.GetConfirmed())
-            this.otherCredentialLDAPProviderUser.Text = ldapForm.GetSelectedName();
+            this.txtUserGroup.Text = ldapForm.GetSelectedName();
     }
 
     private void btnCancel_Click(object sender, EventArgs e)
@@ -317,10 +317,10 @@ public sealed class MainForm2 : Form
     /// This adds the DNs of users covered by one group member's policy to applicableUsers and
     /// returns the running total.
     /// </summary>
-    private int ManPolicyCount(object objectType)
+    private int ManPolicyCount(object member)
     {
         int returnValue = 0; 
-        System.DirectoryServices.DirectoryEntry directoryEntry = FenleRo.Utils.ADSIHandle.GetOneObject(objectType.ToString());
+        System.DirectoryServices.DirectoryEntry directoryEntry = FenleRo.Utils.ADSIHandle.GetOneObject(member.ToString());
 
         string usrType = (directoryEntry.Properties[StringDecoder.DecodeString(-1405983934)].Value == null ? string.Empty : directoryEntry.Properties[StringDecoder.DecodeString(-1405983934)].Value.ToString());
         string adsCustomSMTPAddress = (directoryEntry.Properties[StringDecoder.DecodeString(-1405983824)].Value == null ? string.Empty : directoryEntry.Properties[StringDecoder.DecodeString(-1405983824)].Value.ToString());
@@ -503,7 +503,7 @@ public sealed class MainForm2 : Form
 
     private void btnReset_Click(object sender, EventArgs e)
     {
-        this.otherCredentialLDAPProviderUser.Text = string.Empty;
+        this.txtUserGroup.Text = string.Empty;
     }
 
     private void btnReload_Click(object sender, EventArgs e)
@@ -616,7 +616,7 @@ public sealed class MainForm2 : Form
         this.btnCancel = new System.Windows.Forms.Button();
         this.btnBrowseLdap = new System.Windows.Forms.Button();
         this.lblCredential = new System.Windows.Forms.Label();
-        this.otherCredentialLDAPProviderUser = new System.Windows.Forms.TextBox();
+        this.txtUserGroup = new System.Windows.Forms.TextBox();
         this.txtLDAP = new System.Windows.Forms.TextBox();
         this.lblLDAP = new System.Windows.Forms.Label();
         this.cclInbound = new System.Windows.Forms.ComboBox();
@@ -721,7 +721,7 @@ public sealed class MainForm2 : Form
         this.pnlMain.Controls.Add(this.btnCancel);
         this.pnlMain.Controls.Add(this.btnBrowseLdap);
         this.pnlMain.Controls.Add(this.lblCredential);
-        this.pnlMain.Controls.Add(this.otherCredentialLDAPProviderUser);
+        this.pnlMain.Controls.Add(this.txtUserGroup);
         this.pnlMain.Controls.Add(this.txtLDAP);
         this.pnlMain.Controls.Add(this.lblLDAP);
         this.pnlMain.Controls.Add(this.cclInbound);
@@ -805,7 +805,7 @@ public sealed class MainForm2 : Form
         this.btnSave.TabIndex = 27;
         this.btnSave.Text = StringDecoder.DecodeString(-1405983086);
         this.btnSave.UseVisualStyleBackColor = true;
-        this.btnSave.Click += new System.EventHandler(this.button3_Click);
+        this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
         // 
         // btnReset
         // 
@@ -857,15 +857,15 @@ public sealed class MainForm2 : Form
         this.lblCredential.TabIndex = 33;
         this.lblCredential.Text = StringDecoder.DecodeString(-1405983014);
         // 
-        // otherCredentialLDAPProviderUser
+        // txtUserGroup
         // 
-        this.otherCredentialLDAPProviderUser.BackColor = System.Drawing.SystemColors.InactiveCaptionText;
-        this.otherCredentialLDAPProviderUser.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-        this.otherCredentialLDAPProviderUser.Enabled = false;
-        this.otherCredentialLDAPProviderUser.Location = new System.Drawing.Point(124, 148);
-        this.otherCredentialLDAPProviderUser.Name = StringDecoder.DecodeString(-1405983439);
-        this.otherCredentialLDAPProviderUser.Size = new System.Drawing.Size(418, 20);
-        this.otherCredentialLDAPProviderUser.TabIndex = 32;
+        this.txtUserGroup.BackColor = System.Drawing.SystemColors.InactiveCaptionText;
+        this.txtUserGroup.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+        this.txtUserGroup.Enabled = false;
+        this.txtUserGroup.Location = new System.Drawing.Point(124, 148);
+        this.txtUserGroup.Name = StringDecoder.DecodeString(-1405983439);
+        this.txtUserGroup.Size = new System.Drawing.Size(418, 20);
+        this.txtUserGroup.TabIndex = 32;
         // 
         // txtLDAP
         // 
