@@ -161,7 +161,7 @@ public sealed class MainForm2 : Form
                         this.lblText.ForeColor = System.Drawing.Color.Blue;
                         // The shown string has two placeholders: field 3 and the eligible-user
                         // count.
-                        reg = string.Format(StringDecoder.DecodeString(-1405981066), (object)strTempArray[3], (object)nCount);
+                        reg = string.Format(StringDecoder.DecodeString(-1405981066), strTempArray[3], nCount);
                     }
 
                 }
@@ -214,8 +214,7 @@ public sealed class MainForm2 : Form
                 int serverport = 8911;
                 try
                 {
-                    int serverportServer = int.Parse(oldLdap.Split(new Char[] { ':' })[2].Split(new Char[] { '/' })[0]);
-                    serverport = serverportServer;
+                    serverport = int.Parse(oldLdap.Split(new Char[] { ':' })[2].Split(new Char[] { '/' })[0]);
                 }
                 catch { }
 
@@ -343,8 +342,7 @@ public sealed class MainForm2 : Form
 
             }
         }
-        string emailPolicyString = dis;
-        string[] emailPolicyStringValue = emailPolicyString.Split(new Char[] { ';' });
+        string[] emailPolicyStringValue = dis.Split(new Char[] { ';' });
 
         // A discard policy, when present, is appended to the filter as ";WCG.DISCARD.<value>".
         string discardEmailPolicy = getLDAPValue(emailPolicyStringValue, "ADSync_DiscardExternalEmailPolicy");
