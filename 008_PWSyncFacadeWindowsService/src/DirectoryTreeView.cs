@@ -36,9 +36,9 @@ public sealed class DirectoryTreeView : UserControl
 
     DirectoryEntry deRoot;
     private TreeView treeView;
-    private string _OuName;
-    private string _ObjectType;
-    private string _ObjectName;
+    private string _searchPath;
+    private string _filterClass;
+    private string _serverName;
 
     private void InitializeComponent()
     {
@@ -111,12 +111,12 @@ public sealed class DirectoryTreeView : UserControl
     /// </summary>
     public string GetSearchPath()
     {
-        return _OuName;
+        return _searchPath;
     }
 
     public void SetSearchPath(string value)
     {
-        _OuName = value;
+        _searchPath = value;
     }
 
     /// <summary>
@@ -131,22 +131,22 @@ public sealed class DirectoryTreeView : UserControl
 
     public string GetFilterClass()
     {
-        return _ObjectType;
+        return _filterClass;
     }
 
     public void SetFilterClass(string value)
     {
-        _ObjectType = value;
+        _filterClass = value;
     }
 
     public void SetServerName(string value)
     {
-        _ObjectName = value;
+        _serverName = value;
     }
 
     public string GetServerName()
     {
-        return _ObjectName;
+        return _serverName;
     }
 
     /// <summary>

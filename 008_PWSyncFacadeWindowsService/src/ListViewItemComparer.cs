@@ -10,7 +10,7 @@ public sealed class ListViewItemComparer : System.Collections.IComparer
     /// Specifies the column to be sorted
     /// </summary>
     private int ColumnToSort;
-    private int iHL;
+    private int lastColumn;
 
     /// <summary>
     /// This method is inherited from the IComparer interface.  It compares the texts of the sort column of the two items, following the list view's sort order.
@@ -63,11 +63,11 @@ public sealed class ListViewItemComparer : System.Collections.IComparer
 
     public int GetLastColumn()
     {
-        return iHL;
+        return lastColumn;
     }
 
     public void SetLastColumn(int value)
     {
-        iHL = value;
+        lastColumn = value;
     }
 }

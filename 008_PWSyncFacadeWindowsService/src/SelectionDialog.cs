@@ -20,11 +20,11 @@ public sealed class SelectionDialog : System.Windows.Forms.Form
 
     private Button OkButton;
 
-    private string returnInfo_1;
+    private string selectedName;
 
-    private string returnInfo_2;
+    private string sourceKind;
 
-    private string returnInfo_3;
+    private string selectedId;
 
     private bool okPressed;
 
@@ -35,32 +35,32 @@ public sealed class SelectionDialog : System.Windows.Forms.Form
 
     public string GetSelectedName()
     {
-        return returnInfo_1;
+        return selectedName;
     }
 
     public void SetSelectedName(string rtnInfo)
     {
-        returnInfo_1 = rtnInfo;
+        selectedName = rtnInfo;
     }
 
     public string GetSourceKind()
     {
-        return returnInfo_2;
+        return sourceKind;
     }
 
     public void SetSourceKind(string rtnInfo)
     {
-        returnInfo_2 = rtnInfo;
+        sourceKind = rtnInfo;
     }
 
     public string GetSelectedId()
     {
-        return returnInfo_3;
+        return selectedId;
     }
 
     public void SetSelectedId(string rtnInfo)
     {
-        returnInfo_3 = rtnInfo;
+        selectedId = rtnInfo;
     }
 
     public bool GetConfirmed()
