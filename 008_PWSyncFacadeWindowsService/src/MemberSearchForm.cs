@@ -84,13 +84,12 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
     }
     private string getOneValueFromString(string[] sString, string sKey)
     {
-        string[] sStringArry = sString;
         string sStringValue_1 = string.Empty;
         try
         {
-            for (int i = 0; i < sStringArry.Length; i++)
+            for (int i = 0; i < sString.Length; i++)
             {
-                string strTemp = sStringArry[i];
+                string strTemp = sString[i];
                 // Matches "key:" anywhere in an entry, not only at its start, and stops at the
                 // first match. The whole catch makes any failure return an empty string.
                 if (strTemp.IndexOf(string.Format("{0}:", sKey)) > -1)
@@ -182,25 +181,23 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
 
         // The search runs under the path read from the source object, not under m_strSearchBase.
         DirectoryEntry de = ADSIHandle.GetDirectoryContainer(null, null, strPathInAD);
-        DirectoryEntry destop = de;
-        string sFilter_2 = strSearchFilter_group;
-        string sDestopName = StringDecoder.DecodeString(-1405982057);
-        Hashtable destopUser = ADSIHandle.GetObjectProperties(destop, sFilter_2, sPropertyList.Split(';'), "distinguishedName", sSpecialEnabledValue);
+        string nameAttribute = StringDecoder.DecodeString(-1405982057);
+        Hashtable results = ADSIHandle.GetObjectProperties(de, strSearchFilter_group, sPropertyList.Split(';'), "distinguishedName", sSpecialEnabledValue);
         de.Close(); de.Dispose();
 
-        foreach (string key in destopUser.Keys)
+        foreach (string key in results.Keys)
         {
             ListViewItem listViewItem =
-                new ListViewItem(((Hashtable)destopUser[key])[sDestopName].ToString());
-            listViewItem.Name = ((Hashtable)destopUser[key])[sDestopName].ToString();
+                new ListViewItem(((Hashtable)results[key])[nameAttribute].ToString());
+            listViewItem.Name = ((Hashtable)results[key])[nameAttribute].ToString();
             listViewItem.SubItems.Add(p.ToString());
-            listViewItem.SubItems.Add(((Hashtable)destopUser[key])["distinguishedName"].ToString());
+            listViewItem.SubItems.Add(((Hashtable)results[key])["distinguishedName"].ToString());
             listViewItem.SubItems.Add(strPathInAD);
             listViewItem.SubItems.Add(sAccountType);
             // A result that lacks the account-type key shows an empty value.
-            string strAccountValue = ((Hashtable)destopUser[key])[sAccountType] == null ? string.Empty : ((Hashtable)destopUser[key])[sAccountType].ToString();
+            string strAccountValue = ((Hashtable)results[key])[sAccountType] == null ? string.Empty : ((Hashtable)results[key])[sAccountType].ToString();
             listViewItem.SubItems.Add(strAccountValue);
-            if (htEnabled[((Hashtable)destopUser[key])["distinguishedName"].ToString()] != null)
+            if (htEnabled[((Hashtable)results[key])["distinguishedName"].ToString()] != null)
             {
                 listViewItem.SubItems.Add("1");
                 listViewItem.ForeColor = Color.Red;
@@ -212,7 +209,7 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
                 listViewItem.ForeColor = Color.Black;
             }
             listViewItem.SubItems.Add(sDescrip);
-            string strGroupName = ((Hashtable)destopUser[key])[sDestopName].ToString();
+            string strGroupName = ((Hashtable)results[key])[nameAttribute].ToString();
             // Keeps the text after the first comma, so "CN=a,OU=b" shows as "OU=b". A value with
             // no comma is kept whole, because IndexOf returns -1 and Substring(0) is used.
             strGroupName = strGroupName.Substring(strGroupName.IndexOf(',') + 1);
@@ -239,12 +236,12 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
                             // distinguished name; both menu handlers depend on this column order.
                             if (lvi.SubItems[1].Text.ToLower() != StringDecoder.DecodeString(-1405977963))
                             {
-                                string AccountType = lvi.SubItems[1].Text;
-                                string PropertyForEnabled_P = lvi.SubItems[2].Text;
-                                DirectoryEntry de_Unknown = ADSIHandle.GetOneObject(AccountType);
+                                string sourcePath = lvi.SubItems[1].Text;
+                                string resultDN = lvi.SubItems[2].Text;
+                                DirectoryEntry de_Unknown = ADSIHandle.GetOneObject(sourcePath);
                                 if (de_Unknown.Properties[StringDecoder.DecodeString(-1405984137)] != null)
                                 {
-                                    de_Unknown.Properties[StringDecoder.DecodeString(-1405984137)].Add(PropertyForEnabled_P);
+                                    de_Unknown.Properties[StringDecoder.DecodeString(-1405984137)].Add(resultDN);
                                     de_Unknown.CommitChanges();
                                     // Updates the flag column only after CommitChanges succeeds,
                                     // so a failed write leaves the row unchanged.
@@ -277,9 +274,9 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
                         {
                             if (lvi.SubItems[1].Text.ToLower() != StringDecoder.DecodeString(-1405977980))
                             {
-                                string AccountType = lvi.SubItems[1].Text;
-                                string PropertyForEnabled_P = lvi.SubItems[2].Text;
-                                DirectoryEntry de_Unknown = ADSIHandle.GetOneObject(AccountType);
+                                string sourcePath = lvi.SubItems[1].Text;
+                                string resultDN = lvi.SubItems[2].Text;
+                                DirectoryEntry de_Unknown = ADSIHandle.GetOneObject(sourcePath);
                                 if (de_Unknown.Properties[StringDecoder.DecodeString(-1405984137)] != null)
                                 {
                                     PropertyValueCollection pvc_Unknown = de_Unknown.Properties[StringDecoder.DecodeString(-1405984137)];
@@ -288,7 +285,7 @@ public sealed class MemberSearchForm : System.Windows.Forms.Form
                                     Hashtable newPW_DN_Hash_UG= new Hashtable(); //存储需要移除的DN
                                     foreach (object o in pvc_Unknown)
                                     {
-                                        if (o.ToString() == PropertyForEnabled_P)
+                                        if (o.ToString() == resultDN)
                                         {
                                             newPW_DN_Hash_UG.Add( o.ToString(), o.ToString());
                                         }
