@@ -31,7 +31,7 @@ public sealed partial class GroupMembershipForm : Form
     private TextBox txtQryInfo;
     private ColumnHeader chOuName;
     private RegHandle registerHandle;
-    private string configServer = string.Empty;
+    private string groupDN = string.Empty;
     string selUser = string.Empty;
 
     public GroupMembershipForm()
@@ -42,9 +42,9 @@ public sealed partial class GroupMembershipForm : Form
         registerHandle.SubKey = "SOFTWARE\\FenleRo\\PowerSync3";
         registerHandle.ShowError = true;
 
-        // configServer names the group whose members QueryAD lists; if it stays empty, QueryAD
+        // groupDN names the group whose members QueryAD lists; if it stays empty, QueryAD
         // shows an empty list.
-        if (string.IsNullOrEmpty(configServer)) configServer = registerHandle.Read("GroupStructure");
+        if (string.IsNullOrEmpty(groupDN)) groupDN = registerHandle.Read("GroupStructure");
         //
         // Required for Windows Form Designer support
         //
@@ -219,7 +219,7 @@ public sealed partial class GroupMembershipForm : Form
         // btnQry
         // 
         this.btnQry.Cursor = System.Windows.Forms.Cursors.Hand;
-        this.btnQry.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(128)))), ((int)(((byte)(128)))), ((int)(((byte)(255)))));
+        this.btnQry.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(128, 128, 255);
         this.btnQry.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
         this.btnQry.Location = new System.Drawing.Point(702, 3);
         this.btnQry.Name = "btnQry";
@@ -266,7 +266,7 @@ public sealed partial class GroupMembershipForm : Form
         // btnBack
         // 
         this.btnBack.Cursor = System.Windows.Forms.Cursors.Hand;
-        this.btnBack.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(128)))), ((int)(((byte)(128)))), ((int)(((byte)(255)))));
+        this.btnBack.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(128, 128, 255);
         this.btnBack.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
         this.btnBack.Location = new System.Drawing.Point(597, 12);
         this.btnBack.Name = "btnBack";
@@ -279,7 +279,7 @@ public sealed partial class GroupMembershipForm : Form
         // btnAdd
         // 
         this.btnAdd.Cursor = System.Windows.Forms.Cursors.Hand;
-        this.btnAdd.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(128)))), ((int)(((byte)(128)))), ((int)(((byte)(255)))));
+        this.btnAdd.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(128, 128, 255);
         this.btnAdd.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
         this.btnAdd.Location = new System.Drawing.Point(516, 12);
         this.btnAdd.Name = "btnAdd";
@@ -545,7 +545,7 @@ public sealed partial class GroupMembershipForm : Form
     }
 
     /// <summary>
-    /// Clears the list and reloads it: from every member of configServer when no path is selected,
+    /// Clears the list and reloads it: from every member of groupDN when no path is selected,
     /// otherwise from the selected path alone. Returns the total of rows that are not yet members.
     /// </summary>
     private int QueryAD(string matchValue)
@@ -553,11 +553,11 @@ public sealed partial class GroupMembershipForm : Form
         listView.Items.Clear();
         int iCount = 0;
 
-        if (!string.IsNullOrEmpty(configServer))
+        if (!string.IsNullOrEmpty(groupDN))
         {
             if (string.IsNullOrEmpty(GetSelectedPath()))
             {
-                DirectoryEntry entry = ADSIHandle.GetOneObject(configServer);
+                DirectoryEntry entry = ADSIHandle.GetOneObject(groupDN);
 
                 foreach (var member in entry.Properties["member"])
                 {
