@@ -328,7 +328,7 @@ partial class MainForm3
         this.ItemListView.TabIndex = 0;
         this.ItemListView.UseCompatibleStateImageBehavior = false;
         this.ItemListView.View = System.Windows.Forms.View.Details;
-        this.ItemListView.SelectedIndexChanged += new System.EventHandler(this.UserNameListView_SelectedIndexChanged);
+        this.ItemListView.SelectedIndexChanged += new System.EventHandler(this.ItemListView_SelectedIndexChanged);
         // 
         // ItemListHeaderOne
         // 

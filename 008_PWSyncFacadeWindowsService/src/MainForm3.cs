@@ -133,9 +133,7 @@ public sealed partial class MainForm3 : Form
                 {
                     string property = (string)properties.Current;
 
-                    Hashtable attributes = new Hashtable();
-
-                    attributes = (Hashtable)entries[property];
+                    Hashtable attributes = (Hashtable)entries[property];
 
                     AppSupport.WriteLog(string.Format(StringDecoder.DecodeString(-1405982212), property), string.Empty);
 
@@ -160,8 +158,7 @@ public sealed partial class MainForm3 : Form
 
                     // Only the text before the first '-' is shown. For example "main-01" displays
                     // "main", while Name keeps "main-01" for updates and deletes.
-                    string iPath = property;
-                    string[] paths = iPath.Split('-');
+                    string[] paths = property.Split('-');
 
                     string path = paths[0];
 
@@ -261,19 +258,19 @@ public sealed partial class MainForm3 : Form
 
     private void AddSyncInstance_Click(object sender, EventArgs e)
     {
-        ServiceEntryForm civ = new ServiceEntryForm();
+        ServiceEntryForm serviceEntryForm = new ServiceEntryForm();
 
-        civ.StartPosition = FormStartPosition.CenterParent;
+        serviceEntryForm.StartPosition = FormStartPosition.CenterParent;
 
-        civ.ServiceOwner(GetSourceName());
+        serviceEntryForm.ServiceOwner(GetSourceName());
 
         // The first listed entry's key is passed to the new-entry form when one exists.
         if (ItemListView.Items.Count > 0)
         {
-            civ.SelectedKey(ItemListView.Items[0].Name);
+            serviceEntryForm.SelectedKey(ItemListView.Items[0].Name);
         }
 
-        civ.ShowDialog();
+        serviceEntryForm.ShowDialog();
 
         PopulateSearchResults(sender, e);
     }
@@ -282,7 +279,7 @@ public sealed partial class MainForm3 : Form
     /// Copies the selected row into the editor. The subitem indexes must match the layout built in
     /// PopulateSearchResults.
     /// </summary>
-    private void UserNameListView_SelectedIndexChanged(object sender, EventArgs e)
+    private void ItemListView_SelectedIndexChanged(object sender, EventArgs e)
     {
         try
         {
@@ -431,9 +428,7 @@ public sealed partial class MainForm3 : Form
         {
             bool instanceDelete = false;
 
-            string instance = ((MenuItem)sender).Text;
-
-            string menuName = instance;
+            string menuName = ((MenuItem)sender).Text;
 
             if (menuName == "Copy Instance")
             {
@@ -713,13 +708,13 @@ public sealed partial class MainForm3 : Form
 
         String encKey = _encryptionHandle.Encrypt(oldKey.ToString(), "operationsinstance");
 
-        ExportDialog cv = new ExportDialog();
+        ExportDialog exportDialog = new ExportDialog();
 
-        cv.SetOperationsKey(encKey);
+        exportDialog.SetOperationsKey(encKey);
 
-        cv.StartPosition = FormStartPosition.CenterParent;
+        exportDialog.StartPosition = FormStartPosition.CenterParent;
 
-        cv.ShowDialog();
+        exportDialog.ShowDialog();
     }
 
     #endregion
